@@ -15,7 +15,7 @@ namespace EVVOTEC.Controllers
 {
     [EnableCors(origins: "*", headers: "*", methods: "*")]
 
-    public class LicenseController : ApiController
+    public partial class LicenseController : ApiController
     {
 
         [HttpPost]

@@ -10,7 +10,7 @@ using MySql.Data.MySqlClient;
 
 namespace EVVOTEC.Controllers
 {
-    public class DietPMController : ApiController
+    public partial class DietPMController : ApiController
     {
         [HttpPost]
         [Route("api/DietPM/Get_Food_Master_Details")]

@@ -12,7 +12,7 @@ using MySql.Data.MySqlClient;
 namespace EVVOTEC.Controllers
 {
      [EnableCors(origins: "*", headers: "*", methods: "*")]
-    public class LicenseController : ApiController
+    public partial class LicenseController : ApiController
     {
          [HttpPost]
          [Route("api/License/Get_MHC_Processs_Flow_Service_Wise_Details")]

@@ -7,12 +7,10 @@ using System.Web.Http;
 using MySql.Data.MySqlClient;
 using System.Timers;
 using System.Security.Cryptography;
-using Organization.Models;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using System.Web;
 using OnlineModel;
-using OnlineDAL;
 using System.Web.Http.Cors;
 
 namespace EVVOTEC.Controllers

@@ -25,7 +25,7 @@ using System.Web.Http.Cors;
 namespace EVVOTEC.Controllers
 {    
     [EnableCors(origins: "*", headers: "*", methods: "*")]
-    public class LicenseController : ApiController
+    public partial class LicenseController : ApiController
     {
         [HttpPost]
         [Route("api/License/Insert_Handing_Over_Data_Dummy")]

@@ -15,7 +15,7 @@ using System.Web.Http.Filters;
 namespace EVVOTEC.Controllers
 {
     [EnableCors(origins: "*", headers: "*", methods: "*")]
-    public class LicenseController : ApiController
+    public partial class LicenseController : ApiController
     {
         [HttpPost, Route("api/License/Get_Patient_List_for_Appointment_WhatsApp_SMS"), ActionName("CurrentMonth")]
         public List<QMSModel> Get_Patient_List_for_Appointment_WhatsApp_SMS(QMSModel q)

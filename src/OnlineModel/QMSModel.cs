@@ -7,6 +7,10 @@ namespace OnlineModel
 {
     public class QMSModel
     {
+        public int Leads_MGMHC_Digital_Count { get; set; }
+        public int Leads_MGMHC_EMail_Count { get; set; }
+        public int Leads_MGMHC_Practo_Count { get; set; }
+        public int Leads_MGMHC_Website_Count { get; set; }
         public int SNo { get; set; }
         public int SNo1 { get; set; }
 		public string Trainer_Name { get; set; }

@@ -1,6 +1,6 @@
 #region using directives
 
-using EVVOTEC.OnlineModel;
+using OnlineModel;
 using MySql.Data.MySqlClient;
 
 using System;

@@ -15,14 +15,13 @@ using System.Data.SqlClient;
 using String = System.String;
 using System.Windows;
 using System.DirectoryServices.AccountManagement;
-using EVVOTEC.OLModel;
 using System.Net.Mime;
 using Newtonsoft.Json;
 
 namespace EVVOTEC.Controllers
 {
     [EnableCorsAttribute("*", "*", "*")]
-    public class LicenseController : ApiController
+    public partial class LicenseController : ApiController
     {
 
         [HttpGet, Route("api/License/Get_Patient_Details_for_Lab_Reports_Sending_for_Outsource")]

@@ -16,7 +16,7 @@ using OnlineModel;
 namespace EVVOTEC.Controllers
 {
     [EnableCors("*", "*", "*")]
-    public class LicenseController : ApiController
+    public partial class LicenseController : ApiController
     {
         [HttpPost]
         [Route("api/License/Get_Uploaded_Reports_Details_OP_Quametro")]

@@ -14,7 +14,7 @@ using System.Security.Cryptography;
 
 namespace EVVOTEC.Controllers
 {
-    public class DietController : ApiController
+    public partial class DietController : ApiController
     {
         [HttpPost]
         [Route("api/Diet/Get_Ward_Information_Particular")]

@@ -12,7 +12,7 @@ using MySql.Data.MySqlClient;
 
 namespace EVVOTEC.Controllers
 {
-    public class DietPMController : ApiController
+    public partial class DietPMController : ApiController
     {
 
         [HttpPost]

@@ -15,7 +15,7 @@ using System.Web.Http.Cors;
 namespace EVVOTEC.Controllers
 {
     [EnableCors(origins: "*", headers: "*", methods: "*")]
-    public class LicenseController : ApiController
+    public partial class LicenseController : ApiController
     {
         /// <summary>
         /// login-check

@@ -12,7 +12,6 @@ using MySql.Data.MySqlClient;
 using OnlineModel;
 using System.Data;
 using System.DirectoryServices;
-using DAOClasses;
 using System.Net.Mail;
 using System.Net.Mime;
 using System.Web.Http.Cors;
@@ -20,7 +19,7 @@ using System.Web.Http.Cors;
 namespace EVVOTEC.Controllers
 {
     [EnableCorsAttribute("*", "*", "*")]
-    public class LicenseController : ApiController
+    public partial class LicenseController : ApiController
     {
         [HttpPost]
         [Route("api/License/Get_Training_Assessment_Count")]

@@ -1,5 +1,4 @@
 using OnlineModel;
-using OnlineService;
 using System;
 using System.Collections.Generic;
 using System.Linq;

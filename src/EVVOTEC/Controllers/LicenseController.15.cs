@@ -12,7 +12,7 @@ using MySql.Data.MySqlClient;
 namespace EVVOTEC.Controllers
 {
     [EnableCorsAttribute("*", "*", "*")]
-    public class LicenseController : ApiController
+    public partial class LicenseController : ApiController
     {
         [HttpPost]
         [Route("api/License/Get_Employee_Details_for_Particular_for_Gate_Pass_Pending")]

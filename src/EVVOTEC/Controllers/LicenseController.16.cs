@@ -21,7 +21,7 @@ using System.Security.Policy;
 namespace EVVOTEC.Controllers
 {
     [EnableCorsAttribute("*", "*", "*")]
-    public class LicenseController : ApiController
+    public partial class LicenseController : ApiController
     {
         [HttpPost]
         [Route("api/License/Insert_Discharge_Summary_Details")]

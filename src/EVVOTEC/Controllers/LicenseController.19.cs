@@ -7,7 +7,6 @@ using System.Web.Http;
 using MySql.Data;
 using System.Data;
 using MySql.Data.MySqlClient;
-using EVVOTEC.Common;
 using System.Net.Http.Headers;
 using System.Web;
 using System.DirectoryServices;

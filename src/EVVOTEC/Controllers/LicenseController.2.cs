@@ -13,7 +13,7 @@ using System.Web.Http.Cors;
 namespace EVVOTEC.Controllers
 {
     [EnableCors("*", "*", "*")]
-    public class LicenseController : ApiController
+    public partial class LicenseController : ApiController
     {      
         [HttpPost]
         [Route("api/License/Insert_Data_for_Revenue_Details")]

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Web.Http;
-using OnlineService;
 using OnlineModel;
 using System.Web.Http.Cors;
 using System.Data.SqlClient;
@@ -20,7 +19,7 @@ using System.Data.OleDb;
 namespace EVVOTEC.Controllers
 {
     [EnableCors(origins: "*", headers: "*", methods: "*")]
-    public class LicenseController : ApiController
+    public partial class LicenseController : ApiController
     {
 		#region SS_Tumorboard_Onco
 

@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using System.Web;
 using System.Web.Http;
 using MySql.Data.MySqlClient;
-using EVVOTEC.Helper;
 using Newtonsoft.Json;
 using System.IO;
 using System.Net.Http.Headers;
@@ -18,7 +17,7 @@ using System.Web.Http.Cors;
 namespace EVVOTEC.Controllers
 {
     [EnableCors(origins: "*", headers: "*", methods: "*")]
-    public class LicenseController : ApiController
+    public partial class LicenseController : ApiController
     {
         [HttpGet]
         [Route("api/License/Get_Safety_Culture_Survey_Feedback_Count_Details")]

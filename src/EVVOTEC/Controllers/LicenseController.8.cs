@@ -33,7 +33,7 @@ namespace EVVOTEC.Controllers
 
 {
     [EnableCors(origins: "*", headers: "*", methods: "*")]
-    public class LicenseController : ApiController
+    public partial class LicenseController : ApiController
     {
         #region MY SQL HOSPITAL
         

@@ -6,8 +6,6 @@ using System.Net.Http;
 using System.Web;
 using System.Web.Http;
 using System.Web.Http.Cors;
-using EVVOTEC.Shared;
-using EVVOTEC.BAL;
 using System.Web.Http.Description;
 using Newtonsoft.Json;
 using MySql.Data.MySqlClient;
@@ -16,7 +14,7 @@ using MySql.Data.MySqlClient;
 namespace EVVOTEC.Controllers
 {
     [EnableCors(origins: "*", headers: "*", methods: "*")]
-    public class LicenseController : ApiController
+    public partial class LicenseController : ApiController
     {
         [HttpPost]
         [Route("api/License/Select_Dashboard_Details_for_Doctors_Leave")]

@@ -16,7 +16,7 @@ using Newtonsoft.Json.Linq;
 namespace EVVOTEC.Controllers
 {
     [EnableCors(origins: "*", headers: "*", methods: "*")]
-    public class LicenseController : ApiController
+    public partial class LicenseController : ApiController
     {
         private static string SqlText(object value)
         {

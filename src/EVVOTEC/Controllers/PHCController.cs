@@ -11,7 +11,7 @@ using OnlineModel;
 namespace EVVOTEC.Controllers
 {
     [EnableCors(origins: "*", headers: "*", methods: "*")]
-    public class LicenseController : ApiController
+    public partial class LicenseController : ApiController
     {
     #region Reception Admission
         [HttpPost]

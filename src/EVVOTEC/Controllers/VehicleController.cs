@@ -7,7 +7,6 @@ using System.Net;
 using System.Net.Http;
 using System.Web;
 using System.Web.Http;
-using Config;
 using Newtonsoft.Json;
 using System.Data;
 using MySql.Data.MySqlClient;

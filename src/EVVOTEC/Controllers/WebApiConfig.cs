@@ -16,6 +16,8 @@ namespace EVVOTEC
             //in our example we have allowed access to entire API application
             var cors = new EnableCorsAttribute("*", "*", "*");
             config.EnableCors(cors);
+            // every request carries the AppApiKey header that this handler checks
+            config.MessageHandlers.Add(new ApplicationAuthenticationHandler());
             // Web API configuration and services
             //backend URL api/controler. For e.g. api/Students
             // Web API configuration and services

@@ -6,6 +6,11 @@ namespace OnlineModel
 {
    public class HallBookingModel
     {
+        public string Item_Code_Quametro { get; set; }
+        public string Item_Name_Quametro { get; set; }
+        public string Lanratra_Billing_Class_Name { get; set; }
+        public string Service_Name_Lanratra { get; set; }
+        public string Service_Name_Quametro { get; set; }
         public int SNo { get; set; }
         public string Item_Details { get; set; }
         public string Booking_ID { get; set; }

@@ -14,7 +14,7 @@ using OnlineModel;
 namespace EVVOTEC.Controllers
 {
     [EnableCors(origins: "*", headers: "*", methods: "*")]
-    public class LicenseController : ApiController
+    public partial class LicenseController : ApiController
     {
 
         [System.Web.Http.HttpPost]

@@ -9,11 +9,9 @@ using System.Net.Http.Headers;
 using System.Net.NetworkInformation;
 using System.DirectoryServices.AccountManagement;
 using MySql.Data.MySqlClient;
-using DataAccess;
 using System.Runtime.Serialization.Json;
 using Newtonsoft.Json;
 using System.Web.Http.Results;
-using Excel = Microsoft.Office.Interop.Excel;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Net.Configuration;
@@ -24,7 +22,7 @@ using System.Security.Cryptography.X509Certificates;
 namespace EVVOTEC.Controllers
 {
     [EnableCorsAttribute("*", "*", "*")]
-    public class LicenseController : ApiController
+    public partial class LicenseController : ApiController
     {
         [HttpPost]
         [Route("api/License/Get_Dashboard_Details_for_PHC")]

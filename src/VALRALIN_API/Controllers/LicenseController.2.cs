@@ -10,7 +10,7 @@ using OnlineModel;
 namespace EVVOTEC.Controllers
 {
     [EnableCorsAttribute("*", "*", "*")]
-    public class LicenseController: ApiController
+    public partial class LicenseController: ApiController
     {
         #region ANTIBIOTIC
         [HttpPost]

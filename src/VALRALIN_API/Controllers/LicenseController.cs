@@ -18,7 +18,7 @@ using System.Web.UI.WebControls;
 namespace EVVOTEC.Controllers
 {
     [EnableCorsAttribute("*", "*", "*")]
-    public class LicenseController : ApiController
+    public partial class LicenseController : ApiController
     {
         public string Get(int id)
         {

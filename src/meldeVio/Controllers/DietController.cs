@@ -7,7 +7,7 @@ using System.Web.Http;
 
 namespace EVVOTEC.Controllers
 {
-    public class DietController:ApiController
+    public partial class DietController:ApiController
     {
       
             [HttpPost]

@@ -15,7 +15,7 @@ using System.Web.Http.Cors;
 namespace EVVOTEC.Controllers
 {
     [EnableCorsAttribute("*", "*", "*")]
-    public class LicenseController : ApiController
+    public partial class LicenseController : ApiController
     {
         [HttpPost]
         [Route("api/License/Get_Data_for_Dashboard_OPD_New_Changes_Updated")]

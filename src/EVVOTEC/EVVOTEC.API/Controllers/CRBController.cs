@@ -1,4 +1,3 @@
-using EVVOTEC.AuthenticationToken;
 using MySql.Data.MySqlClient;
 using Newtonsoft.Json;
 using OnlineModel;

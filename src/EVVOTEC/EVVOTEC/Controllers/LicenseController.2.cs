@@ -19,7 +19,7 @@ using System.Security.Authentication;
 namespace EVVOTEC.Controllers
 {
     [EnableCors(origins: "*", headers: "*", methods: "*")]
-    public class LicenseController : ApiController
+    public partial class LicenseController : ApiController
     {
         [HttpPost]
         [Route("api/License/Get_Sample_Collection_Details_for_Report")]

@@ -9,7 +9,7 @@ using MySql.Data.MySqlClient;
 namespace EVVOTEC.Controllers
 {
     [EnableCorsAttribute("*", "*", "*")]
-    public class LicenseController : ApiController
+    public partial class LicenseController : ApiController
     {
         #region "Get Patient List"
 

@@ -9,7 +9,7 @@ using OnlineModel;
 namespace EVVOTEC.Controllers
 {
     [EnableCors(origins: "*", headers: "*", methods: "*")]
-    public class LicenseController : ApiController
+    public partial class LicenseController : ApiController
     {
 
         #region API For Helpdesk_IT
@@ -579,9 +579,5 @@ namespace EVVOTEC.Controllers
 
         #endregion
 
-        private static string SqlText(object value)
-        {
-            return Convert.ToString(value);
-        }
     }
 }

@@ -1,5 +1,4 @@
 using System.Web.Http;
-using EVVOTEC.DataAccessLayer;
 
 using System;
 using System.Collections.Generic;
@@ -20,7 +19,7 @@ using Newtonsoft.Json;
 namespace EVVOTEC.Controllers
 {
     [EnableCorsAttribute("*", "*", "*")]
-    public class LicenseController : ApiController
+    public partial class LicenseController : ApiController
     {
         [HttpPost]
         [Route("api/License/Get_Data_for_Dashboard_OPD_New_Changes_Updated_Malar")]

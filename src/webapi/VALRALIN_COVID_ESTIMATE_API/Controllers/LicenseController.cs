@@ -1,4 +1,3 @@
-using BALayer;
 using OnlineModel;
 using System;
 using System.Collections.Generic;
@@ -10,7 +9,7 @@ using MySql.Data.MySqlClient;
 namespace EVVOTEC.Controllers
 {
     [EnableCors(origins: "*", headers: "*", methods: "*")]
-    public class LicenseController : ApiController
+    public partial class LicenseController : ApiController
     {
 
 		[HttpGet]

@@ -13,11 +13,6 @@ namespace EVVOTEC.Controllers
     {
         #region Diet
 
-        private static string SqlText(object value)
-        {
-            return Convert.ToString(value);
-        }
-
         [HttpPost]
         [Route("api/Diet/Save_Billing_Details_for_KOT")]
         [ActionName("CurrentMonth")]

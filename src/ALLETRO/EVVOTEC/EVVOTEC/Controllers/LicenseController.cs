@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using OnlineConnection;
 using OnlineModel;
 using System;
 using System.Collections.Generic;

@@ -1,9 +1,7 @@
 using System;
 using System.Web.Http;
 using MySql.Data.MySqlClient;
-using web_hrms.Models;
 using System.Data;
-using web_hrms.Areas.MaterialManagement.Models;
 using System.Collections.Generic;
 using System.Net.Mail;
 using System.Net;

@@ -1,4 +1,3 @@
-using EVVOTEC.KKComp;
 using MySql.Data.MySqlClient;
 using OnlineModel;
 using System;

@@ -1,0 +1,39 @@
+#!/usr/bin/env bash
+# Builds the site and starts it: MariaDB (every db/*.sql loaded), fastcgi-mono-server4 and nginx on 127.0.0.1:8080.
+# Installs nothing. Scratch files go to $EVVOTEC_RUN (default: .run in the checkout).
+set -eu
+top=$(cd "$(dirname "$0")/.." && pwd)
+run=${EVVOTEC_RUN:-$top/.run}
+mkdir -p "$run"
+dotnet build "$top/src/EVVOTEC.csproj" -nologo -v quiet
+
+# MariaDB, its own data folder, created with lower_case_table_names=1 before the first table
+if ! mariadb -h 127.0.0.1 -u root -e 'select 1' >/dev/null 2>&1; then
+  if [ ! -d "$run/mysql/mysql" ]; then
+    mkdir -p "$run/mysql"
+    mariadb-install-db --defaults-file="$top/scripts/my.cnf" --datadir="$run/mysql" --user=root \
+      --auth-root-authentication-method=normal >"$run/mariadb-install.log" 2>&1
+  fi
+  mariadbd --defaults-file="$top/scripts/my.cnf" --datadir="$run/mysql" --user=root \
+    --socket="$run/mysql.sock" --pid-file="$run/mariadb.pid" >"$run/mariadb.log" 2>&1 &
+  for i in $(seq 60); do mariadb -h 127.0.0.1 -u root -e 'select 1' >/dev/null 2>&1 && break; sleep 1; done
+fi
+for f in "$top"/db/*.sql; do mariadb -h 127.0.0.1 -u root < "$f"; done
+
+# the site under fastcgi-mono-server4, nginx in front
+if ! (exec 3<>/dev/tcp/127.0.0.1/9000) 2>/dev/null; then
+  MONO_IOMAP=all fastcgi-mono-server4 /applications=/:"$top/src" /socket=tcp:127.0.0.1:9000 >"$run/fastcgi.log" 2>&1 &
+fi
+if ! (exec 3<>/dev/tcp/127.0.0.1/8080) 2>/dev/null; then
+  sed -e "s#@SRC@#$top/src#g" -e "s#@RUN@#$run#g" "$top/scripts/nginx.conf" > "$run/nginx.conf"
+  nginx -c "$run/nginx.conf" -p "$run"
+fi
+
+# wait until the site answers (the first request compiles Global.asax)
+for i in $(seq 120); do
+  code=$(curl -s -o /dev/null -w '%{http_code}' -H 'AppApiKey: AppX123:YOUR_API_KEY' \
+    -H 'Content-Type: application/json' -d '{"Menu_Type":""}' http://127.0.0.1:8080/api/DietPM/Get_Patient_Food_Master_Details || true)
+  [ "$code" = 200 ] && { echo "site answers on http://127.0.0.1:8080"; exit 0; }
+  sleep 2
+done
+echo "site did not answer; see $run/fastcgi.log" >&2; exit 1

@@ -1,0 +1,1 @@
+<%@ Application Codebehind="EVVOTEC/Global.asax.cs" Inherits="EVVOTEC.WebApiApplication" Language="C#" %>

@@ -1,0 +1,6 @@
+namespace EVVOTEC.Models
+{
+    public class ListmachineModel
+    {
+    }
+}

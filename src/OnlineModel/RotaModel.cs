@@ -1,0 +1,104 @@
+using System;
+using System.Collections.Generic;
+
+namespace OnlineModel
+{
+    public class RotaModel
+    {
+        public string Date { get; set; }
+        public string Department { get; set; }
+        public string Doctor { get; set; }
+        public string First_on_Call { get; set; }
+        public string Footer { get; set; }
+        public string FromDate { get; set; }
+        public string ModifiedBy { get; set; }
+        public string ModifiedDate { get; set; }
+        public string Month_of_Rota { get; set; }
+        public string NewPassword { get; set; }
+        public string ReturnMessage { get; set; }
+        public int ReturnStatus { get; set; }
+        public string RotaDate { get; set; }
+        public string RotaDate_Dummy { get; set; }
+        public string RotaDay { get; set; }
+        public string Second_on_Call { get; set; }
+        public string Short_Code { get; set; }
+        public int Sno { get; set; }
+        public string Status { get; set; }
+        public string Third_on_Call { get; set; }
+        public string ToDate { get; set; }
+        public string UserName { get; set; }
+        public string a1 { get; set; }
+        public string a10 { get; set; }
+        public string a11 { get; set; }
+        public string a12 { get; set; }
+        public string a13 { get; set; }
+        public string a14 { get; set; }
+        public string a15 { get; set; }
+        public string a16 { get; set; }
+        public string a17 { get; set; }
+        public string a18 { get; set; }
+        public string a19 { get; set; }
+        public string a2 { get; set; }
+        public string a20 { get; set; }
+        public string a21 { get; set; }
+        public string a22 { get; set; }
+        public string a23 { get; set; }
+        public string a24 { get; set; }
+        public string a3 { get; set; }
+        public string a4 { get; set; }
+        public string a5 { get; set; }
+        public string a6 { get; set; }
+        public string a7 { get; set; }
+        public string a8 { get; set; }
+        public string a9 { get; set; }
+        public string d1 { get; set; }
+        public string d10 { get; set; }
+        public string d11 { get; set; }
+        public string d12 { get; set; }
+        public string d13 { get; set; }
+        public string d14 { get; set; }
+        public string d15 { get; set; }
+        public string d16 { get; set; }
+        public string d17 { get; set; }
+        public string d18 { get; set; }
+        public string d19 { get; set; }
+        public string d2 { get; set; }
+        public string d20 { get; set; }
+        public string d21 { get; set; }
+        public string d22 { get; set; }
+        public string d23 { get; set; }
+        public string d24 { get; set; }
+        public string d3 { get; set; }
+        public string d4 { get; set; }
+        public string d5 { get; set; }
+        public string d6 { get; set; }
+        public string d7 { get; set; }
+        public string d8 { get; set; }
+        public string d9 { get; set; }
+        public string id { get; set; }
+        public string o1 { get; set; }
+        public string o10 { get; set; }
+        public string o11 { get; set; }
+        public string o12 { get; set; }
+        public string o13 { get; set; }
+        public string o14 { get; set; }
+        public string o15 { get; set; }
+        public string o16 { get; set; }
+        public string o17 { get; set; }
+        public string o18 { get; set; }
+        public string o19 { get; set; }
+        public string o2 { get; set; }
+        public string o20 { get; set; }
+        public string o21 { get; set; }
+        public string o22 { get; set; }
+        public string o23 { get; set; }
+        public string o24 { get; set; }
+        public string o3 { get; set; }
+        public string o4 { get; set; }
+        public string o5 { get; set; }
+        public string o6 { get; set; }
+        public string o7 { get; set; }
+        public string o8 { get; set; }
+        public string o9 { get; set; }
+    }
+}

@@ -1,0 +1,66 @@
+using System;
+using System.Data;
+using System.Net.Http;
+using System.Text;
+using MySql.Data.MySqlClient;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace EVVOTEC.Tests
+{
+    // Calls the started site over HTTP and reads or seeds its MariaDB.
+    public static class Site
+    {
+        public static readonly string BaseAddress = Environment.GetEnvironmentVariable("EVVOTEC_URL") ?? "http://127.0.0.1:8080/";
+        public const string ApiKeyHeader = "AppX123:YOUR_API_KEY";
+        const string Db = "server=127.0.0.1;user id=root;password=;Allow User Variables=True;SslMode=None";
+        static readonly HttpClient Client = new HttpClient { BaseAddress = new Uri(BaseAddress), Timeout = TimeSpan.FromSeconds(60) };
+
+        static Site()
+        {
+            Client.DefaultRequestHeaders.Add("AppApiKey", ApiKeyHeader);
+        }
+
+        // POSTs body as JSON to the route and returns the JSON answer.
+        public static JToken Post(string route, object body)
+        {
+            var content = new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
+            var response = Client.PostAsync(route, content).Result;
+            string text = response.Content.ReadAsStringAsync().Result;
+            if (!response.IsSuccessStatusCode) throw new Exception(route + ": " + (int)response.StatusCode + " " + text);
+            return JToken.Parse(text);
+        }
+
+        public static JToken Get(string route)
+        {
+            var response = Client.GetAsync(route).Result;
+            string text = response.Content.ReadAsStringAsync().Result;
+            if (!response.IsSuccessStatusCode) throw new Exception(route + ": " + (int)response.StatusCode + " " + text);
+            return JToken.Parse(text);
+        }
+
+        // Runs SQL statements (seeding, clean-up); @p0, @p1... take the values given.
+        public static int Sql(string sql, params object[] values)
+        {
+            using (var conn = new MySqlConnection(Db))
+            using (var cmd = new MySqlCommand(sql, conn))
+            {
+                for (int i = 0; i < values.Length; i++) cmd.Parameters.AddWithValue("@p" + i, values[i]);
+                conn.Open();
+                return cmd.ExecuteNonQuery();
+            }
+        }
+
+        public static DataTable Query(string sql, params object[] values)
+        {
+            using (var conn = new MySqlConnection(Db))
+            using (var cmd = new MySqlCommand(sql, conn))
+            {
+                for (int i = 0; i < values.Length; i++) cmd.Parameters.AddWithValue("@p" + i, values[i]);
+                var table = new DataTable();
+                new MySqlDataAdapter(cmd).Fill(table);
+                return table;
+            }
+        }
+    }
+}
