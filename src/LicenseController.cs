@@ -26,7 +26,7 @@ namespace EVVOTEC.Controllers
 
             try
             {
-                MySqlConnection connection = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 object countValue;
                 MySqlCommand cmd = new MySqlCommand("Select count(*) FROM his_db.medication_chart_review_checklist where Outcome_of_the_Event like '%Event have potential to cause harm%'", connection);
                 cmd.CommandType = CommandType.Text;
@@ -97,7 +97,7 @@ namespace EVVOTEC.Controllers
 
             try
             {
-                MySqlConnection connection = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 object countValue;
                 MySqlCommand cmd = new MySqlCommand("Select count(*) FROM his_db.medication_chart_review_checklist where Possible_Causes_Contributing_Factors like '%Lack of Knowledge/Experience%'", connection);
                 cmd.CommandType = CommandType.Text;
@@ -168,7 +168,7 @@ namespace EVVOTEC.Controllers
 
             try
             {
-                MySqlConnection connection = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 object countValue;
                 MySqlCommand cmd = new MySqlCommand("Select count(*) FROM his_db.medication_chart_review_checklist where Interventions like '%Administered antidote%'", connection);
                 cmd.CommandType = CommandType.Text;
@@ -233,7 +233,7 @@ namespace EVVOTEC.Controllers
 
             try
             {
-                MySqlConnection connection = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 object countValue;
                 MySqlCommand cmd = new MySqlCommand("Select count(*) FROM his_db.medication_chart_review_checklist where Administration_Error like '%Wrong patient%'", connection);
                 cmd.CommandType = CommandType.Text;
@@ -321,7 +321,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Patient_Details_for_IXRAREX_Corporate(QMSModel q)
         {
             List<QMSModel> oModelList = new List<QMSModel>();
-            MySqlConnection con = new MySqlConnection("server=172.16.16.94;user id=root;database=his_db;Password=<password>");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=172.16.16.94;user id=root;database=his_db;Password=<password>"));
             try
             {
                 con.Open();
@@ -374,7 +374,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Department_Info_for_OP_Followup_Updated(QMSModel q)
         {
             List<QMSModel> oModelList = new List<QMSModel>();
-            MySqlConnection con = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=his;password=<password>;Convert Zero Datetime=True");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=his;password=<password>;Convert Zero Datetime=True"));
             try
             {
                 con.Open();
@@ -405,7 +405,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Department_Info_for_OP_Followup_Updated_PELMELIX(QMSModel q)
         {
             List<QMSModel> oModelList = new List<QMSModel>();
-            MySqlConnection con = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=his;password=<password>;Convert Zero Datetime=True");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=his;password=<password>;Convert Zero Datetime=True"));
             try
             {
                 con.Open();

@@ -37,7 +37,7 @@ namespace EVVOTEC.Controllers
 
             try
             {
-                MySqlConnection mycon = new MySqlConnection("server=10.10.1.72;user id=root;database=crb_checklist");
+                MySqlConnection mycon = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=crb_checklist"));
                 MySqlCommand mycmd = new MySqlCommand(" insert into Handling_Defib ( `Applicant_Name`,`Employee_No`,`Department`,`Designation`,`Ques1`,`Ques2`,`Ques3`,`Ques4`,`Ques5`,`Ques6`,`Ques7`,`Ques8`,`Ques9`,`Ques10`,`Ques11`,`Ques12`,`Ques13`,`Ques14`,`Ques15`,`Ques16`,`Ques17`,`Ques18`,`Ques19`,`Ques20`,`Ques21`,`Ques22`,`Ques23`,`Ques24`,`Ques25`,`Registered_By`,`Registered_Time` ) values ( @Applicant_Name, @Employee_No, @Department, @Designation, @Ques1, @Ques2, @Ques3, @Ques4, @Ques5, @Ques6, @Ques7, @Ques8, @Ques9, @Ques10, @Ques11, @Ques12, @Ques13, @Ques14, @Ques15, @Ques16, @Ques17, @Ques18, @Ques19, @Ques20, @Ques21, @Ques22, @Ques23, @Ques24, @Ques25, @Registered_By, (Select current_timestamp())) ", mycon);
                 AddChecklistParameters(mycmd, q, q.Ques1, q.Ques2, q.Ques3, q.Ques4, q.Ques5, q.Ques6, q.Ques7, q.Ques8, q.Ques9, q.Ques10, q.Ques11, q.Ques12, q.Ques13, q.Ques14, q.Ques15, q.Ques16, q.Ques17, q.Ques18, q.Ques19, q.Ques20, q.Ques21, q.Ques22, q.Ques23, q.Ques24, q.Ques25);
                 mycmd.CommandType = CommandType.Text;
@@ -74,7 +74,7 @@ namespace EVVOTEC.Controllers
 
             try
             {
-                MySqlConnection mycon = new MySqlConnection("server=10.10.1.72;user id=root;database=crb_checklist");
+                MySqlConnection mycon = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=crb_checklist"));
                 MySqlCommand mycmd = new MySqlCommand(" insert into Handling_Infusion_Pump ( `Applicant_Name`,`Employee_No`,`Department`,`Designation`,`Ques1`,`Ques2`,`Ques3`,`Ques4`,`Ques5`,`Ques6`,`Ques7`,`Ques8`,`Ques9`,`Ques10`,`Ques11`,`Ques12`,`Ques13`,`Ques14`,`Ques15`,`Ques16`,`Ques17`,`Ques18`,`Ques19`,`Ques20`,`Ques21`,`Ques22`,`Ques23`,`Ques24`,`Ques25`,`Ques26`,`Ques27`,`Ques28`,`Registered_By`,`Registered_Time` ) values ( @Applicant_Name, @Employee_No, @Department, @Designation, @Ques1, @Ques2, @Ques3, @Ques4, @Ques5, @Ques6, @Ques7, @Ques8, @Ques9, @Ques10, @Ques11, @Ques12, @Ques13, @Ques14, @Ques15, @Ques16, @Ques17, @Ques18, @Ques19, @Ques20, @Ques21, @Ques22, @Ques23, @Ques24, @Ques25, @Ques26, @Ques27, @Ques28, @Registered_By, (Select current_timestamp())) ", mycon);
                 AddChecklistParameters(mycmd, q, q.Ques1, q.Ques2, q.Ques3, q.Ques4, q.Ques5, q.Ques6, q.Ques7, q.Ques8, q.Ques9, q.Ques10, q.Ques11, q.Ques12, q.Ques13, q.Ques14, q.Ques15, q.Ques16, q.Ques17, q.Ques18, q.Ques19, q.Ques20, q.Ques21, q.Ques22, q.Ques23, q.Ques24, q.Ques25, q.Ques26, q.Ques27, q.Ques28);
                 mycmd.CommandType = CommandType.Text;
@@ -139,7 +139,7 @@ namespace EVVOTEC.Controllers
 
             try
             {
-                MySqlConnection mycon = new MySqlConnection("server=10.10.1.72;user id=root;database=crb_checklist");
+                MySqlConnection mycon = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=crb_checklist"));
                 MySqlCommand mycmd = new MySqlCommand(" insert into Handling_Syringe_Pump ( `Applicant_Name`,`Employee_No`,`Department`,`Designation`,`Ques1`,`Ques2`,`Ques3`,`Ques4`,`Ques5`,`Ques6`,`Ques7`,`Ques8`,`Ques9`,`Ques10`,`Ques11`,`Ques12`,`Ques13`,`Ques14`,`Ques15`,`Ques16`,`Ques17`,`Ques18`,`Ques19`,`Ques20`,`Ques21`,`Ques22`,`Ques23`,`Ques24`,`Ques25`,`Ques26`,`Ques27`,`Ques28`,`Registered_By`,`Registered_Time` ) values ( @Applicant_Name, @Employee_No, @Department, @Designation, @Ques1, @Ques2, @Ques3, @Ques4, @Ques5, @Ques6, @Ques7, @Ques8, @Ques9, @Ques10, @Ques11, @Ques12, @Ques13, @Ques14, @Ques15, @Ques16, @Ques17, @Ques18, @Ques19, @Ques20, @Ques21, @Ques22, @Ques23, @Ques24, @Ques25, @Ques26, @Ques27, @Ques28, @Registered_By, (Select current_timestamp())) ", mycon);
                 AddChecklistParameters(mycmd, q, q.Ques1, q.Ques2, q.Ques3, q.Ques4, q.Ques5, q.Ques6, q.Ques7, q.Ques8, q.Ques9, q.Ques10, q.Ques11, q.Ques12, q.Ques13, q.Ques14, q.Ques15, q.Ques16, q.Ques17, q.Ques18, q.Ques19, q.Ques20, q.Ques21, q.Ques22, q.Ques23, q.Ques24, q.Ques25, q.Ques26, q.Ques27, q.Ques28);
                 mycmd.CommandType = CommandType.Text;
@@ -204,7 +204,7 @@ namespace EVVOTEC.Controllers
 
             try
             {
-                MySqlConnection mycon = new MySqlConnection("server=10.10.1.72;user id=root;database=crb_checklist");
+                MySqlConnection mycon = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=crb_checklist"));
                 MySqlCommand mycmd = new MySqlCommand(" insert into Handling_Cardiac_Monitor ( `Applicant_Name`,`Employee_No`,`Department`,`Designation`,`Ques1`,`Ques2`,`Ques3`,`Ques4`,`Ques5`,`Ques6`,`Ques7`,`Ques8`,`Ques9`,`Ques10`,`Ques11`,`Ques12`,`Ques13`,`Ques14`,`Ques15`,`Ques16`,`Ques17`,`Ques18`,`Ques19`,`Ques20`,`Ques21`,`Ques22`,`Ques23`,`Ques24`,`Ques25`,`Ques26`,`Ques27`,`Ques28`,`Ques29`,`Ques30`,`Ques31`,`Registered_By`,`Registered_Time` ) values ( @Applicant_Name, @Employee_No, @Department, @Designation, @Ques1, @Ques2, @Ques3, @Ques4, @Ques5, @Ques6, @Ques7, @Ques8, @Ques9, @Ques10, @Ques11, @Ques12, @Ques13, @Ques14, @Ques15, @Ques16, @Ques17, @Ques18, @Ques19, @Ques20, @Ques21, @Ques22, @Ques23, @Ques24, @Ques25, @Ques26, @Ques27, @Ques28, @Ques29, @Ques30, @Ques31, @Registered_By, (Select current_timestamp())) ", mycon);
                 AddChecklistParameters(mycmd, q, q.Ques1, q.Ques2, q.Ques3, q.Ques4, q.Ques5, q.Ques6, q.Ques7, q.Ques8, q.Ques9, q.Ques10, q.Ques11, q.Ques12, q.Ques13, q.Ques14, q.Ques15, q.Ques16, q.Ques17, q.Ques18, q.Ques19, q.Ques20, q.Ques21, q.Ques22, q.Ques23, q.Ques24, q.Ques25, q.Ques26, q.Ques27, q.Ques28, q.Ques29, q.Ques30, q.Ques31);
                 mycmd.CommandType = CommandType.Text;
@@ -271,7 +271,7 @@ namespace EVVOTEC.Controllers
 
             try
             {
-                MySqlConnection mycon = new MySqlConnection("server=10.10.1.72;user id=root;database=crb_checklist");
+                MySqlConnection mycon = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=crb_checklist"));
                 MySqlCommand mycmd = new MySqlCommand(" insert into Handling_OT_Instruments ( `Applicant_Name`,`Employee_No`,`Department`,`Designation`,`Ques1`,`Ques2`,`Ques3`,`Ques4`,`Ques5`,`Ques6`,`Ques7`,`Ques8`,`Ques9`,`Ques10`,`Ques11`,`Ques12`,`Ques13`,`Ques14`,`Ques15`,`Ques16`,`Ques17`,`Ques18`,`Ques19`,`Ques20`,`Registered_By`,`Registered_Time` ) values ( @Applicant_Name, @Employee_No, @Department, @Designation, @Ques1, @Ques2, @Ques3, @Ques4, @Ques5, @Ques6, @Ques7, @Ques8, @Ques9, @Ques10, @Ques11, @Ques12, @Ques13, @Ques14, @Ques15, @Ques16, @Ques17, @Ques18, @Ques19, @Ques20, @Registered_By, (Select current_timestamp())) ", mycon);
                 AddChecklistParameters(mycmd, q, q.Ques1, q.Ques2, q.Ques3, q.Ques4, q.Ques5, q.Ques6, q.Ques7, q.Ques8, q.Ques9, q.Ques10, q.Ques11, q.Ques12, q.Ques13, q.Ques14, q.Ques15, q.Ques16, q.Ques17, q.Ques18, q.Ques19, q.Ques20);
                 mycmd.CommandType = CommandType.Text;
@@ -336,7 +336,7 @@ namespace EVVOTEC.Controllers
 
             try
             {
-                MySqlConnection mycon = new MySqlConnection("server=10.10.1.72;user id=root;database=crb_checklist");
+                MySqlConnection mycon = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=crb_checklist"));
                 MySqlCommand mycmd = new MySqlCommand(" insert into BIPAP_Operation ( `Applicant_Name`,`Employee_No`,`Department`,`Designation`,`Ques1`,`Ques2`,`Ques3`,`Ques4`,`Ques5`,`Ques6`,`Ques7`,`Ques8`,`Ques9`,`Ques10`,`Registered_By`,`Registered_Time` ) values ( @Applicant_Name, @Employee_No, @Department, @Designation, @Ques1, @Ques2, @Ques3, @Ques4, @Ques5, @Ques6, @Ques7, @Ques8, @Ques9, @Ques10, @Registered_By, (Select current_timestamp())) ", mycon);
                 AddChecklistParameters(mycmd, q, q.Ques1, q.Ques2, q.Ques3, q.Ques4, q.Ques5, q.Ques6, q.Ques7, q.Ques8, q.Ques9, q.Ques10);
                 mycmd.CommandType = CommandType.Text;
@@ -401,7 +401,7 @@ namespace EVVOTEC.Controllers
 
             try
             {
-                MySqlConnection mycon = new MySqlConnection("server=10.10.1.72;user id=root;database=crb_checklist");
+                MySqlConnection mycon = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=crb_checklist"));
                 MySqlCommand mycmd = new MySqlCommand(" insert into Hygienic_Hand_Washing ( `Applicant_Name`,`Employee_No`,`Department`,`Designation`,`Ques1`,`Ques2`,`Ques3`,`Ques4`,`Ques5`,`Ques6`,`Ques7`,`Ques8`,`Ques9`,`Ques10`,`Ques11`,`Ques12`,`Ques13`,`Ques14`,`Registered_By`,`Registered_Time` ) values ( @Applicant_Name, @Employee_No, @Department, @Designation, @Ques1, @Ques2, @Ques3, @Ques4, @Ques5, @Ques6, @Ques7, @Ques8, @Ques9, @Ques10, @Ques11, @Ques12, @Ques13, @Ques14, @Registered_By, (Select current_timestamp())) ", mycon);
                 AddChecklistParameters(mycmd, q, q.Ques1, q.Ques2, q.Ques3, q.Ques4, q.Ques5, q.Ques6, q.Ques7, q.Ques8, q.Ques9, q.Ques10, q.Ques11, q.Ques12, q.Ques13, q.Ques14);
                 mycmd.CommandType = CommandType.Text;
@@ -439,7 +439,7 @@ namespace EVVOTEC.Controllers
 
             try
             {
-                MySqlConnection mycon = new MySqlConnection("server=10.10.1.72;user id=root;database=crb_checklist");
+                MySqlConnection mycon = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=crb_checklist"));
                 MySqlCommand mycmd = new MySqlCommand(" insert into PPE ( `Applicant_Name`,`Employee_No`,`Department`,`Designation`,`Ques1`,`Ques2`,`Ques3`,`Ques4`,`Ques5`,`Ques6`,`Ques7`,`Ques8`,`Ques9`,`Ques10`,`Ques11`,`Ques12`,`Ques13`,`Ques14`,`Ques15`,`Ques16`,`Registered_By`,`Registered_Time` ) values ( @Applicant_Name, @Employee_No, @Department, @Designation, @Ques1, @Ques2, @Ques3, @Ques4, @Ques5, @Ques6, @Ques7, @Ques8, @Ques9, @Ques10, @Ques11, @Ques12, @Ques13, @Ques14, @Ques15, @Ques16, @Registered_By, (Select current_timestamp())) ", mycon);
                 AddChecklistParameters(mycmd, q, q.Ques1, q.Ques2, q.Ques3, q.Ques4, q.Ques5, q.Ques6, q.Ques7, q.Ques8, q.Ques9, q.Ques10, q.Ques11, q.Ques12, q.Ques13, q.Ques14, q.Ques15, q.Ques16);
                 mycmd.CommandType = CommandType.Text;

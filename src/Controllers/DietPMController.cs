@@ -509,7 +509,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Room_Information(FoodModel q)
         {
             List<FoodModel> vList = new List<FoodModel>();
-            MySqlConnection Conn = new MySqlConnection("server=203.0.113.10;user id=his_reader;password=<password>;database=HIS");
+            MySqlConnection Conn = new MySqlConnection(CommonClass.getconnection("server=203.0.113.10;user id=his_reader;password=<password>;database=HIS"));
             try
             {
                 Conn.Open();
@@ -542,7 +542,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Ward_Information(FoodModel q)
         {
             List<FoodModel> vList = new List<FoodModel>();
-            MySqlConnection Conn = new MySqlConnection("server=203.0.113.10;user id=his_reader;password=<password>;database=HIS");
+            MySqlConnection Conn = new MySqlConnection(CommonClass.getconnection("server=203.0.113.10;user id=his_reader;password=<password>;database=HIS"));
             try
             {
                 Conn.Open();

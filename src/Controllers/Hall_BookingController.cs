@@ -1,3 +1,4 @@
+using OnlineModel;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,7 +22,7 @@ namespace EVVOTEC.Controllers
         public List<OnlineModel.HallBookingModel> Get_Event_Type(OnlineModel.HallBookingModel q)
         {
             List<OnlineModel.HallBookingModel> details = new List<OnlineModel.HallBookingModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=hall_booking");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=hall_booking"));
             try
             {
                 conn.Open();
@@ -52,7 +53,7 @@ namespace EVVOTEC.Controllers
         public List<OnlineModel.HallBookingModel> Get_Hall_Name(OnlineModel.HallBookingModel q)
         {
             List<OnlineModel.HallBookingModel> details = new List<OnlineModel.HallBookingModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=hall_booking");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=hall_booking"));
             try
             {
                 conn.Open();
@@ -83,7 +84,7 @@ namespace EVVOTEC.Controllers
         public List<OnlineModel.HallBookingModel> Get_Hall_Name_PELMELIX(OnlineModel.HallBookingModel q)
         {
             List<OnlineModel.HallBookingModel> details = new List<OnlineModel.HallBookingModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=hall_booking");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=hall_booking"));
             try
             {
                 conn.Open();
@@ -116,7 +117,7 @@ namespace EVVOTEC.Controllers
             OnlineModel.HallBookingModel details = new OnlineModel.HallBookingModel();
             try
             {
-                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=hall_booking");
+                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=hall_booking"));
                 MySql.Data.MySqlClient.MySqlCommand comdss = new MySql.Data.MySqlClient.MySqlCommand("WITH RECURSIVE t as ( select @From_Date as dt " +
                                                                                                      " UNION " +
                                                                                                      " SELECT DATE_ADD(t.dt, INTERVAL 1 DAY) FROM t WHERE DATE_ADD(t.dt, INTERVAL 1 DAY) <= @To_Date" +
@@ -170,7 +171,7 @@ namespace EVVOTEC.Controllers
             OnlineModel.HallBookingModel details = new OnlineModel.HallBookingModel();
             try
             {
-                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=hall_booking");
+                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=hall_booking"));
 
 
                 MySql.Data.MySqlClient.MySqlCommand comdss = new MySql.Data.MySqlClient.MySqlCommand("WITH RECURSIVE t as ( select @From_Date as dt " +
@@ -226,7 +227,7 @@ namespace EVVOTEC.Controllers
         public List<OnlineModel.HallBookingModel> Get_Hall_Booking_Details(OnlineModel.HallBookingModel q)
         {
             List<OnlineModel.HallBookingModel> details = new List<OnlineModel.HallBookingModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=hall_booking");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=hall_booking"));
             try
             {
                 conn.Open();
@@ -276,7 +277,7 @@ namespace EVVOTEC.Controllers
         public List<OnlineModel.HallBookingModel> Get_Hall_Booking_Details_PELMELIX(OnlineModel.HallBookingModel q)
         {
             List<OnlineModel.HallBookingModel> details = new List<OnlineModel.HallBookingModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=hall_booking");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=hall_booking"));
             try
             {
                 conn.Open();
@@ -326,7 +327,7 @@ namespace EVVOTEC.Controllers
         public List<OnlineModel.HallBookingModel> Get_Hall_Booking_Details_for_Admin(OnlineModel.HallBookingModel q)
         {
             List<OnlineModel.HallBookingModel> details = new List<OnlineModel.HallBookingModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=hall_booking");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=hall_booking"));
             try
             {
                 conn.Open();
@@ -377,7 +378,7 @@ namespace EVVOTEC.Controllers
         public List<OnlineModel.HallBookingModel> Get_Hall_Booking_Details_for_Admin_PELMELIX(OnlineModel.HallBookingModel q)
         {
             List<OnlineModel.HallBookingModel> details = new List<OnlineModel.HallBookingModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=hall_booking");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=hall_booking"));
             try
             {
                 conn.Open();
@@ -428,7 +429,7 @@ namespace EVVOTEC.Controllers
         public List<OnlineModel.HallBookingModel> Get_Hall_Booking_Details_By_ID(OnlineModel.HallBookingModel q)
         {
             List<OnlineModel.HallBookingModel> details = new List<OnlineModel.HallBookingModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=hall_booking");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=hall_booking"));
             try
             {
                 conn.Open();
@@ -478,7 +479,7 @@ namespace EVVOTEC.Controllers
         public List<OnlineModel.HallBookingModel> Get_Hall_Booking_Details_for_Calendar_View(OnlineModel.HallBookingModel q)
         {
             List<OnlineModel.HallBookingModel> details = new List<OnlineModel.HallBookingModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=hall_booking");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=hall_booking"));
             try
             {
                 conn.Open();
@@ -553,7 +554,7 @@ namespace EVVOTEC.Controllers
         public List<OnlineModel.HallBookingModel> Get_Hall_Booking_Details_for_Calendar_View_PELMELIX(OnlineModel.HallBookingModel q)
         {
             List<OnlineModel.HallBookingModel> details = new List<OnlineModel.HallBookingModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=hall_booking");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=hall_booking"));
             try
             {
                 conn.Open();
@@ -629,7 +630,7 @@ namespace EVVOTEC.Controllers
         public OnlineModel.HallBookingModel LoginCheck(OnlineModel.HallBookingModel job)
         {
             MySql.Data.MySqlClient.MySqlDataReader SDR;
-            MySql.Data.MySqlClient.MySqlConnection SDC = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySql.Data.MySqlClient.MySqlConnection SDC = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             MySql.Data.MySqlClient.MySqlCommand SCMD = new MySql.Data.MySqlClient.MySqlCommand();
             SCMD = new MySql.Data.MySqlClient.MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and Hall_Booking='1' and Blocked='0'", SDC);
             SCMD.Parameters.AddWithValue("@UserName", SqlValue(job.UserName));
@@ -677,7 +678,7 @@ namespace EVVOTEC.Controllers
         public OnlineModel.HallBookingModel LoginCheck_PELMELIX(OnlineModel.HallBookingModel job)
         {
             MySql.Data.MySqlClient.MySqlDataReader SDR;
-            MySql.Data.MySqlClient.MySqlConnection SDC = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySql.Data.MySqlClient.MySqlConnection SDC = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             MySql.Data.MySqlClient.MySqlCommand SCMD = new MySql.Data.MySqlClient.MySqlCommand();
             SCMD = new MySql.Data.MySqlClient.MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and hall_booking_PELMELIX='1' and Blocked='0'", SDC);
             SCMD.Parameters.AddWithValue("@UserName", SqlValue(job.UserName));
@@ -725,7 +726,7 @@ namespace EVVOTEC.Controllers
         public OnlineModel.HallBookingModel LoginCheck_Training_Returns(OnlineModel.HallBookingModel job)
         {
             MySql.Data.MySqlClient.MySqlDataReader SDR;
-            MySql.Data.MySqlClient.MySqlConnection SDC = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySql.Data.MySqlClient.MySqlConnection SDC = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             MySql.Data.MySqlClient.MySqlCommand SCMD = new MySql.Data.MySqlClient.MySqlCommand();
             SCMD = new MySql.Data.MySqlClient.MySqlCommand("Select domain_name from userdetails_complaint where username=@UserName", SDC);
             SCMD.Parameters.AddWithValue("@UserName", SqlValue(job.UserName));
@@ -803,7 +804,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
                 MySql.Data.MySqlClient.MySqlCommand comd = new MySql.Data.MySqlClient.MySqlCommand("Update userdetails_complaint set Password=@NewPassword where username=@UserName and Hall_Booking='1'", conn);
                 comd.Parameters.AddWithValue("@NewPassword", SqlValue(lic.NewPassword));
                 comd.Parameters.AddWithValue("@UserName", SqlValue(lic.UserName));
@@ -830,7 +831,7 @@ namespace EVVOTEC.Controllers
         public List<OnlineModel.HallBookingModel> Get_Department_List_for_Requirements()
         {
             List<OnlineModel.HallBookingModel> details = new List<OnlineModel.HallBookingModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=hall_booking");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=hall_booking"));
             try
             {
                 conn.Open();
@@ -860,7 +861,7 @@ namespace EVVOTEC.Controllers
         public List<OnlineModel.HallBookingModel> Get_Department_List_for_Requirements_PELMELIX()
         {
             List<OnlineModel.HallBookingModel> details = new List<OnlineModel.HallBookingModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=hall_booking");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=hall_booking"));
             try
             {
                 conn.Open();
@@ -890,7 +891,7 @@ namespace EVVOTEC.Controllers
         public List<OnlineModel.HallBookingModel> Get_Item_wise_List_for_Requirements(OnlineModel.HallBookingModel q)
         {
             List<OnlineModel.HallBookingModel> details = new List<OnlineModel.HallBookingModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=hall_booking");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=hall_booking"));
             try
             {
                 conn.Open();
@@ -921,7 +922,7 @@ namespace EVVOTEC.Controllers
         public List<OnlineModel.HallBookingModel> Get_Item_wise_List_for_Requirements_PELMELIX(OnlineModel.HallBookingModel q)
         {
             List<OnlineModel.HallBookingModel> details = new List<OnlineModel.HallBookingModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=hall_booking");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=hall_booking"));
             try
             {
                 conn.Open();
@@ -956,7 +957,7 @@ namespace EVVOTEC.Controllers
             {
                 foreach (OnlineModel.HallBookingModel q in que)
                 {
-                    MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=hall_booking");
+                    MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=hall_booking"));
                     MySql.Data.MySqlClient.MySqlCommand comd = new MySql.Data.MySqlClient.MySqlCommand("Insert into general_requirements_Details (Booking_ID,Department,Details,Qty) values (" +
                                                                                                         "@HallID,@Department,@Detail,@Count)", conn);
                     comd.Parameters.AddWithValue("@HallID", SqlValue(q.HallID));
@@ -992,7 +993,7 @@ namespace EVVOTEC.Controllers
             {
                 foreach (OnlineModel.HallBookingModel q in que)
                 {
-                    MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=hall_booking");
+                    MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=hall_booking"));
                     MySql.Data.MySqlClient.MySqlCommand comd = new MySql.Data.MySqlClient.MySqlCommand("Insert into general_requirements_details_pelmelix (Booking_ID,Department,Details,Qty) values (" +
                                                                                                         "@HallID,@Department,@Detail,@Count)", conn);
                     comd.Parameters.AddWithValue("@HallID", SqlValue(q.HallID));
@@ -1025,7 +1026,7 @@ namespace EVVOTEC.Controllers
         public List<OnlineModel.HallBookingModel> Get_Requirements_List(OnlineModel.HallBookingModel q)
         {
             List<OnlineModel.HallBookingModel> details = new List<OnlineModel.HallBookingModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=hall_booking");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=hall_booking"));
             try
             {
                 conn.Open();
@@ -1063,7 +1064,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=hall_booking");
+                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=hall_booking"));
                 MySql.Data.MySqlClient.MySqlCommand comd;
                 if (q.HallName == "Hall 1")
                 {
@@ -1359,7 +1360,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=hall_booking");
+                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=hall_booking"));
                 MySql.Data.MySqlClient.MySqlCommand comd;
                 if (q.HallName == "Tumor Board Room")
                 {
@@ -1447,7 +1448,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=hall_booking");
+                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=hall_booking"));
                 MySql.Data.MySqlClient.MySqlCommand comd = new MySql.Data.MySqlClient.MySqlCommand("Update hall_booking_details set isApproved='1' where id=@id", conn);
                 comd.Parameters.AddWithValue("@id", SqlValue(lic.id));
                 comd.CommandType = System.Data.CommandType.Text;
@@ -1468,7 +1469,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=hall_booking");
+                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=hall_booking"));
                 MySql.Data.MySqlClient.MySqlCommand comd = new MySql.Data.MySqlClient.MySqlCommand("Update hall_booking_details_pelmelix set isApproved='1',ApprovedBy=@EmpNo,ApprovedDate=(Select current_timestamp()) where id=@id", conn);
                 comd.Parameters.AddWithValue("@EmpNo", SqlValue(lic.EmpNo));
                 comd.Parameters.AddWithValue("@id", SqlValue(lic.id));
@@ -1491,7 +1492,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=hall_booking");
+                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=hall_booking"));
                 MySql.Data.MySqlClient.MySqlCommand comd = new MySql.Data.MySqlClient.MySqlCommand("Update hall_booking_details set isApproved='-1' where id=@id", conn);
                 comd.Parameters.AddWithValue("@id", SqlValue(lic.id));
                 comd.CommandType = System.Data.CommandType.Text;
@@ -1512,7 +1513,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=hall_booking");
+                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=hall_booking"));
                 MySql.Data.MySqlClient.MySqlCommand comd = new MySql.Data.MySqlClient.MySqlCommand("Update hall_booking_details_pelmelix set isApproved='-1',CancellationBy=@EmpNo,CancellationTime=(Select current_timestamp()) where id=@id", conn);
                 comd.Parameters.AddWithValue("@EmpNo", SqlValue(lic.EmpNo));
                 comd.Parameters.AddWithValue("@id", SqlValue(lic.id));
@@ -1535,7 +1536,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=hall_booking");
+                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=hall_booking"));
                 MySql.Data.MySqlClient.MySqlCommand comd = new MySql.Data.MySqlClient.MySqlCommand("Update hall_booking_details set IsImportant='1' where id=@id", conn);
                 comd.Parameters.AddWithValue("@id", SqlValue(lic.id));
                 comd.CommandType = System.Data.CommandType.Text;
@@ -1556,7 +1557,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=hall_booking");
+                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=hall_booking"));
                 MySql.Data.MySqlClient.MySqlCommand comd = new MySql.Data.MySqlClient.MySqlCommand("Update hall_booking_details_pelmelix set IsImportant='1' where id=@id", conn);
                 comd.Parameters.AddWithValue("@id", SqlValue(lic.id));
                 comd.CommandType = System.Data.CommandType.Text;
@@ -1578,7 +1579,7 @@ namespace EVVOTEC.Controllers
         public List<OnlineModel.HallBookingModel> Get_Mail_List_for_Mail_Send(OnlineModel.HallBookingModel q)
         {
             List<OnlineModel.HallBookingModel> details = new List<OnlineModel.HallBookingModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=hall_booking");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=hall_booking"));
             try
             {
                 conn.Open();
@@ -1608,7 +1609,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=hall_booking");
+                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=hall_booking"));
                 string To_Mail_ID = q.To_Mail_ID;
                 string CC_Mail_ID = q.CC_Mail_ID;
                 string BCC_Mail_ID = "bcc.archive@hospital.example";
@@ -1647,7 +1648,7 @@ namespace EVVOTEC.Controllers
         public OnlineModel.HallBookingModel LoginCheck_for_Payable_Report(OnlineModel.HallBookingModel job)
         {
             MySql.Data.MySqlClient.MySqlDataReader SDR;
-            MySql.Data.MySqlClient.MySqlConnection SDC = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySql.Data.MySqlClient.MySqlConnection SDC = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             MySql.Data.MySqlClient.MySqlCommand SCMD = new MySql.Data.MySqlClient.MySqlCommand();
             SCMD = new MySql.Data.MySqlClient.MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and Payable_Report_Intimation='1' and Blocked='0'", SDC);
             SCMD.Parameters.AddWithValue("@UserName", SqlValue(job.UserName));
@@ -1694,7 +1695,7 @@ namespace EVVOTEC.Controllers
         public List<OnlineModel.HallBookingModel> Get_Service_Name_Details_Quametro(OnlineModel.HallBookingModel q)
         {
             List<OnlineModel.HallBookingModel> details = new List<OnlineModel.HallBookingModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 conn.Open();
@@ -1724,7 +1725,7 @@ namespace EVVOTEC.Controllers
         public List<OnlineModel.HallBookingModel> Get_Service_Name_Details_Quametro_New(OnlineModel.HallBookingModel q)
         {
             List<OnlineModel.HallBookingModel> details = new List<OnlineModel.HallBookingModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 conn.Open();
@@ -1757,7 +1758,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 MySql.Data.MySqlClient.MySqlCommand comd = new MySql.Data.MySqlClient.MySqlCommand("insert into medication_chart_review_checklist(UHID,Auditor_Name,No_of_Medications,Date_of_Audit,Location," +
                                                                                                     "Drug_Name_Description,Prescribing_Error,Transcription_Error,Dispensing_Error,Administration_Error,Other_Administration_Error,Did_the_error_reach_the_patient,Outcome_of_the_Event,Possible_Causes_Contributing_Factors,Other_Possible_Causes_Contributing_Factors," +
                                                                                                     "Interventions,Other_Interventions,Monitoring_Errors,Created_By,Created_Time) values (@UHID,@Auditor_Name,@No_of_Medications,@Date_of_Audit,@Location," +
@@ -1799,7 +1800,7 @@ namespace EVVOTEC.Controllers
         public List<OnlineModel.HallBookingModel> Get_MERP_Dashboard_Details(OnlineModel.HallBookingModel q)
         {
             List<OnlineModel.HallBookingModel> details = new List<OnlineModel.HallBookingModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 conn.Open();
@@ -1852,7 +1853,7 @@ namespace EVVOTEC.Controllers
         public List<OnlineModel.HallBookingModel> Get_Quametro_OP_Details(OnlineModel.HallBookingModel q)
         {
             List<OnlineModel.HallBookingModel> details = new List<OnlineModel.HallBookingModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 conn.Open();
@@ -1884,7 +1885,7 @@ namespace EVVOTEC.Controllers
         public List<OnlineModel.HallBookingModel> Get_Quametro_IP_Details(OnlineModel.HallBookingModel q)
         {
             List<OnlineModel.HallBookingModel> details = new List<OnlineModel.HallBookingModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 conn.Open();
@@ -1929,7 +1930,7 @@ namespace EVVOTEC.Controllers
         public List<OnlineModel.HallBookingModel> Get_Registration_Details_Quametro(OnlineModel.HallBookingModel q)
         {
             List<OnlineModel.HallBookingModel> details = new List<OnlineModel.HallBookingModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 conn.Open();
@@ -1972,7 +1973,7 @@ namespace EVVOTEC.Controllers
         public List<OnlineModel.HallBookingModel> Get_Registration_Details_Quametro_Old_UHID(OnlineModel.HallBookingModel q)
         {
             List<OnlineModel.HallBookingModel> details = new List<OnlineModel.HallBookingModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 conn.Open();
@@ -2015,7 +2016,7 @@ namespace EVVOTEC.Controllers
         public List<OnlineModel.HallBookingModel> Get_Registration_Details_from_Kranium(OnlineModel.HallBookingModel q)
         {
             List<OnlineModel.HallBookingModel> details = new List<OnlineModel.HallBookingModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=172.16.16.73;user id=his_reader;database=his;password=<DB_PASSWORD>;Convert Zero Datetime=True");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=his_reader;database=his;password=<DB_PASSWORD>;Convert Zero Datetime=True"));
             try
             {
                 conn.Open();
@@ -2056,7 +2057,7 @@ namespace EVVOTEC.Controllers
         public List<OnlineModel.HallBookingModel> Get_Quametro_Pharmacy_Details(OnlineModel.HallBookingModel q)
         {
             List<OnlineModel.HallBookingModel> details = new List<OnlineModel.HallBookingModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 conn.Open();
@@ -2090,7 +2091,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 MySql.Data.MySqlClient.MySqlCommand comd = new MySql.Data.MySqlClient.MySqlCommand("insert into Pharmacy_Out_Patient_Prescription_Checklist(Auditor_By,Location,Patient_Name,UHID,Age,Gender,Body_Weight,Date,Department," +
                                                                                                     "Dignosis,Brand_Name,Generic_Name,Capital_Letters,Dose,Dosage_Instruction,Duration,Time_of_Administration,Doctor_Name,Doctor_Sign,Doctor_Registration_Number,Created_By,Created_Time) values " +
                                                                                                     "(@Auditor_By,@Location,@Patient_Name,@UHID,@Age,@Gender,@Body_Weight,@Date,@Department," +
@@ -2134,7 +2135,7 @@ namespace EVVOTEC.Controllers
         public List<OnlineModel.HallBookingModel> Get_POPP_Dashboard_Details(OnlineModel.HallBookingModel q)
         {
             List<OnlineModel.HallBookingModel> details = new List<OnlineModel.HallBookingModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 conn.Open();
@@ -2189,7 +2190,7 @@ namespace EVVOTEC.Controllers
         public List<OnlineModel.HallBookingModel> Get_VALRALIN_OP_Details(OnlineModel.HallBookingModel q)
         {
             List<OnlineModel.HallBookingModel> details = new List<OnlineModel.HallBookingModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 conn.Open();
@@ -2223,7 +2224,7 @@ namespace EVVOTEC.Controllers
         public List<OnlineModel.HallBookingModel> Get_Registration_Details_Vizag(OnlineModel.HallBookingModel q)
         {
             List<OnlineModel.HallBookingModel> details = new List<OnlineModel.HallBookingModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 conn.Open();

@@ -16,7 +16,7 @@ namespace EVVOTEC.Controllers
         [ActionName("CurrentMonth")]
         public LicenseModel LoginCheck(LicenseModel job)
         {
-            MySqlConnection connection = new MySqlConnection("server=10.10.1.16;user id=root;database=helpdesk");
+            MySqlConnection connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk"));
             MySqlCommand cmd = new MySqlCommand();
             cmd = new MySqlCommand("Select Count(*) from userdetails_helpdesk where Username=@UserName and Password=@Password and Blocked='0'", connection);
             cmd.Parameters.AddWithValue("@UserName", "" + job.UserName);
@@ -63,7 +63,7 @@ namespace EVVOTEC.Controllers
         [ActionName("CurrentMonth")]
         public LicenseModel Get_User_Name(LicenseModel job)
         {
-            MySqlConnection connection = new MySqlConnection("server=10.10.1.16;user id=root;database=helpdesk");
+            MySqlConnection connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk"));
             try
             {
                 connection.Open();
@@ -91,7 +91,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 MySqlConnection connection = new MySqlConnection
-                       ("server=10.10.1.16;user id=root;database=helpdesk");
+                       (CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk"));
                 MySqlCommand cmd = new MySqlCommand("insert into extensionnos(Floor,Name,ExtnNos,Area,blocked,ModifiedBy,ModifiedTime) values(@Floor,@Name,@ExtnNos,@Area,'0',@ModifiedBy,NOW())", connection);
                 cmd.Parameters.AddWithValue("@Floor", "" + q.Floor);
                 cmd.Parameters.AddWithValue("@Name", "" + q.Name);
@@ -116,7 +116,7 @@ namespace EVVOTEC.Controllers
         [ActionName("CurrentMonth")]
         public HelpDeskModel Get_Particular_ExtNo(HelpDeskModel job)
         {
-            MySqlConnection connection = new MySqlConnection("server=10.10.1.16;user id=root;database=helpdesk");
+            MySqlConnection connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk"));
             MySqlCommand cmd = new MySqlCommand();
             try
             {
@@ -148,7 +148,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 MySqlConnection connection = new MySqlConnection
-             ("server=10.10.1.16;user id=root;database=helpdesk");
+             (CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk"));
                 MySqlCommand cmd = new MySqlCommand("Select Count(*) from userdetails_helpdesk where Username=@UserName and Password=@Password", connection);
                 cmd.Parameters.AddWithValue("@UserName", "" + q.UserName);
                 cmd.Parameters.AddWithValue("@Password", "" + q.Password);
@@ -194,7 +194,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 MySqlConnection connection = new MySqlConnection
-             ("server=10.10.1.16;user id=root;database=helpdesk");
+             (CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk"));
                 MySqlCommand cmd = new MySqlCommand("Select Count(*) from userdetails_helpdesk where Username=@UserName and Password=@Password", connection);
                 cmd.Parameters.AddWithValue("@UserName", "" + q.UserName);
                 cmd.Parameters.AddWithValue("@Password", "" + q.Password);
@@ -237,7 +237,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 MySqlConnection connection = new MySqlConnection
-                       ("server=10.10.1.16;user id=root;database=helpdesk");
+                       (CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk"));
                 MySqlCommand cmd = new MySqlCommand("insert into cugnos(Function,Department,Floor,CUGNumbers,blocked,ModifiedBy,ModifiedTime) values(@Function,@Department,@Floor,@CUGNo,'0',@ModifiedBy,NOW())", connection);
                 cmd.Parameters.AddWithValue("@Function", "" + q.Function);
                 cmd.Parameters.AddWithValue("@Department", "" + q.Department);
@@ -265,7 +265,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 MySqlConnection connection = new MySqlConnection
-             ("server=10.10.1.16;user id=root;database=helpdesk");
+             (CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk"));
                 MySqlCommand cmd = new MySqlCommand("Select Count(*) from userdetails_helpdesk where Username=@UserName and Password=@Password", connection);
                 cmd.Parameters.AddWithValue("@UserName", "" + q.UserName);
                 cmd.Parameters.AddWithValue("@Password", "" + q.Password);
@@ -302,7 +302,7 @@ namespace EVVOTEC.Controllers
         [ActionName("CurrentMonth")]
         public HelpDeskModel Get_Particular_CUGNo(HelpDeskModel job)
         {
-            MySqlConnection connection = new MySqlConnection("server=10.10.1.16;user id=root;database=helpdesk");
+            MySqlConnection connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk"));
             MySqlCommand cmd = new MySqlCommand();
             try
             {
@@ -334,7 +334,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 MySqlConnection connection = new MySqlConnection
-             ("server=10.10.1.16;user id=root;database=helpdesk");
+             (CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk"));
                 MySqlCommand cmd = new MySqlCommand("Select Count(*) from userdetails_helpdesk where Username=@UserName and Password=@Password", connection);
                 cmd.Parameters.AddWithValue("@UserName", "" + q.UserName);
                 cmd.Parameters.AddWithValue("@Password", "" + q.Password);
@@ -382,7 +382,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 MySqlConnection connection = new MySqlConnection
-                       ("server=10.10.1.16;user id=root;database=helpdesk");
+                       (CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk"));
                 MySqlCommand cmd = new MySqlCommand("insert into shortcode(Designation,Department,MobileNo,ShortCode,blocked,ModifiedBy,ModifiedTime) values(@Designation,@Department,@MobileNo,@ShortCode,'0',@ModifiedBy,NOW())", connection);
                 cmd.Parameters.AddWithValue("@Designation", "" + q.Designation);
                 cmd.Parameters.AddWithValue("@Department", "" + q.Department);
@@ -410,7 +410,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 MySqlConnection connection = new MySqlConnection
-             ("server=10.10.1.16;user id=root;database=helpdesk");
+             (CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk"));
                 MySqlCommand cmd = new MySqlCommand("Select Count(*) from userdetails_helpdesk where Username=@UserName and Password=@Password", connection);
                 cmd.Parameters.AddWithValue("@UserName", "" + q.UserName);
                 cmd.Parameters.AddWithValue("@Password", "" + q.Password);
@@ -447,7 +447,7 @@ namespace EVVOTEC.Controllers
         [ActionName("CurrentMonth")]
         public HelpDeskModel Get_Particular_ShortCode(HelpDeskModel job)
         {
-            MySqlConnection connection = new MySqlConnection("server=10.10.1.16;user id=root;database=helpdesk");
+            MySqlConnection connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk"));
             MySqlCommand cmd = new MySqlCommand();
             try
             {
@@ -478,7 +478,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 MySqlConnection connection = new MySqlConnection
-             ("server=10.10.1.16;user id=root;database=helpdesk");
+             (CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk"));
                 MySqlCommand cmd = new MySqlCommand("Select Count(*) from userdetails_helpdesk where Username=@UserName and Password=@Password", connection);
                 cmd.Parameters.AddWithValue("@UserName", "" + q.UserName);
                 cmd.Parameters.AddWithValue("@Password", "" + q.Password);
@@ -525,7 +525,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 MySqlConnection connection = new MySqlConnection
-                       ("server=10.10.1.16;user id=root;database=helpdesk");
+                       (CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk"));
                 
                 MySqlCommand cmd = new MySqlCommand("Update userdetails_helpdesk set Password=@NewPassword where username=@UserName", connection);
                 cmd.Parameters.AddWithValue("@NewPassword", "" + lic.NewPassword);

@@ -19,7 +19,7 @@ namespace EVVOTEC.Controllers
         {
             List<IPReviewModel> list = new List<IPReviewModel>();
 
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 
             try
             {
@@ -99,7 +99,7 @@ namespace EVVOTEC.Controllers
         {
             List<IPReviewModel> list = new List<IPReviewModel>();
 
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 
             try
             {
@@ -177,7 +177,7 @@ namespace EVVOTEC.Controllers
         {
             List<IPReviewModel> list = new List<IPReviewModel>();
 
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 
             try
             {
@@ -252,7 +252,7 @@ namespace EVVOTEC.Controllers
         {
             List<IPReviewModel> list = new List<IPReviewModel>();
 
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 
             try
             {
@@ -288,7 +288,7 @@ namespace EVVOTEC.Controllers
         {
             List<IPReviewModel> list = new List<IPReviewModel>();
 
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 
             try
             {
@@ -346,7 +346,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn1 = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection conn1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 
                 MySqlCommand comm;
                 comm = new MySqlCommand("SELECT DAYNAME(@Review_Date) AS DAY", conn1);
@@ -368,7 +368,7 @@ namespace EVVOTEC.Controllers
 
                 if (q.Review_Day != "Sunday")
                 {
-                    MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                    MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 
                     MySqlCommand myCommand = new MySqlCommand("Update discharge_list_for_ip_review Set `REVIEW DATE`=@Review_Date,`ENTERED BY`=@Entered_By,Remarks=@Remarks,Status='1',`ENTERED DATE`=(Select current_timestamp()) where `ENCOUNTER NO`=@EncounterNo", conn);
                     myCommand.Parameters.AddWithValue("@Review_Date", q.Review_Date ?? "");
@@ -395,7 +395,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn1 = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection conn1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 
                 MySqlCommand comm;
                 comm = new MySqlCommand("SELECT DAYNAME(@Review_Date) AS DAY", conn1);
@@ -417,7 +417,7 @@ namespace EVVOTEC.Controllers
 
                 if (q.Review_Day != "Sunday")
                 {
-                    MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                    MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 
                     MySqlCommand myCommand = new MySqlCommand("Update discharge_list_for_ip_review_valralin_quametro Set `REVIEW DATE`=@Review_Date,`ENTERED BY`=@Entered_By,Status='1',`ENTERED DATE`=(Select current_timestamp()) where `ENCOUNTER NO`=@EncounterNo", conn);
                     myCommand.Parameters.AddWithValue("@Review_Date", q.Review_Date ?? "");
@@ -443,7 +443,7 @@ namespace EVVOTEC.Controllers
         public IPReviewModel LoginCheck(IPReviewModel job)
         {
             MySqlDataReader reader2;
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             MySqlCommand myCommand = new MySqlCommand();
 
             myCommand = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and IP_Review='1' and Blocked='0'", conn);
@@ -505,7 +505,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 
-                    MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                    MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 
                     MySqlCommand myCommand = new MySqlCommand("Update discharge_list_for_ip_review Set `1st_Review_Remarks`=@First_Review_Remarks,`2nd_Review_Remarks`=@Second_Review_Remarks,`UPDATEDBY`=@UpdatedBy,Final_Status=@Final_Status,Appointment_Date=@Appointment_Date,Doctor=@Doctor,DepartmentName=@Department,SlotTime=@Slot_Time,First_Review_Comments=@First_Review_Comments,Status='2',`UPDATEDTIME`=(Select current_timestamp()) where `ENCOUNTER NO`=@EncounterNo", conn);
                     myCommand.Parameters.AddWithValue("@First_Review_Remarks", q.First_Review_Remarks ?? "");
@@ -538,7 +538,7 @@ namespace EVVOTEC.Controllers
             try
             {
 
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 
                 MySqlCommand myCommand = new MySqlCommand("Update discharge_list_for_ip_review_valralin_quametro Set `1st_Review_Remarks`=@First_Review_Remarks,`2nd_Review_Remarks`=@Second_Review_Remarks,`UPDATEDBY`=@UpdatedBy,Final_Status=@Final_Status,Appointment_Date=@Appointment_Date,Doctor=@Doctor,DepartmentName=@Department,SlotTime=@Slot_Time,First_Review_Comments=@First_Review_Comments,Status='2',`UPDATEDTIME`=(Select current_timestamp()) where `ENCOUNTER NO`=@EncounterNo", conn);
                 myCommand.Parameters.AddWithValue("@First_Review_Remarks", q.First_Review_Remarks ?? "");
@@ -571,7 +571,7 @@ namespace EVVOTEC.Controllers
             try
             {
 
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 
                 MySqlCommand myCommand = new MySqlCommand("Update discharge_list_for_ip_review Set `2nd_Review_Remarks`=@Second_Review_Remarks,`UPDATEDBY`=@UpdatedBy,Final_Status=@Final_Status,Appointment_Date=@Appointment_Date,Doctor=@Doctor,DepartmentName=@Department,SlotTime=@Slot_Time,Second_Review_Comments=@Second_Review_Comments,Status='3',`UPDATEDTIME`=(Select current_timestamp()) where `ENCOUNTER NO`=@EncounterNo", conn);
                 myCommand.Parameters.AddWithValue("@Second_Review_Remarks", q.Second_Review_Remarks ?? "");
@@ -603,7 +603,7 @@ namespace EVVOTEC.Controllers
             try
             {
 
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 
                 MySqlCommand myCommand = new MySqlCommand("Update discharge_list_for_ip_review_valralin_quametro Set `2nd_Review_Remarks`=@Second_Review_Remarks,`UPDATEDBY`=@UpdatedBy,Final_Status=@Final_Status,Appointment_Date=@Appointment_Date,Doctor=@Doctor,DepartmentName=@Department,SlotTime=@Slot_Time,Second_Review_Comments=@Second_Review_Comments,Status='3',`UPDATEDTIME`=(Select current_timestamp()) where `ENCOUNTER NO`=@EncounterNo", conn);
                 myCommand.Parameters.AddWithValue("@Second_Review_Remarks", q.Second_Review_Remarks ?? "");
@@ -636,7 +636,7 @@ namespace EVVOTEC.Controllers
         {
             List<IPReviewModel> list = new List<IPReviewModel>();
 
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 
             try
             {
@@ -709,7 +709,7 @@ namespace EVVOTEC.Controllers
         {
             List<IPReviewModel> list = new List<IPReviewModel>();
 
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 
             try
             {
@@ -746,7 +746,7 @@ namespace EVVOTEC.Controllers
         {
             List<IPReviewModel> list = new List<IPReviewModel>();
 
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 
             try
             {

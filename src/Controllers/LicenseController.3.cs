@@ -27,7 +27,7 @@ namespace EVVOTEC.Controllers
         {
             MySqlDataReader mdr;
             string cs1;
-            cs1 = @"server=10.10.1.72;user id=root;database=helpdesk_it";
+            cs1 = CommonClass.getconnection(@"server=10.10.1.72;user id=root;database=helpdesk_it");
             MySqlConnection con1 = new MySqlConnection(cs1);
             try
             {
@@ -56,7 +56,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 string cs1;
-                cs1 = @"server=10.10.1.72;user id=root;database=his_db";
+                cs1 = CommonClass.getconnection(@"server=10.10.1.72;user id=root;database=his_db");
                 MySqlConnection con1 = new MySqlConnection(cs1);
                 MySqlCommand command = new MySqlCommand("Update discharge_summary_details Set Status='1'," +
                 "Reviewed_By=@Reviewed_By," +
@@ -85,7 +85,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 string cs1;
-                cs1 = @"server=10.10.1.72;user id=root;database=his_db";
+                cs1 = CommonClass.getconnection(@"server=10.10.1.72;user id=root;database=his_db");
                 MySqlConnection con1 = new MySqlConnection(cs1);
                 MySqlCommand command = new MySqlCommand("Update discharge_summary_details Set Status='1'," +
                 "CP_Update_By=@CP_Update_By," +
@@ -112,7 +112,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 string cs1;
-                cs1 = @"server=10.10.1.72;user id=root;database=his_db";
+                cs1 = CommonClass.getconnection(@"server=10.10.1.72;user id=root;database=his_db");
                 MySqlConnection con1 = new MySqlConnection(cs1);
                 MySqlCommand command = new MySqlCommand("Update discharge_summary_details Set Status='2'," +
                 "Final_Updated_by=@Final_Updated_by," +
@@ -138,7 +138,7 @@ namespace EVVOTEC.Controllers
         {
             List<QMSModel> mList = new List<QMSModel>();
             string cs1;
-            cs1 = @"server=10.10.1.72;user id=root;database=his_db";
+            cs1 = CommonClass.getconnection(@"server=10.10.1.72;user id=root;database=his_db");
             MySqlConnection con1 = new MySqlConnection(cs1);
             try
             {
@@ -172,7 +172,7 @@ namespace EVVOTEC.Controllers
         {
             List<QMSModel> mList = new List<QMSModel>();
             string cs1;
-            cs1 = @"server=10.10.1.72;user id=root;database=his_db";
+            cs1 = CommonClass.getconnection(@"server=10.10.1.72;user id=root;database=his_db");
             MySqlConnection con1 = new MySqlConnection(cs1);
             try
             {
@@ -207,7 +207,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 string cs1;
-                cs1 = @"server=10.10.1.72;user id=root;database=his_db";
+                cs1 = CommonClass.getconnection(@"server=10.10.1.72;user id=root;database=his_db");
                 MySqlConnection con1 = new MySqlConnection(cs1);
                 MySqlCommand command = new MySqlCommand("insert into insurance_tracking_details " +
                 "(UHID,ENCOUNTERNO,PATIENT_NAME,GENDER,AGE,DOCTOR_NAME,SPECIALITY_DEPARTMENT,MOBILE_NUMBER,ATTENDER_NUMBER," +
@@ -259,7 +259,7 @@ namespace EVVOTEC.Controllers
         {
             List<QMSModel> mList = new List<QMSModel>();
             string cs1;
-            cs1 = @"server=10.10.1.72;user id=root;database=his_db";
+            cs1 = CommonClass.getconnection(@"server=10.10.1.72;user id=root;database=his_db");
             MySqlConnection con1 = new MySqlConnection(cs1);
             try
             {
@@ -314,7 +314,7 @@ namespace EVVOTEC.Controllers
         {
             List<QMSModel> mList = new List<QMSModel>();
             string cs1;
-            cs1 = @"server=10.10.1.72;user id=root;database=his_db";
+            cs1 = CommonClass.getconnection(@"server=10.10.1.72;user id=root;database=his_db");
             MySqlConnection con1 = new MySqlConnection(cs1);
             try
             {
@@ -371,7 +371,7 @@ namespace EVVOTEC.Controllers
         {
             MySqlDataReader mdr;
             string cs1;
-            cs1 = @"server=10.10.1.72;user id=root;database=helpdesk_it";
+            cs1 = CommonClass.getconnection(@"server=10.10.1.72;user id=root;database=helpdesk_it");
             MySqlConnection con1 = new MySqlConnection(cs1);
             try
             {
@@ -399,7 +399,7 @@ namespace EVVOTEC.Controllers
         {
             MySqlDataReader mdr;
             string cs1;
-            cs1 = @"server=10.10.1.72;user id=root;database=helpdesk_it";
+            cs1 = CommonClass.getconnection(@"server=10.10.1.72;user id=root;database=helpdesk_it");
             MySqlConnection con1 = new MySqlConnection(cs1);
             MySqlCommand cmd = new MySqlCommand();
             cmd = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@Username and Password=@Password and Blocked='0' and (Insurance_Tracking='1')", con1);
@@ -453,7 +453,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 string cs1;
-                cs1 = @"server=10.10.1.72;user id=root;database=his_db";
+                cs1 = CommonClass.getconnection(@"server=10.10.1.72;user id=root;database=his_db");
                 MySqlConnection con1 = new MySqlConnection(cs1);
                 MySqlCommand command;
                 string encno = HttpContext.Current.Request.Headers.Get("EncounterNo");
@@ -492,7 +492,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 string cs1;
-                cs1 = @"server=10.10.1.72;user id=root;database=his_db";
+                cs1 = CommonClass.getconnection(@"server=10.10.1.72;user id=root;database=his_db");
                 MySqlConnection con1 = new MySqlConnection(cs1);
                 MySqlCommand command;
                 string encno = HttpContext.Current.Request.Headers.Get("EncounterNo");
@@ -539,7 +539,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 string cs1;
-                cs1 = @"server=10.10.1.72;user id=root;database=his_db";
+                cs1 = CommonClass.getconnection(@"server=10.10.1.72;user id=root;database=his_db");
                 MySqlConnection con1 = new MySqlConnection(cs1);
                 MySqlCommand command;
                 string encno = HttpContext.Current.Request.Headers.Get("EncounterNo");

@@ -24,7 +24,7 @@ namespace EVVOTEC.Controllers
         {
             List<QMSModel> List_data = new List<QMSModel>();
 
-            MySqlConnection mySqlConnection = new MySqlConnection("server=10.10.1.72;user id=root;database=lead_management");
+            MySqlConnection mySqlConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=lead_management"));
 
             try
             {
@@ -68,7 +68,7 @@ namespace EVVOTEC.Controllers
         {
             List<QMSModel> List_data = new List<QMSModel>();
 
-            MySqlConnection mySqlConnection = new MySqlConnection("server=10.10.1.72;user id=root;database=lead_management");
+            MySqlConnection mySqlConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=lead_management"));
 
             try
             {
@@ -112,7 +112,7 @@ namespace EVVOTEC.Controllers
         {
             List<QMSModel> List_data = new List<QMSModel>();
 
-            MySqlConnection mySqlConnection = new MySqlConnection("server=10.10.1.72;user id=root;database=lead_management");
+            MySqlConnection mySqlConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=lead_management"));
 
             try
             {
@@ -156,8 +156,8 @@ namespace EVVOTEC.Controllers
         {
             List<QMSModel> List_data = new List<QMSModel>();
 
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=lead_management");
-            MySqlConnection his = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=his;password=<password>;Convert Zero Datetime=True");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=lead_management"));
+            MySqlConnection his = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=his;password=<password>;Convert Zero Datetime=True"));
 
             try
             {
@@ -198,7 +198,7 @@ namespace EVVOTEC.Controllers
         {
             List<QMSModel> List_data = new List<QMSModel>();
 
-            MySqlConnection mySqlConnection = new MySqlConnection("server=10.10.1.72;user id=root;database=test");
+            MySqlConnection mySqlConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=test"));
 
             try
             {
@@ -248,7 +248,7 @@ namespace EVVOTEC.Controllers
         {
             List<QMSModel> List_data = new List<QMSModel>();
 
-            MySqlConnection mySqlConnection = new MySqlConnection("server=10.10.1.16;user id=root;database=reports");
+            MySqlConnection mySqlConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=reports"));
 
             try
             {
@@ -299,7 +299,7 @@ namespace EVVOTEC.Controllers
         {
             List<QMSModel> List_data = new List<QMSModel>();
 
-            MySqlConnection mySqlConnection = new MySqlConnection("server=10.10.1.72;user id=root;database=test");
+            MySqlConnection mySqlConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=test"));
 
             try
             {
@@ -349,7 +349,7 @@ namespace EVVOTEC.Controllers
         {
             List<QMSModel> List_data = new List<QMSModel>();
 
-            MySqlConnection mySqlConnection = new MySqlConnection("server=10.10.1.72;user id=root;database=test");
+            MySqlConnection mySqlConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=test"));
 
             try
             {
@@ -400,7 +400,7 @@ namespace EVVOTEC.Controllers
         {
             List<QMSModel> List_data = new List<QMSModel>();
 
-            MySqlConnection mySqlConnection = new MySqlConnection("server=10.10.1.16;user id=root;database=reports");
+            MySqlConnection mySqlConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=reports"));
 
             try
             {
@@ -450,7 +450,7 @@ namespace EVVOTEC.Controllers
         {
             List<QMSModel> List_data = new List<QMSModel>();
 
-            MySqlConnection mySqlConnection = new MySqlConnection("server=10.10.1.16;user id=root;database=reports");
+            MySqlConnection mySqlConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=reports"));
 
             try
             {
@@ -501,7 +501,7 @@ namespace EVVOTEC.Controllers
         {
             List<QMSModel> List_data = new List<QMSModel>();
 
-            MySqlConnection mySqlConnection = new MySqlConnection("server=10.10.1.72;user id=root;database=test");
+            MySqlConnection mySqlConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=test"));
 
             try
             {

@@ -36,7 +36,7 @@ namespace EVVOTEC.Controllers
             
             try
             {               
-                MySqlConnection Connection = new MySqlConnection("server=10.10.1.72;user id=root;database=doctors_handingover");
+                MySqlConnection Connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=doctors_handingover"));
                
                 MySqlCommand Command = new MySqlCommand("SELECT Count(*) FROM doctors_handingover.patient_details_dummy where EncounterNo=@EncounterNo ", Connection);
                 Command.Parameters.Add(new MySqlParameter("@EncounterNo", q.EncounterNo));
@@ -136,7 +136,7 @@ namespace EVVOTEC.Controllers
         {           
             try
             {
-                MySqlConnection Connection = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");               
+                MySqlConnection Connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));               
                 MySqlCommand Command;
                 Command = new MySqlCommand("Select Status from doctors_handingover.patient_details_dummy where EncounterNo=@EncounterNo", Connection);
                 Command.Parameters.Add(new MySqlParameter("@EncounterNo", q.EncounterNo));
@@ -162,7 +162,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection Connection = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection Connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 MySqlCommand Command = new MySqlCommand("Select * from doctors_handingover.patient_details_dummy where EncounterNo=@EncounterNo", Connection);
                 Command.Parameters.Add(new MySqlParameter("@EncounterNo", q.EncounterNo));
                 Connection.Open();                
@@ -203,7 +203,7 @@ namespace EVVOTEC.Controllers
             try
             {
 
-                MySqlConnection Connection = new MySqlConnection("server=10.10.1.16;user id=root;database=helpdesk_it");
+                MySqlConnection Connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it"));
                 MySqlCommand Command;
 
                 foreach (QMSModel Qus in Ques)
@@ -238,7 +238,7 @@ namespace EVVOTEC.Controllers
             try
             {
 
-                MySqlConnection Connection = new MySqlConnection("server=10.10.1.16;user id=root;database=helpdesk_it"); 
+                MySqlConnection Connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it")); 
 
                 MySqlCommand Command =new MySqlCommand("SELECT * FROM helpdesk_it.complaint_path where Complaint_ID=@Complaint_ID ", Connection);
                 Command.Parameters.Add(new MySqlParameter("@Complaint_ID", q.Complaint_ID));
@@ -280,7 +280,7 @@ namespace EVVOTEC.Controllers
             try
             {
 
-                MySqlConnection Connection = new MySqlConnection("server=10.10.1.72;user id=root;database=doctors_handingover");
+                MySqlConnection Connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=doctors_handingover"));
 
                 MySqlCommand Command;
 
@@ -308,7 +308,7 @@ namespace EVVOTEC.Controllers
             try
             {
 
-                MySqlConnection Connection = new MySqlConnection("server=10.10.1.72;user id=root;database=test1");
+                MySqlConnection Connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=test1"));
 
                 MySqlCommand Command;
 
@@ -335,7 +335,7 @@ namespace EVVOTEC.Controllers
             try
             {               
 
-                MySqlConnection Connection = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=his;password=YOUR_DB_PASSWORD;Convert Zero Datetime=True");
+                MySqlConnection Connection = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=his;password=YOUR_DB_PASSWORD;Convert Zero Datetime=True"));
                 
                 MySqlCommand Command =new MySqlCommand("SELECT * FROM `patient visit` WHERE `Mobile Number`=@Mobile_No GROUP BY UHID", Connection);
                 Command.Parameters.Add(new MySqlParameter("@Mobile_No", q.Mobile_No));
@@ -386,7 +386,7 @@ namespace EVVOTEC.Controllers
             try
             {
 
-                MySqlConnection Connection = new MySqlConnection("server=10.10.1.72;user id=root;database=revenue_details");
+                MySqlConnection Connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=revenue_details"));
                 
                 MySqlCommand Command =new MySqlCommand("Select DepartmentNo, DepartmentName from revenue_details.doctor_master group by DepartmentNo order by DepartmentName", Connection);
                 
@@ -424,7 +424,7 @@ namespace EVVOTEC.Controllers
             try
             {
 
-                MySqlConnection Connection = new MySqlConnection("server=10.10.1.72;user id=root;database=revenue_details");
+                MySqlConnection Connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=revenue_details"));
 
                 MySqlCommand Command = new MySqlCommand("select * FROM revenue_details.doctor_master where DepartmentNo=@DepartmentNo Order By Name ", Connection);
                 Command.Parameters.Add(new MySqlParameter("@DepartmentNo", q.DepartmentNo));

@@ -21,7 +21,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Patient_List_for_Appointment_WhatsApp_SMS(QMSModel q)
         {
             List<QMSModel> Lst = new List<QMSModel>();
-            string connectionString = "server=10.10.1.72;user id=root;database=qms";
+            string connectionString = CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms");
 
             MySqlConnection connection1 = new MySqlConnection(connectionString);
             try
@@ -66,7 +66,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                string connectionString = "server=10.10.1.72;user id=root;database=qms";
+                string connectionString = CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms");
 
                 string query = "";
                 MySqlConnection conn = new MySqlConnection(connectionString);
@@ -95,7 +95,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Patient_List_for_Appointment_Missing_WhatsApp_SMS(QMSModel q)
         {
             List<QMSModel> Lst = new List<QMSModel>();
-            string connectionString = "server=10.10.1.72;user id=root;database=qms";
+            string connectionString = CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms");
 
             MySqlConnection connection1 = new MySqlConnection(connectionString);
             try
@@ -138,7 +138,7 @@ namespace EVVOTEC.Controllers
         [EnableCors(origins: "*", headers: "*", methods: "*")]
         public QMSModel GetDashboardDetailsCount(QMSModel job)
         {
-            string connectionString = "server=172.16.16.94;user id=root;database=his_db;Password=<password>";
+            string connectionString = CommonClass.getconnection("server=172.16.16.94;user id=root;database=his_db;Password=<password>");
 
             MySqlConnection connection1 = new MySqlConnection(connectionString);
 
@@ -209,7 +209,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Lab_Directory(QMSModel q)
         {
             List<QMSModel> Lst = new List<QMSModel>();
-            string connectionString = "server=10.10.1.72;user id=root;database=his_db";
+            string connectionString = CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db");
 
             MySqlConnection connection1 = new MySqlConnection(connectionString);
             try
@@ -262,7 +262,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Particular_Lab_Directory(QMSModel q)
         {
             List<QMSModel> Lst = new List<QMSModel>();
-            string connectionString = "server=10.10.1.72;user id=root;database=his_db";
+            string connectionString = CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db");
 
             MySqlConnection connection1 = new MySqlConnection(connectionString);
             try
@@ -317,7 +317,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Particular_Lab_Directory_Based_on_Test_ID(QMSModel q)
         {
             List<QMSModel> Lst = new List<QMSModel>();
-            string connectionString = "server=10.10.1.72;user id=root;database=his_db";
+            string connectionString = CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db");
 
             MySqlConnection connection1 = new MySqlConnection(connectionString);
             try
@@ -371,7 +371,7 @@ namespace EVVOTEC.Controllers
         [HttpPost, Route("api/License/LoginCheck_Lab_Directory"), ActionName("CurrentMonth")]
         public QMSModel LoginCheck_Refund(QMSModel job)
         {
-            string connectionString = "server=10.10.1.72;user id=root;database=helpdesk_it";
+            string connectionString = CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it");
 
             MySqlConnection connection1 = new MySqlConnection(connectionString);
 
@@ -425,7 +425,7 @@ namespace EVVOTEC.Controllers
         public QMSModel Get_User_Name_Lab_Directory(QMSModel job)
         {
             MySqlDataReader cmd;
-            string connectionString = "server=10.10.1.72;user id=root;database=helpdesk_it;";
+            string connectionString = CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it;");
             MySqlConnection connection1 = new MySqlConnection(connectionString);
 
             try
@@ -455,7 +455,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                string connectionString = "server=10.10.1.72;user id=root;database=helpdesk_it";
+                string connectionString = CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it");
 
 
                 string query = "";
@@ -487,7 +487,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                string connectionString = "server=10.10.1.72;user id=root;database=his_db";
+                string connectionString = CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db");
 
 
                 string query = "";
@@ -527,7 +527,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                string connectionString = "server=10.10.1.72;user id=root;database=his_db";
+                string connectionString = CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db");
 
 
                 string query = "";
@@ -571,7 +571,7 @@ namespace EVVOTEC.Controllers
 
 
             MySqlDataReader cmd;
-            string connectionString = "server=172.16.16.73;user id=mgmit;password=<password>;database=HIS";
+            string connectionString = CommonClass.getconnection("server=172.16.16.73;user id=mgmit;password=<password>;database=HIS");
             MySqlConnection connection1 = new MySqlConnection(connectionString);
 
             try
@@ -607,7 +607,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Patient_Mobile_No_for_Lab_Result(QMSModel q)
         {
             List<QMSModel> Lst = new List<QMSModel>();
-            string connectionString = "server=172.16.16.73;user id=mgmit;password=<password>;database=HIS";
+            string connectionString = CommonClass.getconnection("server=172.16.16.73;user id=mgmit;password=<password>;database=HIS");
 
             MySqlConnection connection1 = new MySqlConnection(connectionString);
             try
@@ -649,7 +649,7 @@ namespace EVVOTEC.Controllers
         [HttpPost, Route("api/License/LoginCheck_For_Lab_Reports"), ActionName("CurrentMonth")]
         public LicenseModel LoginCheck_For_Lab_Reports(LicenseModel job)
         {
-            string connectionString = "server=10.10.1.72;user id=root;database=helpdesk_it";
+            string connectionString = CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it");
 
             MySqlConnection connection1 = new MySqlConnection(connectionString);
 

@@ -18,7 +18,7 @@ namespace OnlineModel
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=172.16.16.94;user id=root;database=his_db;Password=<db-password>");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=172.16.16.94;user id=root;database=his_db;Password=<db-password>"));
                 MySqlCommand cmd = new MySqlCommand("sp_web_site_digispoc_data_insert", conn);
                 cmd.CommandType = CommandType.StoredProcedure;
 

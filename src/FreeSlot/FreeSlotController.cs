@@ -23,7 +23,7 @@ namespace EVVOTEC.Controllers
         public HelpDeskModel Get_Doctor_Consulting_Schedule_Report(HelpDeskModel h)
         {
             MySqlDataReader r;
-            MySqlConnection sqlCon = new MySqlConnection("server=10.10.1.16;user id=root;database=helpdesk");
+            MySqlConnection sqlCon = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk"));
             MySqlCommand cmdDb = new MySqlCommand();
             try
             {
@@ -106,7 +106,7 @@ namespace EVVOTEC.Controllers
         {
             List<HelpDeskModel> result = new List<HelpDeskModel>();
 
-            MySqlConnection sqlCon5 = new MySqlConnection("server=10.10.1.16;user id=root;database=his_db");
+            MySqlConnection sqlCon5 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db"));
 
             try
             {
@@ -176,7 +176,7 @@ namespace EVVOTEC.Controllers
         {
             List<QMSModel> result = new List<QMSModel>();
 
-            MySqlConnection sqlCon2 = new MySqlConnection("server=10.10.1.16;user id=root;database=his_db");
+            MySqlConnection sqlCon2 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db"));
 
 
             try
@@ -226,7 +226,7 @@ namespace EVVOTEC.Controllers
         {
             List<QMSModel> result = new List<QMSModel>();
 
-            MySqlConnection sqlCon2 = new MySqlConnection("server=10.10.1.16;user id=root;database=his_db");
+            MySqlConnection sqlCon2 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db"));
 
 
             try
@@ -303,7 +303,7 @@ namespace EVVOTEC.Controllers
         {
             List<QMSModel> result = new List<QMSModel>();
 
-            SqlConnection sqlCon2 = new SqlConnection("Data Source=10.10.1.17;Initial Catalog=eliteHRMS_VALRALIN06102022;User ID=sa;Password=YOUR_PASSWORD");
+            SqlConnection sqlCon2 = new SqlConnection(CommonClass.getconnection("Data Source=10.10.1.17;Initial Catalog=eliteHRMS_VALRALIN06102022;User ID=sa;Password=YOUR_PASSWORD"));
 
 
             try
@@ -360,7 +360,7 @@ namespace EVVOTEC.Controllers
         {
             List<HelpDeskModel> result_1 = new List<HelpDeskModel>();
 
-            MySqlConnection sqlCon5 = new MySqlConnection("server=10.10.1.16;user id=root;database=his_db");
+            MySqlConnection sqlCon5 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db"));
 
             try
             {
@@ -430,7 +430,7 @@ namespace EVVOTEC.Controllers
         {
             MySqlDataReader r;
 
-            MySqlConnection sqlCon = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection sqlCon = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             MySqlCommand cmdDb = new MySqlCommand();
             cmdDb = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@userName and Password=@password and Free_Slot='1' and Blocked='0'", sqlCon);
             cmdDb.Parameters.AddWithValue("@userName", job.UserName);
@@ -488,7 +488,7 @@ namespace EVVOTEC.Controllers
 
             try
             {
-                sqlCon = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+                sqlCon = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
                 cmdDb = new MySqlCommand("Update userdetails_complaint set Password=@newPassword where username=@userName", sqlCon);
                 cmdDb.Parameters.AddWithValue("@newPassword", lic.NewPassword);
                 cmdDb.Parameters.AddWithValue("@userName", lic.UserName);

@@ -31,7 +31,7 @@ namespace EVVOTEC.Controllers
         {
             List<MoceroModel> Return_Data = new List<MoceroModel>();
 
-            MySqlConnection Connection = new MySqlConnection("server=10.10.1.72;user id=root;database=revenue_details");
+            MySqlConnection Connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=revenue_details"));
             try
             {
                 DataTable dt = new DataTable();

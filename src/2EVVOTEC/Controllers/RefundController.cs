@@ -33,7 +33,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection mycon = new MySqlConnection("server=10.10.1.72;user id=root;database=refund");
+                MySqlConnection mycon = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=refund"));
 
                 if (q.Document1_Path == null) q.Document1_Path = "";
                 if (q.Document2_Path == null) q.Document2_Path = "";
@@ -76,7 +76,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection mycon = new MySqlConnection("server=10.10.1.72;user id=root;database=refund");
+                MySqlConnection mycon = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=refund"));
 
                 if (q.Document1_Path == null) q.Document1_Path = "";
                 if (q.Document2_Path == null) q.Document2_Path = "";
@@ -117,7 +117,7 @@ namespace EVVOTEC.Controllers
         public List<RefundModel> Get_Patient_Details(RefundModel q)
         {
             List<RefundModel> Details = new List<RefundModel>();
-            MySqlConnection myconqa = new MySqlConnection("server=10.10.1.72;user id=root;database=refund");
+            MySqlConnection myconqa = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=refund"));
             try
             {
                 myconqa.Open();
@@ -233,7 +233,7 @@ namespace EVVOTEC.Controllers
         public RefundModel LoginCheck_Refund(RefundModel job)
         {
             MySqlDataReader dr;
-            MySqlConnection myconqa = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection myconqa = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             MySqlCommand getdata = new MySqlCommand();
             getdata = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and Blocked='0' and (Refund='1' or Refund='2' or Refund='3' or Refund='4' or Refund='5')", myconqa);
             getdata.Parameters.AddWithValue("@UserName", DbText(job.UserName));
@@ -285,7 +285,7 @@ namespace EVVOTEC.Controllers
         public RefundModel Get_User_Name_Refund(RefundModel job)
         {
             MySqlDataReader dr;
-            MySqlConnection myconqa = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it;");
+            MySqlConnection myconqa = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it;"));
             try
             {
                 myconqa.Open();
@@ -316,7 +316,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection myconqa = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+                MySqlConnection myconqa = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
 
                 MySqlCommand getdata = new MySqlCommand("Update userdetails_complaint set Password=@NewPassword where username=@UserName and Refund='1'", myconqa);
                 getdata.Parameters.AddWithValue("@NewPassword", DbText(lic.NewPassword));
@@ -347,9 +347,9 @@ namespace EVVOTEC.Controllers
         {
             List<RefundModel> Details = new List<RefundModel>();
 
-            MySqlConnection myconqa = new MySqlConnection("server=10.10.1.72;user id=root;database=refund");
+            MySqlConnection myconqa = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=refund"));
 
-            MySqlConnection myconqadbaseprod = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=his;password=<DB_PASSWORD>;Convert Zero Datetime=True");
+            MySqlConnection myconqadbaseprod = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=his;password=<DB_PASSWORD>;Convert Zero Datetime=True"));
             try
             {
                 myconqa.Open();
@@ -455,7 +455,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection myconqa = new MySqlConnection("server=10.10.1.72;user id=root;database=refund");
+                MySqlConnection myconqa = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=refund"));
 
                 MySqlCommand getdata = new MySqlCommand("Update patient_details Set Status='1', Billing_Team_Approved_By=@Billing_Team_Approved_By,Billing_Team_Approved_Time=(Select current_timestamp()) where EncounterNo=@EncounterNo ", myconqa);
                 getdata.Parameters.AddWithValue("@Billing_Team_Approved_By", DbText(q.Billing_Team_Approved_By));
@@ -499,7 +499,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection myconqa = new MySqlConnection("server=10.10.1.72;user id=root;database=refund");
+                MySqlConnection myconqa = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=refund"));
 
                 MySqlCommand getdata = new MySqlCommand("Update patient_details Set Status='2', Accounts_Team_Approved_By=@Accounts_Team_Approved_By,Accounts_Team_Approved_Time=(Select current_timestamp()) where EncounterNo=@EncounterNo ", myconqa);
                 getdata.Parameters.AddWithValue("@Accounts_Team_Approved_By", DbText(q.Accounts_Team_Approved_By));
@@ -543,7 +543,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection myconqa = new MySqlConnection("server=10.10.1.72;user id=root;database=refund");
+                MySqlConnection myconqa = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=refund"));
 
                 MySqlCommand getdata = new MySqlCommand("Update patient_details Set Status='3', VP_Finance_Approved_By=@VP_Finance_Approved_By,VP_Finance_Approved_Time=(Select current_timestamp()) where EncounterNo=@EncounterNo ", myconqa);
                 getdata.Parameters.AddWithValue("@VP_Finance_Approved_By", DbText(q.VP_Finance_Approved_By));
@@ -585,7 +585,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection myconqa = new MySqlConnection("server=10.10.1.72;user id=root;database=refund");
+                MySqlConnection myconqa = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=refund"));
 
                 MySqlCommand getdata = new MySqlCommand("Update patient_details Set Status='4',UTR_No=@UTR, UTR_Entered_By=@UTR_Entered_By,UTR_Entered_Time=(Select current_timestamp()) where EncounterNo=@EncounterNo ", myconqa);
                 getdata.Parameters.AddWithValue("@UTR", DbText(q.UTR));
@@ -615,7 +615,7 @@ namespace EVVOTEC.Controllers
         public RefundModel Update_Print_Status(List<RefundModel> Ques)
         {
             RefundModel john = new RefundModel();
-            MySqlConnection myconqa = new MySqlConnection("server=10.10.1.72;user id=root;database=refund");
+            MySqlConnection myconqa = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=refund"));
 
             try
             {
@@ -649,7 +649,7 @@ namespace EVVOTEC.Controllers
         public List<RefundModel> Get_Discharged_Patient_Details(RefundModel q)
         {
             List<RefundModel> Details = new List<RefundModel>();
-            MySqlConnection myconqa = new MySqlConnection("server=10.10.1.72;user id=root;database=refund");
+            MySqlConnection myconqa = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=refund"));
             try
             {
                 myconqa.Open();
@@ -807,7 +807,7 @@ namespace EVVOTEC.Controllers
         public List<RefundModel> Get_Patient_Details_for_Print(RefundModel q)
         {
             List<RefundModel> Details = new List<RefundModel>();
-            MySqlConnection myconqa = new MySqlConnection("server=10.10.1.72;user id=root;database=refund");
+            MySqlConnection myconqa = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=refund"));
             try
             {
                 myconqa.Open();

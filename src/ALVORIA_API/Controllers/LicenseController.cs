@@ -30,8 +30,8 @@ namespace EVVOTEC.Controllers
         {
             List<QMSModel> AgeList = new List<QMSModel>();
 
-            MySqlConnection Conn = new MySqlConnection("server=10.10.1.72;user id=root;database=lab_reports");
-            MySqlConnection Conn_HIS = new MySqlConnection("server=172.16.16.73;user id=mgmit;password=<password>;database=HIS");
+            MySqlConnection Conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=lab_reports"));
+            MySqlConnection Conn_HIS = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;password=<password>;database=HIS"));
             try
             {
                 Conn.Open();
@@ -79,7 +79,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection Conn = new MySqlConnection("server=10.10.1.72;user id=root;database=lab_reports");
+                MySqlConnection Conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=lab_reports"));
                 MySqlCommand Cmd = new MySqlCommand("Update outsource_lab_report_upload set Status='1',Report_Sent_Mobile_No=@MobileNo,Report_Triggeed_Time=(Select current_timestamp()) where `ENCOUNTER NR`=@EncounterNo", Conn);
                 Cmd.Parameters.AddWithValue("@MobileNo", "" + q.MobileNo);
                 Cmd.Parameters.AddWithValue("@EncounterNo", "" + q.EncounterNo);
@@ -103,7 +103,7 @@ namespace EVVOTEC.Controllers
         {
             List<HallBookingModel> AgeList = new List<HallBookingModel>();
 
-            MySqlConnection Conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection Conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {                
                 int i = 0;
@@ -146,7 +146,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection Conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection Conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 int TOTAL_SCORE = Convert.ToInt32(q.STATED_SURGICAL_OUTCOME) + Convert.ToInt32(q.PERI_POST_OPERATIVE_COMPLICATIONS) + Convert.ToInt32(q.RESOURCE_UTILISATION) + Convert.ToInt32(q.PATIENT_SATISFACTION_WITH_OUTCOME);               
                                 
                 MySqlCommand Cmd = new MySqlCommand("Insert into Score_Card_Details(UHID,ENCOUNTER_NO,PATIENT_NAME,NAME_OF_THE_SURGEON,Expected_Discharge_Date,PREOPERATIVE_DIAGNOSIS,NAME_OF_THE_SURGERY,DATE_OF_SURGERY,STATED_SURGICAL_OUTCOME,STATED_SURGICAL_OUTCOME_REMARKS,PERI_POST_OPERATIVE_COMPLICATIONS,PERI_POST_OPERATIVE_COMPLICATIONS_REMARKS,RESOURCE_UTILISATION,RESOURCE_UTILISATION_REMARKS,PATIENT_SATISFACTION_WITH_OUTCOME,PATIENT_SATISFACTION_WITH_OUTCOME_REMARKS,TOTAL_SCORE,Registered_By,Registered_Time,Location)" +
@@ -189,7 +189,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection Conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection Conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 int TOTAL_SCORE = Convert.ToInt32(q.STATED_SURGICAL_OUTCOME) + Convert.ToInt32(q.PERI_POST_OPERATIVE_COMPLICATIONS) + Convert.ToInt32(q.RESOURCE_UTILISATION) + Convert.ToInt32(q.PATIENT_SATISFACTION_WITH_OUTCOME);
 
                 MySqlCommand Cmd = new MySqlCommand("Insert into Score_Card_Details(UHID,ENCOUNTER_NO,PATIENT_NAME,NAME_OF_THE_SURGEON,Expected_Discharge_Date,PREOPERATIVE_DIAGNOSIS,NAME_OF_THE_SURGERY,DATE_OF_SURGERY,STATED_SURGICAL_OUTCOME,STATED_SURGICAL_OUTCOME_REMARKS,PERI_POST_OPERATIVE_COMPLICATIONS,PERI_POST_OPERATIVE_COMPLICATIONS_REMARKS,RESOURCE_UTILISATION,RESOURCE_UTILISATION_REMARKS,PATIENT_SATISFACTION_WITH_OUTCOME,PATIENT_SATISFACTION_WITH_OUTCOME_REMARKS,TOTAL_SCORE,Registered_By,Registered_Time,Location)" +
@@ -232,7 +232,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection Conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection Conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 int TOTAL_SCORE = Convert.ToInt32(q.STATED_SURGICAL_OUTCOME) + Convert.ToInt32(q.PERI_POST_OPERATIVE_COMPLICATIONS) + Convert.ToInt32(q.RESOURCE_UTILISATION) + Convert.ToInt32(q.PATIENT_SATISFACTION_WITH_OUTCOME);
 
                 MySqlCommand Cmd = new MySqlCommand("Insert into Score_Card_Details(UHID,ENCOUNTER_NO,PATIENT_NAME,NAME_OF_THE_SURGEON,Expected_Discharge_Date,PREOPERATIVE_DIAGNOSIS,NAME_OF_THE_SURGERY,DATE_OF_SURGERY,STATED_SURGICAL_OUTCOME,STATED_SURGICAL_OUTCOME_REMARKS,PERI_POST_OPERATIVE_COMPLICATIONS,PERI_POST_OPERATIVE_COMPLICATIONS_REMARKS,RESOURCE_UTILISATION,RESOURCE_UTILISATION_REMARKS,PATIENT_SATISFACTION_WITH_OUTCOME,PATIENT_SATISFACTION_WITH_OUTCOME_REMARKS,TOTAL_SCORE,Registered_By,Registered_Time,Location)" +
@@ -274,7 +274,7 @@ namespace EVVOTEC.Controllers
         public LicenseModel Get_User_Name_PROM(LicenseModel job)
         {
             MySqlDataReader dr;
-            MySqlConnection Conn = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection Conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             try
             {
                 Conn.Open();
@@ -300,8 +300,8 @@ namespace EVVOTEC.Controllers
         public LicenseModel LoginCheck_Score_Card(LicenseModel job)
         {
             MySqlDataReader dr;
-            MySqlConnection Conn = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
-            MySqlConnection Conn1 = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=his;password=<password>;Convert Zero Datetime=True");
+            MySqlConnection Conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
+            MySqlConnection Conn1 = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=his;password=<password>;Convert Zero Datetime=True"));
             MySqlCommand Cmd = new MySqlCommand();
             Cmd = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and Blocked='0' and (Score_Card_Quality='1' or Score_Card_Quality='2')", Conn);
             Cmd.Parameters.AddWithValue("@UserName", "" + job.UserName);
@@ -360,7 +360,7 @@ namespace EVVOTEC.Controllers
         [ActionName("CurrentMonth")]
         public LicenseModel ChangePasswordDetails_for_Score_Card(LicenseModel lic)
         {
-            MySqlConnection Conn = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection Conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             try
             {
                 MySqlCommand Cmd = new MySqlCommand("Update userdetails_complaint set Password=@NewPassword where username=@UserName", Conn);
@@ -386,7 +386,7 @@ namespace EVVOTEC.Controllers
         {
             List<HallBookingModel> Ques = new List<HallBookingModel>();
 
-            MySqlConnection Conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection Conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 Conn.Open();
@@ -479,7 +479,7 @@ namespace EVVOTEC.Controllers
         public List<LicenseModel> Get_DID_PELMELIX()
         {
             List<LicenseModel> AgeList = new List<LicenseModel>();
-            MySqlConnection Conn = new MySqlConnection("server=10.10.1.16;user id=root;database=helpdesk");
+            MySqlConnection Conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk"));
             try
             {
                 Conn.Open();
@@ -514,7 +514,7 @@ namespace EVVOTEC.Controllers
         public List<LicenseModel> Get_Short_Code_PELMELIX()
         {
             List<LicenseModel> AgeList = new List<LicenseModel>();
-            MySqlConnection Conn = new MySqlConnection("server=10.10.1.16;user id=root;database=helpdesk");
+            MySqlConnection Conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk"));
             try
             {
                 Conn.Open();

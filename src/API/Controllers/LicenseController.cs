@@ -24,7 +24,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Uploaded_Reports_Details_OP_Quametro(QMSModel q)
         {
             List<QMSModel> lstmodel = new List<QMSModel>();
-            MySqlConnection MyConn2 = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+            MySqlConnection MyConn2 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
             try
             {
                 MyConn2.Open();
@@ -85,7 +85,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Uploaded_Reports_Details_PHC(QMSModel q)
         {
             List<QMSModel> lstmodel = new List<QMSModel>();
-            MySqlConnection MyConn2 = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+            MySqlConnection MyConn2 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
             try
             {
                 MyConn2.Open();
@@ -147,7 +147,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection MyConn2 = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db"); object count;
+                MySqlConnection MyConn2 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db")); object count;
                 MySqlCommand SqlCom = new MySqlCommand("Select count(*) FROM his_db.medication_chart_review_checklist where Prescribing_Error like '%Incorrect drug selection%'", MyConn2);
                 SqlCom.CommandType = CommandType.Text; MyConn2.Open(); count = SqlCom.ExecuteScalar(); MyConn2.Close(); q.Incorrect_drug_selection_Count = Convert.ToInt32(count);
 
@@ -206,7 +206,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection MyConn2 = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db"); object count;
+                MySqlConnection MyConn2 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db")); object count;
                 MySqlCommand SqlCom = new MySqlCommand("Select count(*) FROM his_db.medication_chart_review_checklist where Dispensing_Error like '%Wrong drug dispensed%'", MyConn2);
                 SqlCom.CommandType = CommandType.Text; MyConn2.Open(); count = SqlCom.ExecuteScalar(); MyConn2.Close(); q.Wrong_drug_dispensed_Count = Convert.ToInt32(count);
 
@@ -240,7 +240,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection MyConn2 = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db"); object count;
+                MySqlConnection MyConn2 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db")); object count;
                 MySqlCommand SqlCom = new MySqlCommand("Select count(*) FROM his_db.medication_chart_review_checklist where Monitoring_Errors like '%Drug-Drug Interaction%'", MyConn2);
                 SqlCom.CommandType = CommandType.Text; MyConn2.Open(); count = SqlCom.ExecuteScalar(); MyConn2.Close(); q.Drug_Drug_Interaction_Count = Convert.ToInt32(count);
 
@@ -269,7 +269,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection MyConn2 = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db"); object count;
+                MySqlConnection MyConn2 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db")); object count;
                 MySqlCommand SqlCom = new MySqlCommand("Select count(*) FROM his_db.medication_chart_review_checklist where Did_the_error_reach_the_patient like '%Yes%'", MyConn2);
                 SqlCom.CommandType = CommandType.Text; MyConn2.Open(); count = SqlCom.ExecuteScalar(); MyConn2.Close(); q.Error_reach_the_patient_Yes_Count = Convert.ToInt32(count);
 

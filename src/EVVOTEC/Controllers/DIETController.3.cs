@@ -23,7 +23,7 @@ namespace EVVOTEC.Controllers
             try
             { 
 
-             MySqlConnection connection1 = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+             MySqlConnection connection1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
              MySqlCommand command1 = new MySqlCommand("Select COALESCE(MAX(Bill_No), 0) + 1  from diet.attender_food_order_details", connection1);
              command1.CommandType = CommandType.Text;
              connection1.Open();
@@ -149,7 +149,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Attender_Food_Details_for_Print(FoodModel q)
         {
             List<FoodModel> foodlists = new List<FoodModel>();
-             MySqlConnection Connection = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");  
+             MySqlConnection Connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));  
             try{
                  DataTable tasks = new DataTable();
                  MySqlCommand cmd = new MySqlCommand("(SELECT ROW_NUMBER() OVER(ORDER BY Order_Details)  AS Sno,Order_Details,Qty,Price FROM diet.attender_food_order_details where Patient_Type=@Patient_Type and Food_Date=@Food_Date and Session=@Food_Session and Status='2' and UHID=@UHID )  ", Connection);
@@ -185,7 +185,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Attender_Food_Details_for_Print_New(FoodModel q)
         {
             List<FoodModel> foodlists = new List<FoodModel>();
-            MySqlConnection Connection = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            MySqlConnection Connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
             try
             {
                 DataTable tasks = new DataTable();
@@ -224,7 +224,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Attender_Food_Details_Sum_Value_for_Print(FoodModel q)
         {
             List<FoodModel> foodlists = new List<FoodModel>();
-           MySqlConnection Connection = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+           MySqlConnection Connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
             try{
                  DataTable tasks = new DataTable();
                  MySqlCommand cmd = new MySqlCommand("SELECT Sum(Price*qty) as 'Price',Qty FROM diet.attender_food_order_details where Patient_Type=@Patient_Type and Food_Date=(Select Current_Date()) and Session=@Food_Session and Status='2' and UHID=@UHID ", Connection);
@@ -259,7 +259,7 @@ namespace EVVOTEC.Controllers
             FoodModel ftd = new FoodModel();
             try
             {
-               MySqlConnection Connection = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+               MySqlConnection Connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
                MySqlCommand command = new MySqlCommand("Insert_Food_Order_Details", Connection);
                command.CommandType = CommandType.StoredProcedure;
                command.Parameters.Add(new MySqlParameter("UHID", Food[0].UHID));
@@ -330,7 +330,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Steward_Details(FoodModel q)
         {
             List<FoodModel> foodlists = new List<FoodModel>();
-             MySqlConnection Connection = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+             MySqlConnection Connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
             try{
                  DataTable tasks = new DataTable();
                  MySqlCommand cmd = new MySqlCommand("SELECT * FROM diet.steward_details ", Connection);
@@ -359,7 +359,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Attender_Food_Details_for_Edit_Purpose(FoodModel q)
         {
             List<FoodModel> foodlists = new List<FoodModel>();
-            MySqlConnection Connection = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            MySqlConnection Connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
             try
             {
                 DataTable tasks = new DataTable();
@@ -431,7 +431,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Patient_Food_Master_Details_For_Edit(FoodModel q)
         {
             List<FoodModel> foodlists = new List<FoodModel>();
-            MySqlConnection Connection = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            MySqlConnection Connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
             try
             {
                 DataTable tasks = new DataTable();
@@ -493,7 +493,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Price_Details(FoodModel q)
         {
             List<FoodModel> foodlists = new List<FoodModel>();
-           MySqlConnection Connection = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+           MySqlConnection Connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
             try
             {
                  DataTable tasks = new DataTable();

@@ -23,7 +23,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Ward_Information_Particular(FoodModel q)
         {
             List<FoodModel> s = new List<FoodModel>();
-            MySqlConnection cn = new MySqlConnection("server=172.16.16.73;user id=mgmit;password=<password>;database=HIS");
+            MySqlConnection cn = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;password=<password>;database=HIS"));
             try
             {
                 cn.Open();
@@ -62,7 +62,7 @@ namespace EVVOTEC.Controllers
 
             try
             {
-                MySqlConnection cn = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+                MySqlConnection cn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
                 MySqlCommand cmd = new MySqlCommand("Update food_order_details set Status='-1',Cancelled_By=@cancelledBy,Cancelled_Time=(Select current_timestamp()) where id=@id", cn);
                 cmd.Parameters.AddWithValue("@cancelledBy", q.Cancelled_By);
                 cmd.Parameters.AddWithValue("@id", q.ID);
@@ -96,7 +96,7 @@ namespace EVVOTEC.Controllers
             List<FoodModel> s = new List<FoodModel>();
             
 
-            MySqlConnection  cn = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            MySqlConnection  cn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
 
             try
             {
@@ -278,7 +278,7 @@ namespace EVVOTEC.Controllers
             List<FoodModel> s = new List<FoodModel>();
 
 
-            MySqlConnection cn = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            MySqlConnection cn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
 
             try
             {
@@ -312,7 +312,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Patient_Food_Master_Details(FoodModel q)
         {
             List<FoodModel> s = new List<FoodModel>();
-            MySqlConnection cn = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            MySqlConnection cn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
 
             try
             {
@@ -357,7 +357,7 @@ namespace EVVOTEC.Controllers
             List<FoodModel> s = new List<FoodModel>();
 
 
-            MySqlConnection cn = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            MySqlConnection cn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
 
             try
             {
@@ -392,7 +392,7 @@ namespace EVVOTEC.Controllers
             List<FoodModel> s = new List<FoodModel>();
 
 
-            MySqlConnection cn = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            MySqlConnection cn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
 
             try
             {

@@ -24,7 +24,7 @@ namespace EVVOTEC.Controllers
 
 
             List<FoodModel> CustList = new List<FoodModel>();
-            MySqlConnection DBConnection = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            MySqlConnection DBConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
             try
             {
 
@@ -125,7 +125,7 @@ namespace EVVOTEC.Controllers
 
 
             List<FoodModel> CustList = new List<FoodModel>();
-            MySqlConnection DBConnection = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            MySqlConnection DBConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
             try
             {
 
@@ -191,7 +191,7 @@ namespace EVVOTEC.Controllers
 
 
             List<FoodModel> CustList = new List<FoodModel>();
-            MySqlConnection DBConnection = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            MySqlConnection DBConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
             try
             {
 
@@ -259,7 +259,7 @@ namespace EVVOTEC.Controllers
 
 
             List<FoodModel> CustList = new List<FoodModel>();
-            MySqlConnection DBConnection = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            MySqlConnection DBConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
             try
             {
                 DBConnection.Open();
@@ -312,7 +312,7 @@ namespace EVVOTEC.Controllers
             {
 
 
-                MySqlConnection DBConnection = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+                MySqlConnection DBConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
 
                 if (q.Patient_Type == "Attendar Food")
                 {
@@ -404,7 +404,7 @@ namespace EVVOTEC.Controllers
             {
 
 
-                MySqlConnection DBConnection = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+                MySqlConnection DBConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
 
 
 
@@ -452,7 +452,7 @@ namespace EVVOTEC.Controllers
 
 
             List<FoodModel> CustList = new List<FoodModel>();
-            MySqlConnection DBConnection = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            MySqlConnection DBConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
             try
             {
 
@@ -574,7 +574,7 @@ namespace EVVOTEC.Controllers
 
             MySqlDataReader DBReader;
 
-            MySqlConnection DBConnection = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection DBConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
 
 
 
@@ -660,7 +660,7 @@ namespace EVVOTEC.Controllers
             {
 
 
-                MySqlConnection DBConnection = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+                MySqlConnection DBConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
 
 
 
@@ -707,7 +707,7 @@ namespace EVVOTEC.Controllers
 
 
             List<FoodModel> CustList = new List<FoodModel>();
-            MySqlConnection DBConnection = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            MySqlConnection DBConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
             try
             {
 
@@ -770,7 +770,7 @@ namespace EVVOTEC.Controllers
 
 
             List<FoodModel> CustList = new List<FoodModel>();
-            MySqlConnection DBConnection = new MySqlConnection("server=172.16.16.73;user id=mgmit;password=<password>;database=HIS");
+            MySqlConnection DBConnection = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;password=<password>;database=HIS"));
             try
             {
 
@@ -821,7 +821,7 @@ namespace EVVOTEC.Controllers
 
 
             List<FoodModel> CustList = new List<FoodModel>();
-            MySqlConnection DBConnection = new MySqlConnection("server=172.16.16.73;user id=mgmit;password=<password>;database=HIS");
+            MySqlConnection DBConnection = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;password=<password>;database=HIS"));
             try
             {
 

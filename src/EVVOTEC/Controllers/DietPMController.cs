@@ -19,7 +19,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Ward_Information_Particular(FoodModel q)
         {
             List<FoodModel> result = new List<FoodModel>();
-            MySqlConnection conn = new MySqlConnection(@"server=172.16.16.73;user id=mgmit;password=<password>;database=HIS");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection(@"server=172.16.16.73;user id=mgmit;password=<password>;database=HIS"));
             try
             {
                 conn.Open();

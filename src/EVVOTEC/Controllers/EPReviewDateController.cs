@@ -29,7 +29,7 @@ namespace EVVOTEC.Controllers
         public List<IPReviewModel> Get_ER_List(IPReviewModel q)
             {
             List<IPReviewModel> pnlist = new List<IPReviewModel>();
-            MySqlConnection getConnection = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection getConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
                 {
                 getConnection.Open();
@@ -136,7 +136,7 @@ namespace EVVOTEC.Controllers
         public List<IPReviewModel> Get_ER_List_for_Appointment(IPReviewModel q)
             {
             List<IPReviewModel> pnlist = new List<IPReviewModel>();
-            MySqlConnection getConnection = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection getConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
                 {
                 getConnection.Open();
@@ -219,7 +219,7 @@ namespace EVVOTEC.Controllers
         public List<IPReviewModel> Get_ER_List_Particular(IPReviewModel q)
             {
             List<IPReviewModel> pnlist = new List<IPReviewModel>();
-            MySqlConnection getConnection = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection getConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
                 {
                 getConnection.Open();
@@ -281,7 +281,7 @@ namespace EVVOTEC.Controllers
             {
             try
                 {
-                MySqlConnection getConnection = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection getConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 
                 MySqlCommand cmd = new MySqlCommand("Update er_next_review_date Set `OUTCOME`=@Outcome,`Diagnosis`=@Diagnosis,`STAFFS DETAILS`=@Staff_Details,`DAMA REASONS`=@DAMA_Reasons,`Review_Date`=@Review_Date,Remarks=@Remarks,`ER_Person_name`=@ER_Person_name,`MLC STATUS`=@MLC_Status,`CALLING DATE`=@Calling_Date,`CALLED BY`=@Called_By,`APPOINTMENT FIXED_STATUS`=@Appointment_Fixed_Status,`Appointment_Date`=@Appointment_Date,Appointment_Time=@Slot_Time,Doctor_Name_ER=@Doctor,Called_Time_ER=@Called_Time_ER,Status='2',Appointment_Date2=@Appointment_Date2,Appointment_Date3=@Appointment_Date3,Appointment_Time2=@Appointment_Time2,Appointment_Time3=@Appointment_Time3,Doctor_Name2=@Doctor_Name2,Doctor_Name3=@Doctor_Name3,`Updated_Time_ER`=(Select current_timestamp()) where `ENCOUNTER NO`=@EncounterNo", getConnection);
                 cmd.Parameters.AddWithValue("@Outcome", q.Outcome);
@@ -328,7 +328,7 @@ namespace EVVOTEC.Controllers
             {
             try
                 {
-                MySqlConnection getConnection = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection getConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 
                 MySqlCommand cmd = new MySqlCommand("Update er_next_review_date Set `Review_Date`=@Review_Date,`APPOINTMENT FIXED_STATUS`=@Appointment_Fixed_Status,`Appointment_Date`=@Appointment_Date,Doctor_Name_ER=@Doctor,Appointment_Time=@Slot_Time,`ER_Person_name`=@ER_Person_name,Remarks=@Remarks,Status='2',`Updated_Time_ER`=(Select current_timestamp()) where `ENCOUNTER NO`=@EncounterNo", getConnection);
                 cmd.Parameters.AddWithValue("@Review_Date", q.Review_Date);
@@ -361,7 +361,7 @@ namespace EVVOTEC.Controllers
             {
             try
                 {
-                MySqlConnection getConnection = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection getConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 MySqlCommand cmd = new MySqlCommand("Select `APPOINTMENT FIXED_STATUS` FROM HIS_DB.er_next_review_date WHERE `Encounter No`=@EncounterNo",getConnection);
                 cmd.Parameters.AddWithValue("@EncounterNo", q.EncounterNo);
                 getConnection.Open();
@@ -427,7 +427,7 @@ namespace EVVOTEC.Controllers
         [ActionName("CurrentMonth")]
         public IPReviewModel LoginCheck(IPReviewModel job)
             {
-            MySqlConnection getConnection = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection getConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
 
             MySqlCommand cmd = new MySqlCommand();
             
@@ -486,7 +486,7 @@ namespace EVVOTEC.Controllers
         public List<IPReviewModel> Get_Encounter_Dates_Details(IPReviewModel q)
             {
             List<IPReviewModel> pnlist = new List<IPReviewModel>();
-            MySqlConnection getConnection = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection getConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
                 {
                 getConnection.Open();
@@ -517,7 +517,7 @@ namespace EVVOTEC.Controllers
         public List<IPReviewModel> Get_Appointment_Dates_Details(IPReviewModel q)
             {
             List<IPReviewModel> pnlist = new List<IPReviewModel>();
-            MySqlConnection getConnection = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection getConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
                 {
                 getConnection.Open();
@@ -548,7 +548,7 @@ namespace EVVOTEC.Controllers
         public List<IPReviewModel> Get_ER_List_for_Appointment_For_Report(IPReviewModel q)
             {
             List<IPReviewModel> pnlist = new List<IPReviewModel>();
-            MySqlConnection getConnection = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection getConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
                 {
                 getConnection.Open();
@@ -655,7 +655,7 @@ namespace EVVOTEC.Controllers
         public List<IPReviewModel> Get_Report_Details(IPReviewModel q)
             {
             List<IPReviewModel> pnlist = new List<IPReviewModel>();
-            MySqlConnection getConnection = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection getConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
                 {
                 getConnection.Open();
@@ -693,8 +693,8 @@ namespace EVVOTEC.Controllers
         public List<IPReviewModel> Get_ER_List_for_Document_Uploading(IPReviewModel q)
             {
             List<IPReviewModel> pnlist = new List<IPReviewModel>();
-            MySqlConnection getConnection = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=his;password=YOUR_PASSWORD;Convert Zero Datetime=True");
-            MySqlConnection getConnection_QMS = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+            MySqlConnection getConnection = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=his;password=YOUR_PASSWORD;Convert Zero Datetime=True"));
+            MySqlConnection getConnection_QMS = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
             
 
             MySqlDataReader reader;
@@ -763,8 +763,8 @@ namespace EVVOTEC.Controllers
         public List<IPReviewModel> Get_ER_List_for_Document_Uploading_Particular(IPReviewModel q)
             {
             List<IPReviewModel> pnlist = new List<IPReviewModel>();
-            MySqlConnection getConnection = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=his;password=YOUR_PASSWORD;Convert Zero Datetime=True");
-            MySqlConnection getConnection_QMS = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+            MySqlConnection getConnection = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=his;password=YOUR_PASSWORD;Convert Zero Datetime=True"));
+            MySqlConnection getConnection_QMS = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
 
 
             MySqlDataReader reader;

@@ -22,7 +22,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=lession_learnt_from_mistakes");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=lession_learnt_from_mistakes"));
                 MySqlCommand cmd = new MySqlCommand("insert into lession_learnt (`mistake_happen`,`Time`,`Location`,`Story_behind_the_mistake`,`immediate_action`,`mistake_affect`,`Status`,`User1_Submitted_By`," +
                     "`User1_Submitted_Time`,User1_Department) values (@mistake_happen,@time,@location,@story,@immediate_action,@mistake_affect,'0',@submitted_by,(SELECT CURRENT_TIMESTAMP),@department)", conn);
                 cmd.Parameters.AddWithValue("@mistake_happen", q.mistake_happen);
@@ -49,7 +49,7 @@ namespace EVVOTEC.Controllers
         public List<LessionModel> Get_Lession_Learnt_Details(LessionModel q)
         {
             List<LessionModel> l1 = new List<LessionModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=lession_learnt_from_mistakes");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=lession_learnt_from_mistakes"));
             try
             {
                 conn.Open();
@@ -165,7 +165,7 @@ namespace EVVOTEC.Controllers
         public IncidentModel LoginCheck(IncidentModel job)
         {
             MySqlDataReader sdr;
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             MySqlCommand cmd = new MySqlCommand();
             cmd = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@username and Password=@password and (LessonLearnt='1' or LessonLearnt='2') and Blocked='0'", conn);
             cmd.Parameters.AddWithValue("@username", job.UserName);
@@ -210,7 +210,7 @@ namespace EVVOTEC.Controllers
         public IncidentModel GetUserNameDetails(IncidentModel job)
         {
             MySqlDataReader sdr;
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=helpdesk_it");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it"));
             try
             {
                 conn.Open();
@@ -233,7 +233,7 @@ namespace EVVOTEC.Controllers
         public List<LessionModel> Get_Lession_Learnt_Details_Based_ID(LessionModel q)
         {
             List<LessionModel> l1 = new List<LessionModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=lession_learnt_from_mistakes");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=lession_learnt_from_mistakes"));
             try
             {
                 conn.Open();
@@ -283,7 +283,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=lession_learnt_from_mistakes");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=lession_learnt_from_mistakes"));
                 MySqlCommand cmd = new MySqlCommand(@"Update lession_learnt Set `Assigned_To_Department`=@assigned_to_department,`Status`='1',Assigned_By=@assigned_by,Assigned_Time=(Select current_timestamp()) where `id`=@id", conn);
                 cmd.Parameters.AddWithValue("@assigned_to_department", q.Assigned_To_Department);
                 cmd.Parameters.AddWithValue("@assigned_by", q.Assigned_By);
@@ -305,7 +305,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=lession_learnt_from_mistakes");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=lession_learnt_from_mistakes"));
                 MySqlCommand cmd = new MySqlCommand(@"insert into assigned_to_department_details(mistake_id,Department,Status) values (@id,@department,'0')", conn);
                 cmd.Parameters.AddWithValue("@id", q.id);
                 cmd.Parameters.AddWithValue("@department", q.Department);
@@ -326,7 +326,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=lession_learnt_from_mistakes");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=lession_learnt_from_mistakes"));
                 MySqlCommand cmd = new MySqlCommand(@"Update assigned_to_department_details Set Patient_factors_Answer1=@patient1,Patient_factors_Answer2=@patient2," +
                     "Process_factors_Answer1=@process1,Process_factors_Answer2=@process2,Staff_factors_Answer1=@staff1,Staff_factors_Answer2=@staff2,"+
                     "Team_factors_Answer1=@team1,Team_factors_Answer2=@team2,Environment_factors_Answer1=@environment1,Environment_factors_Answer2=@environment2,"+
@@ -375,7 +375,7 @@ namespace EVVOTEC.Controllers
         public List<LessionModel> Get_Assigned_Departments_Submitted_Data(LessionModel q)
         {
             List<LessionModel> l1 = new List<LessionModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=lession_learnt_from_mistakes");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=lession_learnt_from_mistakes"));
             try
             {
                 conn.Open();
@@ -429,7 +429,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=lession_learnt_from_mistakes");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=lession_learnt_from_mistakes"));
                 MySqlCommand cmd = new MySqlCommand(@"Update lession_learnt Set Status='2' where id=@id", conn);
                 cmd.Parameters.AddWithValue("@id", q.id);
                 cmd.CommandType = CommandType.Text;

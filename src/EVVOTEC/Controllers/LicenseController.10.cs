@@ -25,7 +25,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=172.16.16.94;user id=root;database=his_db;Password=<db-password>");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=172.16.16.94;user id=root;database=his_db;Password=<db-password>"));
                 MySqlCommand cmd = new MySqlCommand("Update doctors_leave_requisition Set OP_Acknowledged_By=@OP_Acknowledged_By, OP_Acknowledged_Time=(Select  current_timestamp()),IP_Acknowledged_By=@IP_Acknowledged_By, IP_Acknowledged_Time=(Select  current_timestamp()) where id=@id ", conn);
                 cmd.Parameters.AddWithValue("@OP_Acknowledged_By", q.OP_Acknowledged_By);
                 cmd.Parameters.AddWithValue("@IP_Acknowledged_By", q.IP_Acknowledged_By);
@@ -52,7 +52,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db;");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db;"));
                 MySqlCommand cmd = new MySqlCommand("Update doctors_leave_requisition Set OP_Acknowledged_By=@OP_Acknowledged_By, OP_Acknowledged_Time=(Select  current_timestamp()) where id=@id ", conn);
                 cmd.Parameters.AddWithValue("@OP_Acknowledged_By", q.OP_Acknowledged_By);
                 cmd.Parameters.AddWithValue("@id", q.id);
@@ -78,7 +78,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=172.16.16.94;user id=root;database=his_db;Password=<db-password>");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=172.16.16.94;user id=root;database=his_db;Password=<db-password>"));
                 MySqlCommand cmd = new MySqlCommand("Update doctors_leave_requisition Set IP_Acknowledged_By=@IP_Acknowledged_By, IP_Acknowledged_Time=(Select  current_timestamp()) where id=@id ", conn);
                 cmd.Parameters.AddWithValue("@IP_Acknowledged_By", q.IP_Acknowledged_By);
                 cmd.Parameters.AddWithValue("@id", q.id);
@@ -104,7 +104,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db;");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db;"));
                 MySqlCommand cmd = new MySqlCommand("Update doctors_leave_requisition Set IP_Acknowledged_By=@IP_Acknowledged_By, IP_Acknowledged_Time=(Select  current_timestamp()) where id=@id ", conn);
                 cmd.Parameters.AddWithValue("@IP_Acknowledged_By", q.IP_Acknowledged_By);
                 cmd.Parameters.AddWithValue("@id", q.id);
@@ -131,7 +131,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=172.16.16.94;user id=root;database=his_db;Password=<db-password>");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=172.16.16.94;user id=root;database=his_db;Password=<db-password>"));
                 MySqlCommand cmd = new MySqlCommand("Update doctors_leave_requisition Set DMS_Acknowledged_By=@DMS_Acknowledged_By, DMS_Acknowledged_Time=(Select  current_timestamp()),Status='1' where id=@id ", conn);
                 cmd.Parameters.AddWithValue("@DMS_Acknowledged_By", q.DMS_Acknowledged_By);
                 cmd.Parameters.AddWithValue("@id", q.id);
@@ -158,7 +158,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db;");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db;"));
                 MySqlCommand cmd = new MySqlCommand("Update doctors_leave_requisition Set DMS_Acknowledged_By=@DMS_Acknowledged_By, DMS_Acknowledged_Time=(Select  current_timestamp()),Status='1' where id=@id ", conn);
                 cmd.Parameters.AddWithValue("@DMS_Acknowledged_By", q.DMS_Acknowledged_By);
                 cmd.Parameters.AddWithValue("@id", q.id);
@@ -203,7 +203,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=172.16.16.94;user id=root;database=his_db;Password=<db-password>");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=172.16.16.94;user id=root;database=his_db;Password=<db-password>"));
                 MySqlCommand cmd = new MySqlCommand("Update doctors_leave_requisition Set HR_Acknowledged_By=@HR_Acknowledged_By, HR_Acknowledged_Time=(Select  current_timestamp()),Status='2' where id=@id ", conn);
                 cmd.Parameters.AddWithValue("@HR_Acknowledged_By", q.DMS_Acknowledged_By);
                 cmd.Parameters.AddWithValue("@id", q.id);
@@ -255,7 +255,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db;");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db;"));
                 MySqlCommand cmd = new MySqlCommand("Update doctors_leave_requisition Set HR_Acknowledged_By=@HR_Acknowledged_By, HR_Acknowledged_Time=(Select  current_timestamp()),Status='2' where id=@id ", conn);
                 cmd.Parameters.AddWithValue("@HR_Acknowledged_By", q.DMS_Acknowledged_By);
                 cmd.Parameters.AddWithValue("@id", q.id);
@@ -310,7 +310,7 @@ namespace EVVOTEC.Controllers
             try
             {
 
-                MySqlConnection conn = new MySqlConnection("server=172.16.16.94;user id=root;database=his_db;Password=<db-password>");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=172.16.16.94;user id=root;database=his_db;Password=<db-password>"));
                 MySqlCommand cmd = new MySqlCommand("Update userdetails_doctor_leave_request set Password=@Password where username=@username", conn);
                 cmd.Parameters.AddWithValue("@Password", lic.newpassword);
                 cmd.Parameters.AddWithValue("@username", lic.UserName);
@@ -339,7 +339,7 @@ namespace EVVOTEC.Controllers
             try
             {
 
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db;");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db;"));
                 MySqlCommand cmd = new MySqlCommand("Update userdetails_doctor_leave_request set Password=@Password where username=@username", conn);
                 cmd.Parameters.AddWithValue("@Password", lic.newpassword);
                 cmd.Parameters.AddWithValue("@username", lic.UserName);
@@ -367,7 +367,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Doctor_Master_Details_for_Leave_Form()
         {
             List<QMSModel> list = new List<QMSModel>();
-            MySqlConnection conn = new MySqlConnection("server=172.16.16.94;user id=root;database=his_db;Password=<db-password>");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=172.16.16.94;user id=root;database=his_db;Password=<db-password>"));
             try
             {
                 conn.Open();
@@ -403,7 +403,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Doctor_Master_Details_for_Leave_Form_72_Server()
         {
             List<QMSModel> list = new List<QMSModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db;");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db;"));
             try
             {
                 conn.Open();
@@ -440,7 +440,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Doctor_Mobile_No(TicketModel q)
         {
             List<QMSModel> list = new List<QMSModel>();
-            MySqlConnection conn = new MySqlConnection("server=172.16.16.94;user id=root;database=his_db;Password=<db-password>");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=172.16.16.94;user id=root;database=his_db;Password=<db-password>"));
             try
             {
                 conn.Open();
@@ -476,7 +476,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Doctor_Mobile_No_72_Server(TicketModel q)
         {
             List<QMSModel> list = new List<QMSModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db;");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db;"));
             try
             {
                 conn.Open();
@@ -512,7 +512,7 @@ namespace EVVOTEC.Controllers
         {
             MySqlDataReader dr;
      
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             MySqlCommand cmd = new MySqlCommand();
        
             cmd = new MySqlCommand("Select Count(*) from userdetails_doctor_leave_request where Username=@Username and Password=@Password and Blocked='0'", conn);
@@ -569,7 +569,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Patient_List_for_Whatsapp_Appointment_SMS(QMSModel q)
         {
             List<QMSModel> list = new List<QMSModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=qms");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms"));
             try
             {
                 conn.Open();

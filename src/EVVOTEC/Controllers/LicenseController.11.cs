@@ -29,7 +29,7 @@ namespace EVVOTEC.Controllers
             
             MySqlDataReader DR;
 
-            MySqlConnection Con = new MySqlConnection("server=172.16.16.94;user id=root;database=his_db;Password=<password>");
+            MySqlConnection Con = new MySqlConnection(CommonClass.getconnection("server=172.16.16.94;user id=root;database=his_db;Password=<password>"));
 
             MySqlCommand cmd = new MySqlCommand();
 
@@ -84,7 +84,7 @@ namespace EVVOTEC.Controllers
         {
             MySqlDataReader DR;
 
-            MySqlConnection Con = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it;");
+            MySqlConnection Con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it;"));
             try
             {
                 Con.Open();
@@ -112,7 +112,7 @@ namespace EVVOTEC.Controllers
         {
             MySqlDataReader DR;
 
-            MySqlConnection Con = new MySqlConnection("server=172.16.16.94;user id=root;database=his_db;Password=<password>");
+            MySqlConnection Con = new MySqlConnection(CommonClass.getconnection("server=172.16.16.94;user id=root;database=his_db;Password=<password>"));
             try
             {
                 Con.Open();
@@ -140,7 +140,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
                 MySqlCommand cmd = new MySqlCommand("Update userdetails_complaint set Password=@NewPassword where username=@UserName", con);
                 cmd.Parameters.AddWithValue("@NewPassword", lic.NewPassword);
                 cmd.Parameters.AddWithValue("@UserName", lic.UserName);
@@ -166,7 +166,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=lab_reports");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=lab_reports"));
                 MySqlCommand cmd = new MySqlCommand("insert into lab_report_whatsapp_sent_to_patients (UHID,EncounterNo,Patient_Name,MobileNo,Encounter_Type,Department,Report_Date,Lab_No,Report_URL,Report_Triggered_By,Report_Triggered_Time,Location) values(@UHID,@EncounterNo,@Patient_Name,@MobileNo,@Encounter_Type,@Department,@Report_Date,@Lab_No,@Report_URL,@Report_Triggered_By,(Select current_timestamp()),@Location)", con);
                 cmd.Parameters.AddWithValue("@UHID", q.UHID);
                 cmd.Parameters.AddWithValue("@EncounterNo", q.EncounterNo);
@@ -186,7 +186,7 @@ namespace EVVOTEC.Controllers
                 q.ReturnStatus = 1;
                 con.Close();
 
-                MySqlConnection Con = new MySqlConnection("server=10.10.1.72;user id=root;database=lab_reports");
+                MySqlConnection Con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=lab_reports"));
 
                 MySqlCommand Cmd = new MySqlCommand("Update patient_details_lab Set Status='1' where `LAB NO`=@Lab_No ", Con);
                 Cmd.Parameters.AddWithValue("@Lab_No", q.Lab_No);
@@ -213,7 +213,7 @@ namespace EVVOTEC.Controllers
         {
             List<QMSModel> EL = new List<QMSModel>();
 
-            MySqlConnection Con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection Con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 
             try
             {
@@ -252,7 +252,7 @@ namespace EVVOTEC.Controllers
         {
             List<QMSModel> EL = new List<QMSModel>();
 
-            MySqlConnection Con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection Con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 
             try
             {
@@ -291,7 +291,7 @@ namespace EVVOTEC.Controllers
         {
             List<QMSModel> EL = new List<QMSModel>();
 
-            MySqlConnection Con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection Con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 
             try
             {
@@ -331,7 +331,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection Con = new MySqlConnection("server=10.10.1.16;user id=root;database=helpdesk_it");
+                MySqlConnection Con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it"));
 
                 MySqlCommand cmd = new MySqlCommand();
 
@@ -358,7 +358,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection Con = new MySqlConnection("server=10.10.1.72;user id=root;database=lab_reports");
+                MySqlConnection Con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=lab_reports"));
 
                 MySqlCommand cmd = new MySqlCommand();
 
@@ -385,7 +385,7 @@ namespace EVVOTEC.Controllers
         {
             List<QMSModel> EL = new List<QMSModel>();
 
-            MySqlConnection Con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection Con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 
             try
             {
@@ -427,7 +427,7 @@ namespace EVVOTEC.Controllers
         {
             List<QMSModel> EL = new List<QMSModel>();
 
-            MySqlConnection Con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection Con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 
             try
             {
@@ -473,7 +473,7 @@ namespace EVVOTEC.Controllers
 
             try
             {
-                MySqlConnection Con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");                
+                MySqlConnection Con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));                
                 MySqlCommand cmd;
 
                 var UserName = HttpContext.Current.Request.Headers.Get("Username");
@@ -511,7 +511,7 @@ namespace EVVOTEC.Controllers
 
             try
             {
-                MySqlConnection Con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection Con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 MySqlCommand cmd;
 
                 var UserName = HttpContext.Current.Request.Headers.Get("Username");
@@ -538,7 +538,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection Con = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+                MySqlConnection Con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
 
                 MySqlCommand cmd = new MySqlCommand();
 
@@ -565,8 +565,8 @@ namespace EVVOTEC.Controllers
         {
             List<QMSModel> EL = new List<QMSModel>();
 
-            MySqlConnection Mcon = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=HIS;Password=<password>;");
-            MySqlConnection Con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection Mcon = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=HIS;Password=<password>;"));
+            MySqlConnection Con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 
 
             try

@@ -23,7 +23,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Lab_Report_WhatsApp_Sent_UHID(QMSModel q)
         {
             List<QMSModel> employeelist = new List<QMSModel>();
-            MySqlConnection ConnHRD = new MySqlConnection("server=10.10.1.72;user id=root;database=lab_reports");
+            MySqlConnection ConnHRD = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=lab_reports"));
             try
             {
                 ConnHRD.Open();
@@ -76,7 +76,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Lab_Report_WhatsApp_Sent_MobileNo(QMSModel q)
         {
             List<QMSModel> employeelist = new List<QMSModel>();
-            MySqlConnection ConnHRD = new MySqlConnection("server=10.10.1.72;user id=root;database=lab_reports");
+            MySqlConnection ConnHRD = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=lab_reports"));
             try
             {
                 ConnHRD.Open();
@@ -137,7 +137,7 @@ namespace EVVOTEC.Controllers
             try
             {
 
-                MySqlConnection Conn = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+                MySqlConnection Conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
                 MySqlCommand cmd = new MySqlCommand("insert into Training_Assessment_Details(EmpNo,EmpName,Department,Session_Name,Session_Time,Submitted_Time,Hall) values (@EmpNo,@EmpName,@Department,@Session_Name,@Session_Time,(Select Current_Timestamp()),@Venue)", Conn);
                 cmd.Parameters.AddWithValue("@EmpNo", q.EmpNo ?? "");
                 cmd.Parameters.AddWithValue("@EmpName", q.EmpName ?? "");
@@ -166,7 +166,7 @@ namespace EVVOTEC.Controllers
         {
             List<QMSModel> employeelist = new List<QMSModel>();
 
-            SqlConnection ConnHRD = new SqlConnection("Data Source=10.10.250.181;Initial Catalog=mgmhR;User ID=mgmhc;Password=<db-password>");
+            SqlConnection ConnHRD = new SqlConnection(CommonClass.getconnection("Data Source=10.10.250.181;Initial Catalog=mgmhR;User ID=mgmhc;Password=<db-password>"));
             try
             {
                 ConnHRD.Open();
@@ -212,7 +212,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Assessment_Name(QMSModel q)
         {
             List<QMSModel> employeelist = new List<QMSModel>();
-            MySqlConnection ConnHRD = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection ConnHRD = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             try
             {
                 ConnHRD.Open();
@@ -254,7 +254,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Assessment_Details(QMSModel q)
         {
             List<QMSModel> employeelist = new List<QMSModel>();
-            MySqlConnection ConnHRD = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection ConnHRD = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             try
             {
                 ConnHRD.Open();
@@ -341,7 +341,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Assessment_Details_Based_On_Session_Name(QMSModel q)
         {
             List<QMSModel> employeelist = new List<QMSModel>();
-            MySqlConnection ConnHRD = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection ConnHRD = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             try
             {
                 ConnHRD.Open();
@@ -390,7 +390,7 @@ namespace EVVOTEC.Controllers
         [System.Web.Http.ActionName("CurrentMonth")]
         public LicenseModel LoginCheck_Assessment_Training(LicenseModel job)
         {
-            MySqlConnection testConnection = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection testConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             MySqlCommand cmd = new MySqlCommand();
 
             cmd = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and Blocked='0' and (Training_Assessment='1')", testConnection);
@@ -455,7 +455,7 @@ namespace EVVOTEC.Controllers
 
             try
             {
-                MySqlConnection Conn = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+                MySqlConnection Conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
                 MySqlCommand cmd = new MySqlCommand("Update userdetails_complaint set Password=@NewPassword where username=@UserName", Conn);
                 cmd.Parameters.AddWithValue("@NewPassword", (object)lic.NewPassword ?? "");
                 cmd.Parameters.AddWithValue("@UserName", (object)lic.UserName ?? "");
@@ -481,7 +481,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Session_Name_Details(QMSModel q)
         {
             List<QMSModel> employeelist = new List<QMSModel>();
-            MySqlConnection ConnHRD = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection ConnHRD = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             try
             {
                 ConnHRD.Open();
@@ -521,7 +521,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Current_Session_Name_Details(QMSModel q)
         {
             List<QMSModel> employeelist = new List<QMSModel>();
-            MySqlConnection ConnHRD = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection ConnHRD = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             try
             {
                 ConnHRD.Open();
@@ -563,7 +563,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Training_Assessment_Master_Details(QMSModel q)
         {
             List<QMSModel> employeelist = new List<QMSModel>();
-            MySqlConnection ConnHRD = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection ConnHRD = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             try
             {
                 ConnHRD.Open();
@@ -610,7 +610,7 @@ namespace EVVOTEC.Controllers
             try
             {
 
-                MySqlConnection Conn = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+                MySqlConnection Conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
                 MySqlCommand cmd = new MySqlCommand("insert into assessment_details(Assessment_Name,Assessment_Date,assessment_Time,Venue) values (@Assessment_Name,@Assessment_Date,@Assessment_Time,@Venue )", Conn);
                 cmd.Parameters.AddWithValue("@Assessment_Name", q.Assessment_Name ?? "");
                 cmd.Parameters.AddWithValue("@Assessment_Date", q.Assessment_Date ?? "");
@@ -636,7 +636,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Current_Venue_Name_Details(QMSModel q)
         {
             List<QMSModel> employeelist = new List<QMSModel>();
-            MySqlConnection ConnHRD = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection ConnHRD = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             try
             {
                 ConnHRD.Open();

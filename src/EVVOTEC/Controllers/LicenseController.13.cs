@@ -28,7 +28,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection sqlcon = new MySqlConnection(@"server=10.10.1.72;user id=root;database=helpdesk_it");
+                MySqlConnection sqlcon = new MySqlConnection(CommonClass.getconnection(@"server=10.10.1.72;user id=root;database=helpdesk_it"));
                 object val;
                 MySqlCommand cmd = new MySqlCommand("Select count(*) from helpdesk_it.training_assessment_details where Hall='"+ "Hall1" + "' and Date(Submitted_Time) between @FromDate and @ToDate", sqlcon);
                 cmd.CommandType = CommandType.Text;
@@ -83,7 +83,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection sqlcon = new MySqlConnection(@"server=10.10.1.72;user id=root;database=helpdesk_it");
+                MySqlConnection sqlcon = new MySqlConnection(CommonClass.getconnection(@"server=10.10.1.72;user id=root;database=helpdesk_it"));
                 object val;
                 MySqlCommand cmd = new MySqlCommand("Select count(*) from helpdesk_it.training_assessment_details where Session_Name='" + "HIS TRAINING" + "' and Date(Submitted_Time) between @FromDate and @ToDate", sqlcon);
                 cmd.CommandType = CommandType.Text;
@@ -173,7 +173,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Current_Session_Timing(QMSModel q)
         {
             List<QMSModel> list = new List<QMSModel>();
-            MySqlConnection constr = new MySqlConnection(@"server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection constr = new MySqlConnection(CommonClass.getconnection(@"server=10.10.1.72;user id=root;database=helpdesk_it"));
             try
             {
 
@@ -206,7 +206,7 @@ namespace EVVOTEC.Controllers
         public LicenseModel Get_User_Name_for_MERP(LicenseModel job)
         {
             MySqlDataReader myData;
-            MySqlConnection constr = new MySqlConnection(@"server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection constr = new MySqlConnection(CommonClass.getconnection(@"server=10.10.1.72;user id=root;database=helpdesk_it"));
             try
             {
                 constr.Open();
@@ -232,7 +232,7 @@ namespace EVVOTEC.Controllers
         public LicenseModel LoginCheck_MERP(LicenseModel job)
         {
             MySqlDataReader myData;
-            MySqlConnection constr = new MySqlConnection(@"server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection constr = new MySqlConnection(CommonClass.getconnection(@"server=10.10.1.72;user id=root;database=helpdesk_it"));
             MySqlCommand cmd = new MySqlCommand();
             cmd = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and Blocked='0' and (MERP='1')", constr);//Whether user is present or noti
             cmd.CommandType = CommandType.Text;
@@ -281,7 +281,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection sqlcon = new MySqlConnection(@"server=10.10.1.72;user id=root;database=helpdesk_it");
+                MySqlConnection sqlcon = new MySqlConnection(CommonClass.getconnection(@"server=10.10.1.72;user id=root;database=helpdesk_it"));
                 MySqlCommand cmd = new MySqlCommand("Update userdetails_complaint set Password=@NewPassword where username=@UserName", sqlcon);
 
                 cmd.CommandType = CommandType.Text;
@@ -335,7 +335,7 @@ namespace EVVOTEC.Controllers
                     q.Lab_Remarks = "-";
 
 
-                    MySqlConnection constr = new MySqlConnection(@"server=10.10.1.72;user id=root;database=qms");
+                    MySqlConnection constr = new MySqlConnection(CommonClass.getconnection(@"server=10.10.1.72;user id=root;database=qms"));
                 MySqlCommand cmd = new MySqlCommand("SP_Save_ER_Followup_Details", constr);// Admission_Details Admission_Date Admission_Remarks Radiology_Details Lab Procedure_Details Pharmacy FileName FileName2
                 cmd.CommandType = CommandType.StoredProcedure;
                 cmd.Parameters.Add(new MySqlParameter("UHID", q.UHID));
@@ -389,10 +389,10 @@ namespace EVVOTEC.Controllers
         {
             List<IncidentModel> list123 = new List<IncidentModel>();
 
-            MySqlConnection constr = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=his;password=YOUR_DB_PASSWORD;Convert Zero Datetime=True");
+            MySqlConnection constr = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=his;password=YOUR_DB_PASSWORD;Convert Zero Datetime=True"));
 
 
-            MySqlConnection con1 = new MySqlConnection(@"server=10.10.1.72;user id=root;database=qms");
+            MySqlConnection con1 = new MySqlConnection(CommonClass.getconnection(@"server=10.10.1.72;user id=root;database=qms"));
             try
             {
                 constr.Open();

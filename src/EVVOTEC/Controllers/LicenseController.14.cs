@@ -24,7 +24,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Summary_Report_MHC_Followup_Agent_wise(QMSModel q)
         {
             List<QMSModel> all = new List<QMSModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 conn.Open();
@@ -61,7 +61,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Admission_Done_List_Details(List<QMSModel> Ques)
         {
             List<QMSModel> all = new List<QMSModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 MySqlCommand ncmd;
@@ -110,7 +110,7 @@ namespace EVVOTEC.Controllers
 
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 Int32 TOTAL_SCORE = Convert.ToInt32(q.STATED_SURGICAL_OUTCOME) + Convert.ToInt32(q.IN_HOSPITAL_COMPLICATIONS) + Convert.ToInt32(q.RESOURCE_UTILISATION) + Convert.ToInt32(q.PATIENT_SATISFACTION_WITH_OUTCOME);
                 MySqlCommand myCommand = new MySqlCommand("Insert into mosc_score_card_details(UHID,ENCOUNTER_NO,PATIENT_NAME,CONSULTANT_NAME,ADMISSION_DIAGNOSIS,DOA,STATED_SURGICAL_OUTCOME,STATED_SURGICAL_OUTCOME_REMARKS,IN_HOSPITAL_COMPLICATIONS,IN_HOSPITAL_COMPLICATIONS_REMARKS,RESOURCE_UTILISATION,RESOURCE_UTILISATION_REMARKS,PATIENT_SATISFACTION_WITH_OUTCOME,PATIENT_SATISFACTION_WITH_OUTCOME_REMARKS,TOTAL_SCORE,Registered_By,Registered_Time,Location) values (@UHID,@ENCOUNTER_NO,@PATIENT_NAME,@CONSULTANT_NAME,@ADMISSION_DIAGNOSIS,@DOA,@STATED_SURGICAL_OUTCOME,@Remaks1,@IN_HOSPITAL_COMPLICATIONS,@Remaks2,@RESOURCE_UTILISATION,@Remaks3,@PATIENT_SATISFACTION_WITH_OUTCOME,@Remaks4,@TOTAL_SCORE,@Registered_By,(Select current_timestamp()),'MGMHC')", conn);
                 AddScoreCardParameters(myCommand, q, TOTAL_SCORE);
@@ -136,7 +136,7 @@ namespace EVVOTEC.Controllers
 
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 Int32 TOTAL_SCORE = Convert.ToInt32(q.STATED_SURGICAL_OUTCOME) + Convert.ToInt32(q.IN_HOSPITAL_COMPLICATIONS) + Convert.ToInt32(q.RESOURCE_UTILISATION) + Convert.ToInt32(q.PATIENT_SATISFACTION_WITH_OUTCOME);
                 MySqlCommand myCommand = new MySqlCommand("Insert into mosc_score_card_details(UHID,ENCOUNTER_NO,PATIENT_NAME,CONSULTANT_NAME,ADMISSION_DIAGNOSIS,DOA,STATED_SURGICAL_OUTCOME,STATED_SURGICAL_OUTCOME_REMARKS,IN_HOSPITAL_COMPLICATIONS,IN_HOSPITAL_COMPLICATIONS_REMARKS,RESOURCE_UTILISATION,RESOURCE_UTILISATION_REMARKS,PATIENT_SATISFACTION_WITH_OUTCOME,PATIENT_SATISFACTION_WITH_OUTCOME_REMARKS,TOTAL_SCORE,Registered_By,Registered_Time,Location) values (@UHID,@ENCOUNTER_NO,@PATIENT_NAME,@CONSULTANT_NAME,@ADMISSION_DIAGNOSIS,@DOA,@STATED_SURGICAL_OUTCOME,@Remaks1,@IN_HOSPITAL_COMPLICATIONS,@Remaks2,@RESOURCE_UTILISATION,@Remaks3,@PATIENT_SATISFACTION_WITH_OUTCOME,@Remaks4,@TOTAL_SCORE,@Registered_By,(Select current_timestamp()),'PELMELIX')", conn);
                 AddScoreCardParameters(myCommand, q, TOTAL_SCORE);
@@ -162,7 +162,7 @@ namespace EVVOTEC.Controllers
 
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 Int32 TOTAL_SCORE = Convert.ToInt32(q.STATED_SURGICAL_OUTCOME) + Convert.ToInt32(q.IN_HOSPITAL_COMPLICATIONS) + Convert.ToInt32(q.RESOURCE_UTILISATION) + Convert.ToInt32(q.PATIENT_SATISFACTION_WITH_OUTCOME);
                 MySqlCommand myCommand = new MySqlCommand("Insert into mosc_score_card_details(UHID,ENCOUNTER_NO,PATIENT_NAME,CONSULTANT_NAME,ADMISSION_DIAGNOSIS,DOA,STATED_SURGICAL_OUTCOME,STATED_SURGICAL_OUTCOME_REMARKS,IN_HOSPITAL_COMPLICATIONS,IN_HOSPITAL_COMPLICATIONS_REMARKS,RESOURCE_UTILISATION,RESOURCE_UTILISATION_REMARKS,PATIENT_SATISFACTION_WITH_OUTCOME,PATIENT_SATISFACTION_WITH_OUTCOME_REMARKS,TOTAL_SCORE,Registered_By,Registered_Time,Location) values (@UHID,@ENCOUNTER_NO,@PATIENT_NAME,@CONSULTANT_NAME,@ADMISSION_DIAGNOSIS,@DOA,@STATED_SURGICAL_OUTCOME,@Remaks1,@IN_HOSPITAL_COMPLICATIONS,@Remaks2,@RESOURCE_UTILISATION,@Remaks3,@PATIENT_SATISFACTION_WITH_OUTCOME,@Remaks4,@TOTAL_SCORE,@Registered_By,(Select current_timestamp()),'MGMAD')", conn);
                 AddScoreCardParameters(myCommand, q, TOTAL_SCORE);
@@ -205,7 +205,7 @@ namespace EVVOTEC.Controllers
         public List<HallBookingModel> Get_MOSC_Score_Card_Details(HallBookingModel q)
         {
             List<HallBookingModel> all = new List<HallBookingModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 conn.Open();
@@ -292,7 +292,7 @@ namespace EVVOTEC.Controllers
         public List<HallBookingModel> Get_MOSC_Score_Card_Details_for_CI(HallBookingModel q)
         {
             List<HallBookingModel> all = new List<HallBookingModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 conn.Open();
@@ -376,7 +376,7 @@ namespace EVVOTEC.Controllers
         public List<HallBookingModel> Get_MOSC_Score_Card_Details_for_AD(HallBookingModel q)
         {
             List<HallBookingModel> all = new List<HallBookingModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 conn.Open();

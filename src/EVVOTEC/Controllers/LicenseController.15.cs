@@ -20,7 +20,7 @@ namespace EVVOTEC.Controllers
         public List<HallBookingModel> Get_Employee_Details_for_Particular_for_Gate_Pass_Pending(HallBookingModel q)
         {
             List<HallBookingModel> _paramDetails = new List<HallBookingModel>();
-            MySqlConnection his = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection his = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 
             try
             {
@@ -103,7 +103,7 @@ namespace EVVOTEC.Controllers
         public List<HallBookingModel> Get_Gate_Pass_Details_Particular(HallBookingModel q)
         {
             List<HallBookingModel> _paramDetails = new List<HallBookingModel>();
-            MySqlConnection his = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection his = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 
             try
             {
@@ -150,7 +150,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection his = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection his = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 MySqlCommand cmd = new MySqlCommand("Update gate_pass_entry_transport_department Set Vehicle1_Pass_No=@pass1,Vehicle2_Pass_No=@pass2, Status='1' where EmpNo=@empno ", his);
                 cmd.Parameters.AddWithValue("@pass1", q.Vehicle1_Pass_No);
                 cmd.Parameters.AddWithValue("@pass2", q.Vehicle2_Pass_No);
@@ -168,7 +168,7 @@ namespace EVVOTEC.Controllers
         [ActionName("CurrentMonth")]
         public LicenseModel Get_User_Name_GatePass_Entry(LicenseModel job)
         {
-            MySqlConnection webspice = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection webspice = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             try
             {
                
@@ -193,7 +193,7 @@ namespace EVVOTEC.Controllers
         [ActionName("CurrentMonth")]
         public LicenseModel LoginCheck_Gate_Pass_Entry(LicenseModel job)
         {
-            MySqlConnection webspice = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection webspice = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             MySqlCommand cmd = new MySqlCommand();
 
             cmd = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@username and Password=@password and Blocked='0' and (Gate_Pass_Entry='1' or Gate_Pass_Entry='2')",webspice);
@@ -253,7 +253,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection mySqlConnectionRAD = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+                MySqlConnection mySqlConnectionRAD = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
 
                 MySqlCommand cmd = new MySqlCommand("Update userdetails_complaint set Password=@password where username=@username", mySqlConnectionRAD);
                 cmd.Parameters.AddWithValue("@password", lic.NewPassword);
@@ -275,7 +275,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection his = new MySqlConnection("server=10.10.1.72;user id=root;database=lab_reports");
+                MySqlConnection his = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=lab_reports"));
                 MySqlCommand cmd = new MySqlCommand("Insert into whatsapp_msg_sent_details(Customer_Name,MobileNo,Content,Sent_By,Sent_Time) values(@customerName,@mobileNo,@content,@sentBy,(Select current_timestamp())) ", his);
                 cmd.Parameters.AddWithValue("@customerName", q.Customer_Name);
                 cmd.Parameters.AddWithValue("@mobileNo", q.MobileNo);
@@ -295,7 +295,7 @@ namespace EVVOTEC.Controllers
         public List<HallBookingModel> Get_WhatsApp_Conent_Sent_Details(HallBookingModel q)
         {
             List<HallBookingModel> _paramDetails = new List<HallBookingModel>();
-            MySqlConnection his = new MySqlConnection("server=10.10.1.72;user id=root;database=lab_reports");
+            MySqlConnection his = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=lab_reports"));
 
             try
             {
@@ -330,7 +330,7 @@ namespace EVVOTEC.Controllers
         [ActionName("CurrentMonth")]
         public HallBookingModel Get_Content_Message(HallBookingModel job)
         {
-            MySqlConnection webspice = new MySqlConnection("server=10.10.1.72;user id=root;database=lab_reports");
+            MySqlConnection webspice = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=lab_reports"));
             try
             {
 
@@ -356,7 +356,7 @@ namespace EVVOTEC.Controllers
         public List<HallBookingModel> Get_Location_Details_for_IPSG(HallBookingModel q)
         {
             List<HallBookingModel> _paramDetails = new List<HallBookingModel>();
-            MySqlConnection his = new MySqlConnection("server=10.10.1.72;user id=root;database=lab_reports");
+            MySqlConnection his = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=lab_reports"));
 
             try
             {
@@ -387,8 +387,8 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Patient_Details_for_Insurance_Tracking(QMSModel q)
         {
             List<QMSModel> _PendingDetails = new List<QMSModel>();
-            MySqlConnection his = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=HIS;Password=<db-password>;");
-            MySqlConnection webspice = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection his = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=HIS;Password=<db-password>;"));
+            MySqlConnection webspice = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 his.Open();
@@ -452,8 +452,8 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Patient_Details_for_Insurance_Tracking_Updated(QMSModel q)
         {
             List<QMSModel> _PendingDetails = new List<QMSModel>();
-            MySqlConnection his = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=HIS;Password=<db-password>;");
-            MySqlConnection webspice = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection his = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=HIS;Password=<db-password>;"));
+            MySqlConnection webspice = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 his.Open();

@@ -30,7 +30,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection cn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection cn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 MySqlCommand _cmd = new MySqlCommand("Insert_Discharge_Summary_Details", cn);
                 _cmd.CommandType = CommandType.StoredProcedure;
                 _cmd.Parameters.Add(new MySqlParameter("UHID", q.UHID));
@@ -85,7 +85,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection cn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection cn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 MySqlCommand _cmd = new MySqlCommand("Insert_Discharge_Summary_Details", cn);
                 _cmd.CommandType = CommandType.StoredProcedure;
                 _cmd.Parameters.Add(new MySqlParameter("UHID", q.UHID));
@@ -139,7 +139,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Particular_Discharge_Summary_Details(QMSModel q)
         {
             List<QMSModel> oTable = new List<QMSModel>();
-            MySqlConnection cn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection cn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 cn.Open();
@@ -219,7 +219,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Patient_Address_Details(QMSModel q)
         {
             List<QMSModel> oTable = new List<QMSModel>();
-            MySqlConnection cn = new MySqlConnection("server=172.16.16.73;user id=appuser;database=HIS;Password=YOUR_PASSWORD;");
+            MySqlConnection cn = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=appuser;database=HIS;Password=YOUR_PASSWORD;"));
             try
             {
                 cn.Open();
@@ -253,7 +253,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection cn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection cn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 MySqlCommand _cmd = new MySqlCommand("INSERT INTO discharge_summary_details_pre_log (UHID,Patient_Name,Address,IP_No,Ward,Age_Gender,Phone,Blood_Group,Bill_Type,DOA,DOD,Reason_for_Admission,Principle_Diagnosis,Background,Co_Morbidities,Allergies,Co_Consultants,Name_of_the_procedure,Drug_History,Physical_Examination,PR,BP,RR,Spo2,Systemic_Examination,Investigations_Results,Procedures_Performed,Course_in_Hospital,Condition_at_Discharge,Discharge_Medication,Follow_up_advice,Review_Date_and_Time,Primary_Consultant,In_case_of_emergency,Summary_Type,Registered_By,Registered_Date,Updated_By,Updated_Date,CP_Update_By,CP_Updated_Date,Final_Updated_by,Final_Updated_Date) SELECT UHID,Patient_Name,Address,IP_No,Ward,Age_Gender,Phone,Blood_Group,Bill_Type,DOA,DOD,Reason_for_Admission,Principle_Diagnosis,Background,Co_Morbidities,Allergies,Co_Consultants,Name_of_the_procedure,Drug_History,Physical_Examination,PR,BP,RR,Spo2,Systemic_Examination,Investigations_Results,Procedures_Performed,Course_in_Hospital,Condition_at_Discharge,Discharge_Medication,Follow_up_advice,Review_Date_and_Time,Primary_Consultant,In_case_of_emergency,Summary_Type,Registered_By,Registered_Date,Updated_By,Updated_Date,CP_Update_By,CP_Updated_Date,Final_Updated_by,Final_Updated_Date FROM discharge_summary_details where IP_No=@IP_No", cn);
                 _cmd.Parameters.AddWithValue("@IP_No", q.IP_No);
                 _cmd.CommandType = System.Data.CommandType.Text;
@@ -318,7 +318,7 @@ namespace EVVOTEC.Controllers
         {
             MySqlCommand command = new MySqlCommand();
             MySqlDataReader myReader;
-            MySqlConnection connection = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
 
             command = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and Blocked='0' and (Discharge_Summary='1' or Discharge_Summary='2' or Discharge_Summary='3' or Discharge_Summary='4')", connection);
             command.Parameters.AddWithValue("@UserName", job.UserName);
@@ -365,7 +365,7 @@ namespace EVVOTEC.Controllers
         {
             MySqlCommand command = new MySqlCommand();
             MySqlDataReader myReader;
-            MySqlConnection connection = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
 
             command = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and Blocked='0' and (CRB='1' or CRB='2' or CRB='3' or CRB='4')", connection);
             command.Parameters.AddWithValue("@UserName", job.UserName);
@@ -411,7 +411,7 @@ namespace EVVOTEC.Controllers
         public LicenseModel Get_User_Name_Discharge_Summary(LicenseModel job)
         {
             MySqlDataReader myReader;
-            MySqlConnection connection = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             try
             {
                 connection.Open();

@@ -20,7 +20,7 @@ namespace EVVOTEC.Controllers
         public List<DoctorsHandingOverModel> Get_Patient_List_Ward_Search(DoctorsHandingOverModel q)
         {
             List<DoctorsHandingOverModel> member = new List<DoctorsHandingOverModel>();
-            MySqlConnection conn1 = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=HIS;Password=<db-password>;");
+            MySqlConnection conn1 = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=HIS;Password=<db-password>;"));
             try
             {
                 conn1.Open();
@@ -63,7 +63,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
                 MySqlCommand cmd = new MySqlCommand("Update userdetails_complaint set Password=@NewPassword where username=@UserName", conn);
                 cmd.Parameters.AddWithValue("@NewPassword", lic.NewPassword);
                 cmd.Parameters.AddWithValue("@UserName", lic.UserName);
@@ -86,7 +86,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Summary_Report_MHC_Followup_Disposition_wise(QMSModel q)
         {
             List<QMSModel> member = new List<QMSModel>();
-            MySqlConnection conn1 = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection conn1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 conn1.Open();
@@ -124,7 +124,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Patient_Details_for_CRB(QMSModel q)
         {
             List<QMSModel> member = new List<QMSModel>();
-            MySqlConnection conn1 = new MySqlConnection("server=10.10.1.72;user id=root;database=crb_checklist");
+            MySqlConnection conn1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=crb_checklist"));
             try
             {
                 conn1.Open();
@@ -161,7 +161,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Patient_Details_for_CRB_for_Particular(QMSModel q)
         {
             List<QMSModel> member = new List<QMSModel>();
-            MySqlConnection conn1 = new MySqlConnection("server=10.10.1.72;user id=root;database=crb_checklist");
+            MySqlConnection conn1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=crb_checklist"));
             try
             {
                 conn1.Open();
@@ -232,7 +232,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Vizag_Patient_Details(QMSModel q)
         {
             List<QMSModel> member = new List<QMSModel>();
-            MySqlConnection conn1 = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection conn1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 conn1.Open();
@@ -267,7 +267,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Brand_Name_from_Drug_Formulary(QMSModel q)
         {
             List<QMSModel> member = new List<QMSModel>();
-            MySqlConnection conn1 = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection conn1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 conn1.Open();
@@ -298,7 +298,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 MySqlCommand cmd = new MySqlCommand("insert into vendor_payment_details(Vendor_Name,Invoice_No,Invoice_Date,Description,Attachment_Path,Registered_By,Registered_Date) " +
                     "values(@Vendor_Name,@Invoice_No,@Invoice_Date,@Description,@Attachment_Path,@Registered_By,(SELECT current_timestamp())) ", conn);
                 cmd.Parameters.AddWithValue("@Vendor_Name", q.Vendor_Name);
@@ -325,7 +325,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Vendor_Details(QMSModel q)
         {
             List<QMSModel> member = new List<QMSModel>();
-            MySqlConnection conn1 = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection conn1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 conn1.Open();
@@ -370,7 +370,7 @@ namespace EVVOTEC.Controllers
         public LicenseModel Get_User_Name_Vendor_Payment(LicenseModel job)
         {
             MySqlDataReader rdr = null;
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             try
             {
                 conn.Open();
@@ -397,7 +397,7 @@ namespace EVVOTEC.Controllers
         public LicenseModel LoginCheck_Vendor_Payment(LicenseModel job)
         {
             MySqlDataReader rdr = null;
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             MySqlCommand cmd = new MySqlCommand();
 
             cmd = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and Blocked='0' and (Vendor_Payment='1' or Vendor_Payment='2' or Vendor_Payment='3' or Vendor_Payment='4')", conn);
@@ -451,7 +451,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Particular_Vendor_Details(QMSModel q)
         {
             List<QMSModel> member = new List<QMSModel>();
-            MySqlConnection conn1 = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection conn1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 conn1.Open();
@@ -526,7 +526,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 MySqlCommand cmd = new MySqlCommand("Update vendor_payment_details Set Status='1', Checked_By=@Verified_By, Checked_Date=(SELECT current_timestamp()) where id=@id    ", conn);
                 cmd.Parameters.AddWithValue("@Verified_By", q.Verified_By);
                 cmd.Parameters.AddWithValue("@id", q.id);
@@ -549,7 +549,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 MySqlCommand cmd = new MySqlCommand("Update vendor_payment_details Set Status='2', Verified_By=@Verified_By, Verified_Date=(SELECT current_timestamp()) where id=@id    ", conn);
                 cmd.Parameters.AddWithValue("@Verified_By", q.Verified_By);
                 cmd.Parameters.AddWithValue("@id", q.id);

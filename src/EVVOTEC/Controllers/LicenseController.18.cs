@@ -29,7 +29,7 @@ namespace EVVOTEC.Controllers
 
             try
             {
-                string connectionString = "server=10.10.1.72;user id=root;database=his_db";
+                string connectionString = CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db");
                 MySqlConnection con = new MySqlConnection(connectionString);
 
                 MySqlCommand cmd = new MySqlCommand("Update vendor_payment_details Set Status='3', Approved_By=@Verified_By,Approver_Remarks=@Remarks, Approved_Date=(SELECT current_timestamp()) where id=@id    ", con);
@@ -61,7 +61,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Patient_List_Referral_Automation(QMSModel q)
         {
             List<QMSModel> li_license = new List<QMSModel>();
-            string connectionString = "server=10.10.1.72;user id=root;database=his_db";
+            string connectionString = CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db");
             MySqlConnection con = new MySqlConnection(connectionString);
             try
             {
@@ -121,7 +121,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Particular_Patient_List_Referral_Automation(QMSModel q)
         {
             List<QMSModel> li_license = new List<QMSModel>();
-            string connectionString = "server=10.10.1.72;user id=root;database=his_db";
+            string connectionString = CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db");
             MySqlConnection con = new MySqlConnection(connectionString);
             try
             {
@@ -182,7 +182,7 @@ namespace EVVOTEC.Controllers
 
             try
             {
-                string connectionString = "server=10.10.1.72;user id=root;database=his_db";
+                string connectionString = CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db");
                 MySqlConnection con = new MySqlConnection(connectionString);
 
                 MySqlCommand cmd = new MySqlCommand("Update referral_automation_details Set EmployeeID=@EmployeeID, Patient_Name=@Patient_Name,Age=@Age, Phone_No=@Phone_No,Appointment_Date=@Appointment_Date,Patient_Vist=@Patient_Vist,Referred_To=@Referred_To,Referred_By=@Referred_By,Referred_Department=@Referred_Department where id=@id  ", con);
@@ -219,7 +219,7 @@ namespace EVVOTEC.Controllers
         [ActionName("CurrentMonth")]
         public LicenseModel Get_User_Name_for_Referral_Automation(LicenseModel job)
         {
-            string connectionString = "server=10.10.1.72;user id=root;database=helpdesk_it";
+            string connectionString = CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it");
             MySqlConnection con = new MySqlConnection(connectionString);
             try
             {
@@ -254,7 +254,7 @@ namespace EVVOTEC.Controllers
         [ActionName("CurrentMonth")]
         public LicenseModel Get_User_Name_for_Marketing_Automation(LicenseModel job)
         {
-            string connectionString = "server=10.10.1.72;user id=root;database=helpdesk_it";
+            string connectionString = CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it");
             MySqlConnection con = new MySqlConnection(connectionString);
             try
             {
@@ -290,7 +290,7 @@ namespace EVVOTEC.Controllers
         [ActionName("CurrentMonth")]
         public RefundModel LoginCheck_Referral_Automation(RefundModel job)
         {
-            string connectionString = "server=10.10.1.72;user id=root;database=helpdesk_it";
+            string connectionString = CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it");
             MySqlConnection con = new MySqlConnection(connectionString);
             MySqlCommand cmd = new MySqlCommand();
             cmd = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and Blocked='0' and (Referral_Automation='1' )", con);
@@ -348,7 +348,7 @@ namespace EVVOTEC.Controllers
         [ActionName("CurrentMonth")]
         public RefundModel LoginCheck_Marketing_Automation(RefundModel job)
         {
-            string connectionString = "server=10.10.1.72;user id=root;database=helpdesk_it";
+            string connectionString = CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it");
             MySqlConnection con = new MySqlConnection(connectionString);
             MySqlCommand cmd = new MySqlCommand();
             cmd = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and Blocked='0' and (Marketing_Automation='1' )", con);
@@ -406,7 +406,7 @@ namespace EVVOTEC.Controllers
         public QMSModel Get_Mobile_Nos_for_Leads_MGMHC_Digital(QMSModel q)
         {
             List<QMSModel> li_license = new List<QMSModel>();
-            string connectionString = "server=10.10.1.5;user id=root;password=<password>;database=intranet";
+            string connectionString = CommonClass.getconnection("server=10.10.1.5;user id=root;password=<password>;database=intranet");
             MySqlConnection con = new MySqlConnection(connectionString);
             try
             {
@@ -447,7 +447,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Mobile_Nos_for_Leads_MGMHC_Digital_Updated(QMSModel q)
         {
             List<QMSModel> li_license = new List<QMSModel>();
-            string connectionString = "server=10.10.1.72;user id=root;database=test";
+            string connectionString = CommonClass.getconnection("server=10.10.1.72;user id=root;database=test");
             MySqlConnection con = new MySqlConnection(connectionString);
             try
             {
@@ -515,7 +515,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Mobile_Nos_for_Leads_MGMHC_Digital_PELMELIX(QMSModel q)
         {
             List<QMSModel> li_license = new List<QMSModel>();
-            string connectionString = "server=10.10.1.72;user id=root;database=test";
+            string connectionString = CommonClass.getconnection("server=10.10.1.72;user id=root;database=test");
             MySqlConnection con = new MySqlConnection(connectionString);
             try
             {
@@ -572,7 +572,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Mobile_Nos_for_In_Bound_Call_for_PELMELIX(QMSModel q)
         {
             List<QMSModel> li_license = new List<QMSModel>();
-            string connectionString = "server=10.10.1.5;user id=root;password=<password>;database=intranet";
+            string connectionString = CommonClass.getconnection("server=10.10.1.5;user id=root;password=<password>;database=intranet");
             MySqlConnection con = new MySqlConnection(connectionString);
             try
             {
@@ -631,7 +631,7 @@ namespace EVVOTEC.Controllers
         public QMSModel Get_Mobile_Nos_for_Leads_MGMHC_EMail(QMSModel q)
         {
             List<QMSModel> li_license = new List<QMSModel>();
-            string connectionString = "server=10.10.1.72;user id=root;database=lead_management";
+            string connectionString = CommonClass.getconnection("server=10.10.1.72;user id=root;database=lead_management");
             MySqlConnection con = new MySqlConnection(connectionString);
             try
             {

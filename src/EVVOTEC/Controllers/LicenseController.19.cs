@@ -25,7 +25,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Revenue_for_Given_UHID_Raw_Data_for_Website_Appointments(QMSModel q)
         {
             List<QMSModel> loclist = new List<QMSModel>();
-            MySqlConnection con = new MySqlConnection(@"server=10.10.1.72;user id=root;database=test");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection(@"server=10.10.1.72;user id=root;database=test"));
             try
             {
                 DataTable dt = new DataTable();
@@ -65,7 +65,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Revenue_for_Given_UHID_Raw_Data_for_Practo(QMSModel q)
         {
             List<QMSModel> loclist = new List<QMSModel>();
-            MySqlConnection con = new MySqlConnection(@"server=10.10.1.72;user id=root;database=test");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection(@"server=10.10.1.72;user id=root;database=test"));
             try
             {
                 DataTable dt = new DataTable();
@@ -106,7 +106,7 @@ namespace EVVOTEC.Controllers
         public QMSModel Get_Revenue_for_Given_UHID_for_Website_Appointments(QMSModel q)
         {
             List<QMSModel> loclist = new List<QMSModel>();
-            MySqlConnection con = new MySqlConnection(@"server=10.10.1.72;user id=root;database=test");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection(@"server=10.10.1.72;user id=root;database=test"));
             try
             {
                 DataTable dt = new DataTable();
@@ -146,7 +146,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 MySqlConnection DBConn;
-                DBConn = new MySqlConnection(@"server=10.10.1.72;user id=root;database=hall_booking");
+                DBConn = new MySqlConnection(CommonClass.getconnection(@"server=10.10.1.72;user id=root;database=hall_booking"));
 
                 MySqlCommand cmd = new MySqlCommand("Insert_training_returns", DBConn);
                 cmd.CommandType = CommandType.StoredProcedure;
@@ -191,7 +191,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 MySqlConnection DBConn;
-                DBConn = new MySqlConnection(@"server=10.10.1.72;user id=root;database=hall_booking");
+                DBConn = new MySqlConnection(CommonClass.getconnection(@"server=10.10.1.72;user id=root;database=hall_booking"));
 
                 MySqlCommand cmd = new MySqlCommand("Insert_training_returns", DBConn);
                 cmd.CommandType = CommandType.StoredProcedure;
@@ -248,7 +248,7 @@ namespace EVVOTEC.Controllers
             {
                 String Tid = System.Web.HttpContext.Current.Request.Headers.Get("Training_Returns_ID");
 
-                MySqlConnection DBConn = new MySqlConnection(@"server=10.10.1.72;user id=root;database=hall_booking");
+                MySqlConnection DBConn = new MySqlConnection(CommonClass.getconnection(@"server=10.10.1.72;user id=root;database=hall_booking"));
                 foreach (QMSModel Qs in Ques)
                 {
                     MySqlCommand cmd = new MySqlCommand(" insert into Employee_Details (Training_Return_ID,From_Date,FromTime,To_Date,ToTime,Name_of_the_Training,Area_of_Training,Type_of_Training,Department,Training_hrs,No_of_participants,Trainer_EmpID,Trainer_Name,Emp_Type,Training_source,Location,RegisteredBy,RegisteredDate,Training_Vendor_Name,EmpID,EmpName,Assessment_Score,Assessment_Type) values(" +
@@ -276,7 +276,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Type_of_Training(QMSModel q)
         {
             List<QMSModel> loclist = new List<QMSModel>();
-            MySqlConnection con = new MySqlConnection(@"server=10.10.1.72;user id=root;database=hall_booking");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection(@"server=10.10.1.72;user id=root;database=hall_booking"));
             try
             {
                 con.Open();
@@ -308,7 +308,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Area_of_Training(QMSModel q)
         {
             List<QMSModel> loclist = new List<QMSModel>();
-            MySqlConnection con = new MySqlConnection(@"server=10.10.1.72;user id=root;database=hall_booking");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection(@"server=10.10.1.72;user id=root;database=hall_booking"));
             try
             {
                 con.Open();
@@ -340,7 +340,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Source_of_Training(QMSModel q)
         {
             List<QMSModel> loclist = new List<QMSModel>();
-            MySqlConnection con = new MySqlConnection(@"server=10.10.1.72;user id=root;database=hall_booking");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection(@"server=10.10.1.72;user id=root;database=hall_booking"));
             try
             {
                 con.Open();
@@ -372,7 +372,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Employee_Type(QMSModel q)
         {
             List<QMSModel> loclist = new List<QMSModel>();
-            MySqlConnection con = new MySqlConnection(@"server=10.10.1.72;user id=root;database=hall_booking");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection(@"server=10.10.1.72;user id=root;database=hall_booking"));
             try
             {
                 con.Open();
@@ -404,7 +404,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Department_List(QMSModel q)
         {
             List<QMSModel> loclist = new List<QMSModel>();
-            MySqlConnection con = new MySqlConnection(@"server=10.10.1.72;user id=root;database=hall_booking");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection(@"server=10.10.1.72;user id=root;database=hall_booking"));
             try
             {
                 con.Open();
@@ -436,7 +436,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Location_Details(QMSModel q)
         {
             List<QMSModel> loclist = new List<QMSModel>();
-            MySqlConnection con = new MySqlConnection(@"server=10.10.1.72;user id=root;database=hall_booking");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection(@"server=10.10.1.72;user id=root;database=hall_booking"));
             try
             {
                 con.Open();
@@ -468,7 +468,7 @@ namespace EVVOTEC.Controllers
         public QMSModel Get_Employee_Details_from_ESSL(QMSModel q)
         {
             List<QMSModel> loclist = new List<QMSModel>();
-            System.Data.SqlClient.SqlConnection con = new System.Data.SqlClient.SqlConnection(@"Data Source=10.10.250.181;Initial Catalog=mgmhR;User ID=mgmhc ;Password=<password>");
+            System.Data.SqlClient.SqlConnection con = new System.Data.SqlClient.SqlConnection(CommonClass.getconnection(@"Data Source=10.10.250.181;Initial Catalog=mgmhR;User ID=mgmhc ;Password=<password>"));
             try
             {
 

@@ -24,9 +24,9 @@ namespace EVVOTEC.Controllers
             QMSModel obj = new QMSModel();
             try
             {
-                MySqlConnection con = new MySqlConnection("server=10.10.1.16;user id=root;database=qms");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms"));
 
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
 
                 MySqlCommand com;
                 foreach (QMSModel lic in que)
@@ -77,7 +77,7 @@ namespace EVVOTEC.Controllers
         public List<LicenseModel> Update_Bill_No()
         {
             List<LicenseModel> objlist = new List<LicenseModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=qms");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms"));
             
             try
             {
@@ -126,8 +126,8 @@ namespace EVVOTEC.Controllers
         public List<LicenseModel> Update_Appointment_No()
         {
             List<LicenseModel> objlist = new List<LicenseModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
-            MySqlConnection con = new MySqlConnection("server=10.10.1.16;user id=root;database=qms");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms"));
             
             try
             {
@@ -170,7 +170,7 @@ namespace EVVOTEC.Controllers
             QMSModel obj = new QMSModel();
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
 
                 MySqlCommand com;
                 foreach (QMSModel lic in que)
@@ -233,7 +233,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=qms");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms"));
                 MySqlCommand com = new MySqlCommand("Select Count(*) from patientdetails_qms where DoctorName=@DoctorName and TokenNo=@NewTokenNo", conn);
                 AddParameter(com, "@DoctorName", q.DoctorName);
                 AddParameter(com, "@NewTokenNo", q.NewTokenNo);
@@ -292,7 +292,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> GetPatientDetailsDateWise(HttpRequestMessage request, QMSModel q)
         {
             List<QMSModel> objlist = new List<QMSModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
             
             try
             {
@@ -405,7 +405,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=qms");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms"));
                 MySqlCommand com = new MySqlCommand("Update doctormaster set Password=@Password where MGMID=@UserName", conn);
                 AddParameter(com, "@Password", lic.NewPassword);
                 AddParameter(com, "@UserName", lic.UserName);
@@ -427,8 +427,8 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Doctors_Details()
         {
             List<QMSModel> objlist = new List<QMSModel>();
-            MySqlConnection conn = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=his;password=YOUR_PASSWORD;Convert Zero Datetime=True;");
-            MySqlConnection con = new MySqlConnection("server=10.10.1.16;user id=root;database=qms");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=his;password=YOUR_PASSWORD;Convert Zero Datetime=True;"));
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms"));
             
             try
             {

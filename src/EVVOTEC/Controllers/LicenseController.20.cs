@@ -29,7 +29,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Tumor_Board_Patient_Details_for_Individual(QMSModel q)
         {
             List<QMSModel> nList = new List<QMSModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 
             try
             {
@@ -173,7 +173,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 DataTable dt2 = new DataTable();
-                MySqlConnection conn1 = new MySqlConnection("server=172.16.16.73;user id=his_reader;database=his;password=<password>;Convert Zero Datetime=True");
+                MySqlConnection conn1 = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=his_reader;database=his;password=<password>;Convert Zero Datetime=True"));
                 MySqlCommand com1 = new MySqlCommand("SELECT distinct departmentname FROM `doctor masters` where departmentname like '%Oncology%'", conn1);
 
                 MySqlDataAdapter da1 = new MySqlDataAdapter(com1);
@@ -203,7 +203,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 DataTable dt2 = new DataTable();
-                MySqlConnection conn1 = new MySqlConnection("server=172.16.16.73;user id=his_reader;database=his;password=<password>;Convert Zero Datetime=True");
+                MySqlConnection conn1 = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=his_reader;database=his;password=<password>;Convert Zero Datetime=True"));
                 MySqlCommand com1 = new MySqlCommand("SELECT Name,DoctorID FROM `doctor masters` where departmentname=@Department and Locationame='PELMELIX' order by Name", conn1);
                 com1.Parameters.AddWithValue("@Department", q.Department);
 
@@ -235,7 +235,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 DataTable dt2 = new DataTable();
-                MySqlConnection conn1 = new MySqlConnection("server=172.16.16.73;user id=his_reader;database=his;password=<password>;Convert Zero Datetime=True");
+                MySqlConnection conn1 = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=his_reader;database=his;password=<password>;Convert Zero Datetime=True"));
                 MySqlCommand com1 = new MySqlCommand("SELECT Name,Designation FROM `doctor masters` where DoctorID=@DoctorID ", conn1);
                 com1.Parameters.AddWithValue("@DoctorID", q.DoctorID);
 
@@ -266,7 +266,7 @@ namespace EVVOTEC.Controllers
             QMSModel _list = new QMSModel();
             try
             {
-                MySqlConnection con1 = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection con1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 MySqlCommand com1 = new MySqlCommand("SELECT max(T_ID) FROM his_db.tumor_board_discussion_details where Request_ID=@Request_ID ", con1);
                 com1.Parameters.AddWithValue("@Request_ID", Ques[0].Request_ID);
                 con1.Open();
@@ -318,7 +318,7 @@ namespace EVVOTEC.Controllers
             List<QMSModel> nList = new List<QMSModel>();
             try
             {
-                MySqlConnection conn1 = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection conn1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 MySqlCommand com1 = new MySqlCommand("SELECT * FROM his_db.tumor_board_upload_details where Request_ID=@Request_ID and Topic='EMR Prescription' ", conn1);
                 com1.Parameters.AddWithValue("@Request_ID", q.Request_ID);
 
@@ -350,7 +350,7 @@ namespace EVVOTEC.Controllers
             List<QMSModel> nList = new List<QMSModel>();
             try
             {
-                MySqlConnection conn1 = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection conn1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 MySqlCommand com1 = new MySqlCommand("SELECT * FROM his_db.tumor_board_upload_details where Request_ID=@Request_ID and Topic='Radiology' ", conn1);
                 com1.Parameters.AddWithValue("@Request_ID", q.Request_ID);
 
@@ -382,7 +382,7 @@ namespace EVVOTEC.Controllers
             List<QMSModel> nList = new List<QMSModel>();
             try
             {
-                MySqlConnection conn1 = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection conn1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 MySqlCommand com1 = new MySqlCommand("SELECT * FROM his_db.tumor_board_upload_details where Request_ID=@Request_ID and Topic='Discharge Summary' ", conn1);
                 com1.Parameters.AddWithValue("@Request_ID", q.Request_ID);
 
@@ -414,7 +414,7 @@ namespace EVVOTEC.Controllers
             QMSModel _list = new QMSModel();
             try
             {
-                MySqlConnection con1 = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection con1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 MySqlCommand com1 = new MySqlCommand("SELECT max(T_ID) FROM his_db.tumor_board_discussion_details where Request_ID=@Request_ID ", con1);
                 com1.Parameters.AddWithValue("@Request_ID", q.Request_ID);
                 con1.Open();
@@ -478,7 +478,7 @@ namespace EVVOTEC.Controllers
             QMSModel _list = new QMSModel();
             try
             {
-                MySqlConnection con1 = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection con1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 MySqlCommand com1 = new MySqlCommand(" update tumor_board_patient_details Set Status='3' where RID=@RID ", con1);
                 com1.Parameters.AddWithValue("@RID", q.Request_ID);
                 com1.CommandType = CommandType.Text;
@@ -499,7 +499,7 @@ namespace EVVOTEC.Controllers
             List<QMSModel> nList = new List<QMSModel>();
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 
                 MySqlCommand comm = new MySqlCommand("SELECT * FROM his_db.tumor_board_discussion_details where Request_ID=@Request_ID order by T_ID desc ", conn);
                 comm.Parameters.AddWithValue("@Request_ID", q.Request_ID);
@@ -542,7 +542,7 @@ namespace EVVOTEC.Controllers
             List<QMSModel> nList = new List<QMSModel>();
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 
                 MySqlCommand comm = new MySqlCommand("SELECT * FROM his_db.tumor_board_discussion_details where Request_ID=@Request_ID and T_ID=@T_ID order by T_ID desc ", conn);
                 comm.Parameters.AddWithValue("@Request_ID", q.Request_ID);

@@ -22,7 +22,7 @@ namespace EVVOTEC.Controllers
         public List<DoctorsHandingOverModel> Get_Patient_List_for_Handing_Over(DoctorsHandingOverModel q)
         {
             List<DoctorsHandingOverModel> SubArealist = new List<DoctorsHandingOverModel>();
-            string ConString = "server=10.10.1.72;user id=root;database=doctors_handingover";
+            string ConString = CommonClass.getconnection("server=10.10.1.72;user id=root;database=doctors_handingover");
             MySqlConnection conn = new MySqlConnection(ConString);
             try
             {
@@ -77,7 +77,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Handing_Over_Data(QMSModel q)
         {
             List<QMSModel> SubArealist = new List<QMSModel>();
-            string ConString = "server=10.10.1.72;user id=root;database=doctors_handingover";
+            string ConString = CommonClass.getconnection("server=10.10.1.72;user id=root;database=doctors_handingover");
             MySqlConnection conn = new MySqlConnection(ConString);
             try
             {
@@ -134,7 +134,7 @@ namespace EVVOTEC.Controllers
 
 
             List<DoctorsHandingOverModel> SubArealist = new List<DoctorsHandingOverModel>();
-            string ConString = "server=10.10.1.72;user id=root;database=doctors_handingover";
+            string ConString = CommonClass.getconnection("server=10.10.1.72;user id=root;database=doctors_handingover");
             MySqlConnection conn = new MySqlConnection(ConString);
             try
             {
@@ -175,7 +175,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Handing_Over_Data_by_Ward(QMSModel q)
         {
             List<QMSModel> SubArealist = new List<QMSModel>();
-            string ConString = "server=10.10.1.72;user id=root;database=doctors_handingover";
+            string ConString = CommonClass.getconnection("server=10.10.1.72;user id=root;database=doctors_handingover");
             MySqlConnection conn = new MySqlConnection(ConString);
             try
             {
@@ -266,7 +266,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Handing_Over_Data_by_UHID(QMSModel q)
         {
             List<QMSModel> SubArealist = new List<QMSModel>();
-            string ConString = "server=10.10.1.72;user id=root;database=doctors_handingover";
+            string ConString = CommonClass.getconnection("server=10.10.1.72;user id=root;database=doctors_handingover");
             MySqlConnection conn = new MySqlConnection(ConString);
             try
             {
@@ -319,7 +319,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                string ConString1 = "server=10.10.1.72;user id=root;database=his_db";
+                string ConString1 = CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db");
                 MySqlConnection conn1 = new MySqlConnection(ConString1);
 
                 MySqlCommand cmd1 = new MySqlCommand(" Update tumor_board_attending_doctor_details Set " +
@@ -378,7 +378,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                string ConString1 = "server=10.10.1.72;user id=root;database=his_db";
+                string ConString1 = CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db");
                 MySqlConnection conn1 = new MySqlConnection(ConString1);
 
                 MySqlCommand cmd1 = new MySqlCommand(" Update tumor_board_attending_doctor_details Set " +
@@ -411,7 +411,7 @@ namespace EVVOTEC.Controllers
             List<QMSModel> SubArealist = new List<QMSModel>();
             try
             {
-                string ConString1 = "server=10.10.1.72;user id=root;database=his_db";
+                string ConString1 = CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db");
                 MySqlConnection conn1 = new MySqlConnection(ConString1);
                 MySqlCommand cmd1 = new MySqlCommand("SELECT * FROM his_db.tumor_board_t_encounter_details where RID=@RID order by T_Encounter_ID", conn1);
                 cmd1.Parameters.AddWithValue("@RID", q.Request_ID);
@@ -453,7 +453,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Tumor_Area_List(QMSModel q)
         {
             List<QMSModel> SubArealist = new List<QMSModel>();
-            string ConString = "server=10.10.1.72;user id=root;database=his_db";
+            string ConString = CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db");
             MySqlConnection conn = new MySqlConnection(ConString);
             try
             {
@@ -500,7 +500,7 @@ namespace EVVOTEC.Controllers
            
             try
             {
-                string ConString1 = "server=10.10.1.72;user id=root;database=his_db";
+                string ConString1 = CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db");
                 MySqlConnection conn1 = new MySqlConnection(ConString1);
 
 

@@ -21,7 +21,7 @@ namespace EVVOTEC.Controllers
         [ActionName("CurrentMonth")]
         public QMSModel Update_Token_No_Appoinment_Based(QMSModel q)
         {
-            MySqlConnection myCon2 = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+            MySqlConnection myCon2 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
             try
             {
                 myCon2.Open();
@@ -121,7 +121,7 @@ namespace EVVOTEC.Controllers
         [ActionName("CurrentMonth")]
         public QMSModel Update_Token_No_Orderby_Time(QMSModel q)
         {
-            MySqlConnection myCon2 = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+            MySqlConnection myCon2 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
             try
             {
                 myCon2.Open();
@@ -168,7 +168,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Department_Info(QMSModel q)
         {
             List<QMSModel> Det_list = new List<QMSModel>();
-            MySqlConnection myCon2 = new MySqlConnection("server=10.10.1.16;user id=root;database=qms");
+            MySqlConnection myCon2 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms"));
             try
             {
                 myCon2.Open();
@@ -214,7 +214,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Department_Info_for_OP_Followup(QMSModel q)
         {
             List<QMSModel> Det_list = new List<QMSModel>();
-            MySqlConnection myCon2 = new MySqlConnection("server=10.10.1.16;user id=root;database=qms");
+            MySqlConnection myCon2 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms"));
             try
             {
                 myCon2.Open();
@@ -251,7 +251,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Particular_Doctor_Info(QMSModel q)
         {
             List<QMSModel> Det_list = new List<QMSModel>();
-            MySqlConnection myCon2 = new MySqlConnection("server=10.10.1.16;user id=root;database=qms");
+            MySqlConnection myCon2 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms"));
             try
             {
                 myCon2.Open();
@@ -298,7 +298,7 @@ namespace EVVOTEC.Controllers
         public LicenseModel Get_User_Name_QMS(LicenseModel job)
         {
             MySqlDataReader myReader = null;
-            MySqlConnection myCon1 = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it;password=<password>;");
+            MySqlConnection myCon1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it;password=<password>;"));
             try
             {
 
@@ -332,7 +332,7 @@ namespace EVVOTEC.Controllers
         public LicenseModel LoginCheck_QMS(LicenseModel job)
         {
             MySqlDataReader myReader = null;
-            MySqlConnection myCon1 = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection myCon1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
 
             MySqlCommand cmd = new MySqlCommand();
             cmd = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and (QMS='1' or QMS='2' or QMS='3') and Blocked='0'", myCon1);
@@ -394,7 +394,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection myCon11 = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+                MySqlConnection myCon11 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
                 MySqlCommand cmdlic = new MySqlCommand("Update userdetails_complaint set Password=@NewPassword where username=@UserName", myCon11);
                 cmdlic.Parameters.AddWithValue("@NewPassword", lic.NewPassword ?? "");
                 cmdlic.Parameters.AddWithValue("@UserName", lic.UserName ?? "");
@@ -424,7 +424,7 @@ namespace EVVOTEC.Controllers
 
             try
             {
-                MySqlConnection myCon2 = new MySqlConnection("server=10.10.1.16;user id=root;database=qms");
+                MySqlConnection myCon2 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms"));
 
 
                 MySqlCommand cmd3 = new MySqlCommand("Select * from his_revenue_daily_revenue_op_report where `CURRENTDATE`=(Select Current_Date())", myCon2);
@@ -483,7 +483,7 @@ namespace EVVOTEC.Controllers
         [ActionName("CurrentMonth")]
         public QMSModel Update_Token_No_Appoinment_Based_For_Testing(QMSModel q)
         {
-            MySqlConnection myCon2 = new MySqlConnection("server=10.10.1.16;user id=root;database=qms");
+            MySqlConnection myCon2 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms"));
             try
             {
                 myCon2.Open();
@@ -582,7 +582,7 @@ namespace EVVOTEC.Controllers
         public List<LicenseModel> GetType_Details()
         {
             List<LicenseModel> ltr_list = new List<LicenseModel>();
-            MySqlConnection myCon11 = new MySqlConnection("server=10.10.1.16;user id=root;database=license");
+            MySqlConnection myCon11 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=license"));
 
             try
             {
@@ -624,7 +624,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Department_Info_for_CallCenter()
         {
             List<QMSModel> Det_list = new List<QMSModel>();
-            MySqlConnection myCon2 = new MySqlConnection("server=10.10.1.16;user id=root;database=qms");
+            MySqlConnection myCon2 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms"));
             try
             {
                 myCon2.Open();
@@ -669,7 +669,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Particular_Doctor_Info_Call_Center(QMSModel q)
         {
             List<QMSModel> Det_list = new List<QMSModel>();
-            MySqlConnection myCon2 = new MySqlConnection("server=10.10.1.16;user id=root;database=qms");
+            MySqlConnection myCon2 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms"));
             try
             {
                 myCon2.Open();

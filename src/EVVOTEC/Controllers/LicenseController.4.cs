@@ -22,7 +22,7 @@ namespace EVVOTEC.Controllers
             {
                 MySql.Data.MySqlClient.MySqlConnection conn;
                 MySql.Data.MySqlClient.MySqlCommand cmd_user;
-                conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.16;user id=root;database=qms");
+                conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms"));
                 cmd_user = new MySql.Data.MySqlClient.MySqlCommand("SELECT `APP DATE`,UHID,`PATIENT NAME`,AGE,`CONSULTANT NAME`,`DEPARTMENT NAME`,`MOBILE NO`,(SELECT Max(`BILL TIME`) FROM his_revenue_daily_revenue_op_report b WHERE b.DOCTOR=a.`CONSULTANT NAME` AND b.UHID=a.`UHID` AND CURRENTDATE=(Select curdate()) LIMIT 1) AS BillTime,`SLOT TIME` FROM qms.his_appointment_list a WHERE `APP DATE`=(Select curdate()) AND `CONSULTANT NAME`=@DoctorName and `APPIONTMENT STATUS`!='CANCELLED' order by `SLOT TIME` asc", conn);
                 cmd_user.Parameters.AddWithValue("@DoctorName", q.DoctorName ?? "");
                 conn.Open();
@@ -64,7 +64,7 @@ namespace EVVOTEC.Controllers
             {
                 MySql.Data.MySqlClient.MySqlConnection conn;
                 MySql.Data.MySqlClient.MySqlCommand cmd_user;
-                conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.16;user id=root;database=qms");
+                conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms"));
                 cmd_user = new MySql.Data.MySqlClient.MySqlCommand("SELECT `APP DATE`,UHID,`PATIENT NAME`,AGE,`CONSULTANT NAME`,`DEPARTMENT NAME`,`MOBILE NO`,(Select  Max(`Bill Time`) from his_revenue_daily_revenue_op_report_call_center b where b.uhid = a.uhid and b.DOCTOR = a.`CONSULTANT NAME` and b.CURRENTDATE = a.`APP DATE` and b.CURRENTDATE = a.`APP DATE`) AS BillTime,`SLOT TIME` FROM qms.his_appointment_list_call_center a WHERE `APP DATE`=(Select curdate())  and `APPIONTMENT STATUS`!='CANCELLED' order by `SLOT TIME`", conn);
                 conn.Open();
                 MySql.Data.MySqlClient.MySqlDataAdapter da_upload = new MySql.Data.MySqlClient.MySqlDataAdapter(cmd_user);
@@ -107,7 +107,7 @@ namespace EVVOTEC.Controllers
             {
                 MySql.Data.MySqlClient.MySqlConnection conn;
                 MySql.Data.MySqlClient.MySqlCommand cmd_user;
-                conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.16;user id=root;database=qms");
+                conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms"));
                 cmd_user = new MySql.Data.MySqlClient.MySqlCommand("SELECT `APP DATE`,UHID,`PATIENT NAME`,AGE,`CONSULTANT NAME`,`DEPARTMENT NAME`,`MOBILE NO`,(Select  Max(`Bill Time`) from his_revenue_daily_revenue_op_report_call_center b where b.uhid = a.uhid and b.DOCTOR = a.`CONSULTANT NAME` and b.CURRENTDATE = a.`APP DATE` and b.CURRENTDATE = a.`APP DATE`) AS BillTime,`SLOT TIME` FROM qms.his_appointment_list_call_center a WHERE `APP DATE`=(Select curdate())  and `APPIONTMENT STATUS`!='CANCELLED' AND (Select `Bill Time` from his_revenue_daily_revenue_op_report_call_center b where b.uhid = a.uhid and b.DOCTOR = a.`CONSULTANT NAME` and b.CURRENTDATE = a.`APP DATE` and b.CURRENTDATE = a.`APP DATE`) IS NULL   order by `SLOT TIME`", conn);
                 conn.Open();
                 MySql.Data.MySqlClient.MySqlDataAdapter da_upload = new MySql.Data.MySqlClient.MySqlDataAdapter(cmd_user);
@@ -152,7 +152,7 @@ namespace EVVOTEC.Controllers
             {
                 MySql.Data.MySqlClient.MySqlConnection conn;
                 MySql.Data.MySqlClient.MySqlCommand cmd_user;
-                conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.16;user id=root;database=qms");
+                conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms"));
                 cmd_user = new MySql.Data.MySqlClient.MySqlCommand("SELECT `APP DATE`,UHID,`PATIENT NAME`,AGE,`CONSULTANT NAME`,`DEPARTMENT NAME`,`MOBILE NO`,(Select `Bill Time` from his_revenue_daily_revenue_op_report_call_center b where b.uhid = a.uhid and b.DOCTOR = a.`CONSULTANT NAME` and b.CURRENTDATE = a.`APP DATE` and b.CURRENTDATE = a.`APP DATE`) AS BillTime,`SLOT TIME` FROM qms.his_appointment_list_call_center a WHERE `APP DATE`=(Select curdate())  and `APPIONTMENT STATUS`!='CANCELLED' AND (Select `Bill Time` from his_revenue_daily_revenue_op_report_call_center b where b.uhid = a.uhid and b.DOCTOR = a.`CONSULTANT NAME` and b.CURRENTDATE = a.`APP DATE` and b.CURRENTDATE = a.`APP DATE`) IS NOT NULL   order by `SLOT TIME`", conn);
                 conn.Open();
                 MySql.Data.MySqlClient.MySqlDataAdapter da_upload = new MySql.Data.MySqlClient.MySqlDataAdapter(cmd_user);
@@ -193,7 +193,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_IPS_Registration_Details()
         {
             List<QMSModel> dataList = new List<QMSModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.16;user id=root;database=his_db");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db"));
             try
             {
                 conn.Open();
@@ -242,7 +242,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Update_IPS_Registration_SMS_Sent_Details(QMSModel q)
         {
             List<QMSModel> dataList = new List<QMSModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.16;user id=root;database=his_db");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db"));
             try
             {
                 DataTable dt = new DataTable();
@@ -265,7 +265,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Admission_Details_Heart_Transplant()
         {
             List<QMSModel> dataList = new List<QMSModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.16;user id=root;database=his_db");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db"));
             try
             {
                 conn.Open();
@@ -304,7 +304,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Update_Admission_SMS_Sent_Details(QMSModel q)
         {
             List<QMSModel> dataList = new List<QMSModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.16;user id=root;database=his_db");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db"));
             try
             {
                 DataTable dt = new DataTable();
@@ -327,7 +327,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_InterPreter_List()
         {
             List<QMSModel> dataList = new List<QMSModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.16;user id=root;database=his_db");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db"));
             try
             {
                 conn.Open();
@@ -364,7 +364,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Drug_Formulary()
         {
             List<QMSModel> dataList = new List<QMSModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.16;user id=root;database=his_db");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db"));
             try
             {
                 conn.Open();
@@ -402,7 +402,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.16;user id=root;database=his_db");
+                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db"));
                 MySql.Data.MySqlClient.MySqlCommand cmd_user = new MySql.Data.MySqlClient.MySqlCommand("Update `Ward_Info_Nurses_Name_Updation` Set Morning_Nurse=@Morning_Nurse,Evening_Nurse=@Evening_Nurse,Night_Nurse=@Night_Nurse,Supervisor=@Supervisor,Incharge=@Incharge,Secretary=@Secretary where Location=@Location", conn);
                 cmd_user.Parameters.AddWithValue("@Morning_Nurse", q.Morning_Nurse ?? "");
                 cmd_user.Parameters.AddWithValue("@Evening_Nurse", q.Evening_Nurse ?? "");
@@ -429,7 +429,7 @@ namespace EVVOTEC.Controllers
         public QMSModel Get_Ward_Info_User_Name(QMSModel job)
         {
             MySql.Data.MySqlClient.MySqlDataReader dr;
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.16;user id=root;database=his_db");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db"));
             try
             {
                 conn.Open();
@@ -454,7 +454,7 @@ namespace EVVOTEC.Controllers
         public LicenseModel LoginCheck_Ward_Info(LicenseModel job)
         {
             MySql.Data.MySqlClient.MySqlDataReader dr;
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.16;user id=root;database=his_db");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db"));
             MySql.Data.MySqlClient.MySqlCommand cmd_user = new MySql.Data.MySqlClient.MySqlCommand();
             cmd_user = new MySql.Data.MySqlClient.MySqlCommand("Select Count(*) from userdetails_wardinfo where Username=@UserName and Password=@Password", conn);
             cmd_user.Parameters.AddWithValue("@UserName", job.UserName ?? "");
@@ -501,7 +501,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.16;user id=root;database=his_db");
+                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db"));
                 MySql.Data.MySqlClient.MySqlCommand cmd_user = new MySql.Data.MySqlClient.MySqlCommand("Update userdetails_wardinfo set Password=@NewPassword where username=@UserName", conn);
                 cmd_user.Parameters.AddWithValue("@NewPassword", lic.NewPassword ?? "");
                 cmd_user.Parameters.AddWithValue("@UserName", lic.UserName ?? "");

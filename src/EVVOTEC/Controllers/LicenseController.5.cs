@@ -23,7 +23,7 @@ namespace EVVOTEC.Controllers
         {
             List<SofaModel> Ref = new List<SofaModel>();
             MySqlConnection con = new MySqlConnection();
-            con.ConnectionString = "server=10.10.1.16;user id=root;database=his_db";
+            con.ConnectionString = CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db");
             try
             {
                 con.Open();
@@ -62,7 +62,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection cn = new MySqlConnection("server=10.10.1.16;user id=root;database=his_db");
+                MySqlConnection cn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db"));
                 MySqlCommand cmd = new MySqlCommand("insert into ward_information_reference_details(uhid,Encounter_No,Reference_Details) values (@uhid,@encounterNo,@referenceDetails)", cn);
                 cmd.Parameters.AddWithValue("@uhid", q.UHID);
                 cmd.Parameters.AddWithValue("@encounterNo", q.Encounter_No);
@@ -87,7 +87,7 @@ namespace EVVOTEC.Controllers
         {
             List<QMSModel> ds = new List<QMSModel>();
             MySqlConnection con = new MySqlConnection();
-            con.ConnectionString = "server=10.10.1.16;user id=root;database=his_db";
+            con.ConnectionString = CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db");
             try
             {
                 con.Open();
@@ -118,7 +118,7 @@ namespace EVVOTEC.Controllers
         {
             List<QMSModel> ds = new List<QMSModel>();
             MySqlConnection con = new MySqlConnection();
-            con.ConnectionString = "server=10.10.1.16;user id=root;database=his_db";
+            con.ConnectionString = CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db");
             try
             {
                 con.Open();
@@ -154,7 +154,7 @@ namespace EVVOTEC.Controllers
         {
             List<QMSModel> ds = new List<QMSModel>();
             MySqlConnection con = new MySqlConnection();
-            con.ConnectionString = "server=10.10.1.16;user id=root;database=his_db";
+            con.ConnectionString = CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db");
             try
             {
                 con.Open();
@@ -189,7 +189,7 @@ namespace EVVOTEC.Controllers
         {
             List<QMSModel> ds = new List<QMSModel>();
             MySqlConnection con = new MySqlConnection();
-            con.ConnectionString = "server=10.10.1.16;user id=root;database=helpdesk_it";
+            con.ConnectionString = CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it");
             try
             {
                 con.Open();
@@ -222,7 +222,7 @@ namespace EVVOTEC.Controllers
         {
             List<QMSModel> ds = new List<QMSModel>();
             MySqlConnection con = new MySqlConnection();
-            con.ConnectionString = "server=10.10.1.16;user id=root;database=his_db";
+            con.ConnectionString = CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db");
             try
             {
                 con.Open();
@@ -255,7 +255,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection cn = new MySqlConnection("server=10.10.1.16;user id=root;database=his_db");
+                MySqlConnection cn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db"));
                 MySqlCommand cmd = new MySqlCommand("insert into interpreter_list(`Employee Name`,Department,`Phone No`,Language,Type,Registered_By,Registered_Time) values(@employeeName,@department,@phoneNo,@language,@type,@registeredBy,(SELECT CURRENT_TIMESTAMP))", cn);
                 cmd.Parameters.AddWithValue("@employeeName", q.Employee_Name);
                 cmd.Parameters.AddWithValue("@department", q.Department);
@@ -282,7 +282,7 @@ namespace EVVOTEC.Controllers
         {
             List<QMSModel> ds = new List<QMSModel>();
             MySqlConnection con = new MySqlConnection();
-            con.ConnectionString = "server=10.10.1.16;user id=root;database=his_db";
+            con.ConnectionString = CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db");
             try
             {
                 con.Open();
@@ -321,7 +321,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection cn = new MySqlConnection("server=10.10.1.16;user id=root;database=his_db");
+                MySqlConnection cn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db"));
                 MySqlCommand cmd = new MySqlCommand("Update interpreter_list Set `Employee Name`=@employeeName,Department=@department,`Phone No`=@phoneNo,Language=@language,Type=@type,Remarks=@remarks,Registered_By=@registeredBy,Registered_Time=(SELECT CURRENT_TIMESTAMP) where id=@id", cn);
                 cmd.Parameters.AddWithValue("@employeeName", q.Employee_Name);
                 cmd.Parameters.AddWithValue("@department", q.Department);
@@ -350,7 +350,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection cn = new MySqlConnection("server=10.10.1.16;user id=root;database=his_db");
+                MySqlConnection cn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db"));
                 MySqlCommand cmd = new MySqlCommand("Update interpreter_list Set Inactive=1,Remarks=@remarks,Registered_By=@registeredBy,Registered_Time=(SELECT CURRENT_TIMESTAMP) where id=@id", cn);
                 cmd.Parameters.AddWithValue("@remarks", q.Reason);
                 cmd.Parameters.AddWithValue("@registeredBy", q.Registered_By);
@@ -374,9 +374,9 @@ namespace EVVOTEC.Controllers
         {
             QMSModel o = new QMSModel();
             MySqlConnection con = new MySqlConnection();
-            con.ConnectionString = "server=172.16.16.73;user id=mgmit;password=<password>;database=his;Allow Zero Datetime=true";
+            con.ConnectionString = CommonClass.getconnection("server=172.16.16.73;user id=mgmit;password=<password>;database=his;Allow Zero Datetime=true");
             MySqlConnection cons = new MySqlConnection();
-            cons.ConnectionString = "server=10.10.1.16;user id=root;database=his_db";
+            cons.ConnectionString = CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db");
             try
             {
                 con.Open();
@@ -462,7 +462,7 @@ namespace EVVOTEC.Controllers
         {
             List<SofaModel> sf= new List<SofaModel>();
             MySqlConnection cons = new MySqlConnection();
-            cons.ConnectionString = "server=10.10.1.16;user id=root;database=his_db";
+            cons.ConnectionString = CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db");
             try
             {
                 cons.Open();
@@ -504,7 +504,7 @@ namespace EVVOTEC.Controllers
         {
             List<SofaModel> sf = new List<SofaModel>();
             MySqlConnection cons = new MySqlConnection();
-            cons.ConnectionString = "server=10.10.1.16;user id=root;database=incident";
+            cons.ConnectionString = CommonClass.getconnection("server=10.10.1.16;user id=root;database=incident");
             try
             {
                 cons.Open();
@@ -538,7 +538,7 @@ namespace EVVOTEC.Controllers
         {
             List<LicenseModel> sf = new List<LicenseModel>();
             MySqlConnection cons = new MySqlConnection();
-            cons.ConnectionString = "server=10.10.1.16;user id=root;database=qms";
+            cons.ConnectionString = CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms");
             try
             {
                 cons.Open();

@@ -29,7 +29,7 @@ namespace EVVOTEC.Controllers
             {
 
             
-            MySqlConnection con = new MySqlConnection("server=10.10.1.16;user id=root;password=YOUR_PASSWORD;database=qms");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;password=YOUR_PASSWORD;database=qms"));
                 MySqlCommand cmd = new MySqlCommand("SELECT * from his_revenue_daily_revenue_op_report where DOCTOR=@DoctorName and Department=@Department and CURRENTDATE=(Select curdate()) order by `BILL TIME`,TokenNo, Time", con);
                 cmd.Parameters.AddWithValue("@DoctorName", q.DoctorName);
                 cmd.Parameters.AddWithValue("@Department", q.Department.Trim());
@@ -183,7 +183,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection con = new MySqlConnection("server=10.10.1.16;user id=root;database=qms");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms"));
                 string qry = "Update his_revenue_daily_revenue_op_report Set Status='2',Checkout_By=@UserName,Checkout_Time=(Select current_timestamp()) where DOCTOR=@DoctorName and Status='1' and `CURRENTDATE`=(Select curdate())";
                 MySqlCommand cmd = new MySqlCommand(qry, con);
                 cmd.CommandType = CommandType.Text;
@@ -218,7 +218,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
                 MySqlCommand cmd = new MySqlCommand("Select Count(*) from his_revenue_daily_revenue_op_report where DOCTOR=@DoctorName and TokenNo=@NewTokenNo", con);
                 cmd.Parameters.AddWithValue("@DoctorName", q.DoctorName);
                 cmd.Parameters.AddWithValue("@NewTokenNo", q.NewTokenNo);
@@ -279,7 +279,7 @@ namespace EVVOTEC.Controllers
             try
             {
 
-                 MySqlConnection con = new MySqlConnection("server=10.10.1.16;user id=root;database=qms");
+                 MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms"));
 
                 MySqlCommand cmd = new MySqlCommand("SELECT DOCTOR, DEPARTMENT FROM qms.his_revenue_daily_revenue_op_report where CURRENTDATE=(Select curdate()) and DOCTOR!=''  GROUP BY DOCTOR, DEPARTMENT ORDER BY DOCTOR", con);
                 MySqlDataAdapter adapter = new MySqlDataAdapter(cmd);
@@ -388,7 +388,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Drug_Formulary_THERAPEUTIC_CLASS()
         {
             List<QMSModel> qdet = new List<QMSModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.16;user id=root;database=his_db");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db"));
             try
             {
                 con.Open();
@@ -423,7 +423,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Drug_Formulary_Filter(QMSModel q)
         {
             List<QMSModel> qdet = new List<QMSModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.16;user id=root;database=his_db");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db"));
             try
             {
                 DataTable dt = new DataTable();
@@ -479,7 +479,7 @@ namespace EVVOTEC.Controllers
             QMSModel qd = new QMSModel();
             try
             {
-                MySqlConnection con = new MySqlConnection("server=10.10.1.16;user id=root;database=qms");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms"));
                 string qry = "Truncate Table his_appointment_list_call_center_for_doctors_appointment";
                 MySqlCommand cmd = new MySqlCommand(qry, con);
                 cmd.CommandType = CommandType.Text;
@@ -526,7 +526,7 @@ namespace EVVOTEC.Controllers
             QMSModel qd = new QMSModel();
             try
             {
-                MySqlConnection con = new MySqlConnection("server=10.10.1.16;user id=root;database=qms");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms"));
                 string qry = "Truncate Table blocked_slots";
                 MySqlCommand cmd = new MySqlCommand(qry, con);
                 cmd.CommandType = CommandType.Text;
@@ -569,7 +569,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Department_Info_for_Free_Slot(QMSModel q)
         {
             List<QMSModel> qdet = new List<QMSModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.16;user id=root;database=his_db");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db"));
             try
             {
                 con.Open();

@@ -28,7 +28,7 @@ namespace EVVOTEC.Controllers
             List<FeedbackModel> lstProtoType = new List<FeedbackModel>();
 
 
-            MySqlConnection con = new MySqlConnection(@"server = 10.10.1.16; user id = root;database = hospital_survey");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection(@"server = 10.10.1.16; user id = root;database = hospital_survey"));
 
             try
             {
@@ -70,7 +70,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection con = new MySqlConnection(@"Server=10.10.1.16;user id=root;database=hospital_survey");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection(@"Server=10.10.1.16;user id=root;database=hospital_survey"));
                 MySqlCommand cmd = new MySqlCommand("Update userdetails_feedback set Password=@Password where username=@UserName", con);
                 cmd.Parameters.AddWithValue("@Password", lic.NewPassword);
                 cmd.Parameters.AddWithValue("@UserName", lic.UserName);
@@ -94,7 +94,7 @@ namespace EVVOTEC.Controllers
         public LicenseModel Get_User_Name(LicenseModel job)
         {
             MySqlDataReader sdr1;
-            MySqlConnection con = new MySqlConnection(@"server = 10.10.1.16; user id = root;database = hospital_survey");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection(@"server = 10.10.1.16; user id = root;database = hospital_survey"));
             try
             {
                 con.Open();
@@ -167,7 +167,7 @@ namespace EVVOTEC.Controllers
             DateTime dt1;
             DateTime dt2;
 
-            MySqlConnection con = new MySqlConnection(@"server = 10.10.1.16; user id = root;database = qms");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection(@"server = 10.10.1.16; user id = root;database = qms"));
 
             try
             {
@@ -246,7 +246,7 @@ namespace EVVOTEC.Controllers
             List<QMSModel> lstProtoType = new List<QMSModel>();
             try
             {
-                MySqlConnection con5 = new MySqlConnection(@"server = 10.10.1.16; user id = root;database = qms");
+                MySqlConnection con5 = new MySqlConnection(CommonClass.getconnection(@"server = 10.10.1.16; user id = root;database = qms"));
 
                 MySqlCommand cmd5 = new MySqlCommand("SELECT * from his_revenue_daily_revenue_op_report where DOCTOR=@DoctorName and Department=@Department and OP_Folowup='0' and CURRENTDATE=@FromDate  and `ENCOUNTER NO` in (SELECT `ENCOUNTER NO` FROM qms.out_patient_visit where `VISIT TYPE BY DEPARTMENT`!='SERVICES' and DATE_FORMAT(STR_TO_DATE(`DATE - TIME`,'%d-%M-%Y'),'%Y-%m-%d')=@FromDate) order by Time,TokenNo", con5);
                 cmd5.Parameters.AddWithValue("@DoctorName", q.DoctorName);
@@ -307,7 +307,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 System.Data.DataTable UsageReports = new System.Data.DataTable();
-                MySqlConnection con2 = new MySqlConnection(@"server = 10.10.1.72; user id = root;database = helpdesk_it");
+                MySqlConnection con2 = new MySqlConnection(CommonClass.getconnection(@"server = 10.10.1.72; user id = root;database = helpdesk_it"));
                 con2.Open();
 
                 MySqlCommand cmd2 = new MySqlCommand("Select * from domain_details where Status='Active' order by  DATE_FORMAT(STR_TO_DATE(`DATE`,'%d-%m-%Y'),'%Y-%m-%d')", con2);
@@ -349,7 +349,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 System.Data.DataTable UsageReports = new System.Data.DataTable();
-                MySqlConnection con2 = new MySqlConnection(@"server = 10.10.1.72; user id = root;database = helpdesk_it");
+                MySqlConnection con2 = new MySqlConnection(CommonClass.getconnection(@"server = 10.10.1.72; user id = root;database = helpdesk_it"));
                 con2.Open();
 
                 MySqlCommand cmd2 = new MySqlCommand("Select * from domain_details where Status='Deleted - Redeemable' order by  DATE_FORMAT(STR_TO_DATE(`DATE`,'%d-%m-%Y'),'%Y-%m-%d')", con2);
@@ -510,7 +510,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection con = new MySqlConnection(@"server = 10.10.1.72; user id = root;database = qms");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection(@"server = 10.10.1.72; user id = root;database = qms"));
                 MySqlCommand cmd = new MySqlCommand("Insert into Doctors_OP_Followup_Files_Uploaded_Details (UHID,PatientName,"+
                     "DoctorName,Department,EncounterNo,Admission,Admission_Date,Admission_Remarks,Radiology,Lab,Pharmacy,Uploaded_By,Cross_Referral,Cross_Referral2,FileName,Procedures,"+
                     "FileName2,Bill_Date,Uploaded_Date) values (@UHID,@PatientName,@DoctorName,@Department,@EncounterNo,@Admission,@Admission_Date,"+
@@ -563,7 +563,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection con = new MySqlConnection(@"Server=10.10.1.16;user id=root;database=qms");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection(@"Server=10.10.1.16;user id=root;database=qms"));
                 MySqlCommand cmd = new MySqlCommand("Insert into doctors_op_followup_files_uploaded_Files_Details (EncounterNo,Location,File_Name) values (@EncounterNo,'Admission',@FileName)", con);
                 cmd.Parameters.AddWithValue("@EncounterNo", q.EncounterNo);
                 cmd.Parameters.AddWithValue("@FileName", q.FileName);
@@ -589,7 +589,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection con = new MySqlConnection(@"Server=10.10.1.16;user id=root;database=qms");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection(@"Server=10.10.1.16;user id=root;database=qms"));
                 MySqlCommand cmd = new MySqlCommand("Insert into doctors_op_followup_files_uploaded_Files_Details (EncounterNo,Location,File_Name) values (@EncounterNo,'Radiology',@FileName)", con);
                 cmd.Parameters.AddWithValue("@EncounterNo", q.EncounterNo);
                 cmd.Parameters.AddWithValue("@FileName", q.FileName);
@@ -615,7 +615,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection con = new MySqlConnection(@"Server=10.10.1.16;user id=root;database=qms");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection(@"Server=10.10.1.16;user id=root;database=qms"));
                 MySqlCommand cmd = new MySqlCommand("Insert into doctors_op_followup_files_uploaded_Files_Details (EncounterNo,Location,File_Name) values (@EncounterNo,'Lab',@FileName)", con);
                 cmd.Parameters.AddWithValue("@EncounterNo", q.EncounterNo);
                 cmd.Parameters.AddWithValue("@FileName", q.FileName);
@@ -641,7 +641,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection con = new MySqlConnection(@"Server=10.10.1.16;user id=root;database=qms");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection(@"Server=10.10.1.16;user id=root;database=qms"));
                 MySqlCommand cmd = new MySqlCommand("Insert into doctors_op_followup_files_uploaded_Files_Details (EncounterNo,Location,File_Name) values (@EncounterNo,'Pharmacy',@FileName)", con);
                 cmd.Parameters.AddWithValue("@EncounterNo", q.EncounterNo);
                 cmd.Parameters.AddWithValue("@FileName", q.FileName);
@@ -667,7 +667,7 @@ namespace EVVOTEC.Controllers
             List<QMSModel> lstProtoType = new List<QMSModel>();
             try
             {
-                MySqlConnection con5 = new MySqlConnection(@"server = 10.10.1.16; user id = root;database = qms");
+                MySqlConnection con5 = new MySqlConnection(CommonClass.getconnection(@"server = 10.10.1.16; user id = root;database = qms"));
 
                 MySqlCommand cmd5 = new MySqlCommand("SELECT * FROM qms.doctors_op_followup_files_uploaded_files_details where EncounterNo=@EncounterNo", con5);
                 cmd5.Parameters.AddWithValue("@EncounterNo", q.EncounterNo);

@@ -43,7 +43,7 @@ namespace EVVOTEC.Controllers
         public List<IncidentModel> Getdepartment(IncidentModel q)
         {
             List<IncidentModel> nn = new List<IncidentModel>();
-            string str = "server=10.10.1.16;user id=root;database=hospital_survey";
+            string str = CommonClass.getconnection("server=10.10.1.16;user id=root;database=hospital_survey");
             MySqlConnection con = new MySqlConnection(str);
             try
             {
@@ -77,7 +77,7 @@ namespace EVVOTEC.Controllers
         public List<IncidentModel> Get_Designation_Details(IncidentModel q)
         {
             List<IncidentModel> nn = new List<IncidentModel>();
-            string str = "server=10.10.1.16;user id=root;database=hospital_survey";
+            string str = CommonClass.getconnection("server=10.10.1.16;user id=root;database=hospital_survey");
             MySqlConnection con = new MySqlConnection(str);
             try
             {
@@ -116,7 +116,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                string str = "server=10.10.1.16;user id=root;database=qms";
+                string str = CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms");
                 MySqlConnection con = new MySqlConnection(str);
                 if (q.Admission_Status == true)
                 {
@@ -166,7 +166,7 @@ namespace EVVOTEC.Controllers
         public List<IncidentModel> Get_Data_for_Dashboard(IncidentModel q)
         {
             List<IncidentModel> nn = new List<IncidentModel>();
-            string str = "server=10.10.1.72;user id=root;database=qms";
+            string str = CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms");
             MySqlConnection con = new MySqlConnection(str);
             try
             {
@@ -239,7 +239,7 @@ namespace EVVOTEC.Controllers
         public List<IncidentModel> Get_Data_for_Pharmacy_Finding(IncidentModel q)
         {
             List<IncidentModel> nn = new List<IncidentModel>();
-            string str = "server=10.10.1.72;user id=root;database=pharmacy";
+            string str = CommonClass.getconnection("server=10.10.1.72;user id=root;database=pharmacy");
             MySqlConnection con = new MySqlConnection(str);
             try
             {
@@ -283,7 +283,7 @@ namespace EVVOTEC.Controllers
         [System.Web.Http.ActionName("CurrentMonth")]
         public LicenseModel LoginCheck_Pharmacy_Item_Findings(LicenseModel job)
         {
-            string str = "server=10.10.1.16;user id=root;database=helpdesk_it";
+            string str = CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it");
             MySqlConnection con = new MySqlConnection(str);
             MySqlCommand cmd = new MySqlCommand();
             cmd = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and Pharmacy_Item_Finding='1' and Blocked='0'", con);
@@ -336,7 +336,7 @@ namespace EVVOTEC.Controllers
         [System.Web.Http.ActionName("CurrentMonth")]
         public LicenseModel LoginCheck_Quality_HandBook(LicenseModel job)
         {
-            string str = "server=10.10.1.16;user id=root;database=helpdesk_it";
+            string str = CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it");
             MySqlConnection con = new MySqlConnection(str);
             MySqlCommand cmd = new MySqlCommand();
             cmd = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and Blocked='0'", con);
@@ -388,7 +388,7 @@ namespace EVVOTEC.Controllers
         [System.Web.Http.ActionName("CurrentMonth")]
         public LicenseModel Get_User_Name_Payable_Report(LicenseModel job)
         {
-            string str = "server=10.10.1.72;user id=root;database=helpdesk_it";
+            string str = CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it");
             MySqlConnection con = new MySqlConnection(str);
             try
             {
@@ -451,7 +451,7 @@ namespace EVVOTEC.Controllers
         [System.Web.Http.ActionName("CurrentMonth")]
         public LicenseModel Get_User_Name_Cross_Consultant_Reference_Details(LicenseModel job)
         {
-            string str = "server=10.10.1.72;user id=root;database=helpdesk_it";
+            string str = CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it");
             MySqlConnection con = new MySqlConnection(str);
             try
             {
@@ -478,7 +478,7 @@ namespace EVVOTEC.Controllers
         [System.Web.Http.ActionName("CurrentMonth")]
         public LicenseModel LoginCheck_Cross_Consultant_Reference_Details(LicenseModel job)
         {
-            string str = "server=10.10.1.72;user id=root;database=helpdesk_it";
+            string str = CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it");
             MySqlConnection con = new MySqlConnection(str);
             MySqlCommand cmd = new MySqlCommand();
             cmd = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and Cross_Consultant_Reference='1' and Blocked='0'", con);
@@ -527,7 +527,7 @@ namespace EVVOTEC.Controllers
         public LicenseModel Get_User_Name_Feedback_PELMELIX(LicenseModel job)
         {
             
-            string str = "server=10.10.1.72;user id=root;database=helpdesk_it";
+            string str = CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it");
             MySqlConnection con = new MySqlConnection(str);
             try
             {
@@ -554,7 +554,7 @@ namespace EVVOTEC.Controllers
         [System.Web.Http.ActionName("CurrentMonth")]
         public LicenseModel LoginCheck_Feedback_PELMELIX(LicenseModel job)
         {
-            string str = "server=10.10.1.72;user id=root;database=helpdesk_it";
+            string str = CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it");
             MySqlConnection con = new MySqlConnection(str);
             MySqlCommand cmd = new MySqlCommand();
             cmd = new MySqlCommand("Select Count(*) from userdetails_complaint_valralin where Username=@UserName and Password=@Password and Feedback='1' and Blocked='0'", con);
@@ -608,7 +608,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                string str = "server=10.10.1.72;user id=root;database=helpdesk_it";
+                string str = CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it");
                 MySqlConnection con = new MySqlConnection(str);
                 MySqlCommand cmd = new MySqlCommand("Update userdetails_complaint_valralin set Password=@NewPassword where username=@UserName", con);
                 cmd.Parameters.AddWithValue("@NewPassword", lic.NewPassword);
@@ -638,7 +638,7 @@ namespace EVVOTEC.Controllers
         public List<IncidentModel> Get_Doctor_Department(IncidentModel q)
         {
             List<IncidentModel> nn = new List<IncidentModel>();
-            string str = "server=10.10.1.16;user id=root;database=qms";
+            string str = CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms");
             MySqlConnection con = new MySqlConnection(str);
             try
             {

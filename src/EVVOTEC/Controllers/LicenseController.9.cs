@@ -23,7 +23,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Select_Dashboard_Details_for_Doctors_Leave(QMSModel q)
         {
             List<QMSModel> QMSModel = new List<QMSModel>();
-            MySqlConnection mySqlConnection = new MySqlConnection("server=172.16.16.94;user id=root;database=his_db;Password=YOUR_DB_PASSWORD");
+            MySqlConnection mySqlConnection = new MySqlConnection(CommonClass.getconnection("server=172.16.16.94;user id=root;database=his_db;Password=YOUR_DB_PASSWORD"));
             try
             {
                 mySqlConnection.Open();
@@ -266,7 +266,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Select_Dashboard_Details_for_OP_72_Server(QMSModel q)
         {
             List<QMSModel> QMSModel = new List<QMSModel>();
-            MySqlConnection mySqlConnection = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db;");
+            MySqlConnection mySqlConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db;"));
             try
             {
                 mySqlConnection.Open();
@@ -354,7 +354,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Select_Dashboard_Details_for_IP(QMSModel q)
         {
             List<QMSModel> QMSModel = new List<QMSModel>();
-            MySqlConnection mySqlConnection = new MySqlConnection("server=172.16.16.94;user id=root;database=his_db;Password=YOUR_DB_PASSWORD");
+            MySqlConnection mySqlConnection = new MySqlConnection(CommonClass.getconnection("server=172.16.16.94;user id=root;database=his_db;Password=YOUR_DB_PASSWORD"));
             try
             {
                 mySqlConnection.Open();
@@ -432,7 +432,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Select_Dashboard_Details_for_IP_72_Server(QMSModel q)
         {
             List<QMSModel> QMSModel = new List<QMSModel>();
-            MySqlConnection mySqlConnection = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db;");
+            MySqlConnection mySqlConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db;"));
             try
             {
                 mySqlConnection.Open();
@@ -514,7 +514,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection mySqlConnection = new MySqlConnection("server=172.16.16.94;user id=root;database=his_db;Password=YOUR_DB_PASSWORD");
+                MySqlConnection mySqlConnection = new MySqlConnection(CommonClass.getconnection("server=172.16.16.94;user id=root;database=his_db;Password=YOUR_DB_PASSWORD"));
                 MySqlCommand cmd = new MySqlCommand("Update doctors_leave_requisition Set OP_Acknowledged_By=@OP_Acknowledged_By, " +
                     "OP_Acknowledged_Time=(Select  current_timestamp()) where id=@id ", mySqlConnection);
                 cmd.Parameters.AddWithValue("@OP_Acknowledged_By", q.OP_Acknowledged_By ?? "");

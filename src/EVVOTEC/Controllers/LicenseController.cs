@@ -34,7 +34,7 @@ namespace EVVOTEC.Controllers
             QMSModel _obj = new QMSModel();
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
 
                 MySqlCommand hh;
                 foreach (var q in qus)
@@ -89,7 +89,7 @@ namespace EVVOTEC.Controllers
             List<QMSModel> Obj = new List<QMSModel>();
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
 
                 MySqlCommand hh = new MySqlCommand("Select count(*) from HIS_Appointment_List where SNo=@SNo and `APP DATE`=(Select Current_Date())", conn);
                 hh.Parameters.AddWithValue("@SNo", SqlText(q.SNo));
@@ -152,7 +152,7 @@ namespace EVVOTEC.Controllers
             MySqlDataReader reader = null;
             try
             {
-                conn = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+                conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
                 MySqlCommand cmd = new MySqlCommand("SELECT id, UHID, PatientName,DoctorName, Department,EncounterNo,Age,MobileNo,AppointmentTime,BillingTime,TokenNo,Status,Date_of_Appointment, Time " +
                     " from patientdetails_qms where DoctorName=@DoctorName and Department=@Department and Date_of_Appointment=(Select curdate()) order by TokenNo, Time", conn);
                 cmd.Parameters.AddWithValue("@DoctorName", SqlText(q.DoctorName));
@@ -232,7 +232,7 @@ namespace EVVOTEC.Controllers
             QMSModel _obj = new QMSModel();
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=qms");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms"));
                 MySqlCommand cmd = new MySqlCommand("Select *,ROUND(time_to_sec((TIMEDIFF(NOW(), Checkin_Time))) / 60) as Duration from his_revenue_daily_revenue_op_report where Status='1'", conn);
                 conn.Open();
                 MySqlDataAdapter oda2 = new MySqlDataAdapter(cmd);
@@ -278,7 +278,7 @@ namespace EVVOTEC.Controllers
             List<QMSModel> Obj = new List<QMSModel>();
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
                 MySqlCommand cmd = new MySqlCommand("Select * from patientdetails_qms", conn);
                 conn.Open();
                 MySqlDataReader reader;
@@ -358,7 +358,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=qms");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms"));
                 MySqlCommand cmd = new MySqlCommand("Update patientdetails_qms Set Status='2',Checkout_By=@UserName,Checkout_Time=(Select current_timestamp()) where EncounterNo=@EncounterNo", conn);
                 cmd.Parameters.AddWithValue("@UserName", SqlText(q.UserName));
                 cmd.Parameters.AddWithValue("@EncounterNo", SqlText(q.EncounterNo));
@@ -386,7 +386,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 DataTable Dt = new DataTable();
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
                 MySqlCommand cmd = new MySqlCommand("Select distinct DepartmentName from doctormaster Order By DepartmentName", conn);
                 MySqlDataAdapter oda = new MySqlDataAdapter(cmd);
                 conn.Open();
@@ -418,7 +418,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 DataTable Dt = new DataTable();
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
                 MySqlCommand cmd = new MySqlCommand("Select distinct * from doctormaster where DepartmentName=@Department", conn);
                 cmd.Parameters.AddWithValue("@Department", SqlText(q.Department));
                 conn.Open();
@@ -448,7 +448,7 @@ namespace EVVOTEC.Controllers
         public QMSModel LoginCheck_for_QMS(QMSModel job)
         {
             MySqlDataReader reader;
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=qms");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms"));
             MySqlCommand cmd = new MySqlCommand();
             cmd = new MySqlCommand("Select Count(*) from doctormaster where MGMID=@UserName and Password=@Password and Active='active' and Blocked='0'", conn);
             cmd.Parameters.AddWithValue("@UserName", SqlText(job.UserName));
@@ -500,7 +500,7 @@ namespace EVVOTEC.Controllers
         public List<LicenseModel> GetExtNos()
         {
             List<LicenseModel> lic = new List<LicenseModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=helpdesk");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk"));
 
             try
             {
@@ -542,7 +542,7 @@ namespace EVVOTEC.Controllers
         public List<LicenseModel> GetCUGNos()
         {
             List<LicenseModel> lic = new List<LicenseModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=helpdesk");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk"));
 
             try
             {
@@ -587,7 +587,7 @@ namespace EVVOTEC.Controllers
         public List<LicenseModel> GetShortCode()
         {
             List<LicenseModel> lic = new List<LicenseModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=helpdesk");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk"));
 
             try
             {

@@ -17,7 +17,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection con = new MySqlConnection("server=10.10.1.16;user id=root;database=his_db");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db"));
                 MySqlCommand cmd = new MySqlCommand("insert into NPS_Grooming_Details(`empno`,`empname`,  `Department`,  `Uniform`,  `Shave`,  `Hair`,  `Face`,  `Accessories`,  `Shoes`,  `Nails`,  `IDCard`,  `Remarks`,  `Total`,  `Entered_By`,  `Entered_Time`) values(@empno,@empname,@Department,@Uniform,@Shave,@Hair,@Face,@Accessories,@Shoes,@Nails,@IDCard,@Remarks,@Total,@Entered_By,NOW())", con);
                 cmd.Parameters.AddWithValue("@empno", (object)q.EmployeeID ?? "");
                 cmd.Parameters.AddWithValue("@empname", (object)q.Name ?? "");
@@ -49,7 +49,7 @@ namespace EVVOTEC.Controllers
         public List<NPSModel> Get_NPS_Details(NPSModel q)
         {
             List<NPSModel> l = new List<NPSModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.16;user id=root;database=his_db");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db"));
             try
             {
                 con.Open();
@@ -92,7 +92,7 @@ namespace EVVOTEC.Controllers
         public NPSModel LoginCheck_NPS(NPSModel job)
         {
             MySqlDataReader dt;
-            MySqlConnection con = new MySqlConnection("server=10.10.25.72;user id=root;database=helpdesk_it");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.25.72;user id=root;database=helpdesk_it"));
             MySqlCommand cmd = new MySqlCommand();
             cmd = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and Blocked='0' and NPS='1'", con);
             cmd.Parameters.AddWithValue("@UserName", (object)job.UserName ?? "");
@@ -142,7 +142,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection con = new MySqlConnection("server=10.10.25.72;user id=root;database=helpdesk_it");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.25.72;user id=root;database=helpdesk_it"));
                 MySqlCommand cmd = new MySqlCommand("Update userdetails_complaint set Password=@newpassword where username=@UserName", con);
                 cmd.Parameters.AddWithValue("@newpassword", (object)lic.newpassword ?? "");
                 cmd.Parameters.AddWithValue("@UserName", (object)lic.UserName ?? "");

@@ -16,7 +16,7 @@ namespace EVVOTEC.Controllers
         public List<IPReviewModel> Get_OP_List(IPReviewModel q)
         {
             List<IPReviewModel> l = new List<IPReviewModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 con.Open();
@@ -70,7 +70,7 @@ namespace EVVOTEC.Controllers
         public List<IPReviewModel> Get_Report_Details(IPReviewModel q)
         {
             List<IPReviewModel> l = new List<IPReviewModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 con.Open();
@@ -106,7 +106,7 @@ namespace EVVOTEC.Controllers
         public List<IPReviewModel> Get_OP_List_Particular(IPReviewModel q)
         {
             List<IPReviewModel> l = new List<IPReviewModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 con.Open();
@@ -161,7 +161,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 MySqlCommand cmd = new MySqlCommand("Update op_next_review_date Set `1st_Review_Remarks`=@FirstRemarks,`2nd_Review_Remarks`=@SecondRemarks,`UPDATEDBY`=@UpdatedBy,Final_Status=@FinalStatus,Appointment_Date=@AppointmentDate,Doctor=@Doctor,DepartmentName=@Department,SlotTime=@SlotTime,First_Review_Comments=@FirstComments,Status='2',`UPDATEDTIME`=(Select current_timestamp()) where `ENCOUNTER NO`=@EncounterNo", con);
                 cmd.Parameters.AddWithValue("@FirstRemarks", (object)q.First_Review_Remarks ?? "");
                 cmd.Parameters.AddWithValue("@SecondRemarks", (object)q.Second_Review_Remarks ?? "");
@@ -190,7 +190,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 MySqlCommand cmd = new MySqlCommand("Update op_next_review_date Set `2nd_Review_Remarks`=@SecondRemarks,`UPDATEDBY`=@UpdatedBy,Final_Status=@FinalStatus,Appointment_Date=@AppointmentDate,Doctor=@Doctor,DepartmentName=@Department,SlotTime=@SlotTime,Second_Review_Comments=@SecondComments,Status='3',`UPDATEDTIME`=(Select current_timestamp()) where `ENCOUNTER NO`=@EncounterNo", con);
                 cmd.Parameters.AddWithValue("@SecondRemarks", (object)q.Second_Review_Remarks ?? "");
                 cmd.Parameters.AddWithValue("@UpdatedBy", (object)q.UpdatedBy ?? "");
@@ -217,7 +217,7 @@ namespace EVVOTEC.Controllers
         public IPReviewModel LoginCheck(IPReviewModel job)
         {
             MySqlDataReader dt;
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             MySqlCommand cmd = new MySqlCommand();
             cmd = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and OP_Review='1' and Blocked='0'", con);
             cmd.Parameters.AddWithValue("@UserName", (object)job.UserName ?? "");
@@ -264,7 +264,7 @@ namespace EVVOTEC.Controllers
         public List<IPReviewModel> Get_Patient_Details_for_Report2(IPReviewModel q)
         {
             List<IPReviewModel> l = new List<IPReviewModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 con.Open();
@@ -319,7 +319,7 @@ namespace EVVOTEC.Controllers
         public List<IPReviewModel> Get_Encounter_Dates_Details(IPReviewModel q)
         {
             List<IPReviewModel> l = new List<IPReviewModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 con.Open();

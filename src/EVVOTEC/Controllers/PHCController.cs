@@ -21,7 +21,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Admission_Details(QMSModel job)
         {     
             List<QMSModel> Getdetailsforlisting = new List<QMSModel>();
-            MySqlConnection con12 = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection con12 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 con12.Open();
@@ -65,7 +65,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Admission_Details_Particular(QMSModel q)
         {
             List<QMSModel> Getdetailsforlisting = new List<QMSModel>();
-            MySqlConnection con12 = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection con12 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 con12.Open();
@@ -111,7 +111,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection con1 = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection con1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 MySqlCommand cmd1 = new MySqlCommand("Update his_db.admission_list Set Patient_Arraival_Time=@Patient_Arraival_Time,Entered_By=@Entered_By,Entered_Time=(SELECT CURRENT_TIMESTAMP) where `ENCOUNTER NO`=@EncounterNo", con1);
                 cmd1.Parameters.AddWithValue("@Patient_Arraival_Time", q.Patient_Arraival_Time ?? "");
                 cmd1.Parameters.AddWithValue("@Entered_By", q.Entered_By ?? "");
@@ -137,7 +137,7 @@ namespace EVVOTEC.Controllers
         public List<IncidentModel> Get_Data_for_Dashboard_PHC(IncidentModel q)
         {
             List<IncidentModel> VerificationDetailsList = new List<IncidentModel>();
-            MySqlConnection con11 = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+            MySqlConnection con11 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
             try
             {
                 con11.Open();
@@ -189,7 +189,7 @@ namespace EVVOTEC.Controllers
         {
             List<QMSModel> DepartmentList = new List<QMSModel>();
 
-            MySqlConnection con1 = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+            MySqlConnection con1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
             try
             {
                 con1.Open();
@@ -225,7 +225,7 @@ namespace EVVOTEC.Controllers
         {
             List<QMSModel> ParticularDoctorList = new List<QMSModel>();
 
-            MySqlConnection con1 = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+            MySqlConnection con1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
             try
             {
                 con1.Open();
@@ -266,7 +266,7 @@ namespace EVVOTEC.Controllers
             List<QMSModel> PatientDetailsList = new List<QMSModel>();
             try
             {
-                MySqlConnection con2 = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+                MySqlConnection con2 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
                 MySqlCommand cmd1 = new MySqlCommand("SELECT * " +
                     " from phc_patient_visit_for_opd_followup where DOCTOR=@DoctorName " +
                     "and Department=@Department and PHC_Folowup='0' and DATE_FORMAT(STR_TO_DATE(`DATE - TIME`,'%d-%M-%Y'),'%Y-%m-%d')=@FromDate   order by `DATE - TIME`", con2);
@@ -314,7 +314,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection con11 = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+                MySqlConnection con11 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
                 MySqlCommand cmd = new MySqlCommand("SP_Save_File_Path_for_Uploads_OPD_New_Changes", con11);
                 cmd.CommandType = CommandType.StoredProcedure;
                 cmd.Parameters.Add(new MySqlParameter("Cross_Referral_Details_1", q.Cross_Referral_Details_1));
@@ -380,7 +380,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Uploaded_Reports_Details_OPD_New_Changes(QMSModel q)
         {
             List<QMSModel> ActivityDetailsList = new List<QMSModel>();
-            MySqlConnection con11 = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+            MySqlConnection con11 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
             try
             {
                 con11.Open();

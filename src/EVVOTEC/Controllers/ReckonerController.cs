@@ -22,7 +22,7 @@ namespace EVVOTEC.Controllers
         public ReckonerModel LoginCheck(ReckonerModel job)
         {
             MySqlDataReader dr;
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=helpdesk_it");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it"));
             MySqlCommand cmd = new MySqlCommand();
 
             cmd = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and Reckoner='1' and Blocked='0'", conn);
@@ -72,7 +72,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=helpdesk_it");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it"));
 
                 MySqlCommand cmd = new MySqlCommand("Update userdetails_complaint set Password=@NewPassword where empno=@UserName", conn);
                 cmd.Parameters.AddWithValue("@NewPassword", SqlValue(job.NewPassword));
@@ -101,7 +101,7 @@ namespace EVVOTEC.Controllers
         {
             System.Collections.Generic.List<ReckonerModel> list = new System.Collections.Generic.List<ReckonerModel>();
 
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=his_db");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db"));
 
 
             try
@@ -149,7 +149,7 @@ namespace EVVOTEC.Controllers
         {
             System.Collections.Generic.List<ReckonerModel> list = new System.Collections.Generic.List<ReckonerModel>();
 
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=his_db");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db"));
 
 
             try
@@ -200,7 +200,7 @@ namespace EVVOTEC.Controllers
         {
             System.Collections.Generic.List<ReckonerModel> list = new System.Collections.Generic.List<ReckonerModel>();
 
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=reckoner");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=reckoner"));
 
 
             try
@@ -250,7 +250,7 @@ namespace EVVOTEC.Controllers
         {
             System.Collections.Generic.List<ReckonerModel> list = new System.Collections.Generic.List<ReckonerModel>();
 
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=reckoner");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=reckoner"));
 
 
             try
@@ -302,7 +302,7 @@ namespace EVVOTEC.Controllers
         public ReckonerModel Get_Particular_Package_Details_Total_Value(ReckonerModel q)
         {
 
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=reckoner");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=reckoner"));
 
 
             try
@@ -345,7 +345,7 @@ namespace EVVOTEC.Controllers
 
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=reckoner");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=reckoner"));
 
                 MySqlCommand cmd = new MySqlCommand("insert into Patient_details " +
 "(UHID,Patient_Name,Department,Admitting_Doctor_Name,Cash_Insurance,TPA,Corporate,Insurance_Approval_Amount,Billing_Type,Admission_Type,Bed_Category,Ward,ICU,LOS,Probable_DOA,Billable_Category,Particulars,Total_Amount,Registered_By,Registered_Time,List_of_Excluded_Items) values (@UHID,@Patient_Name,@Department,@Admitting_Doctor_Name,@Cash_Insurance,@TPA,@Corporate,@Insurance_Approval_Amount,@Billing_Type,@Admission_Type,@Bed_Category,@Ward,@ICU,@LOS,@Probable_DOA,@Billable_Category,@Particulars,@Total_Amount,@Registered_By,(Select current_timestamp()),@List_of_Excluded_Items)", conn);
@@ -391,7 +391,7 @@ namespace EVVOTEC.Controllers
         {
             System.Collections.Generic.List<ReckonerModel> list = new System.Collections.Generic.List<ReckonerModel>();
 
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=reckoner");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=reckoner"));
             try
             {
                 conn.Open();
@@ -464,7 +464,7 @@ namespace EVVOTEC.Controllers
         {
             System.Collections.Generic.List<ReckonerModel> list = new System.Collections.Generic.List<ReckonerModel>();
 
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=reckoner");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=reckoner"));
             try
             {
                 conn.Open();
@@ -534,7 +534,7 @@ namespace EVVOTEC.Controllers
         {
             System.Collections.Generic.List<ReckonerModel> list = new System.Collections.Generic.List<ReckonerModel>();
 
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=reckoner");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=reckoner"));
             try
             {
                 conn.Open();
@@ -583,7 +583,7 @@ namespace EVVOTEC.Controllers
 
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=reckoner");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=reckoner"));
 
                 MySqlCommand cmd = new MySqlCommand("insert into Financial_Counselling_item_details " +
 "(UHID,Patient_Name,Department,Admitting_Doctor_Name,Estimated_Amount,Registered_By,Registered_Time) values (@UHID,@Patient_Name,@Department,@Admitting_Doctor_Name,@Estimated_Amount,@Registered_By,(Select current_timestamp()))", conn);
@@ -615,7 +615,7 @@ namespace EVVOTEC.Controllers
         {
             System.Collections.Generic.List<ReckonerModel> list = new System.Collections.Generic.List<ReckonerModel>();
 
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=reckoner");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=reckoner"));
             try
             {
                 conn.Open();
@@ -683,7 +683,7 @@ namespace EVVOTEC.Controllers
         public ReckonerModel LoginCheck_for_Financial_Counselling(ReckonerModel job)
         {
             MySqlDataReader dr;
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=helpdesk_it");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it"));
             MySqlCommand cmd = new MySqlCommand();
 
             cmd = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and Finacial_Counselling='1' and Blocked='0'", conn);
@@ -733,7 +733,7 @@ namespace EVVOTEC.Controllers
         public ReckonerModel LoginCheck_for_Interpreter_List(ReckonerModel job)
         {
             MySqlDataReader dr;
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=helpdesk_it");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it"));
             MySqlCommand cmd = new MySqlCommand();
 
             cmd = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and Interpreter_List='1'", conn);
@@ -784,7 +784,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=helpdesk_it");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it"));
 
                 MySqlCommand cmd = new MySqlCommand("Update userdetails_complaint set Password=@NewPassword where empno=@UserName", conn);
                 cmd.Parameters.AddWithValue("@NewPassword", SqlValue(job.NewPassword));
@@ -813,7 +813,7 @@ namespace EVVOTEC.Controllers
         {
 
             MySqlDataReader dr;
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=sofa");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=sofa"));
 
             try
             {

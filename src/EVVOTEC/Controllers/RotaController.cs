@@ -39,7 +39,7 @@ namespace EVVOTEC.Controllers
             {
                 foreach (OnlineModel.RotaModel q in que)
                 {
-                    MySqlConnection consettings = new MySqlConnection("server=10.10.1.16;user id=root;database=rota");
+                    MySqlConnection consettings = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=rota"));
                     MySqlCommand cmd = new MySqlCommand("Update RotaDetails Set 1st_on_Call=@first,2nd_on_Call=@second,3rd_on_Call=@third where RotaDate=@rotaDate and Department=@department", consettings);
                     cmd.Parameters.AddWithValue("@first", Value(q.First_on_Call));
                     cmd.Parameters.AddWithValue("@second", Value(q.Second_on_Call));
@@ -68,7 +68,7 @@ namespace EVVOTEC.Controllers
         {
             List<OnlineModel.RotaModel> que = new List<OnlineModel.RotaModel>();
 
-            MySqlConnection consettings = new MySqlConnection("server=10.10.1.16;user id=root;database=rota");
+            MySqlConnection consettings = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=rota"));
             
             try
             {
@@ -114,7 +114,7 @@ namespace EVVOTEC.Controllers
         {
             List<OnlineModel.RotaModel> que = new List<OnlineModel.RotaModel>();
 
-            MySqlConnection consettings = new MySqlConnection("server=10.10.1.16;user id=root;database=rota");
+            MySqlConnection consettings = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=rota"));
             try
             {
                 consettings.Open();
@@ -161,7 +161,7 @@ namespace EVVOTEC.Controllers
         {
             List<OnlineModel.RotaModel> que = new List<OnlineModel.RotaModel>();
 
-            MySqlConnection consettings = new MySqlConnection("server=10.10.1.16;user id=root;database=rota");
+            MySqlConnection consettings = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=rota"));
             
 
             try
@@ -211,7 +211,7 @@ namespace EVVOTEC.Controllers
         public OnlineModel.LicenseModel LoginCheck(OnlineModel.LicenseModel job)
         {
             MySqlDataReader read;
-            MySqlConnection cnn = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection cnn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             MySqlCommand cmd = new MySqlCommand();
             cmd = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@userName and Password=@password and (Online_Rota='1' or Online_Rota='2') and Blocked='0'", cnn);
             cmd.Parameters.AddWithValue("@userName", Value(job.UserName));
@@ -264,7 +264,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection cnn = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+                MySqlConnection cnn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
                 MySqlCommand cmd = new MySqlCommand("Update userdetails_complaint set Password=@newPassword where username=@userName", cnn);
                 cmd.Parameters.AddWithValue("@newPassword", Value(lic.NewPassword));
                 cmd.Parameters.AddWithValue("@userName", Value(lic.UserName));
@@ -288,7 +288,7 @@ namespace EVVOTEC.Controllers
         public OnlineModel.LicenseModel Get_User_Name(OnlineModel.LicenseModel job)
         {
             MySqlDataReader read;
-            MySqlConnection cnn = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection cnn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
            
             try
             {
@@ -318,7 +318,7 @@ namespace EVVOTEC.Controllers
         {
             List<OnlineModel.RotaModel> que = new List<OnlineModel.RotaModel>();
 
-            MySqlConnection consettings = new MySqlConnection("server=10.10.1.16;user id=root;database=rota");
+            MySqlConnection consettings = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=rota"));
             try
             {
                 consettings.Open();
@@ -356,7 +356,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection consettings = new MySqlConnection("server=10.10.1.16;user id=root;database=rota");
+                MySqlConnection consettings = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=rota"));
                 MySqlCommand cmd = new MySqlCommand("Select Count(*) from Doctor_Details where Doctor=@doctor and Deprtment=@department", consettings);
                 cmd.Parameters.AddWithValue("@doctor", Value(q.Doctor));
                 cmd.Parameters.AddWithValue("@department", Value(q.Department));
@@ -402,7 +402,7 @@ namespace EVVOTEC.Controllers
             {
 
 
-                MySqlConnection consettings = new MySqlConnection("server=10.10.1.16;user id=root;database=rota");
+                MySqlConnection consettings = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=rota"));
                 MySqlCommand cmd = new MySqlCommand("Select Count(*) from Footer where Department=@department", consettings);
                 cmd.Parameters.AddWithValue("@department", Value(q.Department));
                 consettings.Open();
@@ -453,7 +453,7 @@ namespace EVVOTEC.Controllers
         {
             List<OnlineModel.RotaModel> que = new List<OnlineModel.RotaModel>();
 
-            MySqlConnection consettings = new MySqlConnection("server=10.10.1.16;user id=root;database=rota");
+            MySqlConnection consettings = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=rota"));
             try
             {
                 consettings.Open();
@@ -489,7 +489,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection consettings = new MySqlConnection("server=10.10.1.16;user id=root;database=Vehicle_Booking");
+                MySqlConnection consettings = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=Vehicle_Booking"));
                 MySqlCommand cmd = new MySqlCommand("insert into Vehicle_Requisition_Details(Type_of_Travel,Date_of_Journey,From_Location,To_Location,Mode_of_Transportation,Purpose,Time_of_Dept,Time_of_Arrival,TravellerName,TravellerContactNo,Status) values(@typeOfTravel,@dateOfJourney,@from,@to,@mode,@purpose,@timeOfDept,@timeOfArrival,@travellerName,@travellerContactNo,'0')", consettings);
                 cmd.Parameters.AddWithValue("@typeOfTravel", Value(q.Type_of_Travel));
                 cmd.Parameters.AddWithValue("@dateOfJourney", Value(q.Date_of_Journey));
@@ -521,7 +521,7 @@ namespace EVVOTEC.Controllers
         {
             List<OnlineModel.VehicleModel> que = new List<OnlineModel.VehicleModel>();
 
-            MySqlConnection consettings = new MySqlConnection("server=10.10.1.16;user id=root;database=Vehicle_Booking");
+            MySqlConnection consettings = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=Vehicle_Booking"));
             try
             {
                 consettings.Open();
@@ -569,7 +569,7 @@ namespace EVVOTEC.Controllers
         public OnlineModel.LicenseModel LoginCheck_Vehicle_Booking(OnlineModel.LicenseModel job)
         {
             MySqlDataReader read;
-            MySqlConnection cnn = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection cnn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             MySqlCommand cmd = new MySqlCommand();
             cmd = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@userName and Password=@password and Blocked='0' and (Vehicle_Booking='1' or Vehicle_Booking='2')", cnn);
             cmd.Parameters.AddWithValue("@userName", Value(job.UserName));
@@ -618,7 +618,7 @@ namespace EVVOTEC.Controllers
         public OnlineModel.LicenseModel Get_User_Name_Vehicle(OnlineModel.LicenseModel job)
         {
             MySqlDataReader read;
-            MySqlConnection cnn = new MySqlConnection("server=10.10.1.16;user id=root;database=Vehicle_Booking");
+            MySqlConnection cnn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=Vehicle_Booking"));
             try
             {
                 cnn.Open();
@@ -649,7 +649,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection cnn = new MySqlConnection("server=10.10.1.16;user id=root;database=Vehicle_Booking");
+                MySqlConnection cnn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=Vehicle_Booking"));
                 MySqlCommand cmd = new MySqlCommand("Update userdetails_vehicle set Password=@newPassword where username=@userName", cnn);
                 cmd.Parameters.AddWithValue("@newPassword", Value(lic.NewPassword));
                 cmd.Parameters.AddWithValue("@userName", Value(lic.UserName));
@@ -675,7 +675,7 @@ namespace EVVOTEC.Controllers
         {
             try 
             {
-                MySqlConnection consettings = new MySqlConnection("server=10.10.1.16;user id=root;database=rota");
+                MySqlConnection consettings = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=rota"));
                 MySqlCommand cmd = new MySqlCommand("WITH RECURSIVE t as ( select @fromDate as dt " +
                         " UNION " +
                         " SELECT DATE_ADD(t.dt, INTERVAL 1 DAY) FROM t WHERE DATE_ADD(t.dt, INTERVAL 1 DAY) <= @toDate" +
@@ -730,7 +730,7 @@ namespace EVVOTEC.Controllers
         {
             List<OnlineModel.RotaModel> que = new List<OnlineModel.RotaModel>();
 
-            MySqlConnection consettings = new MySqlConnection("server=10.10.1.16;user id=root;database=rota");
+            MySqlConnection consettings = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=rota"));
             
             try
             {
@@ -768,7 +768,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection consettings = new MySqlConnection("server=10.10.1.16;user id=root;database=Vehicle_Booking");
+                MySqlConnection consettings = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=Vehicle_Booking"));
                 MySqlCommand cmd = new MySqlCommand("Update Vehicle_Requisition_Details Set Status=1 where id=@id", consettings);
                 cmd.Parameters.AddWithValue("@id", Value(q.id));
                 cmd.CommandType = CommandType.Text;
@@ -791,7 +791,7 @@ namespace EVVOTEC.Controllers
         {
             List<OnlineModel.RotaModel> que = new List<OnlineModel.RotaModel>();
 
-            MySqlConnection consettings = new MySqlConnection("server=10.10.1.16;user id=root;database=his_db");
+            MySqlConnection consettings = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db"));
             try
             {
                 consettings.Open();
@@ -1558,7 +1558,7 @@ namespace EVVOTEC.Controllers
         {
             List<OnlineModel.RotaModel> que = new List<OnlineModel.RotaModel>();
 
-            MySqlConnection consettings = new MySqlConnection("server=10.10.1.16;user id=root;database=rota");
+            MySqlConnection consettings = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=rota"));
 
             try
             {
@@ -1598,7 +1598,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 
-                   MySqlConnection consettings = new MySqlConnection("server=10.10.1.16;user id=root;database=rota");
+                   MySqlConnection consettings = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=rota"));
                     MySqlCommand cmd = new MySqlCommand("Update rota_details_departmentwise Set Status=1 where id=@id", consettings);
                     cmd.Parameters.AddWithValue("@id", Value(q.id));
                     cmd.CommandType = CommandType.Text;
@@ -1623,7 +1623,7 @@ namespace EVVOTEC.Controllers
         {
             List<OnlineModel.RotaModel> que = new List<OnlineModel.RotaModel>();
 
-            MySqlConnection consettings = new MySqlConnection("server=10.10.1.16;user id=root;database=rota");
+            MySqlConnection consettings = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=rota"));
 
             try
             {
@@ -1750,7 +1750,7 @@ namespace EVVOTEC.Controllers
         {
             List<OnlineModel.RotaModel> que = new List<OnlineModel.RotaModel>();
 
-            MySqlConnection consettings = new MySqlConnection("server=10.10.1.16;user id=root;database=rota");
+            MySqlConnection consettings = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=rota"));
 
             try
             {
@@ -1791,7 +1791,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 
-                MySqlConnection consettings = new MySqlConnection("server=10.10.1.16;user id=root;database=rota");
+                MySqlConnection consettings = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=rota"));
                               
                 MySqlCommand cmd = new MySqlCommand(" Update rota_month Set rota_month=@month ", consettings);
                 cmd.Parameters.AddWithValue("@month", Value(q.Month_of_Rota));
@@ -1817,7 +1817,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection consettings = new MySqlConnection("server=10.10.1.16;user id=root;database=rota");
+                MySqlConnection consettings = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=rota"));
                 MySqlCommand cmd = new MySqlCommand("SELECT Count(*) from department where `department`=@department ", consettings);
                 cmd.Parameters.AddWithValue("@department", Value(q.Department));
                 cmd.CommandType = CommandType.Text;

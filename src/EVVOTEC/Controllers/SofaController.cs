@@ -17,8 +17,8 @@ namespace EVVOTEC.Controllers
         public List<SofaModel> Get_Patient_Details(SofaModel q)
         {
             List<SofaModel> ven = new List<SofaModel>();
-            MySqlConnection conn = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=HIS;password=<DB_PASSWORD>");
-            MySqlConnection conn1 = new MySqlConnection("server=10.10.1.72;user id=root;database=sofa");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=HIS;password=<DB_PASSWORD>"));
+            MySqlConnection conn1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=sofa"));
             try
             {
                 DataTable dt = new DataTable();
@@ -95,7 +95,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn1 = new MySqlConnection("server=10.10.1.72;user id=root;database=sofa");
+                MySqlConnection conn1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=sofa"));
                 MySqlCommand cmd = new MySqlCommand("SELECT Count(*) FROM sofa.sofascore where UHID=@UHID and Date_of_Entry=(Select current_date());", conn1);
                 cmd.Parameters.AddWithValue("@UHID", q.UHID);
                 conn1.Open();
@@ -141,7 +141,7 @@ namespace EVVOTEC.Controllers
         public List<SofaModel> Get_Details(SofaModel q)
         {
             List<SofaModel> ven = new List<SofaModel>();
-            MySqlConnection conn1 = new MySqlConnection("server=10.10.1.72;user id=root;database=sofa");
+            MySqlConnection conn1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=sofa"));
             try
             {
                 conn1.Open();
@@ -189,7 +189,7 @@ namespace EVVOTEC.Controllers
         public SofaModel Get_User_Name(SofaModel job)
         {
             MySqlDataReader read;
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=sofa");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=sofa"));
             try
             {
                 conn.Open();
@@ -215,7 +215,7 @@ namespace EVVOTEC.Controllers
         public LicenseModel LoginCheck_Sofa(LicenseModel job)
         {
             MySqlDataReader read;
-            MySqlConnection conn1 = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection conn1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             MySqlCommand cmd1 = new MySqlCommand();
             cmd1 = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@Username and Password=@Password and Blocked='0' and Sofa='1'", conn1);
             cmd1.Parameters.AddWithValue("@Username", job.UserName);
@@ -266,7 +266,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn1 = new MySqlConnection("server=10.10.1.72;user id=root;database=sofa");
+                MySqlConnection conn1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=sofa"));
                 MySqlCommand cmd = new MySqlCommand("Update userdetails_sofa set Password=@Password where username=@Username", conn1);
                 cmd.Parameters.AddWithValue("@Password", lic.NewPassword);
                 cmd.Parameters.AddWithValue("@Username", lic.UserName);
@@ -291,7 +291,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn1 = new MySqlConnection("server=10.10.1.72;user id=root;database=sofa");
+                MySqlConnection conn1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=sofa"));
                 MySqlCommand cmd = new MySqlCommand("Update sofascore set Respiration=@Respiration,Coagulation=@Coagulation,Liver=@Liver,Cardiovascular=@Cardiovascular,Central_Nervous_System=@Central_Nervous_System,Renal=@Renal,Total_Score=@Total_Score where id=@id", conn1);
                 cmd.Parameters.AddWithValue("@Respiration", q.Respiration);
                 cmd.Parameters.AddWithValue("@Coagulation", q.Coagulation);
@@ -320,7 +320,7 @@ namespace EVVOTEC.Controllers
         public List<SofaModel> Get_Particular_Score_Details(SofaModel q)
         {
             List<SofaModel> ven = new List<SofaModel>();
-            MySqlConnection conn1 = new MySqlConnection("server=10.10.1.72;user id=root;database=sofa");
+            MySqlConnection conn1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=sofa"));
             try
             {
                 conn1.Open();
@@ -368,7 +368,7 @@ namespace EVVOTEC.Controllers
         public List<SofaModel> Get_Particular_Score_Details_UHID_wise(SofaModel q)
         {
             List<SofaModel> ven = new List<SofaModel>();
-            MySqlConnection conn1 = new MySqlConnection("server=10.10.1.72;user id=root;database=sofa");
+            MySqlConnection conn1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=sofa"));
             try
             {
                 conn1.Open();

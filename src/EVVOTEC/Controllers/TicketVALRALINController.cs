@@ -23,7 +23,7 @@ namespace EVVOTEC.Controllers
         public TicketModel LoginCheck_Ticket(TicketModel job)
         {
             MySqlDataReader MyDR;
-            MySqlConnection openConn = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection openConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             MySqlCommand cmm = new MySqlCommand();
             cmm = new MySqlCommand("Select Count(*) from userdetails_complaint_valralin where Username=@UserName and Password=@Password and Blocked='0'", openConn);
             cmm.Parameters.AddWithValue("@UserName", job.UserName);
@@ -75,7 +75,7 @@ namespace EVVOTEC.Controllers
         {
             List<TicketModel> jobList = new List<TicketModel>();
 
-            MySqlConnection openConn = new MySqlConnection("server=10.10.1.16;user id=root;database=ticket_system_pelmelix");//  for Live
+            MySqlConnection openConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=ticket_system_pelmelix"));//  for Live
 
             try
             {
@@ -112,7 +112,7 @@ namespace EVVOTEC.Controllers
         {
             List<TicketModel> jobList = new List<TicketModel>();
 
-            MySqlConnection openConn = new MySqlConnection("server=10.10.1.16;user id=root;database=ticket_system_pelmelix");// for live
+            MySqlConnection openConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=ticket_system_pelmelix"));// for live
 
             try
             {
@@ -151,7 +151,7 @@ namespace EVVOTEC.Controllers
         {
             List<TicketModel> jobList = new List<TicketModel>();
 
-            MySqlConnection openConn = new MySqlConnection("server=10.10.1.16;user id=root;database=ticket_system_pelmelix");// for Live
+            MySqlConnection openConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=ticket_system_pelmelix"));// for Live
 
             try
             {
@@ -189,7 +189,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection openConn = new MySqlConnection("server=10.10.1.16;user id=root;database=ticket_system_pelmelix");// for Live
+                MySqlConnection openConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=ticket_system_pelmelix"));// for Live
                 MySqlCommand cmm = new MySqlCommand("select count(*) from complaintdetails", openConn);
                 openConn.Open();
                 object result = cmm.ExecuteScalar();
@@ -278,7 +278,7 @@ namespace EVVOTEC.Controllers
         {
             List<TicketModel> jobList = new List<TicketModel>();
 
-            MySqlConnection openConn = new MySqlConnection("server=10.10.1.16;user id=root;database=ticket_system_pelmelix");// for Live
+            MySqlConnection openConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=ticket_system_pelmelix"));// for Live
 
             try
             {
@@ -385,7 +385,7 @@ namespace EVVOTEC.Controllers
         {
             List<TicketModel> jobList = new List<TicketModel>();
 
-            MySqlConnection openConn = new MySqlConnection("server=10.10.1.16;user id=root;database=helpdesk_it");
+            MySqlConnection openConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it"));
 
             try
             {
@@ -426,7 +426,7 @@ namespace EVVOTEC.Controllers
         {
             List<TicketModel> jobList = new List<TicketModel>();
 
-            MySqlConnection openConn = new MySqlConnection("server=10.10.1.16;user id=root;database=ticket_system_pelmelix");// for Live
+            MySqlConnection openConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=ticket_system_pelmelix"));// for Live
 
             try
             {
@@ -524,7 +524,7 @@ namespace EVVOTEC.Controllers
             {
                 if (job.Status == "New")
                 {
-                    MySqlConnection openConn = new MySqlConnection("server=10.10.1.16;user id=root;database=ticket_system_pelmelix");// for Live
+                    MySqlConnection openConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=ticket_system_pelmelix"));// for Live
                     MySqlCommand cmm = new MySqlCommand("UpdateComplaint", openConn);
                     cmm.CommandType = CommandType.StoredProcedure;
                     cmm.Parameters.Add("@Order_No", MySqlDbType.VarChar).Value = job.OrderNo;
@@ -551,7 +551,7 @@ namespace EVVOTEC.Controllers
                 {
                     if (job.ComplaintStatus == "Pending")
                     {
-                        MySqlConnection openConn = new MySqlConnection("server=10.10.1.16;user id=root;database=ticket_system_pelmelix");// for Live
+                        MySqlConnection openConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=ticket_system_pelmelix"));// for Live
                         MySqlCommand cmm = new MySqlCommand("UpdateComplaint_Pending", openConn);
                         cmm.CommandType = CommandType.StoredProcedure;
                         cmm.Parameters.Add("@Order_No", MySqlDbType.VarChar).Value = job.OrderNo;
@@ -584,7 +584,7 @@ namespace EVVOTEC.Controllers
                         DateTime time2 = DateTime.Parse(job.Endtime, CultureInfo.CurrentCulture);
                         string EndTime = time2.ToString("yyyy-MM-dd HH:mm:ss");
 
-                        MySqlConnection openConn = new MySqlConnection("server=10.10.1.16;user id=root;database=ticket_system_pelmelix");// for Live
+                        MySqlConnection openConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=ticket_system_pelmelix"));// for Live
                         MySqlCommand cmm = new MySqlCommand("UpdateComplaint_Acknowledged", openConn);
                         cmm.CommandType = CommandType.StoredProcedure;
                         cmm.Parameters.Add("Order_No", MySqlDbType.VarChar).Value = job.OrderNo;
@@ -611,7 +611,7 @@ namespace EVVOTEC.Controllers
                     }
                     else if (job.ComplaintStatus == "Cancel")
                     {
-                        MySqlConnection openConn = new MySqlConnection("server=10.10.1.16;user id=root;database=ticket_system_pelmelix");// for Live
+                        MySqlConnection openConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=ticket_system_pelmelix"));// for Live
                         MySqlCommand cmm = new MySqlCommand("UpdateComplaint_Cancel", openConn);
                         cmm.CommandType = CommandType.StoredProcedure;
                         cmm.Parameters.Add("@Order_No", MySqlDbType.VarChar).Value = job.OrderNo;
@@ -639,7 +639,7 @@ namespace EVVOTEC.Controllers
                 {
                     if (job.ComplaintStatus == "Completed")
                     {
-                        MySqlConnection openConn = new MySqlConnection("server=10.10.1.16;user id=root;database=ticket_system_pelmelix");// for Live
+                        MySqlConnection openConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=ticket_system_pelmelix"));// for Live
                         MySqlCommand cmm = new MySqlCommand("UpdateComplaint_Acknowledged", openConn);
                         cmm.CommandType = CommandType.StoredProcedure;
                         cmm.Parameters.Add("@Order_No", MySqlDbType.VarChar).Value = job.OrderNo;
@@ -663,7 +663,7 @@ namespace EVVOTEC.Controllers
                     }
                     else if (job.ComplaintStatus == "Cancel")
                     {
-                        MySqlConnection openConn = new MySqlConnection("server=10.10.1.16;user id=root;database=ticket_system_pelmelix");// for Live
+                        MySqlConnection openConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=ticket_system_pelmelix"));// for Live
                         MySqlCommand cmm = new MySqlCommand("UpdateComplaint_Cancel", openConn);
                         cmm.CommandType = CommandType.StoredProcedure;
                         cmm.Parameters.Add("@Order_No", MySqlDbType.VarChar).Value = job.OrderNo;
@@ -689,7 +689,7 @@ namespace EVVOTEC.Controllers
                 }
                 else if (job.Status == "Completed")
                 {
-                    MySqlConnection openConn = new MySqlConnection("server=10.10.1.16;user id=root;database=ticket_system_pelmelix");// for Live
+                    MySqlConnection openConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=ticket_system_pelmelix"));// for Live
                     MySqlCommand cmm = new MySqlCommand("UpdateComplaint_Completed", openConn);
                     cmm.CommandType = CommandType.StoredProcedure;
                     cmm.Parameters.Add("@Order_No", MySqlDbType.VarChar).Value = job.OrderNo;
@@ -746,7 +746,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection openConn = new MySqlConnection("server=10.10.1.16;user id=root;database=ticket_system_pelmelix");// for Live
+                MySqlConnection openConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=ticket_system_pelmelix"));// for Live
                  
                 MySqlCommand cmm = new MySqlCommand("INSERT INTO ComplaintDetails_Reassign_Details (OrderNo,Priority,OrderDate,OrderBy,OrderDept,RequestedDept,Dept,SubDept,ComplaintType,ComplaintTypeOthers,ComplaintDetails,ComplainantName,MobileNo,Status,AcknowledgeBy,AcknowledgeDate,AllottedBy,WorkStatus,PendingBy,PendingReason,ETCTime,PendingDate,CompletedBy,CompletedDate,ClosedBy,ClosedDate,CanceledBy,CanceledDate,CanceledReason) SELECT OrderNo,Priority,OrderDate,OrderBy,OrderDept,RequestedDept,Dept,SubDept,ComplaintType,ComplaintTypeOthers,ComplaintDetails,ComplainantName,MobileNo,Status,AcknowledgeBy,AcknowledgeDate,AllottedBy,WorkStatus,PendingBy,PendingReason,ETCTime,PendingDate,CompletedBy,CompletedDate,ClosedBy,ClosedDate,CanceledBy,CanceledDate,CanceledReason FROM ComplaintDetails where OrderNo=@OrderNo", openConn);
                 cmm.Parameters.AddWithValue("@OrderNo", job.OrderNo);
@@ -784,7 +784,7 @@ namespace EVVOTEC.Controllers
         public SofaModel Get_User_Name(SofaModel job)
         {
             MySqlDataReader MyDR;
-            MySqlConnection openConn = new MySqlConnection("server=10.10.1.16;user id=root;database=helpdesk_it");
+            MySqlConnection openConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it"));
             try
             {
                 openConn.Open();
@@ -814,7 +814,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection openConn = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+                MySqlConnection openConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
                 MySqlCommand cmm = new MySqlCommand("Update userdetails_complaint_valralin set Password=@NewPassword where username=@UserName", openConn);
                 cmm.Parameters.AddWithValue("@NewPassword", lic.newpassword);
                 cmm.Parameters.AddWithValue("@UserName", lic.UserName);
@@ -845,7 +845,7 @@ namespace EVVOTEC.Controllers
             jb.ToDate = jb.ToDate + " 23:59:59";
             List<TicketModel> jobList = new List<TicketModel>();
 
-            MySqlConnection openConn = new MySqlConnection("server=10.10.1.16;user id=root;database=ticket_system_pelmelix");// for Live
+            MySqlConnection openConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=ticket_system_pelmelix"));// for Live
 
             try
             {
@@ -1018,7 +1018,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection openConn = new MySqlConnection("server=10.10.1.16;user id=root;database=ticket_system_pelmelix");// for Live
+                MySqlConnection openConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=ticket_system_pelmelix"));// for Live
                 MySqlCommand cmm = new MySqlCommand("InsertComplaintype", openConn);
                 cmm.CommandType = CommandType.StoredProcedure;
 
@@ -1060,7 +1060,7 @@ namespace EVVOTEC.Controllers
         {
             List<TicketModel> jobList = new List<TicketModel>();
 
-            MySqlConnection openConn = new MySqlConnection("server=10.10.1.16;user id=root;database=ticket_system_pelmelix");// for Live
+            MySqlConnection openConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=ticket_system_pelmelix"));// for Live
 
             try
             {
@@ -1099,7 +1099,7 @@ namespace EVVOTEC.Controllers
         public TicketModel Get_All_Complaint_Count(TicketModel t)
         {
             MySqlDataReader MyDR;
-            MySqlConnection openConn = new MySqlConnection("server=10.10.1.16;user id=root;database=ticket_system_pelmelix");
+            MySqlConnection openConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=ticket_system_pelmelix"));
             try
             {
 
@@ -1176,7 +1176,7 @@ namespace EVVOTEC.Controllers
         {
             List<TicketModel> jobList = new List<TicketModel>();
 
-            MySqlConnection openConn = new MySqlConnection("server=10.10.1.16;user id=root;database=ticket_system_pelmelix");// for Live
+            MySqlConnection openConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=ticket_system_pelmelix"));// for Live
 
             try
             {

@@ -25,7 +25,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=vehicle_booking");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=vehicle_booking"));
                 MySqlCommand cmd = new MySqlCommand("Insert_Vehicle_Booking_Details", conn);
                 cmd.CommandType = System.Data.CommandType.StoredProcedure;
                 cmd.Parameters.Add(new MySqlParameter("Requested_Name", q.Requested_Name));
@@ -93,7 +93,7 @@ namespace EVVOTEC.Controllers
         public List<OnlineModel.VehicleModel> Get_Vehicle_Booking_Details(VehicleModel q)
         {
             List<OnlineModel.VehicleModel> lstuid = new List<OnlineModel.VehicleModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=vehicle_booking");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=vehicle_booking"));
             try
             {
                 conn.Open();
@@ -188,7 +188,7 @@ namespace EVVOTEC.Controllers
         public List<OnlineModel.VehicleModel> Get_Particular_Details(VehicleModel q)
         {
             List<OnlineModel.VehicleModel> lstuid = new List<OnlineModel.VehicleModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=vehicle_booking");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=vehicle_booking"));
             try
             {
                 conn.Open();
@@ -250,7 +250,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=vehicle_booking");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=vehicle_booking"));
                 MySqlCommand cmd = new MySqlCommand("Update Vehicle_Requisition_Details Set Given_Vehicle_Type=@Given_Vehicle_Type," +
                     "Vehicle_Number=@Vehicle_Number,Driver_Name=@Driver_Name,Driver_Number=@Driver_Number,Details_Sent_By=@Details_Sent_By," +
                     "Details_Sent_Time=(SELECT CURRENT_TIMESTAMP),Status='1' where id=@id", conn);
@@ -302,7 +302,7 @@ namespace EVVOTEC.Controllers
         {
 
             MySqlDataReader reader;
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             try
             {
                 conn.Open();
@@ -329,7 +329,7 @@ namespace EVVOTEC.Controllers
         public List<OnlineModel.VehicleModel> Get_Vehicle_Details(VehicleModel q)
         {
             List<OnlineModel.VehicleModel> lstuid = new List<OnlineModel.VehicleModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=vehicle_booking");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=vehicle_booking"));
             try
             {
                 conn.Open();
@@ -362,7 +362,7 @@ namespace EVVOTEC.Controllers
         public List<OnlineModel.VehicleModel> Get_Driver_Name_Details(VehicleModel q)
         {
             List<OnlineModel.VehicleModel> lstuid = new List<OnlineModel.VehicleModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=vehicle_booking");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=vehicle_booking"));
             try
             {
                 conn.Open();
@@ -394,7 +394,7 @@ namespace EVVOTEC.Controllers
         public List<OnlineModel.VehicleModel> Get_Driver_Contact_Number_Details(VehicleModel q)
         {
             List<OnlineModel.VehicleModel> lstuid = new List<OnlineModel.VehicleModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=vehicle_booking");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=vehicle_booking"));
             try
             {
                 conn.Open();
@@ -429,7 +429,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=vehicle_booking");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=vehicle_booking"));
                 MySqlCommand cmd = new MySqlCommand("Update vehicle_booking.vehicle_requisition_details "+
                     " Set Status='2',Call_Closed_By=@Call_Closed_By," +
                     " Call_Closed_Time=(SELECT CURRENT_TIMESTAMP)" +
@@ -469,7 +469,7 @@ namespace EVVOTEC.Controllers
         public List<OnlineModel.VehicleModel> Get_Driver_Details_for_Dashboard(VehicleModel q)
         {
             List<OnlineModel.VehicleModel> lstuid = new List<OnlineModel.VehicleModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=vehicle_booking");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=vehicle_booking"));
             try
             {
                 conn.Open();
@@ -507,7 +507,7 @@ namespace EVVOTEC.Controllers
         public List<OnlineModel.VehicleModel> Get_Vehicle_Details_for_Dashboard(VehicleModel q)
         {
             List<OnlineModel.VehicleModel> lstuid = new List<OnlineModel.VehicleModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=vehicle_booking");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=vehicle_booking"));
             try
             {
                 conn.Open();

@@ -18,7 +18,7 @@ namespace EVVOTEC.Controllers
         public List<IPReviewModel> Get_Patient_List(IPReviewModel q)
         {
             List<IPReviewModel> _List = new List<IPReviewModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.16;user id=root;database=his_db");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db"));
             try
             {
                 con.Open();
@@ -58,7 +58,7 @@ namespace EVVOTEC.Controllers
         public List<IPReviewModel> Get_Single_Patient_List(IPReviewModel q)
         {
             List<IPReviewModel> _List = new List<IPReviewModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.16;user id=root;database=his_db");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db"));
             try
             {
                 con.Open();
@@ -94,7 +94,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection con = new MySqlConnection("server=10.10.1.16;user id=root;database=lession_learnt_from_mistakes");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=lession_learnt_from_mistakes"));
                 MySqlCommand cmd = new MySqlCommand("Update his_db.`discharged patient list_for_wifi_service` Set MobileNo=@MobileNo,Modified_By=@Modified_By, Modified_Time=(Select current_timestamp()), isSMSSent='0',SMS_Sent_Time=''  where EncounterNo=@EncounterNo", con);
                 cmd.Parameters.AddWithValue("@MobileNo", q.MobileNo);
                 cmd.Parameters.AddWithValue("@Modified_By", q.Modified_By);
@@ -116,7 +116,7 @@ namespace EVVOTEC.Controllers
         public IncidentModel LoginCheck(IncidentModel job)
         {
             MySqlDataReader _dr;
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             MySqlCommand cmd_validateLogin = new MySqlCommand();
             cmd_validateLogin = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and (wifisms='1' or wifisms='2') and Blocked='0'", con);
             cmd_validateLogin.Parameters.AddWithValue("@UserName", job.UserName);
@@ -161,7 +161,7 @@ namespace EVVOTEC.Controllers
         public List<IPReviewModel> Get_Patient_List_for_VALRALIN_Quametro(IPReviewModel q)
         {
             List<IPReviewModel> _List = new List<IPReviewModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.16;user id=root;database=his_db");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db"));
             try
             {
                 con.Open();

@@ -25,7 +25,7 @@ namespace EVVOTEC.Controllers
         public List<HallBookingModel> Get_Swamikannu_Patient_Details(HallBookingModel q)
         {
             List<HallBookingModel> Summary = new List<HallBookingModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 conn.Open();
@@ -70,7 +70,7 @@ namespace EVVOTEC.Controllers
         public List<HallBookingModel> Get_Sivaraj_Patient_List(HallBookingModel q)
         {
             List<HallBookingModel> Summary = new List<HallBookingModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 conn.Open();
@@ -116,7 +116,7 @@ namespace EVVOTEC.Controllers
         public List<HallBookingModel> Get_Thomas_George_Patient_List(HallBookingModel q)
         {
             List<HallBookingModel> Summary = new List<HallBookingModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 conn.Open();
@@ -162,7 +162,7 @@ namespace EVVOTEC.Controllers
         public List<HallBookingModel> Get_XRay_Patient_List(HallBookingModel q)
         {
             List<HallBookingModel> Summary = new List<HallBookingModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 conn.Open();
@@ -208,7 +208,7 @@ namespace EVVOTEC.Controllers
         public List<HallBookingModel> Get_USG_Patient_List(HallBookingModel q)
         {
             List<HallBookingModel> Summary = new List<HallBookingModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 conn.Open();
@@ -255,7 +255,7 @@ namespace EVVOTEC.Controllers
         public List<HallBookingModel> Get_ECG_Patient_List(HallBookingModel q)
         {
             List<HallBookingModel> Summary = new List<HallBookingModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 conn.Open();
@@ -301,7 +301,7 @@ namespace EVVOTEC.Controllers
         public List<HallBookingModel> Get_Echo_Patient_List(HallBookingModel q)
         {
             List<HallBookingModel> Summary = new List<HallBookingModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 conn.Open();
@@ -347,7 +347,7 @@ namespace EVVOTEC.Controllers
         public List<HallBookingModel> Get_TMT_Patient_List(HallBookingModel q)
         {
             List<HallBookingModel> Summary = new List<HallBookingModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 conn.Open();
@@ -393,7 +393,7 @@ namespace EVVOTEC.Controllers
         public List<HallBookingModel> Get_Mammo_Patient_List(HallBookingModel q)
         {
             List<HallBookingModel> Summary = new List<HallBookingModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 conn.Open();
@@ -439,7 +439,7 @@ namespace EVVOTEC.Controllers
         public List<HallBookingModel> Get_BMD_Patient_List(HallBookingModel q)
         {
             List<HallBookingModel> Summary = new List<HallBookingModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 conn.Open();
@@ -485,7 +485,7 @@ namespace EVVOTEC.Controllers
         public List<HallBookingModel> Get_Gastroenterology_Consultation_Patient_List(HallBookingModel q)
         {
             List<HallBookingModel> Summary = new List<HallBookingModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 conn.Open();

@@ -23,7 +23,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Department_Info_for_OP_Followup_Updated_Quametro(QMSModel q)
         {
             List<QMSModel> qms = new List<QMSModel>();
-            MySqlConnection mycon = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=his;password=<password>;Convert Zero Datetime=True");
+            MySqlConnection mycon = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=his;password=<password>;Convert Zero Datetime=True"));
 
             try
             {
@@ -60,7 +60,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Particular_Doctor_Info_New_Updated(QMSModel q)
         {
             List<QMSModel> qms = new List<QMSModel>();
-            MySqlConnection mycon = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=his;password=<password>;Convert Zero Datetime=True");
+            MySqlConnection mycon = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=his;password=<password>;Convert Zero Datetime=True"));
 
 
             try
@@ -101,7 +101,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Particular_Doctor_Info_New_Updated_VALRALINQuametro(QMSModel q)
         {
             List<QMSModel> qms = new List<QMSModel>();
-            MySqlConnection mycon = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=his;password=<password>;Convert Zero Datetime=True");
+            MySqlConnection mycon = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=his;password=<password>;Convert Zero Datetime=True"));
 
             try
             {
@@ -145,9 +145,9 @@ namespace EVVOTEC.Controllers
             try
             {
 
-                MySqlConnection mycon = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=his;password=<password>;Convert Zero Datetime=True");
+                MySqlConnection mycon = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=his;password=<password>;Convert Zero Datetime=True"));
 
-                MySqlConnection mycon_qms = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+                MySqlConnection mycon_qms = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
 
                 MySqlCommand mycmd = new MySqlCommand("SELECT * FROM `patient visit` WHERE CAREPROVIDER=@DoctorName AND Department=@Department AND DATE(`Visit Date`)=@FromDate  AND Locationame = 'VALRALIN' AND `Patient Visit Type`='Outpatient'  order by `Visit Date` desc", mycon);
                 mycmd.Parameters.AddWithValue("@DoctorName", q.DoctorName ?? "");
@@ -224,9 +224,9 @@ namespace EVVOTEC.Controllers
             try
             {
 
-                MySqlConnection mycon = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=his;password=<password>;Convert Zero Datetime=True");
+                MySqlConnection mycon = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=his;password=<password>;Convert Zero Datetime=True"));
 
-                MySqlConnection mycon_qms = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+                MySqlConnection mycon_qms = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
 
                 MySqlCommand mycmd = new MySqlCommand("SELECT * FROM `patient visit` WHERE CAREPROVIDER=@DoctorName AND Department=@Department AND DATE(`Visit Date`)=@FromDate  AND Locationame = 'PELMELIX' AND `Patient Visit Type`='Outpatient'  order by `Visit Date` desc", mycon);
                 mycmd.Parameters.AddWithValue("@DoctorName", q.DoctorName ?? "");
@@ -301,9 +301,9 @@ namespace EVVOTEC.Controllers
             try
             {
 
-                MySqlConnection mycon = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=his;password=<password>;Convert Zero Datetime=True");
+                MySqlConnection mycon = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=his;password=<password>;Convert Zero Datetime=True"));
 
-                MySqlConnection mycon_qms = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+                MySqlConnection mycon_qms = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
 
                 MySqlCommand mycmd = new MySqlCommand("SELECT * FROM `patient visit` WHERE CAREPROVIDER=@DoctorName AND Department=@Department AND DATE(`Visit Date`)=@FromDate  AND Locationame = 'MGMAD' AND (`Patient Visit Type`!='Inpatient')  order by `Visit Date` desc", mycon);
                 mycmd.Parameters.AddWithValue("@DoctorName", q.DoctorName ?? "");
@@ -404,7 +404,7 @@ namespace EVVOTEC.Controllers
                 if (q.Lab == "No")
                     q.Lab_Remarks = "-";
 
-                MySqlConnection mycon_qms = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+                MySqlConnection mycon_qms = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
                 MySqlCommand mycmd1 = new MySqlCommand("SP_Save_OP_Followup_Details", mycon_qms);
                 mycmd1.CommandType = CommandType.StoredProcedure;
 
@@ -492,7 +492,7 @@ namespace EVVOTEC.Controllers
                 if (q.Lab == "No")
                     q.Lab_Remarks = "-";
 
-                MySqlConnection mycon_qms = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+                MySqlConnection mycon_qms = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
                 MySqlCommand mycmd1 = new MySqlCommand("SP_Save_OP_Followup_Details_PELMELIX", mycon_qms);
                 mycmd1.CommandType = CommandType.StoredProcedure;
 

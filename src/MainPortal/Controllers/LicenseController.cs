@@ -25,7 +25,7 @@ namespace EVVOTEC.Controllers
             List<LicenseModel> lst = new List<LicenseModel>();
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=license");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=license"));
                 conn.Open();
                 DataTable dt = new DataTable();
                 MySqlCommand cmd = new MySqlCommand("Select * from LicensePath where LicenseName=@LicenseName and isRenewal='1'", conn);
@@ -58,7 +58,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=license");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=license"));
                 MySqlCommand cmd = new MySqlCommand("UpdateLicense", conn);
                 cmd.CommandType = CommandType.StoredProcedure;
                 cmd.Parameters.Add(new MySqlParameter("Type", lic.Type));
@@ -159,7 +159,7 @@ namespace EVVOTEC.Controllers
                 {
                     File.Delete(imagepath);
                     //delete from db
-                    MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=license");
+                    MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=license"));
                     MySqlCommand cmd = new MySqlCommand("Delete from LicensePath where Path=@Path", conn);
                     cmd.CommandType = CommandType.Text;
                     cmd.Parameters.Add(new MySqlParameter("@Path", lic.LicencePath));
@@ -186,7 +186,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=license");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=license"));
                 MySqlCommand cmd = new MySqlCommand("Update UserDetails_License set Password=@Password where username=@UserName", conn);
                 cmd.CommandType = CommandType.Text;
                 cmd.Parameters.Add(new MySqlParameter("@Password", lic.NewPassword));
@@ -211,7 +211,7 @@ namespace EVVOTEC.Controllers
             List<LicenseModel> lst = new List<LicenseModel>();
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=license");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=license"));
                 MySqlCommand cmd = new MySqlCommand("Select * from responsible_person_details where Department=@Department", conn);
                 cmd.Parameters.Add(new MySqlParameter("@Department", lic.Department));
                 MySqlDataAdapter da = new MySqlDataAdapter(cmd);
@@ -493,7 +493,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
                 MySqlCommand cmd = new MySqlCommand("Update patientdetails_qms Set Status='2',Checkout_By=@UserName,Checkout_Time=(Select current_timestamp()) where DoctorName=@DoctorName and Status='1' and Date_of_Appointment=(Select curdate())", conn);
                 cmd.CommandType = CommandType.Text;
                 cmd.Parameters.Add(new MySqlParameter("@UserName", q.UserName));

@@ -1,3 +1,4 @@
+using OnlineModel;
 using MySql.Data.MySqlClient;
 using Newtonsoft.Json;
 using System;
@@ -25,7 +26,7 @@ namespace OnlineModel
         public TicketModel LoginCheck_Ticket(TicketModel job)
         {
             MySqlDataReader readdata;
-            string conStr = "server=10.10.1.72;user id=root;database=helpdesk_it";
+            string conStr = CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it");
 
             MySqlConnection con = new MySqlConnection(conStr);
             MySqlCommand cmd = new MySqlCommand();
@@ -89,7 +90,7 @@ namespace OnlineModel
         {
             List<TicketModel> jobs = new List<TicketModel>();
 
-            string conStr = "server=10.10.1.16;user id=root;database=helpdesk_it";
+            string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it");
 
             MySqlConnection con = new MySqlConnection(conStr);
 
@@ -133,7 +134,7 @@ namespace OnlineModel
         {
             List<TicketModel> jobs = new List<TicketModel>();
 
-            string conStr = "server=10.10.1.16;user id=root;database=helpdesk_it";
+            string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it");
 
             MySqlConnection con = new MySqlConnection(conStr);
 
@@ -177,7 +178,7 @@ namespace OnlineModel
         {
             List<TicketModel> jobs = new List<TicketModel>();
 
-            string conStr = "server=10.10.1.16;user id=root;database=helpdesk_it";
+            string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it");
 
             MySqlConnection con = new MySqlConnection(conStr);
 
@@ -222,7 +223,7 @@ namespace OnlineModel
 
             try
             {
-                string conStr = "server=10.10.1.16;user id=root;database=helpdesk_it";
+                string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it");
 
                 MySqlConnection con = new MySqlConnection(conStr);
 
@@ -334,7 +335,7 @@ namespace OnlineModel
         {
             List<TicketModel> jobs = new List<TicketModel>();
 
-            string conStr = "server=10.10.1.16;user id=root;database=helpdesk_it";
+            string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it");
 
             MySqlConnection con = new MySqlConnection(conStr);
 
@@ -855,7 +856,7 @@ namespace OnlineModel
         {
             List<TicketModel> jobs = new List<TicketModel>();
 
-            string conStr = "server=10.10.1.72;user id=root;database=helpdesk_it";
+            string conStr = CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it");
 
             MySqlConnection con = new MySqlConnection(conStr);
 
@@ -902,7 +903,7 @@ namespace OnlineModel
         {
             List<TicketModel> jobs = new List<TicketModel>();
 
-            string conStr = "server=10.10.1.16;user id=root;database=helpdesk_it";
+            string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it");
 
             MySqlConnection con = new MySqlConnection(conStr);
 
@@ -1025,7 +1026,7 @@ namespace OnlineModel
                 //New
                 if (job.Status == "New")
                 {
-                    string conStr = "server=10.10.1.16;user id=root;database=helpdesk_it";
+                    string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it");
 
                     MySqlConnection con = new MySqlConnection(conStr);
 
@@ -1061,7 +1062,7 @@ namespace OnlineModel
                     if (job.ComplaintStatus == "Pending")
                     {
 
-                        string conStr = "server=10.10.1.16;user id=root;database=helpdesk_it";
+                        string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it");
 
                         MySqlConnection con = new MySqlConnection(conStr);
 
@@ -1093,7 +1094,7 @@ namespace OnlineModel
                     //Completed
                     else if (job.ComplaintStatus == "Completed")
                     {
-                        string conStr = "server=10.10.1.16;user id=root;database=helpdesk_it";
+                        string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it");
 
                         MySqlConnection con = new MySqlConnection(conStr);
 
@@ -1141,7 +1142,7 @@ namespace OnlineModel
                     //Cancel
                     else if (job.ComplaintStatus == "Cancel")
                     {
-                        string conStr = "server=10.10.1.16;user id=root;database=helpdesk_it";
+                        string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it");
 
                         MySqlConnection con = new MySqlConnection(conStr);
 
@@ -1179,7 +1180,7 @@ namespace OnlineModel
                     //Completed
                     if (job.ComplaintStatus == "Completed")
                     {
-                        string conStr = "server=10.10.1.16;user id=root;database=helpdesk_it";
+                        string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it");
 
                         MySqlConnection con = new MySqlConnection(conStr);
 
@@ -1209,7 +1210,7 @@ namespace OnlineModel
                     //Cancel
                     else if (job.ComplaintStatus == "Cancel")
                     {
-                        string conStr = "server=10.10.1.16;user id=root;database=helpdesk_it";
+                        string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it");
 
                         MySqlConnection con = new MySqlConnection(conStr);
 
@@ -1244,7 +1245,7 @@ namespace OnlineModel
                 // Complete
                 else if (job.Status == "Completed")
                 {
-                    string conStr = "server=10.10.1.16;user id=root;database=helpdesk_it";
+                    string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it");
 
                     MySqlConnection con = new MySqlConnection(conStr);
 
@@ -1287,7 +1288,7 @@ namespace OnlineModel
         {
             try
             {
-                string conStr = "server=10.10.1.16;user id=root;database=helpdesk_it";
+                string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it");
 
                 MySqlConnection con = new MySqlConnection(conStr);
 
@@ -1330,7 +1331,7 @@ namespace OnlineModel
         {
             MySqlDataReader readdata;
 
-            string conStr = "server=10.10.1.72;user id=root;database=helpdesk_it";
+            string conStr = CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it");
 
             MySqlConnection con = new MySqlConnection(conStr);
 
@@ -1364,7 +1365,7 @@ namespace OnlineModel
         {
             try
             {
-                string conStr = "server=10.10.1.72;user id=root;database=helpdesk_it";
+                string conStr = CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it");
 
                 MySqlConnection con = new MySqlConnection(conStr);
 
@@ -1402,7 +1403,7 @@ namespace OnlineModel
 
             List<TicketModel> jobs = new List<TicketModel>();
 
-            string conStr = "server=10.10.1.16;user id=root;database=helpdesk_it";
+            string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it");
 
             MySqlConnection con = new MySqlConnection(conStr);
 
@@ -1618,7 +1619,7 @@ namespace OnlineModel
         {
             try
             {
-                string conStr = "server=10.10.1.16;user id=root;database=helpdesk_it";
+                string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it");
 
                 MySqlConnection con = new MySqlConnection(conStr);
 
@@ -1662,7 +1663,7 @@ namespace OnlineModel
             List<TicketModel> jobs = new List<TicketModel>();
 
 
-            string conStr = "server=10.10.1.16;user id=root;database=helpdesk_it";
+            string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it");
 
             MySqlConnection con = new MySqlConnection(conStr);
 
@@ -1711,7 +1712,7 @@ namespace OnlineModel
         [ActionName("CurrentMonth")]
         public TicketModel Get_All_Complaint_Count(TicketModel t)
         {
-            string conStr = "server=10.10.1.16;user id=root;database=helpdesk_it";
+            string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it");
 
             MySqlConnection con = new MySqlConnection(conStr);
 
@@ -1819,7 +1820,7 @@ namespace OnlineModel
         [ActionName("CurrentMonth")]
         public TicketModel GetComplaintDetailsCount(TicketModel job)
         {
-            string conStr = "server=10.10.1.16;user id=root;database=helpdesk_it";
+            string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it");
 
 
             MySqlConnection con = new MySqlConnection(conStr);
@@ -2042,7 +2043,7 @@ namespace OnlineModel
         {
             List<QMSModel> jobs = new List<QMSModel>();
 
-            string conStr = "server=172.16.16.73;user id=report_reader; password=<password>; database=HIS";
+            string conStr = CommonClass.getconnection("server=172.16.16.73;user id=report_reader; password=<password>; database=HIS");
 
             MySqlConnection con = new MySqlConnection(conStr);
 
@@ -2101,7 +2102,7 @@ namespace OnlineModel
         {
             List<QMSModel> jobs = new List<QMSModel>();
 
-            string conStr = "server=172.16.16.73;user id=report_reader; password=<password>; database=HIS";
+            string conStr = CommonClass.getconnection("server=172.16.16.73;user id=report_reader; password=<password>; database=HIS");
 
             MySqlConnection con = new MySqlConnection(conStr);
 
@@ -2162,7 +2163,7 @@ namespace OnlineModel
         {
             try
             {
-                string conStr = "server=10.10.1.16;user id=root;database=his_db";
+                string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db");
 
                 MySqlConnection con = new MySqlConnection(conStr);
 
@@ -2195,7 +2196,7 @@ namespace OnlineModel
         {
             List<QMSModel> jobs = new List<QMSModel>();
 
-            string conStr = "server=10.10.1.16;user id=root;database=his_db";
+            string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db");
 
             MySqlConnection con = new MySqlConnection(conStr);
 
@@ -2253,7 +2254,7 @@ namespace OnlineModel
         {
             List<QMSModel> jobs = new List<QMSModel>();
 
-            string conStr = "server=172.16.16.73;user id=report_reader; password=<password>; database=HIS";
+            string conStr = CommonClass.getconnection("server=172.16.16.73;user id=report_reader; password=<password>; database=HIS");
 
             MySqlConnection con = new MySqlConnection(conStr);
 
@@ -2303,7 +2304,7 @@ namespace OnlineModel
         {
             List<QMSModel> jobs = new List<QMSModel>();
 
-            string conStr = "server=172.16.16.73;user id=report_reader; password=<password>; database=HIS";
+            string conStr = CommonClass.getconnection("server=172.16.16.73;user id=report_reader; password=<password>; database=HIS");
 
             MySqlConnection con = new MySqlConnection(conStr);
 
@@ -2353,7 +2354,7 @@ namespace OnlineModel
         {
             List<QMSModel> jobs = new List<QMSModel>();
 
-            string conStr = "server=172.16.16.73;user id=report_reader; password=<password>; database=HIS";
+            string conStr = CommonClass.getconnection("server=172.16.16.73;user id=report_reader; password=<password>; database=HIS");
 
             MySqlConnection con = new MySqlConnection(conStr);
 
@@ -2401,7 +2402,7 @@ namespace OnlineModel
         {
             try
             {
-                string conStr = "server=10.10.1.16;user id=root;database=his_db";
+                string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db");
 
                 MySqlConnection con = new MySqlConnection(conStr);
 
@@ -2435,7 +2436,7 @@ namespace OnlineModel
         {
             List<QMSModel> jobs = new List<QMSModel>();
 
-            string conStr = "server=10.10.1.16;user id=root;database=his_db";
+            string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db");
 
             MySqlConnection con = new MySqlConnection(conStr);
 
@@ -2488,7 +2489,7 @@ namespace OnlineModel
         {
             List<NPSModel> jobs = new List<NPSModel>();
 
-            string conStr = "server=10.10.1.5;user id=feedback_reader;password=<password>;database=intranet";
+            string conStr = CommonClass.getconnection("server=10.10.1.5;user id=feedback_reader;password=<password>;database=intranet");
 
             MySqlConnection con = new MySqlConnection(conStr);
 
@@ -2573,8 +2574,8 @@ namespace OnlineModel
         {
             List<QMSModel> jobs = new List<QMSModel>();
 
-            string conStr = "server=10.10.1.16;user id=root;database=qms";
-            string conStr1 = "server=10.10.1.72;user id=root;database=qms";
+            string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms");
+            string conStr1 = CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms");
 
             MySqlConnection con = new MySqlConnection(conStr);
             MySqlConnection con1 = new MySqlConnection(conStr1);
@@ -2668,7 +2669,7 @@ namespace OnlineModel
         {
             try
             {
-                string conStr = "server=10.10.1.16;user id=root;database=qms";
+                string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms");
 
                 MySqlConnection con = new MySqlConnection(conStr);
 
@@ -2718,8 +2719,8 @@ namespace OnlineModel
         {
             List<QMSModel> jobs = new List<QMSModel>();
 
-            string conStr = "server=10.10.1.16;user id=root;database=qms";
-            string conStr1 = "server=10.10.1.72;user id=root;database=qms";
+            string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms");
+            string conStr1 = CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms");
 
             MySqlConnection con = new MySqlConnection(conStr);
             MySqlConnection con1 = new MySqlConnection(conStr1);
@@ -2815,7 +2816,7 @@ namespace OnlineModel
         {
             try
             {
-                string conStr = "server=10.10.1.16;user id=root;database=qms";
+                string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms");
 
                 MySqlConnection con = new MySqlConnection(conStr);
 
@@ -2865,8 +2866,8 @@ namespace OnlineModel
         {
             List<QMSModel> jobs = new List<QMSModel>();
 
-            string conStr = "server=10.10.1.16;user id=root;database=qms";
-            string conStr1 = "server=10.10.1.72;user id=root;database=qms";
+            string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms");
+            string conStr1 = CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms");
 
             MySqlConnection con = new MySqlConnection(conStr);
             MySqlConnection con1 = new MySqlConnection(conStr1);
@@ -2963,8 +2964,8 @@ namespace OnlineModel
         {
             List<QMSModel> jobs = new List<QMSModel>();
 
-            string conStr = "server=10.10.1.16;user id=root;database=qms";
-            string conStr1 = "server=10.10.1.72;user id=root;database=qms";
+            string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms");
+            string conStr1 = CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms");
 
             MySqlConnection con = new MySqlConnection(conStr);
             MySqlConnection con1 = new MySqlConnection(conStr1);
@@ -3045,7 +3046,7 @@ namespace OnlineModel
         {
             try
             {
-                string conStr = "server=10.10.1.16;user id=root;database=qms";
+                string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms");
 
                 MySqlConnection con = new MySqlConnection(conStr);
 
@@ -3094,8 +3095,8 @@ namespace OnlineModel
         {
             List<QMSModel> jobs = new List<QMSModel>();
 
-            string conStr = "server=10.10.1.16;user id=root;database=qms";
-            string conStr1 = "server=10.10.1.72;user id=root;database=qms";
+            string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms");
+            string conStr1 = CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms");
 
             MySqlConnection con = new MySqlConnection(conStr);
             MySqlConnection con1 = new MySqlConnection(conStr1);
@@ -3189,8 +3190,8 @@ namespace OnlineModel
         {
             List<QMSModel> jobs = new List<QMSModel>();
 
-            string conStr = "server=10.10.1.16;user id=root;database=qms";
-            string conStr1 = "server=10.10.1.72;user id=root;database=qms";
+            string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms");
+            string conStr1 = CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms");
 
             MySqlConnection con = new MySqlConnection(conStr);
             MySqlConnection con1 = new MySqlConnection(conStr1);
@@ -3284,7 +3285,7 @@ namespace OnlineModel
         {
             List<TicketModel> jobs = new List<TicketModel>();
 
-            string conStr = "server=10.10.1.16;user id=root;database=reports";
+            string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=reports");
 
             MySqlConnection con = new MySqlConnection(conStr);
 
@@ -3338,7 +3339,7 @@ namespace OnlineModel
         {
             List<TicketModel> jobs = new List<TicketModel>();
 
-            string conStr = "server=10.10.1.72;user id=root;database=reports_quametro";
+            string conStr = CommonClass.getconnection("server=10.10.1.72;user id=root;database=reports_quametro");
 
             MySqlConnection con = new MySqlConnection(conStr);
 
@@ -3392,7 +3393,7 @@ namespace OnlineModel
         {
             List<TicketModel> jobs = new List<TicketModel>();
 
-            string conStr = "server=10.10.1.72;user id=root;database=reports_vizag";
+            string conStr = CommonClass.getconnection("server=10.10.1.72;user id=root;database=reports_vizag");
 
             MySqlConnection con = new MySqlConnection(conStr);
 
@@ -3446,7 +3447,7 @@ namespace OnlineModel
         {
             List<TicketModel> jobs = new List<TicketModel>();
 
-            string conStr = "server=10.10.1.16;user id=root;database=reports";
+            string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=reports");
 
             MySqlConnection con = new MySqlConnection(conStr);
 
@@ -3503,7 +3504,7 @@ namespace OnlineModel
         {
             List<TicketModel> jobs = new List<TicketModel>();
 
-            string conStr = "server=10.10.1.72;user id=root;database=reports_quametro";
+            string conStr = CommonClass.getconnection("server=10.10.1.72;user id=root;database=reports_quametro");
 
             MySqlConnection con = new MySqlConnection(conStr);
 
@@ -3560,7 +3561,7 @@ namespace OnlineModel
         {
             List<TicketModel> jobs = new List<TicketModel>();
 
-            string conStr = "server=10.10.1.72;user id=root;database=reports_vizag";
+            string conStr = CommonClass.getconnection("server=10.10.1.72;user id=root;database=reports_vizag");
 
             MySqlConnection con = new MySqlConnection(conStr);
 
@@ -3618,7 +3619,7 @@ namespace OnlineModel
         {
             try
             {
-                string conStr = "server=10.10.1.16;user id=root;database=his_db";
+                string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db");
 
                 MySqlConnection con = new MySqlConnection(conStr);
 
@@ -3651,7 +3652,7 @@ namespace OnlineModel
         {
             try
             {
-                string conStr = "server=10.10.1.16;user id=root;database=reports";
+                string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=reports");
 
                 MySqlConnection con = new MySqlConnection(conStr);
 
@@ -3703,7 +3704,7 @@ namespace OnlineModel
         {
             List<TicketModel> jobs = new List<TicketModel>();
 
-            string conStr = "server=10.10.1.16;user id=root;database=reports";
+            string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=reports");
 
             MySqlConnection con = new MySqlConnection(conStr);
 
@@ -3758,7 +3759,7 @@ namespace OnlineModel
         {
             try
             {
-                string conStr = "server=10.10.1.72;user id=root;database=reports_quametro";
+                string conStr = CommonClass.getconnection("server=10.10.1.72;user id=root;database=reports_quametro");
 
                 MySqlConnection con = new MySqlConnection(conStr);
 
@@ -3810,7 +3811,7 @@ namespace OnlineModel
         {
             try
             {
-                string conStr = "server=10.10.1.72;user id=root;database=reports_vizag";
+                string conStr = CommonClass.getconnection("server=10.10.1.72;user id=root;database=reports_vizag");
 
                 MySqlConnection con = new MySqlConnection(conStr);
 
@@ -3863,7 +3864,7 @@ namespace OnlineModel
         {
             List<TicketModel> jobs = new List<TicketModel>();
 
-            string conStr = "server=10.10.1.16;user id=root;database=reports";
+            string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=reports");
 
             MySqlConnection con = new MySqlConnection(conStr);
 
@@ -3919,7 +3920,7 @@ namespace OnlineModel
         {
             try
             {
-                string conStr = "server=10.10.1.16;user id=root;database=reports_pelmelix";
+                string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=reports_pelmelix");
 
                 MySqlConnection con = new MySqlConnection(conStr);
 
@@ -3971,7 +3972,7 @@ namespace OnlineModel
         public FoodModel LoginCheck_Collection_Data(FoodModel job)
         {
             MySqlDataReader readdata;
-            string conStr = "server=10.10.1.72;user id=root;database=helpdesk_it";
+            string conStr = CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it");
 
             MySqlConnection con = new MySqlConnection(conStr);
             MySqlCommand cmd = new MySqlCommand();
@@ -4035,7 +4036,7 @@ namespace OnlineModel
         {
             try
             {
-                string conStr = "server=10.10.1.72;user id=root;database=helpdesk_it";
+                string conStr = CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it");
 
                 MySqlConnection con = new MySqlConnection(conStr);
 
@@ -4071,7 +4072,7 @@ namespace OnlineModel
         {
             MySqlDataReader readdata;
 
-            string conStr = "server=10.10.1.16;user id=root;database=helpdesk_it";
+            string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it");
 
             MySqlConnection con = new MySqlConnection(conStr);
 
@@ -4104,7 +4105,7 @@ namespace OnlineModel
         public TicketModel LoginCheck_Patient_Arrival_Time(TicketModel job)
         {
             MySqlDataReader readdata;
-            string conStr = "server=10.10.1.16;user id=root;database=helpdesk_it";
+            string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it");
 
             MySqlConnection con = new MySqlConnection(conStr);
             MySqlCommand cmd = new MySqlCommand();
@@ -4168,7 +4169,7 @@ namespace OnlineModel
         {
             try
             {
-                string conStr = "server=10.10.1.16;user id=root;database=helpdesk_it";
+                string conStr = CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it");
 
                 MySqlConnection con = new MySqlConnection(conStr);
 

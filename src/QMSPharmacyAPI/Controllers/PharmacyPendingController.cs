@@ -17,7 +17,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Patient_Details(QMSModel q)
         {
             List<QMSModel> pList = new List<QMSModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=his_db");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db"));
             try
             {
                 conn.Open();
@@ -103,7 +103,7 @@ namespace EVVOTEC.Controllers
         {
 
             List<QMSModel> hallList = new List<QMSModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=his_db");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db"));
             try
             {
                 conn.Open();
@@ -135,7 +135,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Patient_Details_By_UHID(QMSModel q)
         {
             List<QMSModel> pList = new List<QMSModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=his_db");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db"));
             try
             {
                 conn.Open();
@@ -185,7 +185,7 @@ namespace EVVOTEC.Controllers
         public QMSModel LoginCheck(QMSModel job)
         {
             MySqlDataReader dr;
-            MySqlConnection conn1 = new MySqlConnection("server=10.10.1.16;user id=root;database=helpdesk_it");
+            MySqlConnection conn1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it"));
             MySqlCommand cmd1 = new MySqlCommand();
             cmd1 = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and Pharmacy_Pending='1' and Blocked='0'", conn1);
             cmd1.Parameters.AddWithValue("@UserName", job.UserName);

@@ -22,7 +22,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=pharmacy_qms");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=pharmacy_qms"));
                 MySqlCommand cmd = new MySqlCommand("SELECT Count(TokenNo) FROM Token_Generation where Date(Token_Generated_Time)=(Select current_date())", conn);
                 cmd.CommandType = CommandType.Text;
                 conn.Open();
@@ -66,7 +66,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=his_db");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=his_db"));
                 MySqlCommand cmd = new MySqlCommand("SELECT * from `new registration report` where UHID=@UHID", conn);
                 cmd.Parameters.AddWithValue("@UHID", q.UHID);
                 cmd.CommandType = CommandType.Text;
@@ -93,7 +93,7 @@ namespace EVVOTEC.Controllers
         public List<TokenGenerationModel> Get_Token_Details(TokenGenerationModel q)
         {
             List<TokenGenerationModel> lst = new List<TokenGenerationModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=pharmacy_qms");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=pharmacy_qms"));
             try
             {
                 conn.Open();
@@ -130,7 +130,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=pharmacy_qms");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=pharmacy_qms"));
                 MySqlCommand cmd = new MySqlCommand("Update Token_Generation Set Status='0' where Status=1", conn);
                 cmd.CommandType = CommandType.Text;
                 conn.Open();
@@ -158,7 +158,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=pharmacy_qms");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=pharmacy_qms"));
                 MySqlCommand cmd = new MySqlCommand("Update Token_Generation Set Status='-1',Token_Closed_By=@ClosedBy, Token_Closed_Time=(SELECT CURRENT_TIMESTAMP()) where id=@ID", conn);
                 cmd.Parameters.AddWithValue("@ClosedBy", q.Token_Closed_By);
                 cmd.Parameters.AddWithValue("@ID", q.ID);
@@ -182,7 +182,7 @@ namespace EVVOTEC.Controllers
         public TokenGenerationModel LoginCheck_for_Pharmacy_QMS(TokenGenerationModel job)
         {
             MySqlDataReader dr;
-            MySqlConnection conn1 = new MySqlConnection("server=10.10.1.16;user id=root;database=pharmacy_qms");
+            MySqlConnection conn1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=pharmacy_qms"));
             MySqlCommand cmd1 = new MySqlCommand();
             cmd1 = new MySqlCommand("Select Count(*) from userdetails_qms where Username=@UserName and Password=@Password and Blocked='0'", conn1);
             cmd1.Parameters.AddWithValue("@UserName", job.UserName);
@@ -226,7 +226,7 @@ namespace EVVOTEC.Controllers
         public TokenGenerationModel Get_User_Name(TokenGenerationModel job)
         {
             MySqlDataReader dr;
-            MySqlConnection conn1 = new MySqlConnection("server=10.10.1.16;user id=root;database=pharmacy_qms");
+            MySqlConnection conn1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=pharmacy_qms"));
             try
             {
                
@@ -254,7 +254,7 @@ namespace EVVOTEC.Controllers
             TokenGenerationModel q = new TokenGenerationModel();
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=pharmacy_qms");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=pharmacy_qms"));
                 MySqlCommand cmd = new MySqlCommand("Select TokenNo from token_generation where Date(Token_Generated_Time)=(Select current_date()) and Status='1'", conn);
                 cmd.CommandType = CommandType.Text;
                 conn.Open();
@@ -279,7 +279,7 @@ namespace EVVOTEC.Controllers
             TokenGenerationModel q = new TokenGenerationModel();
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=pharmacy_qms");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=pharmacy_qms"));
                 MySqlCommand cmd = new MySqlCommand("SELECT CURRENT_TIME() AS TIME,DATE_FORMAT(CURRENT_DATE, '%e-%b-%Y') AS DATE", conn);
                 cmd.CommandType = CommandType.Text;
                 conn.Open();
@@ -304,7 +304,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=pharmacy_qms");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=pharmacy_qms"));
                 MySqlCommand cmd = new MySqlCommand("Update userdetails_qms set Password=@NewPassword where username=@UserName", conn);
                 cmd.Parameters.AddWithValue("@NewPassword", q.NewPassword);
                 cmd.Parameters.AddWithValue("@UserName", q.UserName);

@@ -31,8 +31,8 @@ namespace EVVOTEC.Controllers
         public List<IncidentModel> Get_Dashboard_Details_for_PHC(IncidentModel q)
         {
             List<IncidentModel> li = new List<IncidentModel>();
-            MySqlConnection dcon = new MySqlConnection("server=172.16.16.73;user id=his_reader;database=his;password=<password>;Convert Zero Datetime=True");
-            MySqlConnection dcon1 = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+            MySqlConnection dcon = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=his_reader;database=his;password=<password>;Convert Zero Datetime=True"));
+            MySqlConnection dcon1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
             try
             {
                 dcon.Open();
@@ -205,7 +205,7 @@ namespace EVVOTEC.Controllers
         {
             List<QMSModel> li = new List<QMSModel>();
 
-            MySqlConnection qms = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+            MySqlConnection qms = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
             DateTime dateTime, date_time;
             DataTable dt2;
             try
@@ -306,7 +306,7 @@ namespace EVVOTEC.Controllers
         {
             List<QMSModel> li = new List<QMSModel>();
 
-            MySqlConnection qms = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+            MySqlConnection qms = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
 
             try
             {
@@ -398,7 +398,7 @@ namespace EVVOTEC.Controllers
         {
             List<QMSModel> li = new List<QMSModel>();
 
-            MySqlConnection qms = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+            MySqlConnection qms = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
 
             try
             {

@@ -167,8 +167,8 @@ namespace EVVOTEC.Controllers
             {
                 MySqlConnection conn;
                 MySqlConnection conn1;
-                conn = new MySqlConnection("server=172.16.16.73;user id=mgmit;password=YOUR_PASSWORD;database=HIS");
-                conn1 = new MySqlConnection("server=10.10.25.72;user id=root;database=diet");
+                conn = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;password=YOUR_PASSWORD;database=HIS"));
+                conn1 = new MySqlConnection(CommonClass.getconnection("server=10.10.25.72;user id=root;database=diet"));
 
                 MySqlCommand cmd;
                 cmd = new MySqlCommand("truncate table current_patient_list", conn1);
@@ -379,7 +379,7 @@ namespace EVVOTEC.Controllers
             List<FoodModel> p = new List<FoodModel>();
 
             MySqlConnection conn;
-            conn = new MySqlConnection("server=172.16.16.73;user id=mgmit;password=YOUR_PASSWORD;database=HIS");
+            conn = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;password=YOUR_PASSWORD;database=HIS"));
             MySqlCommand cmd;
             try
             {

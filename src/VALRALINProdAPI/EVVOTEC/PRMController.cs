@@ -31,7 +31,7 @@ namespace EVVOTEC.Controllers
         public List<PRMModel> Getdepartment(PRMModel q)
         { 
             List<PRMModel> list = new List<PRMModel>();
-            MySqlConnection conn = new MySqlConnection("server=203.0.113.73;user id=hisreader;database=his;password=<password>;Convert Zero Datetime=True");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=203.0.113.73;user id=hisreader;database=his;password=<password>;Convert Zero Datetime=True"));
             try
             {
                 conn.Open();
@@ -74,8 +74,8 @@ namespace EVVOTEC.Controllers
         public List<PRMModel> GetEncounterDetails_72_Server(PRMModel q)
         {
             List<PRMModel> list = new List<PRMModel>();
-            MySqlConnection connMar = new MySqlConnection("server=203.0.113.72;user id=root;database=his_db");
-            MySqlConnection conn = new MySqlConnection("server=203.0.113.73;user id=hisreader;database=his;password=<password>;Convert Zero Datetime=True");
+            MySqlConnection connMar = new MySqlConnection(CommonClass.getconnection("server=203.0.113.72;user id=root;database=his_db"));
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=203.0.113.73;user id=hisreader;database=his;password=<password>;Convert Zero Datetime=True"));
             
             try
             {
@@ -122,7 +122,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=203.0.113.72;user id=root;database=his_db");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=203.0.113.72;user id=root;database=his_db"));
                 MySqlCommand cmd = new MySqlCommand("");
                 
                 cmd = new MySqlCommand("insert into prom_details(UHID,EncounterNo,Patient_Name,Age,DOA,DOD,Diagnosis,POD,Question1,Question2,Question3,Question4,Question5,Question6,Question7,Question8,Question9,Question10,Question11,Question12,Registered_Time) values (@UHID,@EncounterNo,@Patient_Name,@Age,@DOA,@DOD,@Diagnosis,@POD,@Question1,@Question2,@Question3,@Question4,@Question5,@Question6 ,@Question7,@Question8,@Question9,@Question10,@Question11,@Question12,(Select current_timestamp()))",conn);
@@ -175,8 +175,8 @@ namespace EVVOTEC.Controllers
         public List<PRMModel> Get_Pending_Discharge_Details(PRMModel q)
         {
             List<PRMModel> list = new List<PRMModel>();
-            MySqlConnection connMar = new MySqlConnection("server=203.0.113.72;user id=root;database=his_db");
-            MySqlConnection conn = new MySqlConnection("server=203.0.113.73;user id=hisreader;database=his;password=<password>;Convert Zero Datetime=True");
+            MySqlConnection connMar = new MySqlConnection(CommonClass.getconnection("server=203.0.113.72;user id=root;database=his_db"));
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=203.0.113.73;user id=hisreader;database=his;password=<password>;Convert Zero Datetime=True"));
             MySqlDataReader DtrMar;
             try
             {
@@ -232,7 +232,7 @@ namespace EVVOTEC.Controllers
         {
            
             MySqlDataReader DtrMar;
-            MySqlConnection connMar = new MySqlConnection("server=203.0.113.72;user id=root;database=helpdesk_it");
+            MySqlConnection connMar = new MySqlConnection(CommonClass.getconnection("server=203.0.113.72;user id=root;database=helpdesk_it"));
             try
             {
                 connMar.Open();
@@ -261,7 +261,7 @@ namespace EVVOTEC.Controllers
         {
             
             MySqlDataReader DtrMar;
-            MySqlConnection connMar = new MySqlConnection("server=203.0.113.72;user id=root;database=helpdesk_it");
+            MySqlConnection connMar = new MySqlConnection(CommonClass.getconnection("server=203.0.113.72;user id=root;database=helpdesk_it"));
             MySqlCommand comMar = new MySqlCommand();
             comMar = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and Blocked='0' and (PROM='1')", connMar);
             comMar.Parameters.AddWithValue("@UserName", job.UserName);
@@ -312,7 +312,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=203.0.113.72;user id=root;database=helpdesk_it");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=203.0.113.72;user id=root;database=helpdesk_it"));
                 MySqlCommand cmd = new MySqlCommand("Update userdetails_complaint set Password=@NewPassword where username=@UserName", conn);
                 cmd.Parameters.AddWithValue("@NewPassword", lic.NewPassword);
                 cmd.Parameters.AddWithValue("@UserName", lic.UserName);
@@ -338,7 +338,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=203.0.113.72;user id=root;database=his_db");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=203.0.113.72;user id=root;database=his_db"));
                
                 MySqlCommand cmd = new MySqlCommand("");
                 if (q.Form_Details!= "Not Applicable")
@@ -381,7 +381,7 @@ namespace EVVOTEC.Controllers
         public List<PRMModel> Get_Form_Details(PRMModel q)
         {
             List<PRMModel> list = new List<PRMModel>();
-            MySqlConnection conn = new MySqlConnection("server=203.0.113.72;user id=root;database=his_db");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=203.0.113.72;user id=root;database=his_db"));
             try
             {
                 conn.Open();
@@ -419,7 +419,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=203.0.113.72;user id=root;database=his_db");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=203.0.113.72;user id=root;database=his_db"));
                 MySqlCommand cmd = new MySqlCommand("");
 
 
@@ -446,7 +446,7 @@ namespace EVVOTEC.Controllers
         public List<PRMModel> Get_PROM_Details(PRMModel q)
         {
             List<PRMModel> list = new List<PRMModel>();
-            MySqlConnection conn = new MySqlConnection("server=203.0.113.72;user id=root;database=his_db");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=203.0.113.72;user id=root;database=his_db"));
             try
             {
                 conn.Open();

@@ -20,7 +20,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection objcon = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection objcon = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 MySqlCommand cmd1 = new MySqlCommand(" insert into Antibiotic_Tracking_Data_Collection (`UHID`,Age,`Sex`,Location,`Consultant_Name`,`High_End_antibiotic_Form`,`Form_Compliance`,`Dignosis`,`Culture_Sent`,`Date_of_Culture`,`Specimen`,Others_Pls,`Organisms`,`Treatment`,Date_of_starting_Antibiotic,Antibiotic_Allergy,If_Yes,Name_of_Antibiotic_Dose_Frequency,ID_Involved,Compile_with_Policy,Action,Date_on_which_action_taken,`Created_By`,`Created_Time`) values (@UHID,@Age,@Sex,@Location,@Consultant_Name,@High_End_antibiotic_Form,@Form_Compliance,@Dignosis,@Culture_Sent,@Date_of_Culture,@Specimen,@Others_Pls,@Organisms,@Treatment,@Date_of_starting_Antibiotic,@Antibiotic_Allergy,@If_Yes,@Name_of_Antibiotic_Dose_Frequency,@ID_Involved,@Compile_with_Policy,@Action,@Date_on_which_action_taken,@Created_By,(Select current_timestamp()) ) ", objcon);
                 cmd1.CommandType = CommandType.Text;
                 cmd1.Parameters.AddWithValue("@UHID", q.UHID);
@@ -64,7 +64,7 @@ namespace EVVOTEC.Controllers
         public List<HallBookingModel> Get_Antibiotic_tracking_data_collection_Details(HallBookingModel q)
         {
             List<HallBookingModel> rHallBookingModels = new List<HallBookingModel>();
-            MySqlConnection objcon = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection objcon = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 objcon.Open();
@@ -139,7 +139,7 @@ namespace EVVOTEC.Controllers
             RotaModel Result = new RotaModel();
             try
             {
-                MySqlConnection objcon = new MySqlConnection("server=10.10.1.16;user id=root;database=rota");
+                MySqlConnection objcon = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=rota"));
                 MySqlCommand cmd1 = new MySqlCommand("SELECT Count(*) FROM rota.rotadetails where Month_of_Rota=@Month_of_Rota and Department = @Department ", objcon);
                 cmd1.CommandType = CommandType.Text;
                 cmd1.Parameters.AddWithValue("@Month_of_Rota", Ques[0].Month_of_Rota);
@@ -190,7 +190,7 @@ namespace EVVOTEC.Controllers
         public List<HallBookingModel> Get_OP_Refund_Details(List<HallBookingModel> Ques)
         {
             List<HallBookingModel> rHallBookingModel = new List<HallBookingModel>();
-            MySqlConnection objcon = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection objcon = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 MySqlCommand cmd1;
@@ -240,7 +240,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection objcon = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection objcon = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 MySqlCommand cmd1 = new MySqlCommand(" insert into op_refund_acknowledment_details (`EncounterNo`,UHID,Patient_Name,`Bill_Date`,Bill_Type,`Bill_Amount`,`Credit_Note_Amount`,`Credit_Note_Remarks`,`Acknowledgement_Received_By`,`Acknowledgement_Time`) values (@EncounterNo,@UHID,@Patient_Name,@Bill_Date,@Bill_Type,@Bill_Amount,@Credit_Note_Amount,@Credit_Note_Remarks,@Acknowledgement_Received_By,(Select current_timestamp()) ) ", objcon);
                 cmd1.CommandType = CommandType.Text;
                 cmd1.Parameters.AddWithValue("@EncounterNo", q.EncounterNo);
@@ -269,7 +269,7 @@ namespace EVVOTEC.Controllers
         public List<HallBookingModel> Get_OP_Refund_Acknowledment_Details(HallBookingModel q)
         {
             List<HallBookingModel> rHallBookingModels = new List<HallBookingModel>();
-            MySqlConnection objcon = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection objcon = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 objcon.Open();
@@ -329,7 +329,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection objcon = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=his;password=<db-password>;Convert Zero Datetime=True");
+                MySqlConnection objcon = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=his;password=<db-password>;Convert Zero Datetime=True"));
                 MySqlCommand cmd1 = new MySqlCommand(@"SELECT Count(*) from `patient visit` WHERE DATE(`Visit Date`) between @From_Date and @To_Date and `Patient Visit Type`  NOT IN ('Inpatient') AND Locationame='VALRALIN' ", objcon);
 
                 cmd1.CommandType = CommandType.Text;
@@ -459,7 +459,7 @@ namespace EVVOTEC.Controllers
         public LicenseModel Get_User_Name_Dashboard_Details(LicenseModel job)
         {
             MySqlDataReader reader;
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             
             try
             {
@@ -486,7 +486,7 @@ namespace EVVOTEC.Controllers
         {
 
             MySqlDataReader reader;
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             MySqlCommand cmd1 = new MySqlCommand();
             cmd1 = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and Blocked='0' and (Dashboard='1')", conn);
             cmd1.CommandType = CommandType.Text;
@@ -538,7 +538,7 @@ namespace EVVOTEC.Controllers
 
             {
 
-                MySqlConnection objcon = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+                MySqlConnection objcon = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
                 MySqlCommand cmd1 = new MySqlCommand("Update userdetails_complaint set Password=@NewPassword where username=@UserName", objcon);
                 cmd1.CommandType = CommandType.Text;
                 cmd1.Parameters.AddWithValue("@NewPassword", lic.NewPassword);
@@ -566,7 +566,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection objcon = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=his;password=<db-password>;Convert Zero Datetime=True");
+                MySqlConnection objcon = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=his;password=<db-password>;Convert Zero Datetime=True"));
                 MySqlCommand cmd1 = new MySqlCommand(@"SELECT Count(*) from `daily patient orders` WHERE DATE(`OrderDate`) between @From_Date and @To_Date and itemstatus='BILLED' AND locname='VALRALIN' ", objcon);
 
                 cmd1.CommandType = CommandType.Text;

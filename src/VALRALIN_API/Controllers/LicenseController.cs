@@ -42,7 +42,7 @@ namespace EVVOTEC.Controllers
         public List<LicenseModel> Get()
         {
             List<LicenseModel> _licenseModel = new List<LicenseModel>();
-            MySqlConnection LicenseConnection = new MySqlConnection("server=10.10.1.16;user id=root;database=license");
+            MySqlConnection LicenseConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=license"));
             LicenseConnection.Open();
             DataTable dt = new DataTable();
             MySqlCommand cmd = new MySqlCommand("Select department from Department_License where Blocked=0 Order By department", LicenseConnection);
@@ -72,7 +72,7 @@ namespace EVVOTEC.Controllers
         public List<LicenseModel> GetUserNameDetails(LicenseModel job)
         {
             List<LicenseModel> _licenseModel = new List<LicenseModel>();
-            MySqlConnection LicenseConnection = new MySqlConnection("server=10.10.1.16;user id=root;database=license");
+            MySqlConnection LicenseConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=license"));
             try
             {
                 LicenseConnection.Open();
@@ -110,7 +110,7 @@ namespace EVVOTEC.Controllers
         [ActionName("CurrentMonth")]
         public LicenseModel LoginCheck(LicenseModel job)
         {
-            MySqlConnection LicenseConnection = new MySqlConnection("server=10.10.1.16;user id=root;database=license");
+            MySqlConnection LicenseConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=license"));
 
 
             MySqlCommand cmd1 = new MySqlCommand();
@@ -164,7 +164,7 @@ namespace EVVOTEC.Controllers
         public List<LicenseModel> GetDepartmentDetailsforLicenseAddition()
         {
             List<LicenseModel> _licenseModel = new List<LicenseModel>();
-            MySqlConnection LicenseConnection = new MySqlConnection("server=10.10.1.16;user id=root;database=license");
+            MySqlConnection LicenseConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=license"));
             try
             {
                 LicenseConnection.Open();
@@ -198,7 +198,7 @@ namespace EVVOTEC.Controllers
         public List<LicenseModel> GetIssuingAuthority()
         {
             List<LicenseModel> _licenseModel = new List<LicenseModel>();
-            MySqlConnection LicenseConnection = new MySqlConnection("server=10.10.1.16;user id=root;database=license");
+            MySqlConnection LicenseConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=license"));
             try
             {
                 LicenseConnection.Open();
@@ -232,7 +232,7 @@ namespace EVVOTEC.Controllers
         public List<LicenseModel> GetCategoryDetails()
         {
             List<LicenseModel> _licenseModel = new List<LicenseModel>();
-            MySqlConnection LicenseConnection = new MySqlConnection("server=10.10.1.16;user id=root;database=license");
+            MySqlConnection LicenseConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=license"));
             try
             {
                 LicenseConnection.Open();
@@ -322,7 +322,7 @@ namespace EVVOTEC.Controllers
             {
                 var targetpath = HttpContext.Current.Request.Headers.Get("temppath");
 
-                MySqlConnection con = new MySqlConnection("server=10.10.1.16;user id=root;database=license");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=license"));
                 MySqlCommand cmd = new MySqlCommand("InsertLicense", con);
 
                 cmd.CommandType = System.Data.CommandType.StoredProcedure;
@@ -417,7 +417,7 @@ namespace EVVOTEC.Controllers
             List<LicenseModel> _List = new List<LicenseModel>();
 
             
-            MySqlConnection con = new MySqlConnection("server=10.10.1.16;user id=root;database=license");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=license"));
             try
             {
                 if (q.AdminPriority == "1")
@@ -708,7 +708,7 @@ namespace EVVOTEC.Controllers
 
                         httpPostedFile.SaveAs(path);
 
-                        MySqlConnection con = new MySqlConnection("server=10.10.1.16;user id=root;database=license");
+                        MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=license"));
                         MySqlCommand cmd = new MySqlCommand("InsertLicensePath", con);
 
 
@@ -746,7 +746,7 @@ namespace EVVOTEC.Controllers
             List<LicenseModel> _licenseModel = new List<LicenseModel>();
             try
             {
-                MySqlConnection LicenseConnection = new MySqlConnection("server=10.10.1.16;user id=root;database=license");
+                MySqlConnection LicenseConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=license"));
                 LicenseConnection.Open();
                 DataTable dt = new DataTable();
                 MySqlCommand cmd = new MySqlCommand("Select * from LicensePath where LicenseName=@licenseName and isRenewal='0'", LicenseConnection);

@@ -18,7 +18,7 @@ namespace EVVOTEC.Controllers
         public List<DoctorsHandingOverModel> Get_Patient_List(DoctorsHandingOverModel q)
         {
             List<DoctorsHandingOverModel> output = new List<DoctorsHandingOverModel>();
-            MySqlConnection con = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=HIS;Password=<db-password>;");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=HIS;Password=<db-password>;"));
             try
             {
                 con.Open();
@@ -57,7 +57,7 @@ namespace EVVOTEC.Controllers
         public LicenseModel LoginCheck_For_Lab_Reports(LicenseModel job)
         {
             MySqlDataReader dr;
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             MySqlCommand cmd = new MySqlCommand();
             cmd = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and Blocked='0' and DoctorsHandingOver='1' ", conn);
             cmd.Parameters.AddWithValue("@UserName", job.UserName ?? "");
@@ -103,7 +103,7 @@ namespace EVVOTEC.Controllers
             DoctorsHandingOverModel output = new DoctorsHandingOverModel();
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=doctors_handingover");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=doctors_handingover"));
                 MySqlCommand cmd = new MySqlCommand("Insert_Patient_Medical_Details", conn);
                 cmd.CommandType = System.Data.CommandType.StoredProcedure;
                 cmd.Parameters.Add("@UHID", MySqlDbType.VarChar).Value = model.UHID;
@@ -149,7 +149,7 @@ namespace EVVOTEC.Controllers
         public List<DoctorsHandingOverModel> Get_Particular_Patient_Medical_History(DoctorsHandingOverModel q)
         {
             List<DoctorsHandingOverModel> output = new List<DoctorsHandingOverModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=doctors_handingover");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=doctors_handingover"));
             try
             {
                 con.Open();
@@ -189,7 +189,7 @@ namespace EVVOTEC.Controllers
         public List<DoctorsHandingOverModel> Get_Background_Details(DoctorsHandingOverModel q)
         {
             List<DoctorsHandingOverModel> output = new List<DoctorsHandingOverModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=doctors_handingover");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=doctors_handingover"));
             try
             {
                 con.Open();

@@ -16,7 +16,7 @@ namespace EVVOTEC.Controllers
         public List<IBharModel> Get_Patient_List_for_IBhar(IBharModel q)
         {
             List<IBharModel> QueryList = new List<IBharModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=doctors_handingover");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=doctors_handingover"));
             
             try
             {
@@ -74,7 +74,7 @@ namespace EVVOTEC.Controllers
         public List<IBhar_OT_Model> Get_OT_Booking_List_for_IBhar(IBhar_OT_Model q)
         {
             List<IBhar_OT_Model> QueryList = new List<IBhar_OT_Model>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=revenue_details");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=revenue_details"));
 
             try
             {
@@ -115,7 +115,7 @@ namespace EVVOTEC.Controllers
         public List<IBhar_Lab_Model> Get_Culture_Information_for_IBhar(IBhar_Lab_Model q)
         {
             List<IBhar_Lab_Model> QueryList = new List<IBhar_Lab_Model>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=revenue_details");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=revenue_details"));
 
             try
             {
@@ -155,7 +155,7 @@ namespace EVVOTEC.Controllers
         public List<IBhar_Dispensed_Model> Get_Antibiotic_Dispensed_Information(IBhar_Dispensed_Model q)
         {
             List<IBhar_Dispensed_Model> QueryList = new List<IBhar_Dispensed_Model>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=revenue_details");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=revenue_details"));
 
             try
             {
@@ -201,7 +201,7 @@ namespace EVVOTEC.Controllers
         public List<IBhar_Dispensed_Model> Get_Antibiotic_Returns_Information(IBhar_Dispensed_Model q)
         {
             List<IBhar_Dispensed_Model> QueryList = new List<IBhar_Dispensed_Model>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=revenue_details");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=revenue_details"));
 
             try
             {

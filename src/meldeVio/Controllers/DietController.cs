@@ -18,7 +18,7 @@ namespace EVVOTEC.Controllers
             {
 
                 List<OnlineModel.FoodModel> Details = new List<FoodModel>();
-                MySqlConnection myConnection = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+                MySqlConnection myConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
                 try
                 {
                     DataTable diet = new DataTable();

@@ -1,3 +1,4 @@
+using OnlineModel;
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -24,8 +25,8 @@ namespace EVVOTEC.Controllers
         {
             List<OnlineModel.IncidentModel> Cnt = new List<OnlineModel.IncidentModel>();
 
-            MySqlConnection Con = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=his;password=YOUR_PASSWORD;Convert Zero Datetime=True");
-            MySqlConnection Con1 = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+            MySqlConnection Con = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=his;password=YOUR_PASSWORD;Convert Zero Datetime=True"));
+            MySqlConnection Con1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
             try
             {
                 Con.Open();
@@ -227,8 +228,8 @@ namespace EVVOTEC.Controllers
         {
             List<OnlineModel.IncidentModel> Cnt = new List<OnlineModel.IncidentModel>();
 
-            MySqlConnection Con = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=his;password=YOUR_PASSWORD;Convert Zero Datetime=True");
-            MySqlConnection Con1 = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+            MySqlConnection Con = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=his;password=YOUR_PASSWORD;Convert Zero Datetime=True"));
+            MySqlConnection Con1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
             try
             {
                 Con.Open();
@@ -418,7 +419,7 @@ namespace EVVOTEC.Controllers
         {
             List<OnlineModel.IncidentModel> Cnt = new List<OnlineModel.IncidentModel>();
 
-            MySqlConnection Con = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+            MySqlConnection Con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
             try
             {
 

@@ -26,8 +26,8 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Pharmacy_Patients_Details_OPD_New_Changes_PHC()
         { 
              List<QMSModel> listTable = new List<QMSModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.16;user id=root;database=qms");   //MYQMS
-            MySqlConnection conDALTELIXRecords = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");   //daltelix Records Updation Server Connection
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms"));   //MYQMS
+            MySqlConnection conDALTELIXRecords = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));   //daltelix Records Updation Server Connection
             
             try
             {
@@ -83,8 +83,8 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Dialysis_Details_OPD_New_Changes_PHC()
         {
             List<QMSModel> listTable = new List<QMSModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.16;user id=root;database=qms");   //MYQMS
-            MySqlConnection conDALTELIXRecords = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");   //daltelix Records Updation Server Connection
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms"));   //MYQMS
+            MySqlConnection conDALTELIXRecords = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));   //daltelix Records Updation Server Connection
 
             try
             {   
@@ -140,8 +140,8 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Admission_Details_New_Changes_PHC()
         {
             List<QMSModel> listTable = new List<QMSModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.16;user id=root;database=qms");   //MYQMS
-            MySqlConnection conDALTELIXRecords = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");    //daltelix Records Updation Server Connection
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms"));   //MYQMS
+            MySqlConnection conDALTELIXRecords = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));    //daltelix Records Updation Server Connection
 
             try
             {
@@ -201,7 +201,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Particular_Doctor_Info_New_72_Server(QMSModel q)
         {
             List<QMSModel> listTable = new List<QMSModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
 
             try
             {
@@ -240,7 +240,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=172.16.16.94;user id=root;database=his_db;Password=your_password");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=172.16.16.94;user id=root;database=his_db;Password=your_password"));
                 MySqlCommand cmddsv;
 
                 cmddsv = new MySqlCommand("insert into doctors_leave_requisition (From_Date,To_Date,OP_Covered_By,OP_Covered_MGMID,IP_Covered_By,IP_Covered_MGMID,Requisition_Type,Reason,Telephone_No,Mobile_No,Email_ID,Registered_By,Registered_Time,Request_Doctor_Name,Status,Registered_Empno,Head_EmpNo,Head_MobileNo) values (@From_Date,@To_Date,@OP_Covered_By,@OP_Covered_MGMID,@IP_Covered_By,@IP_Covered_MGMID,@Requisition_Type,@Reason,@Telephone_No,@Mobile_No,@Email_ID,@Registered_By,(Select current_timestamp()),@Request_Doctor_Name,0,@Registered_Empno,@Head_EmpNo,@Head_MobileNo )", conn);
@@ -281,7 +281,7 @@ namespace EVVOTEC.Controllers
             try
             {
 
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db;");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db;"));
                 MySqlCommand cmddsv;
                 cmddsv = new MySqlCommand("insert into doctors_leave_requisition (From_Date,To_Date,OP_Covered_By,IP_Covered_By,Requisition_Type,Reason,Telephone_No,Mobile_No,Email_ID,Registered_By,Registered_Time,Request_Doctor_Name,Status) values (@From_Date,@To_Date,@OP_Covered_By,@IP_Covered_By,@Requisition_Type,@Reason,@Telephone_No,@Mobile_No,@Email_ID,@Registered_By,(Select current_timestamp()),@Request_Doctor_Name,0 )", conn);
                 cmddsv.Parameters.AddWithValue("@From_Date", "" + q.From_Date);
@@ -315,7 +315,7 @@ namespace EVVOTEC.Controllers
         public QMSModel GetUserName_for_Leave_requisition(QMSModel job)
         {
             MySqlDataReader dr;
-            MySqlConnection conn = new MySqlConnection("server=172.16.16.94;user id=root;database=his_db;Password=your_password");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=172.16.16.94;user id=root;database=his_db;Password=your_password"));
             try
             {
                 conn.Open();
@@ -340,7 +340,7 @@ namespace EVVOTEC.Controllers
         public QMSModel GetUserName_for_Leave_requisition_72_Server(QMSModel job)
         {
             MySqlDataReader dr;
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db;");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db;"));
             try
             {
                 conn.Open();
@@ -367,7 +367,7 @@ namespace EVVOTEC.Controllers
         {
 
             MySqlDataReader dr;
-            MySqlConnection conn = new MySqlConnection("server=172.16.16.94;user id=root;database=his_db;Password=your_password");  //Orgnl Server
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=172.16.16.94;user id=root;database=his_db;Password=your_password"));  //Orgnl Server
             MySqlCommand cmd = new MySqlCommand();
             cmd = new MySqlCommand("Select Count(*) from userdetails_doctor_leave_request where Username=@UserName and Password=@Password and Blocked='0'", conn);
             cmd.Parameters.AddWithValue("@UserName", "" + job.UserName);
@@ -424,7 +424,7 @@ namespace EVVOTEC.Controllers
         {
 
             MySqlDataReader dr;
-            MySqlConnection conn = new MySqlConnection("server=172.16.16.94;user id=root;database=his_db;Password=your_password");  //Orgnl Server
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=172.16.16.94;user id=root;database=his_db;Password=your_password"));  //Orgnl Server
             MySqlCommand cmd = new MySqlCommand();
             cmd = new MySqlCommand("Select Count(*) from userdetails_doctor_leave_request where Username=@UserName and Blocked='0'", conn);
             cmd.Parameters.AddWithValue("@UserName", "" + job.UserName);
@@ -479,7 +479,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Select_Dashboard_Details_for_OP(QMSModel q)
         {
             List<QMSModel> listTable = new List<QMSModel>();
-            MySqlConnection conn = new MySqlConnection("server=172.16.16.94;user id=root;database=his_db;Password=your_password");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=172.16.16.94;user id=root;database=his_db;Password=your_password"));
 
             try
             {

@@ -24,7 +24,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Kranium_Patient_Details(FoodModel q)
         {
             List<FoodModel> menu_list = new List<FoodModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
             try
             {
                 con.Open();
@@ -72,7 +72,7 @@ namespace EVVOTEC.Controllers
             FoodModel event_item = new FoodModel();
             try
             {
-                MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
                 MySqlCommand cmd = new MySqlCommand("Insert_Billing_Details", con);
                 cmd.CommandType = CommandType.StoredProcedure;
                 cmd.Parameters.Add(new MySqlParameter("Total_Items", Food[0].Total_Items));
@@ -151,7 +151,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Credit_Members_Details(FoodModel q)
         {
             List<FoodModel> fetch_list = new List<FoodModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
             try
             {
                 DataTable dt = new DataTable();
@@ -183,7 +183,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Credit_Particular_Members_Details(FoodModel q)
         {
             List<FoodModel> fetch_list = new List<FoodModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
             try
             {
                 DataTable dt = new DataTable();
@@ -219,7 +219,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Billing_Details(FoodModel q)
         {
             List<FoodModel> fetch_list = new List<FoodModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
             try
             {
 
@@ -312,7 +312,7 @@ namespace EVVOTEC.Controllers
         public FoodModel Get_Transaction_Details(FoodModel q)
         {
             List<FoodModel> fetch_list = new List<FoodModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
             try
             {
 
@@ -427,7 +427,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Transaction_Details_for_Summary(FoodModel q)
         {
             List<FoodModel> fetch_list = new List<FoodModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
             try
             {
 
@@ -481,7 +481,7 @@ namespace EVVOTEC.Controllers
 
             try
             {
-                MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
                 MySqlCommand cmd = new MySqlCommand("Update billing_details set Is_Cancel='1',Canceled_Remarks=@Remarks,Canceled_By=@Canceled_By,Canceled_Time=(Select current_timestamp()) where Bill_No=@Bill_No", con);
                 cmd.Parameters.AddWithValue("@Remarks", SqlText(q.Cancelled_Remarks));
                 cmd.Parameters.AddWithValue("@Canceled_By", SqlText(q.Cancelled_By));
@@ -518,7 +518,7 @@ namespace EVVOTEC.Controllers
 
             try
             {
-                MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
                 MySqlCommand cmd = new MySqlCommand("Update billing_details set Is_Cancel='-1',Approved_By=@Approved_By,Approved_Time=(Select current_timestamp()) where Bill_No=@Bill_No", con);
                 cmd.Parameters.AddWithValue("@Approved_By", SqlText(q.Approved_By));
                 cmd.Parameters.AddWithValue("@Bill_No", SqlText(q.Bill_No));

@@ -30,7 +30,7 @@ namespace EVVOTEC.Controllers
             List<QMSModel> jobs = new List<QMSModel>();
             try
             {
-                MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=reports");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=reports"));
                 MySqlCommand cmd = new MySqlCommand("SELECT * FROM reports.`itemwise service_jdoe` where `SERVICE NAME`=@ServiceName", con);
                 cmd.Parameters.AddWithValue("@ServiceName", Text(q.Service_Name));
                 MySqlDataAdapter adapter = new MySqlDataAdapter(cmd);
@@ -94,7 +94,7 @@ namespace EVVOTEC.Controllers
             List<QMSModel> jobs = new List<QMSModel>();
             try
             {
-                MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=reports");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=reports"));
                 MySqlCommand cmd = new MySqlCommand("SELECT * FROM reports.`itemwise service_jdoe_pelmelix` where `SERVICE NAME`=@ServiceName", con);
                 cmd.Parameters.AddWithValue("@ServiceName", Text(q.Service_Name));
                 MySqlDataAdapter adapter = new MySqlDataAdapter(cmd);
@@ -158,7 +158,7 @@ namespace EVVOTEC.Controllers
             List<QMSModel> jobs = new List<QMSModel>();
             try
             {
-                MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=reports");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=reports"));
                 MySqlCommand cmd = new MySqlCommand("SELECT `Service GroupName`,`SERVICE NAME` FROM reports.`itemwise service_jdoe`  WHERE `Service GroupName` NOT IN ('ROOM RENT','PHARMACY','','BED CHARGES','PROFESSIONAL FEES','RADIOLOGY')  GROUP BY  `SERVICE NAME`", con);
                 MySqlDataAdapter adapter = new MySqlDataAdapter(cmd);
                 con.Open();
@@ -195,7 +195,7 @@ namespace EVVOTEC.Controllers
             List<QMSModel> jobs = new List<QMSModel>();
             try
             {
-                MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=reports");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=reports"));
                 MySqlCommand cmd = new MySqlCommand("SELECT `Service GroupName`,`SERVICE NAME` FROM reports.`itemwise service_jdoe_pelmelix`  WHERE `Service GroupName` NOT IN ('ROOM RENT','PHARMACY','','BED CHARGES','PROFESSIONAL FEES','RADIOLOGY')  GROUP BY  `SERVICE NAME`", con);
                 MySqlDataAdapter adapter = new MySqlDataAdapter(cmd);
                 con.Open();
@@ -229,7 +229,7 @@ namespace EVVOTEC.Controllers
         public LicenseModel LoginCheck_Services_Ordered_Details(LicenseModel job)
         {
             MySqlDataReader reader;
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             MySqlCommand cmd = new MySqlCommand();
 
             cmd = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and Services_Ordered_Details='1' and Blocked='0'", con);
@@ -277,7 +277,7 @@ namespace EVVOTEC.Controllers
         public LicenseModel Get_User_Name_for_Service_Ordered_Details(LicenseModel job)
         {
             MySqlDataReader reader;
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             MySqlCommand cmd;
 
             try
@@ -307,7 +307,7 @@ namespace EVVOTEC.Controllers
             List<QMSModel> jobs = new List<QMSModel>();
             try
             {
-                MySqlConnection con = new MySqlConnection("server=10.10.1.16;user id=root;database=qms");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms"));
                 MySqlCommand cmd = new MySqlCommand("SELECT * from his_revenue_daily_revenue_op_report where DOCTOR=@DoctorName and Department=@Department and OP_Folowup='0' and CURRENTDATE=@FromDate   order by Time,TokenNo", con);
                 cmd.Parameters.AddWithValue("@DoctorName", Text(q.DoctorName));
                 cmd.Parameters.AddWithValue("@Department", Text(q.Department.Trim()));
@@ -355,7 +355,7 @@ namespace EVVOTEC.Controllers
             List<QMSModel> jobs = new List<QMSModel>();
             try
             {
-                MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
                 MySqlCommand cmd = new MySqlCommand("SELECT UHID,`PATIENT NAME`,DOCTOR,DEPARTMENT,`ENCOUNTER NO`,`BILL DATE` from daily_revenue_op_report where Department='Preventive Health Care' and  DATE_FORMAT(STR_TO_DATE(`BILL DATE`,'%d-%M-%Y'),'%Y-%m-%d')=@FromDate and PHC_Folowup='0' and `NET BILL AMOUNT` >=2 group by Doctor, UHID", con);
                 cmd.Parameters.AddWithValue("@FromDate", Text(q.FromDate));
                 MySqlDataAdapter adapter = new MySqlDataAdapter(cmd);
@@ -400,7 +400,7 @@ namespace EVVOTEC.Controllers
 
             try
             {
-                MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
                 MySqlCommand cmd = new MySqlCommand("Update daily_revenue_op_report Set Cross_Referral_Details_1=@Cross_Referral_Details_1, CR1_Consultation_Date=@CR1_Consultation_Date,CR1_Remaks=@CR1_Remarks, Cross_Referral_Details_2=@Cross_Referral_Details_2, CR2_Consultation_Date=@CR2_Consultation_Date,CR2_Remarks=@CR2_Remarks,Cross_Referral_Details_3=@Cross_Referral_Details_3,CR3_Consultation_Date=@CR3_Consultation_Date,CR3_Remarks=@CR3_Remarks,Cross_Referral_Details_4=@Cross_Referral_Details_4,CR4_Consultation_Date=@CR4_Consultation_Date,CR4_Remarks=@CR4_Remarks,Admission_Details=@Admission_Details,Admission_Date=@Admission_Date,Admission_Remarks=@Admission_Remarks,Radiology_Details=@Radiology_Details,Radiology_Date=@Radiology_Date,Radiology_Remarks=@Radiology_Remarks,Lab_Details=@Lab_Details,Lab_Date=@Lab_Date,Lab_Remarks=@Lab_Remarks,Procedure_Details=@Procedure_Details,Procedure_Date=@Procedure_Date,Procedure_Remarks=@Procedure_Remarks,Pharmacy_Details=@Pharmacy_Details,Upload_File_Path1=@Upload_File_Path1,Upload_File_Path2=@Upload_File_Path2,Uploaded_By=@Uploaded_By,PHC_Folowup='1',Uploaded_Time=(SELECT CURRENT_TIMESTAMP)  where `ENCOUNTER NO`=@EncounterNo ", con);
                 cmd.Parameters.AddWithValue("@Cross_Referral_Details_1", Text(q.Cross_Referral_Details_1));
                 cmd.Parameters.AddWithValue("@CR1_Consultation_Date", Text(q.CR1_Consultation_Date));
@@ -457,7 +457,7 @@ namespace EVVOTEC.Controllers
             List<QMSModel> jobs = new List<QMSModel>();
             try
             {
-                MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
                 MySqlCommand cmd = new MySqlCommand("SELECT UHID,`PATIENT NAME`,DOCTOR,DEPARTMENT,`ENCOUNTER NO`,`BILL DATE`,Cross_Referral_Details_1,CR1_Consultation_Date,CR1_Remaks,Cross_Referral_Details_2,CR2_Consultation_Date,CR2_Remarks,Cross_Referral_Details_3,CR3_Consultation_Date,CR3_Remarks,Cross_Referral_Details_4,CR4_Consultation_Date,CR4_Remarks,Admission_Details,Admission_Date,Admission_Remarks,Radiology_Details,Radiology_Date,Radiology_Remarks,Lab_Details,Procedure_Details,Pharmacy_Details,Upload_File_Path1,Upload_File_Path2 from daily_revenue_op_report where Department='Preventive Health Care' and DATE_FORMAT(STR_TO_DATE(`Bill Date`,'%d-%M-%Y'),'%Y-%m-%d') between @FromDate and @ToDate and PHC_Folowup='1'", con);
                 cmd.Parameters.AddWithValue("@FromDate", Text(q.FromDate));
                 cmd.Parameters.AddWithValue("@ToDate", Text(q.ToDate));

@@ -20,7 +20,7 @@ namespace EVVOTEC.Controllers
         public List<DoctorHRModel> Get_Doctor_Details(DoctorHRModel q)
         {
             List<DoctorHRModel> output = new List<DoctorHRModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.16;user id=root;database=doctors_details_ceo_office");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=doctors_details_ceo_office"));
             try
             {
                 DataTable datatable = new DataTable();
@@ -88,7 +88,7 @@ namespace EVVOTEC.Controllers
         public List<DoctorHRModel> Get_Particular_Doctor_Details(DoctorHRModel q)
         {
             List<DoctorHRModel> output = new List<DoctorHRModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.16;user id=root;database=doctors_details_ceo_office");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=doctors_details_ceo_office"));
             try
             {
                 con.Open();
@@ -144,7 +144,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=doctors_details_ceo_office");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=doctors_details_ceo_office"));
                 if(q.OfferLetter== null)
                 {
                     q.OfferLetter = "No";
@@ -200,7 +200,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=doctors_details_ceo_office");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=doctors_details_ceo_office"));
                 MySqlCommand cmd = new MySqlCommand("Update doctors_details set Qualification_FilePath=@Qualification_FilePath,OfferLetter_FilePath=@OfferLetter_FilePath,ContractLetter_FilePath=@ContractLetter_FilePath,Indeminity_FilePath=@Indeminity_FilePath,Others_FilePath=@Others_FilePath where `EMPLOYEE ID`=@EmployeeID", conn);
                 cmd.Parameters.AddWithValue("@Qualification_FilePath", q.Qualification_FilePath ?? "");
                 cmd.Parameters.AddWithValue("@OfferLetter_FilePath", q.OfferLetter_FilePath ?? "");
@@ -224,7 +224,7 @@ namespace EVVOTEC.Controllers
         public LicenseModel LoginCheck_Doctor_HR(LicenseModel job)
         {
             MySqlDataReader dr;
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=helpdesk_it");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it"));
             MySqlCommand cmd = new MySqlCommand();
             cmd = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and (Doctor_HR='1' or Doctor_HR='2') and Blocked='0'", conn);
             cmd.Parameters.AddWithValue("@UserName", job.UserName ?? "");
@@ -268,7 +268,7 @@ namespace EVVOTEC.Controllers
         public LicenseModel Get_User_Name_for_Service_Ordered_Details(LicenseModel job)
         {
             MySqlDataReader dr;
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=helpdesk_it");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it"));
             try
             {
                 conn.Open();

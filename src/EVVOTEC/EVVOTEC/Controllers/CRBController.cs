@@ -20,7 +20,7 @@ namespace EVVOTEC.Controllers
             try
             {
 
-                MySqlConnection Func_Con = new MySqlConnection("server=10.10.1.72;user id=root;database=crb_checklist"); //Database server connection
+                MySqlConnection Func_Con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=crb_checklist")); //Database server connection
 
                 #region Insert Function
                 MySqlCommand Func_Cmd = new MySqlCommand(" insert into nursing_documentation ( " +
@@ -69,7 +69,7 @@ namespace EVVOTEC.Controllers
             try
             {
 
-                MySqlConnection Func_Con = new MySqlConnection("server=10.10.1.72;user id=root;database=crb_checklist"); //Database server connection
+                MySqlConnection Func_Con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=crb_checklist")); //Database server connection
 
                 #region Insert Function
                 MySqlCommand Func_Cmd = new MySqlCommand(" insert into communication_attitude ( " +

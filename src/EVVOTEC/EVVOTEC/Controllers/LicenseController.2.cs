@@ -27,7 +27,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Sample_Collection_Details_for_Report(QMSModel q)
         {
             List<QMSModel> lstQMS = new List<QMSModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 con.Open();
@@ -74,7 +74,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 var LocFromHeader = System.Web.HttpContext.Current.Request.Headers.Get("Location");
-                MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 MySqlCommand command = new MySqlCommand("insert into sample_collection_container_details" +
                     "(UHID,ENCOUNTER,`PATIENT NAME`,DOCTORNAME,DEPARTMENT,PLAIN,EDTA,FLUORIDE,CITRATE,ESR" +
                     ",`URINE C/S`,`URINE(R)`,AEROBIC,ANAEROBIC,`ENTERED BY`,`ENTERED TIME`,LOCATION) values " +
@@ -117,7 +117,7 @@ namespace EVVOTEC.Controllers
         public LicenseModel Get_User_Name_Sample_Collection(LicenseModel job)
         {
 
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             try
             {
                 con.Open();
@@ -144,7 +144,7 @@ namespace EVVOTEC.Controllers
         public LicenseModel Get_User_Name_IPSG(LicenseModel job)
         {
 
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             try
             {
                 con.Open();
@@ -171,7 +171,7 @@ namespace EVVOTEC.Controllers
         public LicenseModel Get_User_Name_Training_Assessment(LicenseModel job)
         {
 
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             try
             {
                 con.Open();
@@ -200,7 +200,7 @@ namespace EVVOTEC.Controllers
         {
             MySqlConnection con;
             MySqlDataReader Reader;
-            con = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             MySqlCommand cmd = new MySqlCommand();
             cmd = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and Blocked='0' and (Sample_Collection='1')", con);
             cmd.Parameters.AddWithValue("@UserName", AsSqlText(job.UserName));
@@ -254,7 +254,7 @@ namespace EVVOTEC.Controllers
         {
             MySqlConnection con;
             MySqlDataReader Reader;
-            con = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             MySqlCommand cmd = new MySqlCommand();
             cmd = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and Blocked='0' and (IPSG='1')", con);
             cmd.Parameters.AddWithValue("@UserName", AsSqlText(job.UserName));
@@ -308,7 +308,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
                 MySqlCommand command = new MySqlCommand("Update userdetails_complaint set Password=@NewPassword where username=@UserName", con);
                 command.Parameters.AddWithValue("@NewPassword", AsSqlText(lic.NewPassword));
                 command.Parameters.AddWithValue("@UserName", AsSqlText(lic.UserName));
@@ -332,7 +332,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Sample_Container_Details(QMSModel q)
         {
             List<QMSModel> lstQMS = new List<QMSModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 con.Open();
@@ -384,7 +384,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Number_of_Sample_Container_Used(QMSModel q)
         {
             List<QMSModel> lstQMS = new List<QMSModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 con.Open();
@@ -431,7 +431,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db;");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db;"));
                 MySqlCommand command = new MySqlCommand("insert into lab_report_mail_sent_to_patients" +
                     "(UHID,EncounterNo,Patient_Name,Encounter_Type,Bill_Date,Bill_No,Bill_URL,Report_Triggered_By,Report_Triggered_Time) values"+
                     "(@UHID,@EncounterNo,@PatientName,@Encounter_Type,@BillDate,@BillNo," +
@@ -509,7 +509,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Mail_Sent_Report(QMSModel q)
         {
             List<QMSModel> lstQMS = new List<QMSModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 con.Open();
@@ -551,7 +551,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=lab_reports");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=lab_reports"));
                 MySqlCommand command = new MySqlCommand();
                 command = new MySqlCommand("SELECT Count(*) FROM lab_reports.lab_report_whatsapp_sent_to_patients where Lab_No=@Lab_No ", con);
                 command.Parameters.AddWithValue("@Lab_No", AsSqlText(q.Lab_No));
@@ -577,7 +577,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Lab_Report_WhatsApp_Sent(QMSModel q)
         {
             List<QMSModel> lstQMS = new List<QMSModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=lab_reports");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=lab_reports"));
             try
             {
                 con.Open();

@@ -19,7 +19,7 @@ namespace EVVOTEC.Controllers
         public List<HallBookingModel> Get_Corporate_Patient_List(HallBookingModel q)
         {
             List<HallBookingModel> st_room = new List<HallBookingModel>();
-            MySqlConnection cn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection cn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 cn.Open();
@@ -71,7 +71,7 @@ namespace EVVOTEC.Controllers
         public List<HallBookingModel> Get_Non_Corporate_Patient_List(HallBookingModel q)
         {
             List<HallBookingModel> st_room = new List<HallBookingModel>();
-            MySqlConnection cn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection cn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 cn.Open();
@@ -122,7 +122,7 @@ namespace EVVOTEC.Controllers
         public List<HallBookingModel> Get_PFT_Consultation_Patient_List(HallBookingModel q)
         {
             List<HallBookingModel> st_room = new List<HallBookingModel>();
-            MySqlConnection cn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection cn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 cn.Open();
@@ -179,8 +179,8 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Patient_Details_for_IPSG(QMSModel q)
         {
             List<QMSModel> st_QMWDischarge = new List<QMSModel>();
-            MySqlConnection mspathcon = new MySqlConnection("server=172.16.16.73;user id=views_reader;database=HIS;Password=YOUR_PASSWORD;");
-            MySqlConnection cn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection mspathcon = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=views_reader;database=HIS;Password=YOUR_PASSWORD;"));
+            MySqlConnection cn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 DataTable dt_vw_dis = new DataTable();
@@ -229,7 +229,7 @@ namespace EVVOTEC.Controllers
         public List<HallBookingModel> Get_Report_IPSG_Details(HallBookingModel q)
         {
             List<HallBookingModel> st_quarter = new List<HallBookingModel>();
-            MySqlConnection cn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection cn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 cn.Open();
@@ -358,7 +358,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection cn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection cn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 MySqlCommand cmd = new MySqlCommand(" insert into safety_of_high_alert_medications_checklist " +
                     "(`Audited_By`,Unit,`Field1`,Field2,`Field3`,`Field4`,`Field5`,`Field6`,`Field7`,`Field8`,`Field9`,`Field10`,`Field11`,`Created_By`,`Created_Time`) values (" +
                     "@Audited_By,@Unit,@Field1,@Field2,@Field3,@Field4,@Field5,@Field6,@Field7,@Field8,@Field9,@Field10,@Field11,@Created_By," +
@@ -395,7 +395,7 @@ namespace EVVOTEC.Controllers
         public List<HallBookingModel> Get_Safety_of_high_alert_medications_Details(HallBookingModel q)
         {
             List<HallBookingModel> st_room = new List<HallBookingModel>();
-            MySqlConnection cn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection cn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 cn.Open();
@@ -464,7 +464,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection cn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection cn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 MySqlCommand cmd = new MySqlCommand(" insert into safe_use_of_concentrated_electrolytes " +
                     "(`Audited_By`,UHID,`Field1`,Field2,`Field3`,`Field4`,`Field5`,`Field6`,`Field7`,`Field8`,`Field9`,`Field10`,`Created_By`,`Created_Time`) values (" +
                     "@Audited_By,@UHID,@Field1,@Field2,@Field3,@Field4,@Field5,@Field6,@Field7,@Field8,@Field9,@Field10,@Created_By," +
@@ -500,7 +500,7 @@ namespace EVVOTEC.Controllers
         public List<HallBookingModel> Get_Safe_Use_of_Concentrated_Electrolytes_Details(HallBookingModel q)
         {
             List<HallBookingModel> st_room = new List<HallBookingModel>();
-            MySqlConnection cn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection cn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 cn.Open();

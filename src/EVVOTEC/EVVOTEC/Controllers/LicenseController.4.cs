@@ -30,7 +30,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_discharge_summary_discharge_medication_details(QMSModel q)
         {
             List<QMSModel> er = new List<QMSModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 
             try
             {
@@ -85,7 +85,7 @@ namespace EVVOTEC.Controllers
         {
 
             MySqlDataReader rdr;
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             try
             {
                 conn.Open();
@@ -119,7 +119,7 @@ namespace EVVOTEC.Controllers
         {
 
             MySqlDataReader rdr;
-            String CSVFilePathName = "server=10.10.1.72;user id=root;database=helpdesk_it";
+            String CSVFilePathName = CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it");
             MySqlConnection conn = new MySqlConnection(CSVFilePathName);
             MySqlCommand cmd = new MySqlCommand();
             cmd = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and Blocked='0' and (Medicine_Order='1')", conn);
@@ -179,7 +179,7 @@ namespace EVVOTEC.Controllers
         public List<HallBookingModel> Get_Score_Card_Details_for_CI(HallBookingModel q)
         {
             List<HallBookingModel> products = new List<HallBookingModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 
             try
             {
@@ -276,7 +276,7 @@ namespace EVVOTEC.Controllers
         public List<HallBookingModel> Get_Score_Card_Details_for_AD(HallBookingModel q)
         {
             List<HallBookingModel> products = new List<HallBookingModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 
             try
             {
@@ -371,7 +371,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Patient_Details_for_Discharge_Summary(QMSModel q)
         {
             List<QMSModel> er = new List<QMSModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 conn.Open();
@@ -414,7 +414,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Patient_Details_for_Discharge_Summary_Finalized(QMSModel q)
         {
             List<QMSModel> er = new List<QMSModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 conn.Open();
@@ -456,8 +456,8 @@ namespace EVVOTEC.Controllers
         [System.Web.Http.ActionName("CurrentMonth")]
         public QMSModel Get_Patient_Details_for_Insurance_Tracking_for_Single(QMSModel q)
         {
-            MySqlConnection conn = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=HIS;Password=<db-password>;");
-            MySqlConnection conn1 = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=HIS;Password=<db-password>;"));
+            MySqlConnection conn1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 DataTable dt = new DataTable();
@@ -525,7 +525,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Ward_Details(QMSModel q)
         {
             List<QMSModel> products = new List<QMSModel>();
-            MySqlConnection conn = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=HIS;Password=<db-password>;");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=HIS;Password=<db-password>;"));
 
             try
             {

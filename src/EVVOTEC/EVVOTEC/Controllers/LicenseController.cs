@@ -21,7 +21,7 @@ namespace EVVOTEC.Controllers
         public IncidentModel GetUserNameDetails_for_Knowledge(IncidentModel job)
         {
             MySql.Data.MySqlClient.MySqlDataReader reader;
-            MySql.Data.MySqlClient.MySqlConnection sqlcon = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.16;user id=root;database=helpdesk_it");
+            MySql.Data.MySqlClient.MySqlConnection sqlcon = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it"));
 
             try
             {
@@ -52,7 +52,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_IT_Contact_Details()
         {
             List<QMSModel> Details = new List<QMSModel>();
-            MySql.Data.MySqlClient.MySqlConnection sqlcon = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySql.Data.MySqlClient.MySqlConnection sqlcon = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
 
             try
             {
@@ -100,7 +100,7 @@ namespace EVVOTEC.Controllers
             try
             {
 
-                MySql.Data.MySqlClient.MySqlConnection sqlcon = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.16;user id=root;database=hospital_survey");
+                MySql.Data.MySqlClient.MySqlConnection sqlcon = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=hospital_survey"));
                 MySql.Data.MySqlClient.MySqlCommand cmd = new MySql.Data.MySqlClient.MySqlCommand("insert into feedback_details(Department,Designation,Q1,Q2,Q3,Q4,Q5,Q6,Q7,Q8,Q9,Q10,Q11,Q12,Q13,Q14,Q15,Q16,Q17,Q18,Q19,Q20,Q21,Q22,Q23,Q24,Q25,Q26,Q27,Q28,Q29,Q30,Q31,Q32,Q33,Q34,Q35,Q36,Q37,Q38,Q39,Suggestions,CreatedBy,CreatedTime) values('-','-',@Q1,@Q2,@Q3,@Q4,@Q5,@Q6,@Q7,@Q8,@Q9,@Q10,@Q11,@Q12,@Q13,@Q14,@Q15,@Q16,@Q17,@Q18,@Q19,@Q20,@Q21,@Q22,@Q23,@Q24,@Q25,@Q26,@Q27,@Q28,@Q29,@Q30,@Q31,@Q32,@Q33,@Q34,@Q35,@Q36,@Q37,@Q38,@Q39,@Suggestions,@CreatedBy,(SELECT CURRENT_TIMESTAMP))", sqlcon);
                 cmd.Parameters.AddWithValue("@Q1", SqlText(q.Q1));
                 cmd.Parameters.AddWithValue("@Q2", SqlText(q.Q2));
@@ -173,7 +173,7 @@ namespace EVVOTEC.Controllers
         public LicenseModel LoginCheck_Feedback(LicenseModel job)
         {
             MySql.Data.MySqlClient.MySqlDataReader reader;
-            MySql.Data.MySqlClient.MySqlConnection sqlcon = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.16;user id=root;database=hospital_survey");
+            MySql.Data.MySqlClient.MySqlConnection sqlcon = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=hospital_survey"));
             MySql.Data.MySqlClient.MySqlCommand cmd = new MySql.Data.MySqlClient.MySqlCommand();
             cmd = new MySql.Data.MySqlClient.MySqlCommand("Select Count(*) from hospital_survey.userdetails_feedback where Username=@username and Password=@password ", sqlcon);
             cmd.Parameters.AddWithValue("@username", SqlText(job.UserName));
@@ -226,7 +226,7 @@ namespace EVVOTEC.Controllers
         public List<LicenseModel> Get_Employee_Details_Safety_Culture_Survey_Feedback(LicenseModel q)
         {
             List<LicenseModel> Details = new List<LicenseModel>();
-            MySql.Data.MySqlClient.MySqlConnection sqlcon = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.16;user id=root;database=helpdesk_it");
+            MySql.Data.MySqlClient.MySqlConnection sqlcon = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it"));
 
             try
             {
@@ -270,7 +270,7 @@ namespace EVVOTEC.Controllers
         public List<FeedbackModel> Get_Safety_Culture_Survey_Feedback_Count_Details_Departmentwise(FeedbackModel q)
         {
             List<FeedbackModel> Details = new List<FeedbackModel>();
-            MySql.Data.MySqlClient.MySqlConnection sqlcon = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.16;user id=root;database=hospital_survey");
+            MySql.Data.MySqlClient.MySqlConnection sqlcon = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=hospital_survey"));
 
             try
             {
@@ -499,7 +499,7 @@ namespace EVVOTEC.Controllers
         public List<FeedbackModel> Get_Safety_Culture_Survey_Feedack_Details_By_Emp()
         {
             List<FeedbackModel> Details = new List<FeedbackModel>();
-            MySql.Data.MySqlClient.MySqlConnection sqlcon = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.16;user id=root;database=hospital_survey");
+            MySql.Data.MySqlClient.MySqlConnection sqlcon = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=hospital_survey"));
 
             try
             {
@@ -544,7 +544,7 @@ namespace EVVOTEC.Controllers
         public List<FeedbackModel> Get_Safety_Culture_Survey_Feedack_Sugessions()
         {
             List<FeedbackModel> Details = new List<FeedbackModel>();
-            MySql.Data.MySqlClient.MySqlConnection sqlcon = new MySql.Data.MySqlClient.MySqlConnection("server=10.10.1.16;user id=root;database=hospital_survey");
+            MySql.Data.MySqlClient.MySqlConnection sqlcon = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=hospital_survey"));
 
             try
             {

@@ -26,7 +26,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=crb_checklist");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=crb_checklist"));
 
                 MySqlCommand cmd = new MySqlCommand(@"
                 insert into Vitals
@@ -276,7 +276,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=crb_checklist");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=crb_checklist"));
 
                 MySqlCommand cmd = new MySqlCommand(@"
                 insert into BLS
@@ -387,7 +387,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=crb_checklist");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=crb_checklist"));
 
                 MySqlCommand cmd = new MySqlCommand(@"
                 insert into Patient_with_breathing_difficulty
@@ -573,7 +573,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=crb_checklist");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=crb_checklist"));
 
                 MySqlCommand cmd = new MySqlCommand(@"
                 insert into Patient_with_chest_pain(
@@ -738,7 +738,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=crb_checklist");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=crb_checklist"));
 
                 MySqlCommand cmd = new MySqlCommand(@"
                 insert into Patient_with_seizure(
@@ -888,7 +888,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=crb_checklist");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=crb_checklist"));
 
                 MySqlCommand cmd = new MySqlCommand(@"
                 insert into Patient_with_hypoglycemia(

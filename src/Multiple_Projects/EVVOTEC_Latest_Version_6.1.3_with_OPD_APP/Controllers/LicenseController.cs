@@ -27,8 +27,8 @@ namespace EVVOTEC.Controllers
         public List<IncidentModel> Get_Data_for_Dashboard_OPD_New_Changes_Updated_Malar(IncidentModel q)
         {
             List<IncidentModel> list = new List<IncidentModel>();
-            MySqlConnection myConn1 = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=his;password=YOUR_DB_PASSWORD;Convert Zero Datetime=True");
-            MySqlConnection myConn_OPFU = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+            MySqlConnection myConn1 = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=his;password=YOUR_DB_PASSWORD;Convert Zero Datetime=True"));
+            MySqlConnection myConn_OPFU = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
 
             try
             {
@@ -213,8 +213,8 @@ namespace EVVOTEC.Controllers
         public List<IPReviewModel> Get_ER_List_for_Document_Uploading_PHC(IPReviewModel q)
         {
             List<IPReviewModel> list = new List<IPReviewModel>();
-            MySqlConnection myConn1 = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=his;password=YOUR_DB_PASSWORD;Convert Zero Datetime=True");
-            MySqlConnection myConn_OPFU = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+            MySqlConnection myConn1 = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=his;password=YOUR_DB_PASSWORD;Convert Zero Datetime=True"));
+            MySqlConnection myConn_OPFU = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
 
             try
             {
@@ -291,7 +291,7 @@ namespace EVVOTEC.Controllers
         public LicenseModel Get_User_Name_OPD_Tariff(LicenseModel job)
         {
 
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             try
             {
                 con.Open();
@@ -320,7 +320,7 @@ namespace EVVOTEC.Controllers
         public LicenseModel LoginCheck_OPD_Tariff(LicenseModel job)
         {
             MySqlDataReader read;
-            MySqlConnection myConn = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection myConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             MySqlCommand cmd = new MySqlCommand();
 
             cmd = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and Blocked='0' and (OPD_Tariff='1')", myConn);
@@ -376,7 +376,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection myConn1 = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection myConn1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 MySqlCommand cmd = new MySqlCommand(" insert into mhc_process_flow_data " +
                     "(UHID,EncounterNo,PatientName,DoctorName,Department,BillDate,ServiceCode,CountryType,PatientType,PackageName,Registration_Bill,Vitals,Fasting,PastHistory,XRay,USG,ECG,Echo,TMT,Mammo,BMD,Opthal,Cardiology_Consultation,ENT_Consultation,Gastroenterology_Consultation,Urology_Consultation,Dental_Consultation,Obgyn_Consultation,PP_Time,Audio,PFT,Pap_Smear,Uploaded_By,Uploaded_Time,status)" +
                     " values (@UHID,@EncounterNo,@PatientName,@DoctorName,@Department,@BillDate,@ServiceCode,@CountryType,@PatientType,@PackageName,@Registration_Bill,@Vitals,@Fasting,@PastHistory,@XRay,@USG,@ECG,@Echo,@TMT,@Mammo,@BMD,@Opthal,@Cardiology_Consultation,@ENT_Consultation,@Gastroenterology_Consultation,@Urology_Consultation,@Dental_Consultation,@Obgyn_Consultation,@PP_Time,@Audio,@PFT,@Pap_Smear,@Uploaded_By,(Select current_timestamp()),'1' ) ", myConn1);
@@ -432,7 +432,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_MHC_Processs_Flow_Details(QMSModel q)
         {
             var list = new List<QMSModel>();
-            MySqlConnection myConn1 = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection myConn1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 myConn1.Open();
@@ -467,7 +467,7 @@ namespace EVVOTEC.Controllers
         public List<HallBookingModel> Get_All_MHC_Processs_Flow_Details(HallBookingModel q)
         {
             var list = new List<HallBookingModel>();
-            MySqlConnection myConn1 = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection myConn1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 myConn1.Open();

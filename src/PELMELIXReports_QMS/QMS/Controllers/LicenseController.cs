@@ -22,7 +22,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Training_Returns(QMSModel q)
         {
             List<QMSModel> oQMSModelList = new List<QMSModel>();
-            MySqlConnection connection = new MySqlConnection("server=10.10.1.72;user id=root;database=hall_booking");
+            MySqlConnection connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=hall_booking"));
             try
             {
                 // open connection
@@ -83,7 +83,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Training_Returns_for_Individuals(QMSModel q)
         {
             List<QMSModel> oQMSModelList = new List<QMSModel>();
-            MySqlConnection connection = new MySqlConnection("server=10.10.1.72;user id=root;database=hall_booking");
+            MySqlConnection connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=hall_booking"));
             try
             {
                 // open connection
@@ -143,7 +143,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Dashboard_Details(QMSModel q)
         {
             List<QMSModel> oQMSModelList = new List<QMSModel>();
-            MySqlConnection connection = new MySqlConnection("server=10.10.1.72;user id=root;database=hall_booking");
+            MySqlConnection connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=hall_booking"));
             try
             {
                 // open connection
@@ -205,7 +205,7 @@ namespace EVVOTEC.Controllers
             List<QMSModel> oQMSModelList = new List<QMSModel>();
             try
             {
-                MySqlConnection connection = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=his;password=YOUR_PASSWORD;Convert Zero Datetime=True");
+                MySqlConnection connection = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=his;password=YOUR_PASSWORD;Convert Zero Datetime=True"));
 
 
 
@@ -246,7 +246,7 @@ namespace EVVOTEC.Controllers
 
             try
             {
-                MySqlConnection connection = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=his;password=YOUR_PASSWORD;Convert Zero Datetime=True");
+                MySqlConnection connection = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=his;password=YOUR_PASSWORD;Convert Zero Datetime=True"));
 
 
 
@@ -283,7 +283,7 @@ namespace EVVOTEC.Controllers
 
             try
             {
-                MySqlConnection connection = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=his;password=YOUR_PASSWORD;Convert Zero Datetime=True");
+                MySqlConnection connection = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=his;password=YOUR_PASSWORD;Convert Zero Datetime=True"));
 
 
 
@@ -323,7 +323,7 @@ namespace EVVOTEC.Controllers
             try
             {
 
-                MySqlConnection connection = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
               
                 MySqlCommand cmd = new MySqlCommand("SELECT max(RID) FROM his_db.tumor_board_patient_details ", connection);
                 connection.Open();
@@ -378,7 +378,7 @@ namespace EVVOTEC.Controllers
             try
             {
 
-                MySqlConnection connection = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 
                 MySqlCommand cmd = new MySqlCommand("SELECT max(RID) FROM his_db.tumor_board_patient_details ", connection);
                 connection.Open();
@@ -452,7 +452,7 @@ namespace EVVOTEC.Controllers
             QMSModel oMyGATEPassListModel1 = new QMSModel();
             try
             {
-                MySqlConnection connection = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 
                 foreach (QMSModel q in Ques)
                 {
@@ -496,7 +496,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Tumor_Board_Patient_Details_for_Dashboard(QMSModel q)
         {
             List<QMSModel> oQMSModelList = new List<QMSModel>();
-            MySqlConnection connection = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 // open connection

@@ -18,8 +18,8 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Radiology_Patients_Details_OPD_New_Changes()
         {
             List<QMSModel> li = new List<QMSModel>();
-            MySqlConnection QMSConn = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
-            MySqlConnection ReportConn = new MySqlConnection("server=10.10.1.16;user id=root;database=qms");
+            MySqlConnection QMSConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
+            MySqlConnection ReportConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms"));
             
 			try
             {
@@ -82,8 +82,8 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Lab_Patients_Details_OPD_New_Changes()
         {
             List<QMSModel> li = new List<QMSModel>();
-            MySqlConnection ReportConn = new MySqlConnection("server=10.10.1.16;user id=root;database=qms");
-            MySqlConnection QMSConn = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+            MySqlConnection ReportConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms"));
+            MySqlConnection QMSConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
             
 			try
             {
@@ -146,8 +146,8 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Pharmacy_Patients_Details_OPD_New_Changes()
         {
             List<QMSModel> li = new List<QMSModel>();
-            MySqlConnection ReportConn = new MySqlConnection("server=10.10.1.16;user id=root;database=qms");
-            MySqlConnection QMSConn = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+            MySqlConnection ReportConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms"));
+            MySqlConnection QMSConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
             
 			try
             {
@@ -210,8 +210,8 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Dialysis_Details_OPD_New_Changes()
         {
             List<QMSModel> li = new List<QMSModel>();
-            MySqlConnection ReportConn = new MySqlConnection("server=10.10.1.16;user id=root;database=qms");
-            MySqlConnection QMSConn = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+            MySqlConnection ReportConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms"));
+            MySqlConnection QMSConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
             
 			try
             {
@@ -274,8 +274,8 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Procedure_Patients_Details_New_Changes()
         {
             List<QMSModel> li = new List<QMSModel>();
-            MySqlConnection ReportConn = new MySqlConnection("server=10.10.1.16;user id=root;database=qms");
-            MySqlConnection QMSConn = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+            MySqlConnection ReportConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms"));
+            MySqlConnection QMSConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
             
             try
             {
@@ -337,8 +337,8 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Admission_Details_New_Changes()
         {
             List<QMSModel> li = new List<QMSModel>();
-            MySqlConnection HISConn = new MySqlConnection("server=10.10.1.16;user id=root;database=qms");
-            MySqlConnection QMSConn = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
+            MySqlConnection HISConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms"));
+            MySqlConnection QMSConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
             
             try
             {
@@ -401,7 +401,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_UHID_Details_for_Admissions(QMSModel q)
         {
             List<QMSModel> li = new List<QMSModel>();
-            MySqlConnection HISConn = new MySqlConnection("server=172.16.16.73;user id=his_reader;password=<PASSWORD>;database=HIS");
+            MySqlConnection HISConn = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=his_reader;password=<PASSWORD>;database=HIS"));
 
 			try
             {
@@ -447,8 +447,8 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Radiology_Patients_Details_OPD_New_Changes_PHC()
         {
             List<QMSModel> li = new List<QMSModel>();
-            MySqlConnection QMSConn = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
-            MySqlConnection ReportConn = new MySqlConnection("server=10.10.1.16;user id=root;database=qms");
+            MySqlConnection QMSConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
+            MySqlConnection ReportConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms"));
             
 			try
             {
@@ -511,8 +511,8 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Lab_Patients_Details_OPD_New_Changes_PHC()
         {
             List<QMSModel> li = new List<QMSModel>();
-            MySqlConnection QMSConn = new MySqlConnection("server=10.10.1.72;user id=root;database=qms");
-            MySqlConnection ReportConn = new MySqlConnection("server=10.10.1.16;user id=root;database=qms");
+            MySqlConnection QMSConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
+            MySqlConnection ReportConn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms"));
             
 			try
             {

@@ -23,7 +23,7 @@ namespace EVVOTEC.Controllers
 
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
                 MySqlCommand cmd = new MySqlCommand("Insert_Billing_Details_for_KOT", conn);
                 cmd.CommandType = CommandType.StoredProcedure;
 
@@ -121,7 +121,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Billing_Details_for_NCKOT(FoodModel q)
         {
             List<FoodModel> modal = new List<FoodModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
             try
             {
                 DataTable dt1 = new DataTable();
@@ -167,7 +167,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Credit_Billing_Details_for_Report(FoodModel q)
         {
             List<FoodModel> modal = new List<FoodModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
             try
             {
                 DataTable dt1 = new DataTable();
@@ -212,7 +212,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Billing_Details_for_Room_Service(FoodModel q)
         {
             List<FoodModel> modal = new List<FoodModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
             try
             {
                 DataTable dt1 = new DataTable();
@@ -260,7 +260,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Billing_Details_for_Room_Service_for_Individual(FoodModel q)
         {
             List<FoodModel> modal = new List<FoodModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
             try
             {
                 DataTable dt1 = new DataTable();
@@ -313,7 +313,7 @@ namespace EVVOTEC.Controllers
             FoodModel modal = new FoodModel();
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
                 MySqlCommand cmd = new MySqlCommand("Update billing_details Set Payment_Mode=@Payment_Mode,Received_Amount=@Received_Amount,Balance_Amount=@Balance_Amount,Bill_Date=(Select current_timestamp()),Billed_By=@Billed_By,Billed_By_EmpNo=@Billed_By_EmpNo where Bill_No=@Bill_No  ", conn);
                 cmd.Parameters.AddWithValue("@Payment_Mode", SqlText(q.Payment_Mode));
                 cmd.Parameters.AddWithValue("@Received_Amount", SqlText(q.Received_Amount));
@@ -346,7 +346,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Billing_Details_Particular(FoodModel q)
         {
             List<FoodModel> modal = new List<FoodModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
             try
             {
                 DataTable dt1 = new DataTable();
@@ -390,7 +390,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Billing_Details_Particular_New(FoodModel q)
         {
             List<FoodModel> modal = new List<FoodModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
             try
             {
                 DataTable dt1 = new DataTable();
@@ -434,7 +434,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Cancelled_Report(FoodModel q)
         {
             List<FoodModel> modal = new List<FoodModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
             try
             {
                 DataTable dt1 = new DataTable();
@@ -484,7 +484,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Billing_Cancellation_Pending_Details(FoodModel q)
         {
             List<FoodModel> modal = new List<FoodModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
             try
             {
                 DataTable dt1 = new DataTable();

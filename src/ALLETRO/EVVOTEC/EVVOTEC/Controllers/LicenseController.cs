@@ -26,7 +26,7 @@ namespace EVVOTEC.Controllers
             List<QMSModel> li1 = new List<QMSModel>();
             try
             {
-                MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 MySqlCommand cmd = new MySqlCommand("SELECT * FROM his_db.tumor_board_attending_doctor_details where Request_ID=@Request_ID and T_ID=@T_ID order by Department", con);
                 cmd.Parameters.AddWithValue("@Request_ID", q.Request_ID ?? "");
                 cmd.Parameters.AddWithValue("@T_ID", q.T_Encounter_ID ?? "");
@@ -74,7 +74,7 @@ namespace EVVOTEC.Controllers
             List<QMSModel> li1 = new List<QMSModel>();
             try
             {
-                MySqlConnection con = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=his;password=<db-password>;Convert Zero Datetime=True");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=his;password=<db-password>;Convert Zero Datetime=True"));
                 MySqlCommand cmd = new MySqlCommand("SELECT distinct Name FROM `doctor masters` where DoctorID=@DoctorID ", con);
                 cmd.Parameters.AddWithValue("@DoctorID", q.DoctorID ?? "");
                 MySqlDataAdapter da = new MySqlDataAdapter(cmd);
@@ -105,7 +105,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 MySqlCommand cmd = new MySqlCommand(" insert into tumor_board_doctor_details_master_sign (DoctorID,Department,Doctor_Name,Qualification,Original_Filename,Signature,Uploaded_By,Uploaded_Date) values (@DoctorID,@Department,@Doctor_Name,@Qualification,@Original_Filename,@Signature,@Uploaded_By,(Select current_timestamp()) )", con);
                 cmd.Parameters.AddWithValue("@DoctorID", q.DoctorID ?? "");
                 cmd.Parameters.AddWithValue("@Department", q.Department ?? "");
@@ -134,7 +134,7 @@ namespace EVVOTEC.Controllers
             MySql.Data.MySqlClient.MySqlConnection con; MySql.Data.MySqlClient.MySqlCommand cmd;
             try
             {
-                con = new MySql.Data.MySqlClient.MySqlConnection("server=172.16.16.73;user id=mgmit;database=his;password=<db-password>;Convert Zero Datetime=True");
+                con = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=his;password=<db-password>;Convert Zero Datetime=True"));
                 con.Open();
                 DataTable dt3 = new DataTable();
                 cmd = new MySql.Data.MySqlClient.MySqlCommand("SELECT * FROM `inpatient expenses` WHERE locname='VALRALIN' AND UHID=@UHID ", con);
@@ -178,7 +178,7 @@ namespace EVVOTEC.Controllers
             MySqlConnection con; MySqlCommand cmd;
             try
             {
-                con = new MySqlConnection("server=10.10.1.72;user id=root;database=doctors_handingover");
+                con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=doctors_handingover"));
                 cmd = new MySqlCommand("SELECT * FROM doctors_handingover.patient_details where Status='0' ", con);
                 MySqlDataAdapter da = new MySqlDataAdapter(cmd);
                 DataTable dt1 = new DataTable();
@@ -218,7 +218,7 @@ namespace EVVOTEC.Controllers
             List<QMSModel> li1 = new List<QMSModel>();
             try
             {
-                MySqlConnection con = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=his;password=<db-password>;Convert Zero Datetime=True");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=his;password=<db-password>;Convert Zero Datetime=True"));
                 MySqlCommand cmd = new MySqlCommand("SELECT * FROM `doctor masters` WHERE  DoctorID=@DoctorID ", con);
                 cmd.Parameters.AddWithValue("@DoctorID", q.DoctorID ?? "");
                 MySqlDataAdapter da = new MySqlDataAdapter(cmd);
@@ -253,7 +253,7 @@ namespace EVVOTEC.Controllers
             List<QMSModel> li1 = new List<QMSModel>();
             try
             {
-                MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=doctors_handingover");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=doctors_handingover"));
                 MySqlCommand cmd = new MySqlCommand("SELECT * FROM doctors_handingover.doctor_details WHERE  MGMID=@DoctorID ", con);
                 cmd.Parameters.AddWithValue("@DoctorID", q.DoctorID ?? "");
                 MySqlDataAdapter da = new MySqlDataAdapter(cmd);
@@ -286,7 +286,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 MySqlCommand cmd = new MySqlCommand("SELECT Doctor_Name FROM his_db.tumor_board_attending_doctor_details where Request_ID=@Request_ID and Doctor_Category='Primary' ", con);
                 cmd.Parameters.AddWithValue("@Request_ID", q.Request_ID ?? "");
                 con.Open();
@@ -312,8 +312,8 @@ namespace EVVOTEC.Controllers
             List<QMSModel> li1 = new List<QMSModel>();
             try
             {
-                MySqlConnection constring = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
-                MySqlConnection constring1 = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=his;password=<db-password>;Convert Zero Datetime=True");
+                MySqlConnection constring = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
+                MySqlConnection constring1 = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=his;password=<db-password>;Convert Zero Datetime=True"));
                 MySqlCommand cmd = new MySqlCommand("SELECT * FROM his_db.tumor_board_attending_doctor_details where Request_ID=@Request_ID and T_ID=@T_ID order by Department", constring);
                 cmd.Parameters.AddWithValue("@Request_ID", q.Request_ID ?? "");
                 cmd.Parameters.AddWithValue("@T_ID", q.T_Encounter_ID ?? "");
@@ -363,7 +363,7 @@ namespace EVVOTEC.Controllers
         public List<DoctorsHandingOverModel> Get_Particular_Patient_List_for_Handing_Over(DoctorsHandingOverModel q)
         {
             List<DoctorsHandingOverModel> li1 = new List<DoctorsHandingOverModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=doctors_handingover");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=doctors_handingover"));
             try
             {
                 con.Open();
@@ -408,7 +408,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                  MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=doctors_handingover");
+                  MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=doctors_handingover"));
                 MySqlCommand cmd = new MySqlCommand("Insert_Patient_Details", con);
                 cmd.CommandType = CommandType.StoredProcedure;
                 cmd.Parameters.Add(new MySqlParameter("UHID", q.UHID));
@@ -462,7 +462,7 @@ namespace EVVOTEC.Controllers
             List<QMSModel> li1 = new List<QMSModel>();
             try
             {
-                MySqlConnection con = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=his;password=<db-password>;Convert Zero Datetime=True");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=his;password=<db-password>;Convert Zero Datetime=True"));
                 MySqlCommand cmd = new MySqlCommand("SELECT * FROM `doctor masters` WHERE Locationame='VALRALIN' AND `Active/Inactive`='active' GROUP BY DoctorID ORDER BY NAME ", con);
                 MySqlDataAdapter da = new MySqlDataAdapter(cmd);
                 DataTable dt1 = new DataTable();
@@ -495,7 +495,7 @@ namespace EVVOTEC.Controllers
             List<QMSModel> li1 = new List<QMSModel>();
             try
             {
-                MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=doctors_handingover");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=doctors_handingover"));
                 MySqlCommand cmd = new MySqlCommand("SELECT * FROM doctors_handingover.doctor_details ORDER BY NAME ", con);
                 MySqlDataAdapter da = new MySqlDataAdapter(cmd);
                 DataTable dt1 = new DataTable();

@@ -21,7 +21,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Print_Details(FoodModel q)
         {
             List<FoodModel> vfromhistory = new List<FoodModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
             try
             {
                 con.Open();
@@ -52,7 +52,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
               
                 if (q.Print_Status=="0")
                 {
@@ -104,7 +104,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
 
 
                 String query = "Update steward_details set Name =@name where id=@id";
@@ -131,7 +131,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
 
 
                 String query = "Insert into steward_details (Name) values (@name) ";
@@ -158,9 +158,9 @@ namespace EVVOTEC.Controllers
             List<FoodModel> vfromhistory = new List<FoodModel>();
             try
             { 
-                MySqlConnection conn = new MySqlConnection("server=172.16.16.73;user id=mgmit;password=<password>;database=HIS");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;password=<password>;database=HIS"));
                 
-                MySqlConnection con = new MySqlConnection("server=10.10.25.72;user id=root;database=diet");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.25.72;user id=root;database=diet"));
                 DataTable dt, dt1;
                 String deletequery = "truncate table current_patient_list";
                 MySqlCommand cmd2 = new MySqlCommand(deletequery, con);
@@ -222,7 +222,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Food_Order_Summary_Details(FoodModel q)
         {
             List<FoodModel> vfromhistory = new List<FoodModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
             try
             {
                 DataTable dt = new DataTable();
@@ -275,7 +275,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
 
 
                 String query = "Update attender_food_order_details set Delete_Status ='2',Approved_By=@approvedby,Approval_Time=(Select Current_Timestamp()) where id=@id";
@@ -302,7 +302,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
 
 
                 String query = "Update attender_food_order_details set Edit_Status ='2',Edit_Approved_By=@approvedby,Edit_Approved_Time=(Select Current_Timestamp()),Qty=@qty where id=@id";
@@ -329,7 +329,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Floor_Details(FoodModel q)
         {
             List<FoodModel> vfromhistory = new List<FoodModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
             try
             {
                 DataTable dt = new DataTable();
@@ -359,7 +359,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Ward_Details(FoodModel q)
         {
             List<FoodModel> vfromhistory = new List<FoodModel>();
-            MySqlConnection con = new MySqlConnection("server=172.16.16.73;user id=mgmit;password=<password>;database=HIS");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;password=<password>;database=HIS"));
             try
             {
                 DataTable dt = new DataTable();
@@ -489,7 +489,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Food_Order_Details__Ward_Wise_Session_Based(FoodModel q)
         {
             List<FoodModel> vfromhistory = new List<FoodModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
             try
             {
                 DataTable dt = new DataTable();

@@ -18,7 +18,7 @@ namespace EVVOTEC.Controllers
             {
             List<HallBookingModel> ObjList = new List<HallBookingModel>();
 
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
                 {
 
@@ -66,7 +66,7 @@ namespace EVVOTEC.Controllers
             {
             List<HallBookingModel> ObjList = new List<HallBookingModel>();
 
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
                 {
 
@@ -114,7 +114,7 @@ namespace EVVOTEC.Controllers
             {
             List<HallBookingModel> ObjList = new List<HallBookingModel>();
 
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
                 {
 
@@ -162,7 +162,7 @@ namespace EVVOTEC.Controllers
             {
             List<HallBookingModel> ObjList = new List<HallBookingModel>();
 
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
                 {
 
@@ -210,7 +210,7 @@ namespace EVVOTEC.Controllers
             {
             List<HallBookingModel> ObjList = new List<HallBookingModel>();
 
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
                 {
 
@@ -258,7 +258,7 @@ namespace EVVOTEC.Controllers
             {
             List<HallBookingModel> ObjList = new List<HallBookingModel>();
 
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
                 {
 
@@ -306,7 +306,7 @@ namespace EVVOTEC.Controllers
             {
             List<HallBookingModel> ObjList = new List<HallBookingModel>();
 
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
                 {
 
@@ -354,7 +354,7 @@ namespace EVVOTEC.Controllers
             {
             List<HallBookingModel> ObjList = new List<HallBookingModel>();
 
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
                 {
 
@@ -402,7 +402,7 @@ namespace EVVOTEC.Controllers
             {
             List<HallBookingModel> ObjList = new List<HallBookingModel>();
 
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
                 {
 
@@ -450,7 +450,7 @@ namespace EVVOTEC.Controllers
             {
             List<HallBookingModel> ObjList = new List<HallBookingModel>();
 
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
                 {
 
@@ -498,7 +498,7 @@ namespace EVVOTEC.Controllers
             {
             List<HallBookingModel> ObjList = new List<HallBookingModel>();
 
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
                 {
 

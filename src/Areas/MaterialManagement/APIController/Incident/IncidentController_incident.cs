@@ -1,3 +1,4 @@
+using OnlineModel;
 using System;
 using System.Web.Http;
 using MySql.Data.MySqlClient;
@@ -18,7 +19,7 @@ namespace OnlineModel
         public List<IncidentModel> Getdepartment(IncidentModel q)
         {
             List<IncidentModel> ite = new List<IncidentModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=helpdesk_it");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it"));
             try
             {
                 conn.Open();
@@ -59,7 +60,7 @@ namespace OnlineModel
         public List<IncidentModel> Fetch_User_Department(IncidentModel q)
         {
             List<IncidentModel> ite = new List<IncidentModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=incident");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=incident"));
             try
             {
                 conn.Open();
@@ -99,7 +100,7 @@ namespace OnlineModel
         public List<IncidentModel> Fetch_User_Department_Single(IncidentModel q)
         {
             List<IncidentModel> ite = new List<IncidentModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             try
             {
                 conn.Open();
@@ -140,7 +141,7 @@ namespace OnlineModel
         public List<IncidentModel> Fetch_User_Department_for_Closing_Incident(IncidentModel q)
         {
             List<IncidentModel> ite = new List<IncidentModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=Incident");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=Incident"));
             try
             {
                 conn.Open();
@@ -185,8 +186,8 @@ namespace OnlineModel
         {
             MySqlDataReader dr;
 
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
-            MySqlConnection conn1 = new MySqlConnection("server=10.10.1.16;user id=root;database=incident");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
+            MySqlConnection conn1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=incident"));
 
             MySqlCommand cmd = new MySqlCommand();
 
@@ -264,8 +265,8 @@ namespace OnlineModel
         {
             MySqlDataReader dr;
 
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
-            MySqlConnection conn1 = new MySqlConnection("server=10.10.1.16;user id=root;database=incident");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
+            MySqlConnection conn1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=incident"));
 
 
             try
@@ -316,7 +317,7 @@ namespace OnlineModel
         public List<IncidentModel> personinvolved(IncidentModel q)
         {
             List<IncidentModel> ite = new List<IncidentModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=incident");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=incident"));
             try
             {
                 conn.Open();
@@ -358,7 +359,7 @@ namespace OnlineModel
         public List<IncidentModel> typeincident(IncidentModel q)
         {
             List<IncidentModel> ite = new List<IncidentModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=incident");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=incident"));
             try
             {
                 conn.Open();
@@ -398,7 +399,7 @@ namespace OnlineModel
         public List<IncidentModel> Categoryofincident(IncidentModel q)
         {
             List<IncidentModel> ite = new List<IncidentModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=incident");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=incident"));
             try
             {
                 conn.Open();
@@ -438,7 +439,7 @@ namespace OnlineModel
         public List<IncidentModel> GeneralCategory(IncidentModel q)
         {
             List<IncidentModel> ite = new List<IncidentModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=incident");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=incident"));
             try
             {
                 conn.Open();
@@ -476,7 +477,7 @@ namespace OnlineModel
         public List<IncidentModel> Location(IncidentModel q)
         {
             List<IncidentModel> ite = new List<IncidentModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=incident");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=incident"));
             try
             {
                 conn.Open();
@@ -517,7 +518,7 @@ namespace OnlineModel
         {
             List<IncidentModel> emp = new List<IncidentModel>();
 
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=incident");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=incident"));
             MySqlDataReader dr;
 
             try
@@ -934,7 +935,7 @@ namespace OnlineModel
         {
             List<IncidentModel> emp = new List<IncidentModel>();
 
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=incident");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=incident"));
             MySqlDataReader dr;
 
             try
@@ -1335,7 +1336,7 @@ namespace OnlineModel
         {
             try
             {
-                MySqlConnection Conn = new MySqlConnection("server=10.10.1.16;user id=root;database=incident");
+                MySqlConnection Conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=incident"));
 
                 MySqlCommand cmd = new MySqlCommand("Insert_Incident_Details", Conn);
 
@@ -1408,7 +1409,7 @@ namespace OnlineModel
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
 
 
                 MySqlCommand cmd = new MySqlCommand("Update userdetails_complaint set Password=@NewPassword where username=@UserName and Incident='1'", conn);
@@ -1435,7 +1436,7 @@ namespace OnlineModel
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=incident");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=incident"));
 
 
                 MySqlCommand cmd = new MySqlCommand("Update incident_details set Status='1',Form1_HOD_Submitted_By=@Form1_HOD_Submitted_By,Form1_HOD_Submitted_Time=(SELECT CURRENT_TIMESTAMP) where id=@id", conn);
@@ -1461,7 +1462,7 @@ namespace OnlineModel
         {
             List<IncidentModel> emp = new List<IncidentModel>();
 
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=incident");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=incident"));
 
             try
             {
@@ -1548,7 +1549,7 @@ namespace OnlineModel
         {
             List<IncidentModel> emp = new List<IncidentModel>();
 
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=incident");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=incident"));
 
             try
             {
@@ -1625,7 +1626,7 @@ namespace OnlineModel
         {
             List<IncidentModel> emp = new List<IncidentModel>();
 
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
 
             try
             {
@@ -1683,7 +1684,7 @@ namespace OnlineModel
         {
             List<IncidentModel> emp = new List<IncidentModel>();
 
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=Incident");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=Incident"));
 
             try
             {
@@ -1741,7 +1742,7 @@ namespace OnlineModel
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=incident");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=incident"));
                 MySqlCommand cmd = new MySqlCommand("Update incident_details set Status='2', Assigned_Department=@Department,Types_of_Incidents=@Types_of_Incidents,Category_of_the_Incidents=@Category_of_the_Incidents,Priority=@Priority,Remarks=@Remarks,MailID=@MailID,SubDept=@SubDept where id=@id", conn);
                 cmd.Parameters.AddWithValue("@Department", lic.Department);
                 cmd.Parameters.AddWithValue("@Types_of_Incidents", lic.Types_of_Incidents);
@@ -1797,7 +1798,7 @@ namespace OnlineModel
         {
             try
             {
-                MySqlConnection Conn = new MySqlConnection("server=10.10.1.16;user id=root;database=incident");
+                MySqlConnection Conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=incident"));
 
                 MySqlCommand cmd = new MySqlCommand("Insert_incident_details_Assigned_Department", Conn);
 
@@ -1879,7 +1880,7 @@ namespace OnlineModel
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=incident");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=incident"));
 
 
                 MySqlCommand cmd = new MySqlCommand("Update incident_details set Status='5', Comments=@Comments,Priority=@Priority,Final_Status=@Final_Status,Incident_Status=@Final_Status,Final_Category=@Final_Category,Form3_Submitted_By=@Form3_Submitted_By,Quality_FilePath=@FilePath where id=@id", conn);
@@ -1911,7 +1912,7 @@ namespace OnlineModel
         {
             List<IncidentModel> emp = new List<IncidentModel>();
 
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=incident");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=incident"));
 
             try
             {
@@ -1972,7 +1973,7 @@ namespace OnlineModel
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=incident");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=incident"));
 
 
                 MySqlCommand cmd = new MySqlCommand("Update incident_details set Status='4', Comments=@Comments,Priority=@Priority,Final_Status=@Final_Status,Incident_Status=@Final_Status,Final_Category=@Final_Category,Form3_Submitted_By=@Form3_Submitted_By where id=@id", conn);
@@ -2027,7 +2028,7 @@ namespace OnlineModel
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=incident");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=incident"));
 
 
                 MySqlCommand cmd = new MySqlCommand("Update incident_details set Status='6', Final_Status='REJECTED',Remarks=@Remarks where id=@id", conn);
@@ -2054,7 +2055,7 @@ namespace OnlineModel
         {
             List<IncidentModel> emp = new List<IncidentModel>();
 
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=incident");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=incident"));
 
             try
             {
@@ -2130,7 +2131,7 @@ namespace OnlineModel
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=incident");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=incident"));
 
 
                 MySqlCommand cmd = new MySqlCommand("Update incident_details_assigned_department set Action_Taken_Corrective_Action=@Action_Taken_Corrective_Action, Responsibility_Corrective_Action=@Responsibility_Corrective_Action,Target_Date_Corrective_Action=@Target_Date_Corrective_Action,Completion_Date_Corrective_Action=@Completion_Date_Corrective_Action,Action_Taken_Preventive_Action=@Action_Taken_Preventive_Action,Responsibility_Preventive_Action=@Responsibility_Preventive_Action,Target_Date_Preventive_Action=@Target_Date_Preventive_Action,Completion_Date_Preventive_Action=@Completion_Date_Preventive_Action where id=@id", conn);
@@ -2165,7 +2166,7 @@ namespace OnlineModel
         public List<IncidentModel> Get_Floor_Details(IncidentModel q)
         {
             List<IncidentModel> ite = new List<IncidentModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=incident");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=incident"));
             try
             {
                 conn.Open();
@@ -2204,7 +2205,7 @@ namespace OnlineModel
         public List<IncidentModel> Get_Location_Details(IncidentModel q)
         {
             List<IncidentModel> ite = new List<IncidentModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=incident");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=incident"));
             try
             {
                 conn.Open();
@@ -2246,7 +2247,7 @@ namespace OnlineModel
         public List<IncidentModel> Get_Location_Details_for_Nursing(IncidentModel q)
         {
             List<IncidentModel> ite = new List<IncidentModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=incident");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=incident"));
             try
             {
                 conn.Open();
@@ -2289,7 +2290,7 @@ namespace OnlineModel
         public List<IncidentModel> Get_Nursing_Details_for_Ward_Display(IncidentModel q)
         {
             List<IncidentModel> ite = new List<IncidentModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=incident");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=incident"));
             try
             {
                 conn.Open();
@@ -2337,7 +2338,7 @@ namespace OnlineModel
         public List<IncidentModel> Get_Mail_List_for_Incident(IncidentModel q)
         {
             List<IncidentModel> ite = new List<IncidentModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=incident");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=incident"));
             try
             {
                 conn.Open();
@@ -2386,7 +2387,7 @@ namespace OnlineModel
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=incident");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=incident"));
 
 
                 string toMail = q.To_Mail_ID;
@@ -2425,7 +2426,7 @@ namespace OnlineModel
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=incident");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=incident"));
 
                 object retVal;
 
@@ -2473,7 +2474,7 @@ namespace OnlineModel
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=incident");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=incident"));
 
                 object retVal;
 
@@ -2558,7 +2559,7 @@ namespace OnlineModel
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=incident");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=incident"));
 
                 object retVal;
 
@@ -2628,7 +2629,7 @@ namespace OnlineModel
             try
             {
 
-                MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
 
                 DataTable ds = new DataTable();
                 MySqlCommand itemdcd = new MySqlCommand("SELECT empno,empname,department,Designation,Blocked FROM helpdesk_it.userdetails_complaint where incident='1'", conn);
@@ -2676,7 +2677,7 @@ namespace OnlineModel
         {
             try
             {
-                MySqlConnection Conn = new MySqlConnection("server=10.10.1.16;user id=root;database=incident");
+                MySqlConnection Conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=incident"));
 
                 MySqlCommand cmd = new MySqlCommand("Insert_RCA_Column", Conn);
 
@@ -2712,7 +2713,7 @@ namespace OnlineModel
         {
             List<IncidentModel> emp = new List<IncidentModel>();
 
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=incident");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=incident"));
 
             try
             {
@@ -2773,7 +2774,7 @@ namespace OnlineModel
             QMSModel Val = new QMSModel();
             try
             {
-                MySqlConnection con_qms = new MySqlConnection("server=10.10.1.16;user id=root;database=incident");
+                MySqlConnection con_qms = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=incident"));
 
 
                 MySqlCommand cmd;
@@ -2812,7 +2813,7 @@ namespace OnlineModel
         {
             List<QMSModel> emp = new List<QMSModel>();
 
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.16;user id=root;database=incident");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=incident"));
 
             try
             {

@@ -23,7 +23,7 @@ namespace EVVOTEC.Controllers
         public List<DashboardModel> Get_MIS_Data_Details(DashboardModel q)
         {
             List<DashboardModel> jList = new List<DashboardModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=revenue_details");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=revenue_details"));
 
             try
             {
@@ -104,7 +104,7 @@ namespace EVVOTEC.Controllers
         public List<DashboardModel> Get_Referred_Type_Details(DashboardModel q)
         {
             List<DashboardModel> jList = new List<DashboardModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=revenue_details");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=revenue_details"));
 
             try
             {
@@ -154,7 +154,7 @@ namespace EVVOTEC.Controllers
         public List<DashboardModel> Get_MTD_MIS_Data_Details(DashboardModel q)
         {
             List<DashboardModel> jList = new List<DashboardModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=revenue_details");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=revenue_details"));
 
             try
             {
@@ -233,7 +233,7 @@ namespace EVVOTEC.Controllers
         public List<DashboardModel> Get_MIS_Finance_Data_Details(DashboardModel q)
         {
             List<DashboardModel> jList = new List<DashboardModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=revenue_details");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=revenue_details"));
 
             try
             {
@@ -300,7 +300,7 @@ namespace EVVOTEC.Controllers
         public List<DashboardModel> Get_MTD_MIS_Finance_Data_Details(DashboardModel q)
         {
             List<DashboardModel> jList = new List<DashboardModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=revenue_details");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=revenue_details"));
 
             try
             {
@@ -368,7 +368,7 @@ namespace EVVOTEC.Controllers
         public List<DashboardModel> Get_Live_MIS_Data(DashboardModel q)
         {
             List<DashboardModel> jList = new List<DashboardModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=revenue_details");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=revenue_details"));
 
             try
             {
@@ -432,7 +432,7 @@ namespace EVVOTEC.Controllers
         public List<DashboardModel> Get_Live_MIS_Data_for_Hourly(DashboardModel q)
         {
             List<DashboardModel> jList = new List<DashboardModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=revenue_details");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=revenue_details"));
 
             try
             {
@@ -509,8 +509,8 @@ namespace EVVOTEC.Controllers
         public LicenseModel LoginCheck_For_Dashboard(LicenseModel job)
         {
             MySqlDataReader dr;
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
-            MySqlConnection conn_for_Log = new MySqlConnection("server=10.10.1.72;user id=root;database=doctors_handingover");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
+            MySqlConnection conn_for_Log = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=doctors_handingover"));
 
 
             MySqlCommand sqlComm;
@@ -585,7 +585,7 @@ namespace EVVOTEC.Controllers
         public List<DashboardModel> Get_Referred_Type_for_Revenue(DashboardModel q)
         {
             List<DashboardModel> jList = new List<DashboardModel>();
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=revenue_details");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=revenue_details"));
 
             try
             {

@@ -29,7 +29,7 @@ namespace EVVOTEC.Controllers
         public LicenseModel Get_User_Name_MOSC_Score_Card(LicenseModel job)
         {
             MySqlDataReader dr;
-            MySqlConnection db = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection db = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             try
             {
                 db.Open();
@@ -55,8 +55,8 @@ namespace EVVOTEC.Controllers
         public LicenseModel LoginCheck_MOSC_Score_Card(LicenseModel job)
         {
             MySqlDataReader dr;
-            MySqlConnection db = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
-            MySqlConnection db5 = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=his;password=CHANGE_ME;Convert Zero Datetime=True");
+            MySqlConnection db = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
+            MySqlConnection db5 = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=his;password=CHANGE_ME;Convert Zero Datetime=True"));
             MySqlCommand cmd = new MySqlCommand();
             cmd = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and Blocked='0' and (MOSC_Score_Card_Quality='1' or MOSC_Score_Card_Quality='2')", db);
             cmd.Parameters.AddWithValue("@UserName", job.UserName);
@@ -114,7 +114,7 @@ namespace EVVOTEC.Controllers
         public List<HallBookingModel> Get_Employee_Details(HallBookingModel q)
         {
             List<HallBookingModel> _ItemList = new List<HallBookingModel>();
-            MySqlConnection db = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection db = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 db.Open();
@@ -152,7 +152,7 @@ namespace EVVOTEC.Controllers
         public List<HallBookingModel> Get_Content_List_for_Text(HallBookingModel q)
         {
             List<HallBookingModel> _ItemList = new List<HallBookingModel>();
-            MySqlConnection db = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection db = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 db.Open();
@@ -188,7 +188,7 @@ namespace EVVOTEC.Controllers
         public List<HallBookingModel> Get_Content_List_for_Text_for_Call_Center(HallBookingModel q)
         {
             List<HallBookingModel> _ItemList = new List<HallBookingModel>();
-            MySqlConnection db = new MySqlConnection("server=10.10.1.72;user id=root;database=lab_reports");
+            MySqlConnection db = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=lab_reports"));
             try
             {
                 db.Open();
@@ -225,7 +225,7 @@ namespace EVVOTEC.Controllers
         public List<HallBookingModel> Get_Content_List_for_Image(HallBookingModel q)
         {
             List<HallBookingModel> _ItemList = new List<HallBookingModel>();
-            MySqlConnection db = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection db = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 db.Open();
@@ -262,7 +262,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection db = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection db = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 MySqlCommand cmd = new MySqlCommand("Insert into whatsapp_sms_sent_details(Template_Name,EmpNo,EmpName,MobileNo,SMS_Sent_BY,SMS_Sent_Time) values (@Template_Name,@EmpNo,@EmpName,@MobileNo,@SMS_Sent_BY,(Select current_timestamp()))", db);
                 cmd.Parameters.AddWithValue("@Template_Name", q.Template_Name);
                 cmd.Parameters.AddWithValue("@EmpNo", q.EmpNo);
@@ -290,7 +290,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection db = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection db = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 MySqlCommand cmd = new MySqlCommand("Insert into employee_db(empno,empname,Department,Designation,MobileNo) values (@EmpNo,@EmpName,@Department,@Designation,@MobileNo)", db);
                 cmd.Parameters.AddWithValue("@EmpNo", q.EmpNo);
                 cmd.Parameters.AddWithValue("@EmpName", q.EmpName);
@@ -317,7 +317,7 @@ namespace EVVOTEC.Controllers
         public LicenseModel Get_User_Name_WhatsApp_Sending_Module(LicenseModel job)
         {
             MySqlDataReader dr;
-            MySqlConnection db = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection db = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             try
             {
                 db.Open();
@@ -344,7 +344,7 @@ namespace EVVOTEC.Controllers
         public LicenseModel LoginCheck_WhatsApp_Sending_Module(LicenseModel job)
         {
             MySqlDataReader dr;
-            MySqlConnection db = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection db = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             MySqlCommand cmd = new MySqlCommand();
             cmd = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and Blocked='0' and (WhatsApp_Sending_Module='1')", db);
             cmd.Parameters.AddWithValue("@UserName", job.UserName);
@@ -394,7 +394,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection db = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+                MySqlConnection db = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
                 MySqlCommand cmd = new MySqlCommand("Update userdetails_complaint set Password=@NewPassword where username=@UserName", db);
                 cmd.Parameters.AddWithValue("@NewPassword", lic.NewPassword);
                 cmd.Parameters.AddWithValue("@UserName", lic.UserName);
@@ -419,7 +419,7 @@ namespace EVVOTEC.Controllers
         public List<HallBookingModel> Get_Employee_Details_for_Particular(HallBookingModel q)
         {
             List<HallBookingModel> _ItemList = new List<HallBookingModel>();
-            MySqlConnection db = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection db = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 db.Open();
@@ -461,7 +461,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection db = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection db = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 MySqlCommand cmd = new MySqlCommand("Update employee_db set blocked='1', Reason_for_Disable=@Reason where empno=@EmpNo", db);
                 cmd.Parameters.AddWithValue("@Reason", q.Reason);
                 cmd.Parameters.AddWithValue("@EmpNo", q.EmpNo);
@@ -484,7 +484,7 @@ namespace EVVOTEC.Controllers
         public List<HallBookingModel> Get_Employee_Details_for_Particular_for_Gate_Pass(HallBookingModel q)
         {
             List<HallBookingModel> _ItemList = new List<HallBookingModel>();
-            MySqlConnection db = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection db = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 db.Open();
@@ -525,7 +525,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection db = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+                MySqlConnection db = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 MySqlCommand cmd = new MySqlCommand("insert into gate_pass_entry_transport_department (empno,empname,Department,Designation,MobileNo,No_of_Vehicle,Type_of_Vehicle1,Vehicle_Number1,Type_of_Vehicle2,Vehicle_Number2,Updated_By,Updated_Date) value(@EmpNo,@EmpName,@Department,@Designation,@MobileNo,@No_of_Vehicle,@Type_of_Vehicle1,@Vehicle_Number1,@Type_of_Vehicle2,@Vehicle_Number2,@Updated_By,(Select current_timestamp()))", db);
                 cmd.Parameters.AddWithValue("@EmpNo", q.EmpNo);
                 cmd.Parameters.AddWithValue("@EmpName", q.EmpName);
@@ -557,7 +557,7 @@ namespace EVVOTEC.Controllers
         public List<HallBookingModel> Get_Employee_Details_for_Particular_for_Gate_Pass_All(HallBookingModel q)
         {
             List<HallBookingModel> _ItemList = new List<HallBookingModel>();
-            MySqlConnection db = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+            MySqlConnection db = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
             try
             {
                 db.Open();

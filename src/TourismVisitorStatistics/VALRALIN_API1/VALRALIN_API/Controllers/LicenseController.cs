@@ -22,7 +22,7 @@ namespace EVVOTEC.Controllers
 		public List<LicenseModel> Get_Doctor_Short_Code_Quametro()
 		{
 			List<LicenseModel> objList = new List<LicenseModel>();
-			MySqlConnection con = new MySqlConnection("server=10.10.1.16;user id=root;database=helpdesk");
+			MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk"));
 			try
 			{
 				con.Open();
@@ -59,7 +59,7 @@ namespace EVVOTEC.Controllers
 		public List<LicenseModel> Get_Staff_Short_Code_Quametro()
 		{
 			List<LicenseModel> objList = new List<LicenseModel>();
-			MySqlConnection con = new MySqlConnection("server=10.10.1.16;user id=root;database=helpdesk");
+			MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk"));
 			try
 			{
 				con.Open();
@@ -97,7 +97,7 @@ namespace EVVOTEC.Controllers
 		public List<LicenseModel> Get_Doctor_List_Quametro()
 		{
 			List<LicenseModel> objList = new List<LicenseModel>();
-			MySqlConnection con = new MySqlConnection("server=10.10.1.16;user id=root;database=helpdesk");
+			MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk"));
 			try
 			{
 				con.Open();
@@ -134,7 +134,7 @@ namespace EVVOTEC.Controllers
 		public List<LicenseModel> Get_Extension_List_Quametro()
 		{
 			List<LicenseModel> objList = new List<LicenseModel>();
-			MySqlConnection con = new MySqlConnection("server=10.10.1.16;user id=root;database=helpdesk");
+			MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk"));
 			try
 			{
 				con.Open();
@@ -171,8 +171,8 @@ namespace EVVOTEC.Controllers
 		public List<QMSModel> Get_PHC_Details_for_PHC_Followup(QMSModel q)
 		{
 			List<QMSModel> objList = new List<QMSModel>();
-			MySqlConnection con = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=his;password=<password>;Convert Zero Datetime=True");
-			MySqlConnection con2 = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+			MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=his;password=<password>;Convert Zero Datetime=True"));
+			MySqlConnection con2 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 			try
 			{
 				con.Open();
@@ -246,7 +246,7 @@ namespace EVVOTEC.Controllers
 		public List<QMSModel> Get_PHC_Details_for_PHC_Followup_for_Individual(QMSModel q)
 		{
 			List<QMSModel> objList = new List<QMSModel>();
-			MySqlConnection con = new MySqlConnection("server=172.16.16.73;user id=mgmit;database=his;password=<password>;Convert Zero Datetime=True");
+			MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=172.16.16.73;user id=mgmit;database=his;password=<password>;Convert Zero Datetime=True"));
 			try
 			{
 				con.Open();
@@ -296,7 +296,7 @@ namespace EVVOTEC.Controllers
 			{
 				DateTime stm = DateTime.Parse(q.Visit_Date);
 				q.Visit_Date = stm.ToString("yyyy-MM-dd");
-				MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+				MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 				MySqlCommand cmd = new MySqlCommand("insert into phc_followup_details(`Encounter No`,UHID,PatientName,DOB,Gender,`Visit Date`,Department,Payor,State,MobileNo,Location,Called_Date,Called_By,Disposition,Call_Back_Date,Appointment_Date,Comments,Status) values (@EncounterNo,@UHID,@PatientName,@DOB,@Gender,@VisitDate,@Department,@Payor,@State,@MobileNo,@Location,@CalledDate,@CalledBy,@Disposition ,@CallBackDate,@AppointmentDate,@Comments,'1')", con);
 				cmd.Parameters.AddWithValue("@EncounterNo", q.EncounterNo ?? "");
 				cmd.Parameters.AddWithValue("@UHID", q.UHID ?? "");
@@ -336,7 +336,7 @@ namespace EVVOTEC.Controllers
 		public List<QMSModel> Get_PHC_Details_for_Call_Back_Patient_List_Updated(QMSModel q)
 		{
 			List<QMSModel> objList = new List<QMSModel>();
-			MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+			MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 			try
 			{
 				con.Open();
@@ -438,7 +438,7 @@ namespace EVVOTEC.Controllers
 		{
 			try
 			{
-				MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+				MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 				MySqlCommand cmd = new MySqlCommand("Update phc_followup_details Set Disposition_2nd_Chance=@Disposition,Call_Back_Date_2nd_Chance=@CallBackDate,Appointment_Date_2nd_Chance=@AppointmentDate,Comments_2nd_Chance=@Comments,Called_Date_2nd_Chance=@CalledDate,Called_By_2nd_Chance=@CalledBy where `Encounter No`=@EncounterNo ", con);
 				cmd.Parameters.AddWithValue("@Disposition", q.Disposition ?? "");
 				cmd.Parameters.AddWithValue("@CallBackDate", q.Call_Back_Date ?? "");
@@ -467,7 +467,7 @@ namespace EVVOTEC.Controllers
 		public List<QMSModel> Get_PHC_Details_for_Call_Back_Patient_List(QMSModel q)
 		{
 			List<QMSModel> objList = new List<QMSModel>();
-			MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+			MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 			try
 			{
 				con.Open();
@@ -566,7 +566,7 @@ namespace EVVOTEC.Controllers
 		public List<QMSModel> Get_Summary_Report_MHC_Followup(QMSModel q)
 		{
 			List<QMSModel> objList = new List<QMSModel>();
-			MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=his_db");
+			MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 			try
 			{
 				con.Open();

@@ -20,7 +20,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Credit_Billing_Details(FoodModel q)
         {
             List<FoodModel> obj = new List<FoodModel>();
-            var connection = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            var connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
             try
             {
                 DataTable Dt = new DataTable();
@@ -57,7 +57,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Particular_Credit_Billing_Details(FoodModel q)
         {
             List<FoodModel> obj = new List<FoodModel>();
-            var connection = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            var connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
             try
             {
                 DataTable Dt = new DataTable();
@@ -96,7 +96,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Credit_Billing_Details_for_Payment(FoodModel q)
         {
             List<FoodModel> obj = new List<FoodModel>();
-            var connection = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            var connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
             try
             {
                 DataTable Dt = new DataTable();
@@ -136,7 +136,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                var connection = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+                var connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
                 var cmd = new MySqlCommand("insert into credit_payment_details (Employee_No,Employee_Name,Department,Total_Amount,Paid_Amount,Billing_User,Paid_Time,Payment_Mode,TransactionID) values (@Employee_No,@Employee_Name,@Department,@Total_Amount,@Paid_Amount,@Billing_User,(Select current_timestamp()),@Payment_Mode,@TransactionID) ", connection);
                 cmd.Parameters.AddWithValue("@Employee_No", q.Employee_Number ?? "");
                 cmd.Parameters.AddWithValue("@Employee_Name", q.Employee_Name ?? "");
@@ -176,7 +176,7 @@ namespace EVVOTEC.Controllers
             FoodModel mobj = new FoodModel();
             try
             {
-                var connection = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+                var connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
 
                 foreach (FoodModel Element in Food)
                 {
@@ -209,7 +209,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Food_Master_Details_for_Canteen(FoodModel q)
         {
             List<FoodModel> obj = new List<FoodModel>();
-            var connection = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            var connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
             try
             {
                 DataTable Dt = new DataTable();
@@ -244,7 +244,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Price_Details_for_Canteen(FoodModel q)
         {
             List<FoodModel> obj = new List<FoodModel>();
-            var connection = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            var connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
             try
             {
                 DataTable Dt = new DataTable();
@@ -279,7 +279,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Particular_Billing_Details(FoodModel q)
         {
             List<FoodModel> obj = new List<FoodModel>();
-            var connection = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            var connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
             try
             {
                 DataTable Dt = new DataTable();
@@ -330,7 +330,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Attender_Food_Details_for_Barcode_Label(FoodModel q)
         {
             List<FoodModel> obj = new List<FoodModel>();
-            var connection = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+            var connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
             try
             {
                 DataTable Dt = new DataTable();
@@ -405,7 +405,7 @@ namespace EVVOTEC.Controllers
             FoodModel mobj = new FoodModel();
             try
             {
-                var connection = new MySqlConnection("server=10.10.1.72;user id=root;database=diet");
+                var connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
                 var cmd = new MySqlCommand("Insert_Billing_Details_for_NCKOT", connection);
                 cmd.CommandType = CommandType.StoredProcedure;
                 cmd.Parameters.Add(new MySqlParameter("_Type", "NCKOT"));

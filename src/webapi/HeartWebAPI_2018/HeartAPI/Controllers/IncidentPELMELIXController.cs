@@ -1,3 +1,4 @@
+using OnlineModel;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -22,7 +23,7 @@ namespace OnlineModel
         public List<IncidentModel> Getdepartment(IncidentModel q)
         {
             List<IncidentModel> item = new List<IncidentModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.16;user id=root;database=helpdesk_it");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it"));
             try
             {
                 con.Open();
@@ -55,7 +56,7 @@ namespace OnlineModel
         [ActionName("CurrentMonth")]
         public IncidentModel LoginCheck(IncidentModel job)
         {
-            MySqlConnection sqlcon = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection sqlcon = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             MySqlCommand cmd = new MySqlCommand();
             cmd = new MySqlCommand("Select Count(*) from userdetails_complaint_valralin where Username=@UserName and Password=@Password and Incident='1' and Blocked='0'", sqlcon);
             cmd.Parameters.AddWithValue("@UserName", job.UserName);
@@ -101,7 +102,7 @@ namespace OnlineModel
         [ActionName("CurrentMonth")]
         public IncidentModel GetUserNameDetails(IncidentModel job)
         {
-            MySqlConnection sqlcon = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection sqlcon = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             try
             {
                 sqlcon.Open();
@@ -128,7 +129,7 @@ namespace OnlineModel
         public List<IncidentModel> personinvolved(IncidentModel q)
         {
             List<IncidentModel> item = new List<IncidentModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=incident_pelmelix");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=incident_pelmelix"));
             try
             {
                 con.Open();
@@ -161,7 +162,7 @@ namespace OnlineModel
         public List<IncidentModel> typeincident(IncidentModel q)
         {
             List<IncidentModel> item = new List<IncidentModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=incident_pelmelix");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=incident_pelmelix"));
             try
             {
                 con.Open();
@@ -194,7 +195,7 @@ namespace OnlineModel
         public List<IncidentModel> Categoryofincident(IncidentModel q)
         {
             List<IncidentModel> item = new List<IncidentModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=incident_pelmelix");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=incident_pelmelix"));
             try
             {
                 con.Open();
@@ -227,7 +228,7 @@ namespace OnlineModel
         public List<IncidentModel> GeneralCategory(IncidentModel q)
         {
             List<IncidentModel> item = new List<IncidentModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=incident_pelmelix");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=incident_pelmelix"));
             try
             {
                 con.Open();
@@ -260,7 +261,7 @@ namespace OnlineModel
         public List<IncidentModel> Location(IncidentModel q)
         {
             List<IncidentModel> item = new List<IncidentModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=incident_pelmelix");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=incident_pelmelix"));
             try
             {
                 con.Open();
@@ -294,7 +295,7 @@ namespace OnlineModel
         public List<IncidentModel> GetincidentDetails(IncidentModel q)
         {
             List<IncidentModel> item = new List<IncidentModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=incident_pelmelix");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=incident_pelmelix"));
             try
             {
                 con.Open();
@@ -585,7 +586,7 @@ namespace OnlineModel
         {
             try
             {
-                MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=incident_pelmelix");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=incident_pelmelix"));
                 MySqlCommand cmdgetdate = new MySqlCommand("Insert_Incident_Details", con);
                 cmdgetdate.CommandType = CommandType.StoredProcedure;
                 cmdgetdate.Parameters.Add(new MySqlParameter("Date_of_Incident", q.Date_of_Incident));
@@ -642,7 +643,7 @@ namespace OnlineModel
 
             try
             {
-                MySqlConnection sqlcon = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+                MySqlConnection sqlcon = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
                 MySqlCommand cmd = new MySqlCommand("Update userdetails_complaint_valralin set Password=@NewPassword where username=@UserName and Incident='1'", sqlcon);
                 cmd.Parameters.AddWithValue("@NewPassword", lic.NewPassword);
                 cmd.Parameters.AddWithValue("@UserName", lic.UserName);
@@ -669,7 +670,7 @@ namespace OnlineModel
 
             try
             {
-                MySqlConnection sqlcon = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+                MySqlConnection sqlcon = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
                 MySqlCommand cmd = new MySqlCommand("Update userdetails_complaint_valralin set Blocked='1' where username=@UserName", sqlcon);
                 cmd.Parameters.AddWithValue("@UserName", lic.UserName);
                 cmd.CommandType = CommandType.Text;
@@ -694,7 +695,7 @@ namespace OnlineModel
 
             try
             {
-                MySqlConnection sqlcon = new MySqlConnection("server=10.10.1.72;user id=root;database=incident_pelmelix");
+                MySqlConnection sqlcon = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=incident_pelmelix"));
                 MySqlCommand cmd = new MySqlCommand("Update incident_details set Status='1',Form1_HOD_Submitted_By=@Form1_HOD_Submitted_By,Form1_HOD_Submitted_Time=(SELECT CURRENT_TIMESTAMP) where id=@id", sqlcon);
                 cmd.Parameters.AddWithValue("@Form1_HOD_Submitted_By", lic.Form1_HOD_Submitted_By);
                 cmd.Parameters.AddWithValue("@id", lic.id);
@@ -718,7 +719,7 @@ namespace OnlineModel
         public List<IncidentModel> Get_incident_Details_ID_Based(IncidentModel q)
         {
             List<IncidentModel> item = new List<IncidentModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=incident_pelmelix");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=incident_pelmelix"));
             try
             {
                 con.Open();
@@ -779,7 +780,7 @@ namespace OnlineModel
         public List<IncidentModel> Get_incident_details_assigned_department_ID_Based(IncidentModel q)
         {
             List<IncidentModel> item = new List<IncidentModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=incident_pelmelix");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=incident_pelmelix"));
             try
             {
                 con.Open();
@@ -828,7 +829,7 @@ namespace OnlineModel
         public List<IncidentModel> Get_Department_List(IncidentModel q)
         {
             List<IncidentModel> item = new List<IncidentModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
             try
             {
                 con.Open();
@@ -864,7 +865,7 @@ namespace OnlineModel
 
             try
             {
-                MySqlConnection sqlcon = new MySqlConnection("server=10.10.1.72;user id=root;database=incident_pelmelix");
+                MySqlConnection sqlcon = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=incident_pelmelix"));
                 MySqlCommand cmd = new MySqlCommand("Update incident_details set Status='2', Assigned_Department=@Department,Types_of_Incidents=@Types_of_Incidents,Category_of_the_Incidents=@Category_of_the_Incidents,Priority=@Priority,Remarks=@Remarks,MailID=@MailID,SubDept=@SubDept where id=@id", sqlcon);
                 cmd.Parameters.AddWithValue("@Department", lic.Department);
                 cmd.Parameters.AddWithValue("@Types_of_Incidents", lic.Types_of_Incidents);
@@ -921,7 +922,7 @@ namespace OnlineModel
 
             try
             {
-                MySqlConnection sqlcon = new MySqlConnection("server=10.10.1.72;user id=root;database=incident_pelmelix");
+                MySqlConnection sqlcon = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=incident_pelmelix"));
                 MySqlCommand cmdgetdate = new MySqlCommand("Insert_incident_details_Assigned_Department", sqlcon);
                 cmdgetdate.CommandType = CommandType.StoredProcedure;
                 cmdgetdate.Parameters.Add(new MySqlParameter("Incident_ID", lic.id));
@@ -1012,7 +1013,7 @@ namespace OnlineModel
 
             try
             {
-                MySqlConnection sqlcon = new MySqlConnection("server=10.10.1.72;user id=root;database=incident_pelmelix");
+                MySqlConnection sqlcon = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=incident_pelmelix"));
                 MySqlCommand cmd = new MySqlCommand("Update incident_details set Status='5', Comments=@Comments,Priority=@Priority,Final_Status=@Final_Status,Incident_Status=@Final_Status,Final_Category=@Final_Category,Form3_Submitted_By=@Form3_Submitted_By,Quality_FilePath=@FilePath where id=@id", sqlcon);
                 cmd.Parameters.AddWithValue("@Comments", lic.Comments);
                 cmd.Parameters.AddWithValue("@Priority", lic.Priority);
@@ -1042,7 +1043,7 @@ namespace OnlineModel
         public List<IncidentModel> Get_incident_details_Form3_ID_Based(IncidentModel q)
         {
             List<IncidentModel> item = new List<IncidentModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=incident_pelmelix");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=incident_pelmelix"));
             try
             {
                 con.Open();
@@ -1082,7 +1083,7 @@ namespace OnlineModel
 
             try
             {
-                MySqlConnection sqlcon = new MySqlConnection("server=10.10.1.72;user id=root;database=incident_pelmelix");
+                MySqlConnection sqlcon = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=incident_pelmelix"));
                 MySqlCommand cmd = new MySqlCommand("Update incident_details set Status='4', Comments=@Comments,Priority=@Priority,Final_Status=@Final_Status,Incident_Status=@Final_Status,Final_Category=@Final_Category,Form3_Submitted_By=@Form3_Submitted_By where id=@id", sqlcon);
                 cmd.Parameters.AddWithValue("@Comments", q.Comments);
                 cmd.Parameters.AddWithValue("@Priority", q.Priority);
@@ -1132,7 +1133,7 @@ namespace OnlineModel
 
             try
             {
-                MySqlConnection sqlcon = new MySqlConnection("server=10.10.1.72;user id=root;database=incident_pelmelix");
+                MySqlConnection sqlcon = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=incident_pelmelix"));
                 MySqlCommand cmd = new MySqlCommand("Update incident_details set Status='6', Final_Status='REJECTED',Remarks=@Remarks where id=@id", sqlcon);
                 cmd.Parameters.AddWithValue("@Remarks", lic.Remarks);
                 cmd.Parameters.AddWithValue("@id", lic.id);
@@ -1156,7 +1157,7 @@ namespace OnlineModel
         public List<IncidentModel> Get_incident_details_assigned_department_ID_Based_for_Form3(IncidentModel q)
         {
             List<IncidentModel> item = new List<IncidentModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=incident_pelmelix");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=incident_pelmelix"));
             try
             {
                 con.Open();
@@ -1207,7 +1208,7 @@ namespace OnlineModel
 
             try
             {
-                MySqlConnection sqlcon = new MySqlConnection("server=10.10.1.72;user id=root;database=incident_pelmelix");
+                MySqlConnection sqlcon = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=incident_pelmelix"));
                 MySqlCommand cmd = new MySqlCommand("Update incident_details_assigned_department set Action_Taken_Corrective_Action=@Action_Taken_Corrective_Action, Responsibility_Corrective_Action=@Responsibility_Corrective_Action,Target_Date_Corrective_Action=@Target_Date_Corrective_Action,Completion_Date_Corrective_Action=@Completion_Date_Corrective_Action,Action_Taken_Preventive_Action=@Action_Taken_Preventive_Action,Responsibility_Preventive_Action=@Responsibility_Preventive_Action,Target_Date_Preventive_Action=@Target_Date_Preventive_Action,Completion_Date_Preventive_Action=@Completion_Date_Preventive_Action where id=@id", sqlcon);
                 cmd.Parameters.AddWithValue("@Action_Taken_Corrective_Action", lic.Action_Taken_Corrective_Action);
                 cmd.Parameters.AddWithValue("@Responsibility_Corrective_Action", lic.Responsibility_Corrective_Action);
@@ -1238,7 +1239,7 @@ namespace OnlineModel
         public List<IncidentModel> Get_Floor_Details(IncidentModel q)
         {
             List<IncidentModel> item = new List<IncidentModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=incident_pelmelix");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=incident_pelmelix"));
             try
             {
                 con.Open();
@@ -1270,7 +1271,7 @@ namespace OnlineModel
         public List<IncidentModel> Get_Location_Details(IncidentModel q)
         {
             List<IncidentModel> item = new List<IncidentModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=incident_pelmelix");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=incident_pelmelix"));
             try
             {
                 con.Open();
@@ -1304,7 +1305,7 @@ namespace OnlineModel
         public List<IncidentModel> Get_Location_Details_for_Nursing(IncidentModel q)
         {
             List<IncidentModel> item = new List<IncidentModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=incident_pelmelix");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=incident_pelmelix"));
             try
             {
                 con.Open();
@@ -1336,7 +1337,7 @@ namespace OnlineModel
         public List<IncidentModel> Get_Nursing_Details_for_Ward_Display(IncidentModel q)
         {
             List<IncidentModel> item = new List<IncidentModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=incident_pelmelix");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=incident_pelmelix"));
             try
             {
                 con.Open();
@@ -1374,7 +1375,7 @@ namespace OnlineModel
         public List<IncidentModel> Get_Mail_List_for_Incident(IncidentModel q)
         {
             List<IncidentModel> item = new List<IncidentModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=incident_pelmelix");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=incident_pelmelix"));
             try
             {
                 con.Open();
@@ -1415,7 +1416,7 @@ namespace OnlineModel
         {
             try
             {
-                MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=incident_pelmelix");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=incident_pelmelix"));
 
                 string Mailto = q.To_Mail_ID;
                 string mailFrom = "donotreply@hospital.example";
@@ -1446,7 +1447,7 @@ namespace OnlineModel
         {
             try
             {
-                MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=incident_pelmelix");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=incident_pelmelix"));
 
                 MySqlCommand cmd = new MySqlCommand("Select count(*) from incident_details where Status=0 and Date(Form1_Submitted_Time) between @FromDate and @ToDate", con);
                 cmd.Parameters.AddWithValue("@FromDate", q.FromDate);
@@ -1492,7 +1493,7 @@ namespace OnlineModel
         {
             try
             {
-                MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=incident_pelmelix");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=incident_pelmelix"));
 
                 MySqlCommand cmd = new MySqlCommand("SELECT count(*) FROM incident_pelmelix.incident_details where Category_of_the_Incidents like '%Category A%' and Date(Form1_Submitted_Time) between @FromDate and @ToDate", con);
                 cmd.Parameters.AddWithValue("@FromDate", q.FromDate);
@@ -1578,7 +1579,7 @@ namespace OnlineModel
         {
             try
             {
-                MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=incident_pelmelix");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=incident_pelmelix"));
 
                 MySqlCommand cmd = new MySqlCommand("SELECT Count(*) FROM incident_pelmelix.incident_details where Types_of_Incidents='Zero Harm' and Date(Form1_Submitted_Time) between @FromDate and @ToDate", con);
                 cmd.Parameters.AddWithValue("@FromDate", q.FromDate);
@@ -1642,7 +1643,7 @@ namespace OnlineModel
             List<IncidentModel> itemList = new List<IncidentModel>();
             try
             {
-                MySqlConnection myConnection = new MySqlConnection("server=10.10.1.72;user id=root;database=incident_pelmelix");
+                MySqlConnection myConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=incident_pelmelix"));
 
                 DataTable userRowSet = new DataTable();
                 MySqlCommand cmd = new MySqlCommand("SELECT empno,empname,department,Designation,Blocked,Incident,Feedback FROM helpdesk_it.userdetails_complaint_valralin ", myConnection);
@@ -1681,7 +1682,7 @@ namespace OnlineModel
         public List<SofaModel> Get_Sub_Dept_Info()
         {
             List<SofaModel> item = new List<SofaModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=incident_pelmelix");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=incident_pelmelix"));
             try
             {
                 con.Open();
@@ -1717,7 +1718,7 @@ namespace OnlineModel
 
             try
             {
-                MySqlConnection sqlcon = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+                MySqlConnection sqlcon = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
                 MySqlCommand cmd = new MySqlCommand("Update userdetails_complaint_valralin set Incident='1' where empno=@EmpNo", sqlcon);
                 cmd.Parameters.AddWithValue("@EmpNo", q.EmpNo);
                 cmd.CommandType = CommandType.Text;
@@ -1742,7 +1743,7 @@ namespace OnlineModel
 
             try
             {
-                MySqlConnection sqlcon = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+                MySqlConnection sqlcon = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
                 MySqlCommand cmd = new MySqlCommand("Update userdetails_complaint_valralin set Incident='0' where empno=@EmpNo", sqlcon);
                 cmd.Parameters.AddWithValue("@EmpNo", q.EmpNo);
                 cmd.CommandType = CommandType.Text;
@@ -1767,7 +1768,7 @@ namespace OnlineModel
 
             try
             {
-                MySqlConnection sqlcon = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+                MySqlConnection sqlcon = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
                 MySqlCommand cmd = new MySqlCommand("Update userdetails_complaint_valralin set Feedback='1' where empno=@EmpNo", sqlcon);
                 cmd.Parameters.AddWithValue("@EmpNo", q.EmpNo);
                 cmd.CommandType = CommandType.Text;
@@ -1792,7 +1793,7 @@ namespace OnlineModel
 
             try
             {
-                MySqlConnection sqlcon = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+                MySqlConnection sqlcon = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
                 MySqlCommand cmd = new MySqlCommand("Update userdetails_complaint_valralin set Feedback='0' where empno=@EmpNo", sqlcon);
                 cmd.Parameters.AddWithValue("@EmpNo", q.EmpNo);
                 cmd.CommandType = CommandType.Text;
@@ -1817,7 +1818,7 @@ namespace OnlineModel
 
             try
             {
-                MySqlConnection sqlcon = new MySqlConnection("server=10.10.1.72;user id=root;database=helpdesk_it");
+                MySqlConnection sqlcon = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
                 MySqlCommand cmdgetdate = new MySqlCommand("SELECT Count(*) FROM helpdesk_it.userdetails_complaint_valralin where empno=@EmpNo ", sqlcon);
                 cmdgetdate.Parameters.AddWithValue("@EmpNo", q.EmpNo);
                 cmdgetdate.CommandType = CommandType.Text;
@@ -1858,7 +1859,7 @@ namespace OnlineModel
         public List<SofaModel> Get_Department_List_for_User_Creation()
         {
             List<SofaModel> item = new List<SofaModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=incident_pelmelix");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=incident_pelmelix"));
             try
             {
                 con.Open();
@@ -1891,7 +1892,7 @@ namespace OnlineModel
         public List<IncidentModel> Get_Department_List_for_Tagging(IncidentModel q)
         {
             List<IncidentModel> item = new List<IncidentModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=incident_pelmelix");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=incident_pelmelix"));
             try
             {
                 con.Open();
@@ -1925,7 +1926,7 @@ namespace OnlineModel
         public List<IncidentModel> Fetch_User_Department_for_Closing_Incident(IncidentModel q)
         {
             List<IncidentModel> item = new List<IncidentModel>();
-            MySqlConnection myConnection = new MySqlConnection("server=10.10.1.72;user id=root;database=incident_pelmelix");
+            MySqlConnection myConnection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=incident_pelmelix"));
 
             try
             {
@@ -1962,7 +1963,7 @@ namespace OnlineModel
         public List<IncidentModel> Get_RCA_Data(IncidentModel q)
         {
             List<IncidentModel> item = new List<IncidentModel>();
-            MySqlConnection con = new MySqlConnection("server=10.10.1.72;user id=root;database=incident_pelmelix");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=incident_pelmelix"));
             try
             {
                 con.Open();

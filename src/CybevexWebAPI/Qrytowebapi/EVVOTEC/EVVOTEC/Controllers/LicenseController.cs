@@ -18,7 +18,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Particular_Doctor_Info_for_Free_Slot(QMSModel q)
         {
             List<QMSModel> Roomfacility = new List<QMSModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(@"server=10.10.1.16;user id=root;database=hisdb");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection(@"server=10.10.1.16;user id=root;database=hisdb"));
 
             try
             {
@@ -69,8 +69,8 @@ namespace EVVOTEC.Controllers
             QMSModel q = new QMSModel();
             try
             {
-                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(@"server=10.10.1.16;user id=root;database=qms");
-                MySql.Data.MySqlClient.MySqlConnection conn1 = new MySql.Data.MySqlClient.MySqlConnection(@"server=10.10.1.72;user id=root;database=qms");
+                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection(@"server=10.10.1.16;user id=root;database=qms"));
+                MySql.Data.MySqlClient.MySqlConnection conn1 = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection(@"server=10.10.1.72;user id=root;database=qms"));
                 MySql.Data.MySqlClient.MySqlCommand cmd;
 
                 MySql.Data.MySqlClient.MySqlCommand cmd1;
@@ -159,7 +159,7 @@ namespace EVVOTEC.Controllers
             try
             {
 
-                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(@"server=10.10.1.16;user id=root;database=qms");
+                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection(@"server=10.10.1.16;user id=root;database=qms"));
 
                 MySql.Data.MySqlClient.MySqlCommand cmd = new MySql.Data.MySqlClient.MySqlCommand("SELECT * from his_revenue_daily_revenue_op_report where DOCTOR=@Doctor and Department=@Department and CURRENTDATE=(Select curdate()) and `ENCOUNTER NO` in (SELECT `ENCOUNTER NO` FROM qms.phc_patient_visit_for_opd_followup where `VISIT TYPE BY DEPARTMENT`!='SERVICES' and DATE_FORMAT(STR_TO_DATE(`DATE - TIME`,'%d-%M-%Y'),'%Y-%m-%d')=(SELECT DATE_SUB(CURDATE(), INTERVAL 0 DAY))) order by `BILL TIME`,TokenNo, Time", conn);
                 cmd.Parameters.AddWithValue("@Doctor", q.DoctorName);
@@ -247,7 +247,7 @@ namespace EVVOTEC.Controllers
         public List<LicenseModel> Get_CI_Contact_Numbers()
         {
             List<LicenseModel> lic = new List<LicenseModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(@"server=10.10.1.16;user id=root;database=helpdesk");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection(@"server=10.10.1.16;user id=root;database=helpdesk"));
             try
             {
                 conn.Open();
@@ -295,7 +295,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Patient_List_for_Varam_SMS(QMSModel q)
         {
             List<QMSModel> lic = new List<QMSModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(@"server=10.10.1.16;user id=root;database=qms");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection(@"server=10.10.1.16;user id=root;database=qms"));
             try
             {
                 conn.Open();
@@ -339,7 +339,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(@"server=10.10.1.16;user id=root;database=qms");
+                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection(@"server=10.10.1.16;user id=root;database=qms"));
 
                 MySql.Data.MySqlClient.MySqlCommand cmd = new MySql.Data.MySqlClient.MySqlCommand("Update his_appointment_list_for_varam_sms set Status='1',SMS_SENT_TIME=(SELECT CURRENT_TIMESTAMP) where id=@id", conn);
                 cmd.Parameters.AddWithValue("@id", lic.id);
@@ -362,7 +362,7 @@ namespace EVVOTEC.Controllers
         public List<LicenseModel> GetExtNos_PELMELIX()
         {
             List<LicenseModel> lic = new List<LicenseModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(@"server=10.10.1.16;user id=root;database=helpdesk");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection(@"server=10.10.1.16;user id=root;database=helpdesk"));
             try
             {
                 conn.Open();
@@ -410,7 +410,7 @@ namespace EVVOTEC.Controllers
             try
             {
 
-                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(@"server=10.10.1.16;user id=root;database=qms");
+                MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection(@"server=10.10.1.16;user id=root;database=qms"));
 
                 MySql.Data.MySqlClient.MySqlCommand cmd = new MySql.Data.MySqlClient.MySqlCommand("SELECT * from his_revenue_daily_revenue_op_report where (DATE_FORMAT(STR_TO_DATE(`BILL DATE`,'%d-%M-%Y'),'%Y-%m-%d') between @FromDate and @ToDate)", conn);
                 cmd.Parameters.AddWithValue("@FromDate", q.FromDate);
@@ -500,7 +500,7 @@ namespace EVVOTEC.Controllers
         public List<LicenseModel> GetCUGNos_PELMELIX()
         {
             List<LicenseModel> lic = new List<LicenseModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(@"server=10.10.1.16;user id=root;database=helpdesk");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection(@"server=10.10.1.16;user id=root;database=helpdesk"));
             try
             {
                 conn.Open();
@@ -547,7 +547,7 @@ namespace EVVOTEC.Controllers
         public List<QMSOncoModel> Get_QMS_Data_for_Oncology()
         {
             List<QMSOncoModel> qms = new List<QMSOncoModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(@"server=10.10.1.16;user id=root;database=qms");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection(@"server=10.10.1.16;user id=root;database=qms"));
             try
             {
                 conn.Open();
@@ -594,7 +594,7 @@ namespace EVVOTEC.Controllers
         public IncidentModel LoginCheck_for_Knowledge(IncidentModel job)
         {
             MySql.Data.MySqlClient.MySqlDataReader sqlReader;
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(@"server=10.10.1.72;user id=root;database=helpdesk_it");
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection(@"server=10.10.1.72;user id=root;database=helpdesk_it"));
             MySql.Data.MySqlClient.MySqlCommand cmd = new MySql.Data.MySqlClient.MySqlCommand();
 
             cmd = new MySql.Data.MySqlClient.MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and (Knowledge='1') and Blocked='0'", conn);

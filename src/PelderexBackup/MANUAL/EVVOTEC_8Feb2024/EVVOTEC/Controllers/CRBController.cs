@@ -19,7 +19,7 @@ namespace EVVOTEC.Controllers
         [ActionName("CurrentMonth")]
         public VitalModel Get_Emergency_Codes_Count_Details(VitalModel q)
         {
-            MySqlConnection conn = new MySqlConnection("server=10.10.1.72;user id=root;database=crb_checklist");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=crb_checklist"));
 
             try
             {
