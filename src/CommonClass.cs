@@ -34,6 +34,7 @@ namespace OnlineModel
             }
             DbConnectionStringBuilder mapped = new DbConnectionStringBuilder();
             mapped.ConnectionString = setting.ConnectionString;
+            literal.Remove("password");
             foreach (string key in mapped.Keys)
             {
                 literal[key] = mapped[key];

@@ -389,7 +389,7 @@ namespace EVVOTEC.Controllers
         public FoodModel LoginCheck_Diet(FoodModel job)
         {
             MySqlDataReader reader;
-            MySqlConnection con = new MySqlConnection("server=localhost;user id=root;database=diet");
+            MySqlConnection con = new MySqlConnection("server=localhost;user id=root;database=helpdesk_it");
             MySqlCommand comd = new MySqlCommand();
             comd = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and Blocked='0' and (Diet_Module='1' or Diet_Module='2' or Diet_Module='3')", con);
             comd.Parameters.AddWithValue("@UserName", job.UserName ?? "");

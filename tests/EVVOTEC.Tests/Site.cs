@@ -5,6 +5,10 @@ using System.Text;
 using MySql.Data.MySqlClient;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Xunit;
+
+// the tests share one database: some jobs empty and refill whole tables, so they run one at a time
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace EVVOTEC.Tests
 {

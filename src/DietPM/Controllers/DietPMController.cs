@@ -93,10 +93,11 @@ namespace EVVOTEC.Controllers
                 }
                 if (q.Food_Session == "Evening")
                 {
-                    com1 = new MySqlCommand("Update diet.food_order_details Set Evening_Billing='2',Billed_By=@Billed_By,Billed_time=(Select Current_Timestamp()) where Food_Date=@Food_Date and UHID=@UHID", con);
+                    com1 = new MySqlCommand("Update diet.food_order_details Set Evening_Billing='2',Billed_By=@Billed_By,Billed_time=(Select Current_Timestamp()) where Food_Date=@Food_Date and UHID=@UHID and Patient_Type=@Patient_Type", con);
                     com1.Parameters.AddWithValue("@Billed_By", q.Billed_By);
                     com1.Parameters.AddWithValue("@Food_Date", q.Food_Date);
                     com1.Parameters.AddWithValue("@UHID", q.UHID);
+                    com1.Parameters.AddWithValue("@Patient_Type", q.Patient_Type);
                     com1.CommandType = CommandType.Text;
                     con.Open();
                     ret1 = com1.ExecuteNonQuery();
@@ -117,10 +118,11 @@ namespace EVVOTEC.Controllers
                 }
                 if (q.Food_Session == "Dinner")
                 {
-                    com1 = new MySqlCommand("Update diet.food_order_details Set Dinner_Billing='2',Billed_By=@Billed_By,Billed_time=(Select Current_Timestamp()) where Food_Date=@Food_Date and UHID=@UHID", con);
+                    com1 = new MySqlCommand("Update diet.food_order_details Set Dinner_Billing='2',Billed_By=@Billed_By,Billed_time=(Select Current_Timestamp()) where Food_Date=@Food_Date and UHID=@UHID and Patient_Type=@Patient_Type", con);
                     com1.Parameters.AddWithValue("@Billed_By", q.Billed_By);
                     com1.Parameters.AddWithValue("@Food_Date", q.Food_Date);
                     com1.Parameters.AddWithValue("@UHID", q.UHID);
+                    com1.Parameters.AddWithValue("@Patient_Type", q.Patient_Type);
                     com1.CommandType = CommandType.Text;
                     con.Open();
                     ret1 = com1.ExecuteNonQuery();

@@ -92,10 +92,11 @@ namespace EVVOTEC.Controllers
              }
              if (q.Food_Session == "Evening")
              {
-                 command1 = new MySqlCommand("Update diet.food_order_details Set Evening_Billing='2',Billed_By=@Billed_By,Billed_time=(Select Current_Timestamp()) where Food_Date=@Food_Date and UHID=@UHID", connection1);
+                 command1 = new MySqlCommand("Update diet.food_order_details Set Evening_Billing='2',Billed_By=@Billed_By,Billed_time=(Select Current_Timestamp()) where Food_Date=@Food_Date and UHID=@UHID and Patient_Type=@Patient_Type", connection1);
                  command1.Parameters.AddWithValue("@Billed_By", AsSqlText(q.Billed_By));
                  command1.Parameters.AddWithValue("@Food_Date", AsSqlText(q.Food_Date));
                  command1.Parameters.AddWithValue("@UHID", AsSqlText(q.UHID));
+                 command1.Parameters.AddWithValue("@Patient_Type", AsSqlText(q.Patient_Type));
                  command1.CommandType = CommandType.Text;
                  connection1.Open();
                  insertQueryExecuted2 = command1.ExecuteNonQuery();
@@ -115,10 +116,11 @@ namespace EVVOTEC.Controllers
              }
              if (q.Food_Session == "Dinner")
              {
-                 command1 = new MySqlCommand("Update diet.food_order_details Set Dinner_Billing='2',Billed_By=@Billed_By,Billed_time=(Select Current_Timestamp()) where Food_Date=@Food_Date and UHID=@UHID", connection1);
+                 command1 = new MySqlCommand("Update diet.food_order_details Set Dinner_Billing='2',Billed_By=@Billed_By,Billed_time=(Select Current_Timestamp()) where Food_Date=@Food_Date and UHID=@UHID and Patient_Type=@Patient_Type", connection1);
                  command1.Parameters.AddWithValue("@Billed_By", AsSqlText(q.Billed_By));
                  command1.Parameters.AddWithValue("@Food_Date", AsSqlText(q.Food_Date));
                  command1.Parameters.AddWithValue("@UHID", AsSqlText(q.UHID));
+                 command1.Parameters.AddWithValue("@Patient_Type", AsSqlText(q.Patient_Type));
                  command1.CommandType = CommandType.Text;
                  connection1.Open();
                  insertQueryExecuted2 = command1.ExecuteNonQuery();

@@ -112,7 +112,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 DataTable dt = new DataTable();
-                MySqlCommand cmd1 = new MySqlCommand("SELECT *,(SELECT COALESCE(Sum(`Total_Amount`), 0) FROM diet.billing_details b where Pay_Type='Credit' and a.Employee_No=b.Employee_Number) as `Total_Amount` FROM diet.credit_employee_details a  where a.Employee_No=@EmpNo ", con);
+                MySqlCommand cmd1 = new MySqlCommand("SELECT *,(SELECT COALESCE(Sum(`Total_Amount`), 0) FROM diet.billing_details b where Pay_Type='Credit' and a.Employee_No=b.Employee_Number and b.Is_Credit_Payment_Paid='0') as `Total_Amount` FROM diet.credit_employee_details a  where a.Employee_No=@EmpNo ", con);
                 cmd1.Parameters.AddWithValue("@EmpNo", q.EmpNo);
                 con.Open();
                 MySqlDataAdapter sda1 = new MySqlDataAdapter(cmd1);
@@ -293,7 +293,7 @@ namespace EVVOTEC.Controllers
                     FoodModel FF = new FoodModel();
 
                     FF.Food_Price = dt.Rows[i]["Price"].ToString();
-                    FF.Food_Price_Dummy =Convert.ToInt32(FF.Food_Price) - (Convert.ToInt32(FF.Food_Price)) * 0.05;
+                    FF.Food_Price_Dummy =Convert.ToDouble(FF.Food_Price) - (Convert.ToDouble(FF.Food_Price)) * 0.05;
                     FoodList.Add(FF);
                 }
                 con.Close();
@@ -347,7 +347,6 @@ namespace EVVOTEC.Controllers
                     FF.Received_Amount = dt.Rows[i]["Received_Amount"].ToString();
                     FF.Balance_Amount = dt.Rows[i]["Balance_Amount"].ToString();
                     FF.Bill_No = dt.Rows[i]["Bill_No"].ToString();
-                    FF.Bill_Date = dt.Rows[i]["Bill_Date"].ToString();
                     FF.Billed_By = dt.Rows[i]["Billed_By"].ToString();
                     FF.Location = dt.Rows[i]["Location"].ToString();
 

@@ -100,7 +100,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 DataTable Dt = new DataTable();
-                var cmd = new MySqlCommand("SELECT *,(SELECT COALESCE(Sum(`Total_Amount`), 0) FROM diet.billing_details b where Pay_Type='Credit' and a.Employee_No=b.Employee_Number) as `Total_Amount` FROM diet.credit_employee_details a  where a.Employee_No=@EmpNo ", connection);
+                var cmd = new MySqlCommand("SELECT *,(SELECT COALESCE(Sum(`Total_Amount`), 0) FROM diet.billing_details b where Pay_Type='Credit' and a.Employee_No=b.Employee_Number and b.Is_Credit_Payment_Paid='0') as `Total_Amount` FROM diet.credit_employee_details a  where a.Employee_No=@EmpNo ", connection);
                 cmd.Parameters.AddWithValue("@EmpNo", Convert.ToString(q.EmpNo) ?? "");
                 connection.Open();
                 MySqlDataAdapter sda = new MySqlDataAdapter(cmd);
@@ -260,7 +260,7 @@ namespace EVVOTEC.Controllers
                 {
                     FoodModel item = new FoodModel();
                     item.Food_Price = Dt.Rows[i]["Price"].ToString();
-                    item.Food_Price_Dummy = Convert.ToInt32(item.Food_Price) - Convert.ToInt32( item.Food_Price)*0.05;
+                    item.Food_Price_Dummy = Convert.ToDouble(item.Food_Price) - Convert.ToDouble( item.Food_Price)*0.05;
 
                     obj.Add(item);
                 }
@@ -307,7 +307,6 @@ namespace EVVOTEC.Controllers
                     item.Received_Amount = Dt.Rows[i]["Received_Amount"].ToString();
                     item.Balance_Amount = Dt.Rows[i]["Balance_Amount"].ToString();
                     item.Bill_No = Dt.Rows[i]["Bill_No"].ToString();
-                    item.Bill_Date = Dt.Rows[i]["Bill_Date"].ToString();
                     item.Billed_By = Dt.Rows[i]["Billed_By"].ToString();
                     item.Location = Dt.Rows[i]["Location"].ToString();
                     obj.Add(item);

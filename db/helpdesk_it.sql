@@ -1,0 +1,12 @@
+-- helpdesk_it: the help desk's database (only what the code reads or writes)
+CREATE DATABASE IF NOT EXISTS helpdesk_it;
+USE helpdesk_it;
+
+CREATE TABLE IF NOT EXISTS userdetails_complaint (
+  Username VARCHAR(100),
+  Password VARCHAR(100),
+  empname VARCHAR(200),
+  Department VARCHAR(100),
+  Blocked VARCHAR(5),
+  Diet_Module VARCHAR(5)
+);

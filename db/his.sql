@@ -1,0 +1,12 @@
+-- his: stand-in for the hospital information system's database (only what the code reads or writes)
+CREATE DATABASE IF NOT EXISTS his;
+USE his;
+
+CREATE TABLE IF NOT EXISTS `inpatient expenses` (
+  UHID VARCHAR(50),
+  patientname VARCHAR(200),
+  age VARCHAR(20),
+  ward VARCHAR(100),
+  room VARCHAR(50),
+  locname VARCHAR(50)
+);
