@@ -8,8 +8,6 @@ namespace EVVOTEC.Tests
     // api/Diet/... attender-food billing, canteen credit, KOT/NC-KOT billing and reports; seeds rows prefixed "TDC".
     public class DietBillingTests
     {
-        static string Today() => (string)Site.Query("select date_format(curdate(),'%Y-%m-%d')").Rows[0][0];
-
         static JToken[] Mine(JToken list, string field, string prefix = "TDC") => list.Where(r => ((string)r[field] ?? "").StartsWith(prefix)).ToArray();
 
         static void SeedOrder(string uhid, string type, string date, string session, string food, int qty, string price, string status = "0")
@@ -63,7 +61,7 @@ namespace EVVOTEC.Tests
         [Fact]
         public void Bill_attender_food_assign_steward_and_print()
         {
-            string today = Today();
+            string today = Site.Today;
             Site.Sql("delete from diet.attender_food_order_details where UHID like 'TDC-B%'; delete from diet.food_order_details where UHID like 'TDC-B%'; delete from diet.steward_details where EmployeeNo like 'TDC%';" +
                      "insert into diet.steward_details(Name,EmployeeNo) values ('Tdc Steward A','TDC-S1'),('Tdc Steward B','TDC-S2');" +
                      "insert into diet.food_order_details(UHID,Patient_Type,Food_Date,Status) values ('TDC-B1','Attendar Food',@p0,'0'),('TDC-B1','Patient Food',@p0,'0'),('TDC-B2','Attendar Food',@p0,'0')", today);
@@ -190,7 +188,7 @@ namespace EVVOTEC.Tests
         [Fact]
         public void Todays_orders_for_barcode_labels()
         {
-            string today = Today();
+            string today = Site.Today;
             Site.Sql("delete from diet.attender_food_order_details where UHID like 'TDC-L%'");
             SeedOrder("TDC-L1", "Attendar Food", today, "Lunch", "TDC Meals", 1, "60");
             SeedOrder("TDC-L2", "Attendar Food", today, "Lunch", "TDC Curd", 1, "15");

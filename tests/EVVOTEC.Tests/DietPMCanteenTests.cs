@@ -12,7 +12,6 @@ namespace EVVOTEC.Tests
         const string Clean = "delete from diet.billing_entry_details where Billed_By like 'TPE%' or Bill_No in (select Bill_No from diet.billing_details where Billed_By like 'TPE%');" +
                              "delete from diet.billing_details where Billed_By like 'TPE%';";
 
-        static decimal Dec(JToken t) { return decimal.Parse((string)t, CultureInfo.InvariantCulture); }
 
         // Seeds one bill header (Billed_By 'TPE-...') and returns its Bill_No.
         static string Bill(string columns, params object[] values)
@@ -36,13 +35,13 @@ namespace EVVOTEC.Tests
             string d = Bill(cols, "TPE-C", "Credit", "TPE-E2", 70, 1, "0", "Canteen", DateTime.Now);
 
             var all = Site.Post("api/DietPM/Get_Credit_Billing_Details", new { }).Where(e => ((string)e["Employee_Number"]).StartsWith("TPE")).ToList();
-            Assert.Equal(150m, Dec(all.Single(e => (string)e["Employee_Number"] == "TPE-E1")["Total_Amount"]));
-            Assert.Equal(70m, Dec(all.Single(e => (string)e["Employee_Number"] == "TPE-E2")["Total_Amount"]));
+            Assert.Equal(150m, Site.Dec(all.Single(e => (string)e["Employee_Number"] == "TPE-E1")["Total_Amount"]));
+            Assert.Equal(70m, Site.Dec(all.Single(e => (string)e["Employee_Number"] == "TPE-E2")["Total_Amount"]));
 
             var unpaid = Site.Post("api/DietPM/Get_Particular_Credit_Billing_Details", new { EmpNo = "TPE-E1" });
             Assert.Equal(new[] { a, b }, unpaid.Select(x => (string)x["Bill_No"]).OrderBy(x => x));
             // amount due counts unpaid credit bills only
-            Assert.Equal(150m, Dec(Site.Post("api/DietPM/Get_Credit_Billing_Details_for_Payment", new { EmpNo = "TPE-E1" })[0]["Total_Amount"]));
+            Assert.Equal(150m, Site.Dec(Site.Post("api/DietPM/Get_Credit_Billing_Details_for_Payment", new { EmpNo = "TPE-E1" })[0]["Total_Amount"]));
 
             // only the ticked bill is settled
             var saved = Site.Post("api/DietPM/Save_Credit_Billing_Details", new[] {
@@ -52,7 +51,7 @@ namespace EVVOTEC.Tests
             var rows = Site.Query("select Bill_No,Is_Credit_Payment_Paid,Credi_Bill_Payment_Mode,Credit_Bill_Trasaction_ID,Credit_Bill_Billing_User from diet.billing_details where Bill_No in (@p0,@p1) order by Bill_No", a, b);
             Assert.Equal(new object[] { "1", "UPI", "TX-1", "TPE-Cashier" }, rows.Rows[0].ItemArray.Skip(1));
             Assert.Equal("0", rows.Rows[1]["Is_Credit_Payment_Paid"]);
-            Assert.Equal(50m, Dec(Site.Post("api/DietPM/Get_Credit_Billing_Details_for_Payment", new { EmpNo = "TPE-E1" })[0]["Total_Amount"]));
+            Assert.Equal(50m, Site.Dec(Site.Post("api/DietPM/Get_Credit_Billing_Details_for_Payment", new { EmpNo = "TPE-E1" })[0]["Total_Amount"]));
 
             var paid = Site.Post("api/DietPM/Insert_Credit_Payment_Details", new { Employee_Number = "TPE-E2", Employee_Name = "Ravi", Department = "Lab", Total_Amount = "70", Paid_Amount = "70", Billing_User = "TPE-Cashier", Payment_Mode = "Cash", TransactionID = "TX-2" });
             Assert.Equal(1, (int)paid["ReturnStatus"]);
@@ -71,7 +70,7 @@ namespace EVVOTEC.Tests
 
             // a decimal price gives its price less 5%
             var price = Site.Post("api/DietPM/Get_Price_Details_for_Canteen", new { Food_Name = "Tea", Location = "TPE-Cafe" }).Single();
-            Assert.Equal(12.5m, Dec(price["Food_Price"]));
+            Assert.Equal(12.5m, Site.Dec(price["Food_Price"]));
             Assert.Equal(11.875, (double)price["Food_Price_Dummy"], 3);
             Assert.Empty(Site.Post("api/DietPM/Get_Price_Details_for_Canteen", new { Food_Name = "Juice", Location = "TPE-Cafe" }));
         }
@@ -157,7 +156,7 @@ namespace EVVOTEC.Tests
             Assert.Equal(new[] { "TPE-W2", "Attender", "TPE-Nurse", "07-12-2026 10:00" }, new[] { "Ward", "Food_Order_for", "Billed_By", "Bill_Date" }.Select(f => (string)one[f]));
             var view = Site.Post("api/DietPM/Get_Billing_Details_Particular", new { Bill_No = b1 }).Single();
             Assert.Equal("101/TPE-W1", (string)view["Ward"]);
-            Assert.Equal(150m, Dec(Site.Post("api/DietPM/Get_Billing_Details_Particular_New", new { Bill_No = b1 }).Single()["Total_Amount"]));
+            Assert.Equal(150m, Site.Dec(Site.Post("api/DietPM/Get_Billing_Details_Particular_New", new { Bill_No = b1 }).Single()["Total_Amount"]));
             Assert.Empty(Site.Post("api/DietPM/Get_Billing_Details_Particular_New", new { Bill_No = gone }));
 
             var settled = Site.Post("api/DietPM/Save_KOT_Billing_Details", new { Bill_No = b1, Payment_Mode = "Card", Received_Amount = "150", Balance_Amount = "0", Employee_Name = "TPE-Cashier", EmpNo = "TPE-9" });
@@ -188,8 +187,8 @@ namespace EVVOTEC.Tests
 
             // cafe = KOT sales; total = canteen + cafe; cancelled and non-charge bills left out
             var audit = Site.Post("api/DietPM/Get_Night_Audit_Report_Details", new { FromDate = "2031-03-14" }).Single();
-            Assert.Equal(200m, Dec(audit["BreakFast"]));
-            Assert.Equal(300m, Dec(audit["Total_Amount"]));
+            Assert.Equal(200m, Site.Dec(audit["BreakFast"]));
+            Assert.Equal(300m, Site.Dec(audit["Total_Amount"]));
         }
 
         [Fact]

@@ -9,7 +9,6 @@ namespace EVVOTEC.Tests
     // DietPM order, billing, print and kitchen routes (three DietPMController parts); seeds use the prefix TPF.
     public class DietPMOrderTests
     {
-        static readonly string Today = DateTime.Today.ToString("yyyy-MM-dd");
 
         // Deletes the rows of one UHID prefix from both order tables.
         static void Clear(string uhid)
@@ -23,7 +22,7 @@ namespace EVVOTEC.Tests
         {
             Site.Sql("insert into diet.attender_food_order_details (Bill_No,UHID,Name,Ward_Details,Room,Diet_Order,Patient_Type,IsJainFood,Food_Date,Session,Order_Details,Qty,Price,Status,Ordered_By,Ordered_Time,Food_Setup,Salt_Level)" +
                      " values (0,@p0,'Pat','TPF WARD','TPF-R1','Normal Diet',@p1,'No',@p6,@p2,@p3,@p4,@p5,@p7,'orderer',NOW(),'Casserole','Normal')",
-                     uhid, type, session, item, qty, price, date ?? Today, status);
+                     uhid, type, session, item, qty, price, date ?? Site.Today, status);
             return Convert.ToInt32(Site.Query("select max(id) from diet.attender_food_order_details where UHID=@p0", uhid).Rows[0][0]);
         }
 
@@ -95,13 +94,13 @@ namespace EVVOTEC.Tests
             Assert.Equal("19/05/2037", (string)byDate["Food_Date"]);
             Assert.Equal("nurse", (string)byDate["Order_Taken_By"]);
 
-            var lines = Site.Post("api/DietPM/Get_Food_Order_Details_by_Individual_Without_Session", new { Food_Date = Today, UHID = "TPF-V1", Patient_Type = "Attendar Food" });
+            var lines = Site.Post("api/DietPM/Get_Food_Order_Details_by_Individual_Without_Session", new { Food_Date = Site.Today, UHID = "TPF-V1", Patient_Type = "Attendar Food" });
             Assert.Equal(new[] { "TPF Cake", "TPF Soup", "TPF Tea" }, lines.Select(l => (string)l["Order_Details"]).OrderBy(n => n));
             Assert.Equal(3, Site.Post("api/DietPM/Get_Food_Order_Details_for_Individual", new { UHID = "TPF-V1", Patient_Type = "Attendar Food" }).Count());
 
-            var sessions = Site.Post("api/DietPM/Get_Food_Order_Details_Session_Based", new { Food_Date = Today }).Where(o => (string)o["UHID"] == "TPF-V1");
+            var sessions = Site.Post("api/DietPM/Get_Food_Order_Details_Session_Based", new { Food_Date = Site.Today }).Where(o => (string)o["UHID"] == "TPF-V1");
             Assert.Equal(new[] { "Dinner", "Lunch" }, sessions.Select(s => (string)s["Food_Session"]).OrderBy(s => s));
-            var lunch = Site.Post("api/DietPM/Get_Food_Order_Details_Session_Based", new { Food_Date = Today, Food_Session = "Lunch" }).Where(o => (string)o["UHID"] == "TPF-V1");
+            var lunch = Site.Post("api/DietPM/Get_Food_Order_Details_Session_Based", new { Food_Date = Site.Today, Food_Session = "Lunch" }).Where(o => (string)o["UHID"] == "TPF-V1");
             Assert.Equal("0", (string)lunch.Single()["Billing_Status"]);
         }
 
@@ -116,7 +115,7 @@ namespace EVVOTEC.Tests
             var edited = Site.Post("api/DietPM/Update_Food_Order_Details", new
             {
                 ID = tea.ToString(), Patient_Type = "Attendar Food", Food_Name = "TPF Coffee", Qty = "3", Modified_By = "sup", Modified_Remarks = "swap",
-                UHID = "TPF-E1", Name = "Pat", Ward_Details = "TPF WARD", Diet_Details = "Normal Diet", Food_Date = Today, Food_Session = "Evening",
+                UHID = "TPF-E1", Name = "Pat", Ward_Details = "TPF WARD", Diet_Details = "Normal Diet", Food_Date = Site.Today, Food_Session = "Evening",
                 Previous_Food = "TPF Tea", Modified_Food = "TPF Coffee", Remarks = "asked"
             });
             Assert.Equal(1, (int)edited["ReturnStatus"]);
@@ -127,7 +126,7 @@ namespace EVVOTEC.Tests
             Assert.Equal(new object[] { "-1", "1", "not needed" },
                 Site.Query("select Status,Delete_Status,Cancelled_Remarks from diet.attender_food_order_details where id=@p0", cake).Rows[0].ItemArray);
 
-            var log = Site.Post("api/DietPM/Get_Diet_Changed_Information", new { Modified_Time = Today }).Single(l => (string)l["UHID"] == "TPF-E1");
+            var log = Site.Post("api/DietPM/Get_Diet_Changed_Information", new { Modified_Time = Site.Today }).Single(l => (string)l["UHID"] == "TPF-E1");
             Assert.Equal("TPF Tea", (string)log["Previous_Food"]);
             Assert.Equal("TPF Coffee", (string)log["Modified_Food"]);
             Assert.Equal("Normal Diet", (string)log["Diet_Order"]);
@@ -154,7 +153,7 @@ namespace EVVOTEC.Tests
             Func<string, string, object> item = (food, qty) => new
             {
                 UHID = "TPF-O1", Name = "Oscar", Ward_Details = "TPF WARD", Room = "TPF-R1", Diet_Order = "Normal Diet", Patient_Type = "Attendar Food", Jain_Food = "No",
-                Food_Date = Today, Food_Setup = "Casserole", Food_Session = "Lunch", Order_Details = food, Attender_Remarks = "less sugar", Qty = qty,
+                Food_Date = Site.Today, Food_Setup = "Casserole", Food_Session = "Lunch", Order_Details = food, Attender_Remarks = "less sugar", Qty = qty,
                 Ordered_By = "nurse", Attender_Diet = "Veg", Food_Spice_Level = "Mild", Salt_Level = "Normal", Location = "VALRALIN"
             };
             var saved = Site.Post("api/DietPM/Save_Food_Order_Details", new[] { item("TPF Tea", "2"), item("TPF Cake", "1") });
@@ -178,15 +177,15 @@ namespace EVVOTEC.Tests
             Line("TPF-B1", "Attendar Food", "Dinner", "TPF Cake", 1, 60);
             Line("TPF-B2", "Attendar Food", "Dinner", "TPF Tea", 1, 20);
 
-            var pending = Site.Post("api/DietPM/Get_Attender_Food_Details_for_Edit_Purpose", new { Patient_Type = "Attendar Food", Food_Date = Today, Food_Session = "Dinner" })
+            var pending = Site.Post("api/DietPM/Get_Attender_Food_Details_for_Edit_Purpose", new { Patient_Type = "Attendar Food", Food_Date = Site.Today, Food_Session = "Dinner" })
                 .Where(p => ((string)p["UHID"]).StartsWith("TPF-B")).ToList();
             Assert.Equal(new[] { "TPF-B1:TPF Cake:60", "TPF-B1:TPF Tea:20", "TPF-B2:TPF Tea:20" }, pending.Select(p => p["UHID"] + ":" + p["Food_Name"] + ":" + p["Food_Price"]).OrderBy(p => p));
-            Assert.Empty(Site.Post("api/DietPM/Get_Attender_Food_Details_for_Edit_Purpose", new { Patient_Type = "Other", Food_Date = Today, Food_Session = "Dinner" }));
+            Assert.Empty(Site.Post("api/DietPM/Get_Attender_Food_Details_for_Edit_Purpose", new { Patient_Type = "Other", Food_Date = Site.Today, Food_Session = "Dinner" }));
 
             var steward = Site.Post("api/DietPM/Get_Steward_Details", new { }).Single(s => (string)s["Name"] == "TPF Steward");
             Assert.Equal("E-TPF1", (string)steward["EmpNo"]);
 
-            var billed = Site.Post("api/DietPM/Update_Food_Service_Details", new { Patient_Type = "Attendar Food", Food_Date = Today, Food_Session = "Dinner", UHID = "TPF-B1", Billed_By = "cashier", Steward = "TPF Steward" });
+            var billed = Site.Post("api/DietPM/Update_Food_Service_Details", new { Patient_Type = "Attendar Food", Food_Date = Site.Today, Food_Session = "Dinner", UHID = "TPF-B1", Billed_By = "cashier", Steward = "TPF Steward" });
             Assert.Equal(1, (int)billed["ReturnStatus"]);
             var rows = Site.Query("select distinct Status,Bill_No,Billed_By,Assigned_Steward from diet.attender_food_order_details where UHID='TPF-B1'");
             Assert.Equal(1, rows.Rows.Count);
@@ -207,7 +206,7 @@ namespace EVVOTEC.Tests
             Line("TPF-P1", "Attendar Food", "Dinner", "TPF Juice", 1, 40, "2");
             Site.Sql("update diet.attender_food_order_details set Bill_No=970100,Billed_By='cashier',Billed_time=NOW(),Assigned_Steward='TPF Steward' where UHID='TPF-P1'");
 
-            var lines = Site.Post("api/DietPM/Get_Attender_Food_Details_for_Print", new { Patient_Type = "Attendar Food", Food_Date = Today, Food_Session = "Dinner", UHID = "TPF-P1" });
+            var lines = Site.Post("api/DietPM/Get_Attender_Food_Details_for_Print", new { Patient_Type = "Attendar Food", Food_Date = Site.Today, Food_Session = "Dinner", UHID = "TPF-P1" });
             Assert.Equal(new[] { "1:TPF Juice:38:38", "2:TPF Meal:95:190" }, lines.Select(l => l["ID"] + ":" + l["Food_Name"] + ":" + (double)l["Price"] + ":" + (double)l["Total_Price"]).OrderBy(l => l));
 
             var header = Site.Post("api/DietPM/Get_Attender_Food_Details_for_Print_New", new { Patient_Type = "Attendar Food", Food_Session = "Dinner", UHID = "TPF-P1" });

@@ -9,10 +9,8 @@ namespace EVVOTEC.Tests
     // DietPM: patient lookup, diet orders (cancel, kitchen counts, billing summary) and the cafeteria bills.
     public class DietPMTests
     {
-        static readonly string Today = DateTime.Today.ToString("yyyy-MM-dd");
         const string Day = "1987-06-15"; // bills of the report tests: a day no other test uses
 
-        static decimal Dec(JToken t) { return decimal.Parse((string)t, CultureInfo.InvariantCulture); }
 
         static string Insert(string sql, params object[] values)
         {
@@ -87,17 +85,17 @@ namespace EVVOTEC.Tests
                      "('TPD-A1','Anu','W1','Soft','Attendar Food',curdate(),'Lunch','Cake','90',1,'2'),('TPD-A1','Anu','W1','Soft','Attendar Food',curdate(),'Dinner','Rice','70',1,'0')," +
                      "('TPD-P1','Bala','W2','Liquid','Patient Food',curdate(),'Lunch','Kanji','0',1,'0');");
 
-            var bill = Site.Post("api/DietPM/Get_Attender_Food_Details", new { Patient_Type = "Attendar Food", UHID = "TPD-A1", Food_Session = "Lunch", Food_Date = Today });
+            var bill = Site.Post("api/DietPM/Get_Attender_Food_Details", new { Patient_Type = "Attendar Food", UHID = "TPD-A1", Food_Session = "Lunch", Food_Date = Site.Today });
             Assert.Equal(new[] { "Soup", "Tea", "Total Price" }, bill.Select(i => (string)i["Food_Name"]).ToArray());
             Assert.Equal(new[] { 50.0, 40.0, 90.0 }, bill.Select(i => (double)i["Price"]).ToArray());
             Assert.Equal(new[] { "1", "2", "" }, bill.Select(i => (string)i["ID"]).ToArray());
             Assert.Equal("20", (string)bill[1]["Unit_Price"]);
 
-            var patient = Site.Post("api/DietPM/Get_Attender_Food_Details", new { Patient_Type = "Patient Food", UHID = "TPD-P1", Food_Session = "Lunch", Food_Date = Today });
+            var patient = Site.Post("api/DietPM/Get_Attender_Food_Details", new { Patient_Type = "Patient Food", UHID = "TPD-P1", Food_Session = "Lunch", Food_Date = Site.Today });
             var p = patient.Single();
             Assert.Equal(new[] { "Bala", "W2", "Liquid", "Kanji", "Lunch", "1" }, new[] { (string)p["Name"], (string)p["Ward_Details"], (string)p["Diet_Order"], (string)p["Food_Name"], (string)p["Food_Session"], (string)p["Qty"] });
 
-            Assert.Empty(Site.Post("api/DietPM/Get_Attender_Food_Details", new { Patient_Type = "Staff Food", UHID = "TPD-A1", Food_Session = "Lunch", Food_Date = Today }));
+            Assert.Empty(Site.Post("api/DietPM/Get_Attender_Food_Details", new { Patient_Type = "Staff Food", UHID = "TPD-A1", Food_Session = "Lunch", Food_Date = Site.Today }));
         }
 
         [Fact]
@@ -163,9 +161,9 @@ namespace EVVOTEC.Tests
             Assert.Empty(Site.Post("api/DietPM/Get_Billing_Details", new { FromDate = Day, ToDate = "1987-06-16", AdminPriority = "9" }));
 
             var totals = Site.Post("api/DietPM/Get_Transaction_Details", range);
-            Assert.Equal(new[] { 100m, 40m, 1m, 1m }, new[] { Dec(totals["Total_Amount_Received"]), Dec(totals["Total_Credit_Received"]), Dec(totals["Total_Self_Bills"]), Dec(totals["Total_Credit_Bills"]) });
+            Assert.Equal(new[] { 100m, 40m, 1m, 1m }, new[] { Site.Dec(totals["Total_Amount_Received"]), Site.Dec(totals["Total_Credit_Received"]), Site.Dec(totals["Total_Self_Bills"]), Site.Dec(totals["Total_Credit_Bills"]) });
             var mine = Site.Post("api/DietPM/Get_Transaction_Details", new { FromDate = Day, ToDate = "1987-06-16", AdminPriority = "1", Billed_By = "TPD-R1" });
-            Assert.Equal(new[] { 100m, 0m, 1m, 0m }, new[] { Dec(mine["Total_Amount_Received"]), Dec(mine["Total_Credit_Received"]), Dec(mine["Total_Self_Bills"]), Dec(mine["Total_Credit_Bills"]) });
+            Assert.Equal(new[] { 100m, 0m, 1m, 0m }, new[] { Site.Dec(mine["Total_Amount_Received"]), Site.Dec(mine["Total_Credit_Received"]), Site.Dec(mine["Total_Self_Bills"]), Site.Dec(mine["Total_Credit_Bills"]) });
 
             var days = Site.Post("api/DietPM/Get_Transaction_Details_for_Summary", new { FromDate = Day, ToDate = "1987-06-16", ToDate1 = "1987-06-17" });
             Assert.Equal(2, days.Count());

@@ -10,8 +10,6 @@ namespace EVVOTEC.Tests
         const string Day = "2030-01-14"; // a Monday
         const string CancelDay = "2030-01-21";
 
-        static string Today() => (string)Site.Query("select date_format(curdate(),'%Y-%m-%d')").Rows[0][0];
-
         static JToken[] Mine(JToken list, string prefix = "TDB") => list.Where(r => ((string)r["UHID"]).StartsWith(prefix)).ToArray();
 
         [Fact]
@@ -99,7 +97,7 @@ namespace EVVOTEC.Tests
             SeedAttenderOrder("TDB-A1", "Attendar Food", Day, "Lunch", "TDB Curd", 1, "15");
             SeedAttenderOrder("TDB-A1", "Attendar Food", Day, "Dinner", "TDB Chapati", 1, "40");
             SeedAttenderOrder("TDB-A1", "Patient Food", Day, "Lunch", "TDB Soft Rice", 1, "");
-            SeedAttenderOrder("TDB-A2", "Attendar Food", Today(), "Lunch", "TDB Meals", 1, "60");
+            SeedAttenderOrder("TDB-A2", "Attendar Food", Site.Today, "Lunch", "TDB Meals", 1, "60");
 
             var items = Site.Post("api/Diet/Get_Food_Order_Details_by_Individual_Without_Session", new { Food_Date = Day, UHID = "TDB-A1", Patient_Type = "Attendar Food" });
             Assert.Equal(new[] { "TDB Chapati", "TDB Curd", "TDB Meals" }, items.Select(i => (string)i["Order_Details"]).OrderBy(n => n));
@@ -123,7 +121,7 @@ namespace EVVOTEC.Tests
         [Fact]
         public void Edit_or_cancel_a_food_order_with_change_log()
         {
-            string today = Today();
+            string today = Site.Today;
             Site.Sql("delete from diet.attender_food_order_details where UHID like 'TDB%'; delete from diet.food_order_editing_details where UHID like 'TDB%';" +
                      "delete from diet.food_master_attender where Menu_Type like 'TDB%'; insert into diet.food_master_attender(Food_Menu,Menu_Type,Price) values ('TDB Coffee','TDB-Snack',25)");
             int tea = SeedAttenderOrder("TDB-E1", "Attendar Food", today, "Evening", "TDB Tea", 1, "12");
@@ -173,7 +171,7 @@ namespace EVVOTEC.Tests
         [Fact]
         public void Todays_order_items_with_total()
         {
-            string today = Today();
+            string today = Site.Today;
             Site.Sql("delete from diet.attender_food_order_details where UHID like 'TDB-T%'");
             SeedAttenderOrder("TDB-T1", "Attendar Food", today, "Lunch", "TDB Meals", 2, "60");
             SeedAttenderOrder("TDB-T1", "Attendar Food", today, "Lunch", "TDB Curd", 1, "15");

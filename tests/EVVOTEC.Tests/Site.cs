@@ -25,6 +25,11 @@ namespace EVVOTEC.Tests
             Client.DefaultRequestHeaders.Add("AppApiKey", ApiKeyHeader);
         }
 
+        public static string Today => DateTime.Today.ToString("yyyy-MM-dd");
+
+        // a decimal the site answers as text
+        public static decimal Dec(JToken t) { return decimal.Parse((string)t, System.Globalization.CultureInfo.InvariantCulture); }
+
         // POSTs body as JSON to the route and returns the JSON answer.
         public static JToken Post(string route, object body)
         {
