@@ -12,7 +12,6 @@ namespace EVVOTEC.Tests
         const string Clean = "delete from diet.billing_entry_details where Billed_By like 'TPE%' or Bill_No in (select Bill_No from diet.billing_details where Billed_By like 'TPE%');" +
                              "delete from diet.billing_details where Billed_By like 'TPE%';";
 
-
         // Seeds one bill header (Billed_By 'TPE-...') and returns its Bill_No.
         static string Bill(string columns, params object[] values)
         {

@@ -11,7 +11,6 @@ namespace EVVOTEC.Tests
     {
         const string Day = "1987-06-15"; // bills of the report tests: a day no other test uses
 
-
         static string Insert(string sql, params object[] values)
         {
             return Site.Query(sql + "; select last_insert_id()", values).Rows[0][0].ToString();
