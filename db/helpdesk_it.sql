@@ -8,5 +8,12 @@ CREATE TABLE IF NOT EXISTS userdetails_complaint (
   empname VARCHAR(200),
   Department VARCHAR(100),
   Blocked VARCHAR(5),
-  Diet_Module VARCHAR(5)
+  Diet_Module VARCHAR(5),
+  empno VARCHAR(50),
+  Gate_Pass_Entry VARCHAR(5),
+  Discharge_Summary VARCHAR(5),
+  CRB VARCHAR(5),
+  Vendor_Payment VARCHAR(5),
+  Referral_Automation VARCHAR(5),
+  Marketing_Automation VARCHAR(5)
 );

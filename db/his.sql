@@ -8,5 +8,28 @@ CREATE TABLE IF NOT EXISTS `inpatient expenses` (
   age VARCHAR(20),
   ward VARCHAR(100),
   room VARCHAR(50),
-  locname VARCHAR(50)
+  locname VARCHAR(50),
+  VisitID VARCHAR(50),
+  sex VARCHAR(20),
+  doa DATETIME,
+  doctor VARCHAR(200),
+  deptname VARCHAR(200),
+  Payor VARCHAR(200),
+  phoneno VARCHAR(20)
+);
+
+CREATE TABLE IF NOT EXISTS `new registration report` (
+  UHID VARCHAR(50),
+  Address VARCHAR(500),
+  District VARCHAR(100),
+  State VARCHAR(100),
+  Country VARCHAR(100)
+);
+
+CREATE TABLE IF NOT EXISTS `doctor masters` (
+  DoctorID VARCHAR(50),
+  Name VARCHAR(200),
+  Designation VARCHAR(200),
+  departmentname VARCHAR(200),
+  Locationame VARCHAR(100)
 );

@@ -237,7 +237,7 @@ namespace EVVOTEC.Controllers
             {
                 conn1.Open();
                 DataTable dt = new DataTable();
-                MySqlCommand cmd1 = new MySqlCommand("SELECT * FROM his_db.vizag_patient_details where ", conn1);
+                MySqlCommand cmd1 = new MySqlCommand("SELECT * FROM his_db.vizag_patient_details ", conn1);
                 MySqlDataAdapter adp1 = new MySqlDataAdapter(cmd1);
                 DataSet ds1 = new DataSet();
                 adp1.Fill(ds1, "vizag_patient_details");

@@ -1,0 +1,342 @@
+-- his_db: stand-in for the hospital information system's side database (only what the code reads or writes)
+CREATE DATABASE IF NOT EXISTS his_db;
+USE his_db;
+
+-- PHC/MHC follow-up calls (1st and 2nd attempt)
+CREATE TABLE IF NOT EXISTS phc_followup_details (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  `Visit Date` DATETIME,
+  Called_By VARCHAR(100),
+  Disposition VARCHAR(100),
+  Disposition_2nd_Chance VARCHAR(100)
+);
+
+-- medical outcome score card (MOSC), one row per encounter and site
+CREATE TABLE IF NOT EXISTS mosc_score_card_details (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  UHID VARCHAR(50),
+  ENCOUNTER_NO VARCHAR(50),
+  PATIENT_NAME VARCHAR(200),
+  CONSULTANT_NAME VARCHAR(200),
+  ADMISSION_DIAGNOSIS VARCHAR(500),
+  DOA VARCHAR(50),
+  STATED_SURGICAL_OUTCOME INT,
+  STATED_SURGICAL_OUTCOME_REMARKS VARCHAR(500),
+  IN_HOSPITAL_COMPLICATIONS INT,
+  IN_HOSPITAL_COMPLICATIONS_REMARKS VARCHAR(500),
+  RESOURCE_UTILISATION INT,
+  RESOURCE_UTILISATION_REMARKS VARCHAR(500),
+  PATIENT_SATISFACTION_WITH_OUTCOME INT,
+  PATIENT_SATISFACTION_WITH_OUTCOME_REMARKS VARCHAR(500),
+  TOTAL_SCORE INT,
+  Registered_By VARCHAR(100),
+  Registered_Time DATETIME,
+  Location VARCHAR(50)
+);
+
+-- vehicle gate passes requested by employees; Status '0' pending, '1' pass numbers given
+CREATE TABLE IF NOT EXISTS gate_pass_entry_transport_department (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  empno VARCHAR(50),
+  empname VARCHAR(200),
+  Department VARCHAR(100),
+  Designation VARCHAR(100),
+  MobileNo VARCHAR(20),
+  No_of_Vehicle VARCHAR(10),
+  Type_of_Vehicle1 VARCHAR(50),
+  Vehicle_Number1 VARCHAR(50),
+  Type_of_Vehicle2 VARCHAR(50),
+  Vehicle_Number2 VARCHAR(50),
+  Updated_By VARCHAR(100),
+  Status VARCHAR(5) DEFAULT '0',
+  Vehicle1_Pass_No VARCHAR(50),
+  Vehicle2_Pass_No VARCHAR(50)
+);
+
+CREATE TABLE IF NOT EXISTS location_master_for_ipsg (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  Location VARCHAR(100)
+);
+
+-- discharge summaries; Status '0' new, then '1'/'2' as they are approved
+CREATE TABLE IF NOT EXISTS discharge_summary_details (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  UHID VARCHAR(50),
+  Patient_Name VARCHAR(200),
+  Address VARCHAR(500),
+  IP_No VARCHAR(50),
+  Ward VARCHAR(100),
+  Age_Gender VARCHAR(50),
+  Phone VARCHAR(50),
+  Blood_Group VARCHAR(20),
+  Bill_Type VARCHAR(50),
+  DOA VARCHAR(50),
+  DOD VARCHAR(50),
+  Reason_for_Admission TEXT,
+  Principle_Diagnosis TEXT,
+  Background TEXT,
+  Co_Morbidities TEXT,
+  Allergies TEXT,
+  Co_Consultants TEXT,
+  Name_of_the_procedure TEXT,
+  Drug_History TEXT,
+  Physical_Examination TEXT,
+  PR VARCHAR(50),
+  BP VARCHAR(50),
+  RR VARCHAR(50),
+  Spo2 VARCHAR(50),
+  Systemic_Examination TEXT,
+  Investigations_Results TEXT,
+  Procedures_Performed TEXT,
+  Course_in_Hospital TEXT,
+  Condition_at_Discharge TEXT,
+  Discharge_Medication TEXT,
+  Follow_up_advice TEXT,
+  Review_Date_and_Time VARCHAR(100),
+  Primary_Consultant VARCHAR(200),
+  In_case_of_emergency TEXT,
+  Summary_Type VARCHAR(100),
+  Registered_By VARCHAR(100),
+  Registered_Date DATETIME,
+  Updated_By VARCHAR(100),
+  Updated_Date DATETIME,
+  CP_Update_By VARCHAR(100),
+  CP_Updated_Date DATETIME,
+  Final_Updated_by VARCHAR(100),
+  Final_Updated_Date DATETIME,
+  Status VARCHAR(5) DEFAULT '0'
+);
+
+-- a copy of the summary as it was before each edit
+CREATE TABLE IF NOT EXISTS discharge_summary_details_pre_log (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  UHID VARCHAR(50),
+  Patient_Name VARCHAR(200),
+  Address VARCHAR(500),
+  IP_No VARCHAR(50),
+  Ward VARCHAR(100),
+  Age_Gender VARCHAR(50),
+  Phone VARCHAR(50),
+  Blood_Group VARCHAR(20),
+  Bill_Type VARCHAR(50),
+  DOA VARCHAR(50),
+  DOD VARCHAR(50),
+  Reason_for_Admission TEXT,
+  Principle_Diagnosis TEXT,
+  Background TEXT,
+  Co_Morbidities TEXT,
+  Allergies TEXT,
+  Co_Consultants TEXT,
+  Name_of_the_procedure TEXT,
+  Drug_History TEXT,
+  Physical_Examination TEXT,
+  PR VARCHAR(50),
+  BP VARCHAR(50),
+  RR VARCHAR(50),
+  Spo2 VARCHAR(50),
+  Systemic_Examination TEXT,
+  Investigations_Results TEXT,
+  Procedures_Performed TEXT,
+  Course_in_Hospital TEXT,
+  Condition_at_Discharge TEXT,
+  Discharge_Medication TEXT,
+  Follow_up_advice TEXT,
+  Review_Date_and_Time VARCHAR(100),
+  Primary_Consultant VARCHAR(200),
+  In_case_of_emergency TEXT,
+  Summary_Type VARCHAR(100),
+  Registered_By VARCHAR(100),
+  Registered_Date DATETIME,
+  Updated_By VARCHAR(100),
+  Updated_Date DATETIME,
+  CP_Update_By VARCHAR(100),
+  CP_Updated_Date DATETIME,
+  Final_Updated_by VARCHAR(100),
+  Final_Updated_Date DATETIME
+);
+
+CREATE TABLE IF NOT EXISTS insurance_tracking_details (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  ENCOUNTERNO VARCHAR(50)
+);
+
+CREATE TABLE IF NOT EXISTS vizag_patient_details (
+  EMR_CODE VARCHAR(50),
+  `Kranium UHID` VARCHAR(50),
+  FIRST_NAME VARCHAR(100),
+  MID_NAME VARCHAR(100),
+  LAST_NAME VARCHAR(100),
+  GENDER VARCHAR(20)
+);
+
+CREATE TABLE IF NOT EXISTS drug_fomulary (
+  `Brand Name` VARCHAR(200)
+);
+
+-- vendor invoices, approved in three levels: Status '0' registered, '1' checked, '2' verified, '3' approved
+CREATE TABLE IF NOT EXISTS vendor_payment_details (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  Vendor_Name VARCHAR(200),
+  Invoice_No VARCHAR(100),
+  Invoice_Date DATE,
+  Description VARCHAR(1000),
+  Attachment_Path VARCHAR(500),
+  Registered_By VARCHAR(100),
+  Registered_Date DATETIME,
+  Status VARCHAR(5) DEFAULT '0',
+  Checked_By VARCHAR(100),
+  Checked_Date DATETIME,
+  Verified_By VARCHAR(100),
+  Verified_Date DATETIME,
+  Approved_By VARCHAR(100),
+  Approver_Remarks VARCHAR(1000),
+  Approved_Date DATETIME
+);
+
+CREATE TABLE IF NOT EXISTS referral_automation_details (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  EmployeeID VARCHAR(50),
+  Patient_Name VARCHAR(200),
+  Age VARCHAR(20),
+  Phone_No VARCHAR(20),
+  Appointment_Date VARCHAR(50),
+  Patient_Vist VARCHAR(50),
+  Referred_To VARCHAR(200),
+  Referred_By VARCHAR(200),
+  Referred_Department VARCHAR(200),
+  Registered_Date DATETIME,
+  Location VARCHAR(100)
+);
+
+-- tumor board: a case (RID), its discussions (T_ID), the doctors attending each and their OTP sign-off
+CREATE TABLE IF NOT EXISTS tumor_board_patient_details (
+  RID INT PRIMARY KEY,
+  EncounterNo VARCHAR(50),
+  UHID VARCHAR(50),
+  Patient_Name VARCHAR(200),
+  Age VARCHAR(20),
+  Gender VARCHAR(20),
+  Primary_Consultant VARCHAR(200),
+  RegisteredDate DATETIME,
+  Status VARCHAR(5)
+);
+
+CREATE TABLE IF NOT EXISTS tumor_board_attending_doctor_details (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  Request_ID VARCHAR(20),
+  Doctor_ID VARCHAR(50),
+  T_ID INT,
+  Department VARCHAR(200),
+  Doctor_Name VARCHAR(200),
+  Doctor_Category VARCHAR(50),
+  Signature VARCHAR(500),
+  Uploaded_By VARCHAR(100),
+  Uploaded_Date DATETIME,
+  Mobile_No VARCHAR(20),
+  OTP VARCHAR(20),
+  OTP_Verifified_By VARCHAR(100),
+  OTP_Verified_Time DATETIME,
+  Status VARCHAR(5) DEFAULT '0'
+);
+
+CREATE TABLE IF NOT EXISTS tumor_board_discussion_details (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  Request_ID VARCHAR(20),
+  T_ID INT,
+  Consultant_Initiating_treatment VARCHAR(200),
+  Date_of_discussion DATE,
+  Diagnosis TEXT,
+  TNM_Stage VARCHAR(100),
+  Plan_of_treatment TEXT,
+  RegisteredBy VARCHAR(100),
+  Registered_Date DATETIME
+);
+
+CREATE TABLE IF NOT EXISTS tumor_board_t_encounter_details (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  RID VARCHAR(20),
+  T_Encounter_ID INT,
+  Patient_Name VARCHAR(200),
+  Age VARCHAR(20),
+  Primary_Consultant VARCHAR(200),
+  OTP_Verified VARCHAR(5) DEFAULT '0'
+);
+
+CREATE TABLE IF NOT EXISTS tumor_board_upload_details (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  Request_ID VARCHAR(20),
+  Topic VARCHAR(100),
+  FilePath VARCHAR(500),
+  Original_Filename VARCHAR(300)
+);
+
+CREATE TABLE IF NOT EXISTS tumor_area (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  Tumor_Area VARCHAR(200)
+);
+
+DELIMITER //
+
+-- a new discharge summary (Status '0'), written by Updated_By now
+CREATE OR REPLACE PROCEDURE Insert_Discharge_Summary_Details(
+  IN UHID VARCHAR(50), IN Patient_Name VARCHAR(200), IN Address VARCHAR(500), IN IP_No VARCHAR(50), IN Ward VARCHAR(100),
+  IN Age_Gender VARCHAR(50), IN Phone VARCHAR(50), IN Blood_Group VARCHAR(20), IN Bill_Type VARCHAR(50), IN DOA VARCHAR(50),
+  IN DOD VARCHAR(50), IN Reason_for_Admission TEXT, IN Principle_Diagnosis TEXT, IN Background TEXT, IN Co_Morbidities TEXT,
+  IN Allergies TEXT, IN Physical_Examination TEXT, IN Systemic_Examination TEXT, IN Investigations_Results TEXT,
+  IN Procedures_Performed TEXT, IN Course_in_Hospital TEXT, IN Condition_at_Discharge TEXT, IN Discharge_Medication TEXT,
+  IN Follow_up_advice TEXT, IN Review_Date_and_Time VARCHAR(100), IN Primary_Consultant VARCHAR(200),
+  IN In_case_of_emergency TEXT, IN Updated_By VARCHAR(100), IN PR VARCHAR(50), IN BP VARCHAR(50), IN RR VARCHAR(50),
+  IN Spo2 VARCHAR(50), IN Summary_Type VARCHAR(100))
+BEGIN
+  INSERT INTO discharge_summary_details (UHID, Patient_Name, Address, IP_No, Ward, Age_Gender, Phone, Blood_Group, Bill_Type,
+    DOA, DOD, Reason_for_Admission, Principle_Diagnosis, Background, Co_Morbidities, Allergies, Physical_Examination,
+    Systemic_Examination, Investigations_Results, Procedures_Performed, Course_in_Hospital, Condition_at_Discharge,
+    Discharge_Medication, Follow_up_advice, Review_Date_and_Time, Primary_Consultant, In_case_of_emergency, PR, BP, RR, Spo2,
+    Summary_Type, Registered_By, Registered_Date, Updated_By, Updated_Date, Status)
+  VALUES (UHID, Patient_Name, Address, IP_No, Ward, Age_Gender, Phone, Blood_Group, Bill_Type,
+    DOA, DOD, Reason_for_Admission, Principle_Diagnosis, Background, Co_Morbidities, Allergies, Physical_Examination,
+    Systemic_Examination, Investigations_Results, Procedures_Performed, Course_in_Hospital, Condition_at_Discharge,
+    Discharge_Medication, Follow_up_advice, Review_Date_and_Time, Primary_Consultant, In_case_of_emergency, PR, BP, RR, Spo2,
+    Summary_Type, Updated_By, NOW(), Updated_By, NOW(), '0');
+END //
+
+-- edits the summary of one encounter (IP_No = EncounterNo)
+CREATE OR REPLACE PROCEDURE Update_Discharge_Summary_Details_New(
+  IN UHID VARCHAR(50), IN Address VARCHAR(500), IN EncounterNo VARCHAR(50), IN Ward VARCHAR(100), IN Age_Gender VARCHAR(50),
+  IN Phone VARCHAR(50), IN Blood_Group VARCHAR(20), IN Bill_Type VARCHAR(50), IN DOA VARCHAR(50), IN DOD VARCHAR(50),
+  IN Reason_for_Admission TEXT, IN Principle_Diagnosis TEXT, IN Background TEXT, IN Co_Morbidities TEXT, IN Allergies TEXT,
+  IN Physical_Examination TEXT, IN PR VARCHAR(50), IN BP VARCHAR(50), IN RR VARCHAR(50), IN Spo2 VARCHAR(50),
+  IN Systemic_Examination TEXT, IN Investigations_Results TEXT, IN Procedures_Performed TEXT, IN Course_in_Hospital TEXT,
+  IN Condition_at_Discharge TEXT, IN Discharge_Medication TEXT, IN Follow_up_advice TEXT, IN Review_Date_and_Time VARCHAR(100),
+  IN Primary_Consultant VARCHAR(200), IN In_case_of_emergency TEXT, IN _Summary_Type VARCHAR(100), IN _Co_Consultants TEXT,
+  IN _Name_of_the_procedure TEXT, IN _Drug_History TEXT, IN Updated_By VARCHAR(100))
+BEGIN
+  UPDATE discharge_summary_details d SET d.UHID = UHID, d.Address = Address, d.Ward = Ward, d.Age_Gender = Age_Gender,
+    d.Phone = Phone, d.Blood_Group = Blood_Group, d.Bill_Type = Bill_Type, d.DOA = DOA, d.DOD = DOD,
+    d.Reason_for_Admission = Reason_for_Admission, d.Principle_Diagnosis = Principle_Diagnosis, d.Background = Background,
+    d.Co_Morbidities = Co_Morbidities, d.Allergies = Allergies, d.Physical_Examination = Physical_Examination, d.PR = PR,
+    d.BP = BP, d.RR = RR, d.Spo2 = Spo2, d.Systemic_Examination = Systemic_Examination,
+    d.Investigations_Results = Investigations_Results, d.Procedures_Performed = Procedures_Performed,
+    d.Course_in_Hospital = Course_in_Hospital, d.Condition_at_Discharge = Condition_at_Discharge,
+    d.Discharge_Medication = Discharge_Medication, d.Follow_up_advice = Follow_up_advice,
+    d.Review_Date_and_Time = Review_Date_and_Time, d.Primary_Consultant = Primary_Consultant,
+    d.In_case_of_emergency = In_case_of_emergency, d.Summary_Type = _Summary_Type, d.Co_Consultants = _Co_Consultants,
+    d.Name_of_the_procedure = _Name_of_the_procedure, d.Drug_History = _Drug_History, d.Updated_By = Updated_By,
+    d.Updated_Date = NOW()
+  WHERE d.IP_No = EncounterNo;
+END //
+
+-- one discussion of a tumor board case; its T_ID comes back in T_Encounter_ID
+CREATE OR REPLACE PROCEDURE Insert_Tumor_Board_Discussion_Details(
+  IN Request_ID VARCHAR(20), IN T_ID INT, IN Consultant_Initiating_treatment VARCHAR(200), IN Date_of_discussion DATE,
+  IN Diagnosis TEXT, IN RegisteredBy VARCHAR(100), IN TNM_Stage VARCHAR(100), IN Plan_of_treatment TEXT,
+  OUT T_Encounter_ID INT)
+BEGIN
+  INSERT INTO tumor_board_discussion_details (Request_ID, T_ID, Consultant_Initiating_treatment, Date_of_discussion, Diagnosis,
+    TNM_Stage, Plan_of_treatment, RegisteredBy, Registered_Date)
+  VALUES (Request_ID, T_ID, Consultant_Initiating_treatment, Date_of_discussion, Diagnosis,
+    TNM_Stage, Plan_of_treatment, RegisteredBy, NOW());
+  SET T_Encounter_ID = T_ID;
+END //
+
+DELIMITER ;
