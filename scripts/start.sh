@@ -20,6 +20,26 @@ if ! mariadb -h 127.0.0.1 -u root -e 'select 1' >/dev/null 2>&1; then
 fi
 for f in "$top"/db/*.sql; do mariadb -h 127.0.0.1 -u root < "$f"; done
 
+# the mail stand-in (stubs/mail) on 127.0.0.1:2525, STARTTLS with a certificate for localhost that Mono trusts
+if ! (exec 3<>/dev/tcp/127.0.0.1/2525) 2>/dev/null; then
+  if [ ! -f "$run/mail.crt" ]; then
+    openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj /CN=localhost -addext subjectAltName=DNS:localhost \
+      -keyout "$run/mail.key" -out "$run/mail.crt" 2>/dev/null
+    cert-sync --user "$run/mail.crt" >/dev/null
+  fi
+  /usr/bin/python3 "$top/stubs/mail/smtp.py" 2525 "$run/mail.crt" "$run/mail.key" "$run/mail" >"$run/mail.log" 2>&1 &
+fi
+
+# the directory stand-in (stubs/directory): slapd on 127.0.0.1:10389 with the users of directory.ldif
+if ! (exec 3<>/dev/tcp/127.0.0.1/10389) 2>/dev/null; then
+  sed -e "s#@RUN@#$run#g" "$top/stubs/directory/slapd.conf" > "$run/slapd.conf"
+  if [ ! -d "$run/ldap" ]; then
+    mkdir -p "$run/ldap"
+    slapadd -f "$run/slapd.conf" -l "$top/stubs/directory/directory.ldif" >"$run/slapadd.log" 2>&1
+  fi
+  slapd -f "$run/slapd.conf" -h ldap://127.0.0.1:10389/ >"$run/slapd.log" 2>&1
+fi
+
 # the site under fastcgi-mono-server4, nginx in front
 if ! (exec 3<>/dev/tcp/127.0.0.1/9000) 2>/dev/null; then
   MONO_IOMAP=all fastcgi-mono-server4 /applications=/:"$top/src" /socket=tcp:127.0.0.1:9000 >"$run/fastcgi.log" 2>&1 &

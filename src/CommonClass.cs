@@ -42,5 +42,18 @@ namespace OnlineModel
             return literal.ConnectionString;
         }
 
+        // A mail server named in the code (host and port) is reached at the host:port that the Web.config
+        // appSetting named after that host gives.
+        public static System.Net.Mail.SmtpClient getsmtpclient(string host, int port)
+        {
+            string setting = ConfigurationManager.AppSettings[host];
+            if (setting == null)
+            {
+                throw new ConfigurationErrorsException("No appSetting in Web.config for mail server " + host);
+            }
+            string[] mapped = setting.Split(':');
+            return new System.Net.Mail.SmtpClient(mapped[0], int.Parse(mapped[1]));
+        }
+
     }
 }

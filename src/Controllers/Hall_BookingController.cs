@@ -1627,7 +1627,7 @@ namespace EVVOTEC.Controllers
                 msg.Subject = "Hall Booking Details - Intimation";
                 msg.Body = MSG;
                 msg.IsBodyHtml = true;
-                System.Net.Mail.SmtpClient smtp = new System.Net.Mail.SmtpClient("smtp.office365.com", 587);
+                System.Net.Mail.SmtpClient smtp = CommonClass.getsmtpclient("smtp.office365.com", 587);
                 System.Net.NetworkCredential NetworkCred = new System.Net.NetworkCredential("donotreply@hospital.example", "<SMTP_PASSWORD>");
                 smtp.EnableSsl = true;
                 smtp.UseDefaultCredentials = false;

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
+using System.IO;
+using System.Linq;
 using System.Net.Http;
 using System.Text;
 using MySql.Data.MySqlClient;
@@ -58,6 +61,14 @@ namespace EVVOTEC.Tests
                 conn.Open();
                 return cmd.ExecuteNonQuery();
             }
+        }
+
+        // The messages that the mail stand-in (stubs/mail) stored in the run folder's Maildir ($EVVOTEC_RUN, default
+        // .run in the checkout) and that hold `text`, each as its raw text: headers, a blank line, the body.
+        public static List<string> Mails(string text)
+        {
+            string run = Environment.GetEnvironmentVariable("EVVOTEC_RUN") ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../.run");
+            return Directory.GetFiles(Path.Combine(run, "mail", "new")).Select(File.ReadAllText).Where(m => m.Contains(text)).ToList();
         }
 
         public static DataTable Query(string sql, params object[] values)

@@ -474,7 +474,7 @@ namespace EVVOTEC.Controllers
                 objMail.Subject = "Refund Process Approval - Intimation";
                 objMail.Body = msg;
                 objMail.IsBodyHtml = true;
-                SmtpClient clnt = new SmtpClient("smtp.office365.com", 587);
+                SmtpClient clnt = CommonClass.getsmtpclient("smtp.office365.com", 587);
                 NetworkCredential cre = new NetworkCredential("donotreply@hospital.example", "<SMTP_PASSWORD>");
                 clnt.EnableSsl = true;
                 clnt.UseDefaultCredentials = false;
@@ -518,7 +518,7 @@ namespace EVVOTEC.Controllers
                 objMail.Subject = "Refund Process Approval - Intimation";
                 objMail.Body = msg;
                 objMail.IsBodyHtml = true;
-                SmtpClient clnt = new SmtpClient("smtp.office365.com", 587);
+                SmtpClient clnt = CommonClass.getsmtpclient("smtp.office365.com", 587);
                 NetworkCredential cre = new NetworkCredential("donotreply@hospital.example", "<SMTP_PASSWORD>");
                 clnt.EnableSsl = true;
                 clnt.UseDefaultCredentials = false;

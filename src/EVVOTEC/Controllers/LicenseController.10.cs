@@ -180,7 +180,7 @@ namespace EVVOTEC.Controllers
                 newMail.Body = StrDoc;
                 newMail.IsBodyHtml = true;
 
-                SmtpClient ss = new SmtpClient("smtp.office365.com", 587);
+                SmtpClient ss = CommonClass.getsmtpclient("smtp.office365.com", 587);
                 NetworkCredential nss = new NetworkCredential("donotreply@hospital.example", "<smtp-password>");
                 ss.EnableSsl = true;
                 ss.UseDefaultCredentials = false;
@@ -234,7 +234,7 @@ namespace EVVOTEC.Controllers
                 newMail.Body = StrDoc;
                 newMail.IsBodyHtml = true;
 
-                SmtpClient ss = new SmtpClient("smtp.office365.com", 587);
+                SmtpClient ss = CommonClass.getsmtpclient("smtp.office365.com", 587);
                 NetworkCredential nss = new NetworkCredential("donotreply@hospital.example", "<smtp-password>");
                 ss.EnableSsl = true;
                 ss.UseDefaultCredentials = false;
@@ -286,7 +286,7 @@ namespace EVVOTEC.Controllers
                 newMail.Body = StrDoc;
                 newMail.IsBodyHtml = true;
 
-                SmtpClient ss = new SmtpClient("smtp.office365.com", 587);
+                SmtpClient ss = CommonClass.getsmtpclient("smtp.office365.com", 587);
                 NetworkCredential nss = new NetworkCredential("donotreply@hospital.example", "<smtp-password>");
                 ss.EnableSsl = true;
                 ss.UseDefaultCredentials = false;

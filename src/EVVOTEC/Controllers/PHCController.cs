@@ -354,7 +354,7 @@ namespace EVVOTEC.Controllers
                     mail.Body = mailBody;
                     mail.IsBodyHtml = true;
 
-                    SmtpClient smtp = new SmtpClient("smtp.office365.com", 587);
+                    SmtpClient smtp = CommonClass.getsmtpclient("smtp.office365.com", 587);
 
                     NetworkCredential nc = new NetworkCredential("noreply@clinic.example", "SMTP_PASSWORD");
 

@@ -71,7 +71,7 @@ namespace EVVOTEC.Controllers
                 mm.Subject = "Vehicle Requisition Details - Intimation";
                 mm.Body = messagebody;
                 mm.IsBodyHtml = true;
-                SmtpClient sc = new SmtpClient("smtp.office365.com", 587);
+                SmtpClient sc = CommonClass.getsmtpclient("smtp.office365.com", 587);
                 var NetworkCred = new NetworkCredential("donotreply@hospital.example", "SMTP_PASSWORD");
                 sc.EnableSsl = true;
                 sc.UseDefaultCredentials = false;
@@ -280,7 +280,7 @@ namespace EVVOTEC.Controllers
                 mm.Subject = "Vehicle Details - Information";
                 mm.Body = messagebody;
                 mm.IsBodyHtml = true;
-                SmtpClient sc = new SmtpClient("smtp.office365.com", 587);
+                SmtpClient sc = CommonClass.getsmtpclient("smtp.office365.com", 587);
                 var NetworkCred = new NetworkCredential("donotreply@hospital.example", "SMTP_PASSWORD");
                 sc.EnableSsl = true;
                 sc.UseDefaultCredentials = false;

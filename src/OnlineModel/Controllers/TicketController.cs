@@ -3682,7 +3682,7 @@ namespace OnlineModel
                 message.IsBodyHtml = true;
 
                 System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
-                System.Net.Mail.SmtpClient SMTPSERVER = new System.Net.Mail.SmtpClient("smtp.office365.com", 587);
+                System.Net.Mail.SmtpClient SMTPSERVER = CommonClass.getsmtpclient("smtp.office365.com", 587);
 
                 System.Net.NetworkCredential USERINFO = new System.Net.NetworkCredential("noreply@intranet.example", "<smtp-password>");
                 SMTPSERVER.EnableSsl = true;
@@ -3789,7 +3789,7 @@ namespace OnlineModel
                 message.IsBodyHtml = true;
 
                 System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
-                System.Net.Mail.SmtpClient SMTPSERVER = new System.Net.Mail.SmtpClient("smtp.office365.com", 587);
+                System.Net.Mail.SmtpClient SMTPSERVER = CommonClass.getsmtpclient("smtp.office365.com", 587);
 
                 System.Net.NetworkCredential USERINFO = new System.Net.NetworkCredential("noreply@intranet.example", "<smtp-password>");
                 SMTPSERVER.EnableSsl = true;
@@ -3841,7 +3841,7 @@ namespace OnlineModel
                 message.IsBodyHtml = true;
 
                 System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
-                System.Net.Mail.SmtpClient SMTPSERVER = new System.Net.Mail.SmtpClient("smtp.office365.com", 587);
+                System.Net.Mail.SmtpClient SMTPSERVER = CommonClass.getsmtpclient("smtp.office365.com", 587);
 
                 System.Net.NetworkCredential USERINFO = new System.Net.NetworkCredential("noreply@intranet.example", "<smtp-password>");
                 SMTPSERVER.EnableSsl = true;
@@ -3950,7 +3950,7 @@ namespace OnlineModel
                 message.IsBodyHtml = true;
 
                 System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
-                System.Net.Mail.SmtpClient SMTPSERVER = new System.Net.Mail.SmtpClient("smtp.office365.com", 587);
+                System.Net.Mail.SmtpClient SMTPSERVER = CommonClass.getsmtpclient("smtp.office365.com", 587);
 
                 System.Net.NetworkCredential USERINFO = new System.Net.NetworkCredential("noreply@intranet.example", "<smtp-password>");
                 SMTPSERVER.EnableSsl = true;

@@ -489,7 +489,7 @@ namespace EVVOTEC.Controllers
                 System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
                 message.Body = Mail_Body;
                 message.IsBodyHtml = true;
-                var smtpClient = new System.Net.Mail.SmtpClient("smtp.office365.com", 587);
+                var smtpClient = CommonClass.getsmtpclient("smtp.office365.com", 587);
                 System.Net.NetworkCredential NetworkCred = new System.Net.NetworkCredential("donotreply@lakeview-hospital.example", "SMTP_PASSWORD_PLACEHOLDER");
                 smtpClient.EnableSsl = true;
                 smtpClient.UseDefaultCredentials = false;

@@ -1386,7 +1386,7 @@ namespace OnlineModel
                 Msg.Body = Body;
                 Msg.IsBodyHtml = true;
 
-                SmtpClient client = new SmtpClient("smtp.office365.com", 587);
+                SmtpClient client = CommonClass.getsmtpclient("smtp.office365.com", 587);
                 NetworkCredential credential = new NetworkCredential("donotreply@clinic.example", "<SMTP_PASSWORD>");
                 client.EnableSsl = true;
                 client.UseDefaultCredentials = false;
@@ -2403,7 +2403,7 @@ namespace OnlineModel
                 Msg.Body = Body;
                 Msg.IsBodyHtml = true;
 
-                SmtpClient client = new SmtpClient("smtp.office365.com", 587);
+                SmtpClient client = CommonClass.getsmtpclient("smtp.office365.com", 587);
                 NetworkCredential credential = new NetworkCredential("donotreply@clinic.example", "<SMTP_PASSWORD>");
                 client.EnableSsl = true;
                 client.UseDefaultCredentials = false;

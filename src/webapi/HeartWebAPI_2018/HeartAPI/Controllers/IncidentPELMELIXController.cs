@@ -621,7 +621,7 @@ namespace OnlineModel
                 gmail.Subject = "PELMELIX - Incident Report - Intimation";
                 gmail.Body = MailBody;
                 gmail.IsBodyHtml = true;
-                System.Net.Mail.SmtpClient mailObj = new System.Net.Mail.SmtpClient("smtp.office365.com", 587);
+                System.Net.Mail.SmtpClient mailObj = CommonClass.getsmtpclient("smtp.office365.com", 587);
                 System.Net.NetworkCredential NetworkCred = new System.Net.NetworkCredential("donotreply@hospital.example", "<SMTP_PASSWORD>");
                 mailObj.EnableSsl = true;
                 mailObj.UseDefaultCredentials = false;
@@ -1425,7 +1425,7 @@ namespace OnlineModel
                 gmail.Subject = "PELMELIX - Incident Report - Intimation";
                 gmail.Body = MailBody;
                 gmail.IsBodyHtml = true;
-                System.Net.Mail.SmtpClient mailObj = new System.Net.Mail.SmtpClient("smtp.office365.com", 587);
+                System.Net.Mail.SmtpClient mailObj = CommonClass.getsmtpclient("smtp.office365.com", 587);
                 System.Net.NetworkCredential NetworkCred = new System.Net.NetworkCredential("donotreply@hospital.example", "<SMTP_PASSWORD>");
                 mailObj.EnableSsl = true;
                 mailObj.UseDefaultCredentials = false;
