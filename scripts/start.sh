@@ -21,9 +21,10 @@ fi
 for f in "$top"/db/*.sql; do mariadb -h 127.0.0.1 -u root < "$f"; done
 
 # the mail stand-in (stubs/mail) on 127.0.0.1:2525, STARTTLS with a certificate for localhost that Mono trusts
+# (a subject of its own: Mono finds a trusted certificate by its subject, and other checkouts add theirs)
 if ! (exec 3<>/dev/tcp/127.0.0.1/2525) 2>/dev/null; then
   if [ ! -f "$run/mail.crt" ]; then
-    openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj /CN=localhost -addext subjectAltName=DNS:localhost \
+    openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj "/CN=localhost/O=EVVOTEC mail stand-in/OU=$(date +%s%N)" -addext subjectAltName=DNS:localhost \
       -keyout "$run/mail.key" -out "$run/mail.crt" 2>/dev/null
     cert-sync --user "$run/mail.crt" >/dev/null
   fi
