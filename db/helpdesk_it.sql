@@ -8,5 +8,22 @@ CREATE TABLE IF NOT EXISTS userdetails_complaint (
   empname VARCHAR(200),
   Department VARCHAR(100),
   Blocked VARCHAR(5),
-  Diet_Module VARCHAR(5)
+  Diet_Module VARCHAR(5),
+  empno VARCHAR(50),
+  MobileNo VARCHAR(20),
+  Knowledge VARCHAR(5),
+  Sample_Collection VARCHAR(5),
+  IPSG VARCHAR(5),
+  Training_Assessment VARCHAR(5),
+  Medicine_Order VARCHAR(5),
+  CRB VARCHAR(5),
+  Insurance_Tracking VARCHAR(5),
+  MHC_Process_Flow VARCHAR(5)
+);
+
+CREATE TABLE IF NOT EXISTS it_contact_details (
+  empname VARCHAR(200),
+  mobile1 VARCHAR(20),
+  mobile2 VARCHAR(20),
+  Blocked VARCHAR(5)
 );

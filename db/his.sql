@@ -8,5 +8,18 @@ CREATE TABLE IF NOT EXISTS `inpatient expenses` (
   age VARCHAR(20),
   ward VARCHAR(100),
   room VARCHAR(50),
-  locname VARCHAR(50)
+  locname VARCHAR(50),
+  VisitID VARCHAR(50),
+  Sex VARCHAR(10),
+  doa DATETIME,
+  doctor VARCHAR(200),
+  deptname VARCHAR(100),
+  Payor VARCHAR(200),
+  phoneno VARCHAR(20)
+);
+
+CREATE TABLE IF NOT EXISTS `patient visit` (
+  UHID VARCHAR(50),
+  `Visit ID` VARCHAR(50),
+  `Visit Date` DATETIME
 );

@@ -356,7 +356,7 @@ namespace EVVOTEC.Controllers
                     job.Department = DT.Rows[j]["DEPARTMENT"].ToString();
                     job.PatientName = DT.Rows[j]["PATIENT NAME"].ToString();
                     DateTime dt = DateTime.Parse(DT.Rows[j]["ENTERED TIME"].ToString());
-                    job.Report_Date = dt.ToString("dd/MM/yyyy hh:mm");
+                    job.Report_Date = dt.ToString("dd/MM/yyyy HH:mm");
                     job.PLAIN = DT.Rows[j]["PLAIN"].ToString();
                     job.EDTA = DT.Rows[j]["EDTA"].ToString();
                     job.FLUORIDE = DT.Rows[j]["FLUORIDE"].ToString();
