@@ -37,8 +37,8 @@ namespace EVVOTEC.Tests
         public void Current_in_patient_by_UHID_and_ward_list()
         {
             Site.Sql("delete from his.`inpatient expenses` where UHID like 'T18D%'; delete from his.`patient visit` where UHID like 'T18D%'; delete from his_db.discharge_summary_details where UHID like 'T18D%';" +
-                     "insert into his.`inpatient expenses` (UHID,VisitID,PatientName,Age,Sex,doctor,deptname,locname,Payor,Ward,phoneno) values " +
-                     "('T18D-5','T18D-V5','Esha','33','F','Dr A','Surgery','VALRALIN','T18D Insurer','T18D Ward 1','9305'),('T18D-6','T18D-V6','Farid','70','M','Dr B','Medicine','VALRALIN','Self','T18D Ward 2','9306'),('T18D-7','T18D-V7','Gopi','20','M','Dr B','Medicine','OTHER','Self','T18D Ward 9','9307');" +
+                     "insert into his.`inpatient expenses` (UHID,VisitID,PatientName,Age,Sex,doa,doctor,deptname,locname,Payor,Ward,phoneno) values " +
+                     "('T18D-5','T18D-V5','Esha','33','F','1998-07-04 14:05:00','Dr A','Surgery','VALRALIN','T18D Insurer','T18D Ward 1','9305'),('T18D-6','T18D-V6','Farid','70','M','1998-07-05 08:00:00','Dr B','Medicine','VALRALIN','Self','T18D Ward 2','9306'),('T18D-7','T18D-V7','Gopi','20','M','1998-07-05 08:00:00','Dr B','Medicine','OTHER','Self','T18D Ward 9','9307');" +
                      "insert into his.`patient visit` (UHID,`Visit ID`,`Visit Date`) values ('T18D-5','T18D-V5','1998-07-04 14:05:00'),('T18D-6','T18D-V6','1998-07-05 08:00:00');" +
                      "insert into his_db.discharge_summary_details (IP_No,UHID,Status) values ('T18D-V6','T18D-6','0')");
 

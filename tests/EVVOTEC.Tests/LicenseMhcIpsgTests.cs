@@ -32,7 +32,9 @@ namespace EVVOTEC.Tests
         [Fact]
         public void IPSG_audit_current_inpatients_and_audit_report()
         {
-            Site.Sql("delete from his.`inpatient expenses` where UHID like 'T18I%'; delete from his_db.ipsg_details where UHID like 'T18I%';" +
+            // every admitted patient has an admission date: other tests' ward rows get one, else the list stops at them
+            Site.Sql("update his.`inpatient expenses` set doa=NOW() where doa is null;" +
+                     "delete from his.`inpatient expenses` where UHID like 'T18I%'; delete from his_db.ipsg_details where UHID like 'T18I%';" +
                      "insert into his.`inpatient expenses` (UHID,VisitID,PatientName,Age,doa,doctor,deptname,locname) values " +
                      "('T18I-P1','T18I-V1','Gita','54','1998-06-01 10:00:00','Dr A','Surgery','VALRALIN'),('T18I-P2','T18I-V2','Hari','61','1998-06-03 11:00:00','Dr B','Medicine','VALRALIN'),('T18I-P3','T18I-V3','Ila','30','1998-06-03 11:00:00','Dr B','Medicine','OTHER');" +
                      "insert into his_db.ipsg_details (UHID,EncounterNo,PatientName,Patient_Type,Age,Location,Doctor,Diagnosis,SurgeryDetails,Patient_ID_Band,Nurses,Nurses_Path,Implants_Path,Uploaded_By,Uploaded_Time) values " +
