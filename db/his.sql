@@ -33,3 +33,9 @@ CREATE TABLE IF NOT EXISTS `doctor masters` (
   departmentname VARCHAR(200),
   Locationame VARCHAR(100)
 );
+
+CREATE TABLE IF NOT EXISTS `patient visit` (
+  UHID VARCHAR(50),
+  `Visit ID` VARCHAR(50),
+  `Visit Date` DATETIME
+);
