@@ -10,3 +10,24 @@ CREATE TABLE IF NOT EXISTS `inpatient expenses` (
   room VARCHAR(50),
   locname VARCHAR(50)
 );
+
+CREATE TABLE IF NOT EXISTS `doctor masters` (
+  UHID VARCHAR(50),
+  DoctorID VARCHAR(50),
+  MGMID VARCHAR(50),
+  Name VARCHAR(200),
+  Gender VARCHAR(20),
+  Designation VARCHAR(200),
+  Qualification VARCHAR(200),
+  Mobile VARCHAR(50),
+  Email VARCHAR(100),
+  JobType VARCHAR(50),
+  JobTypeName VARCHAR(100),
+  RegistrationNo VARCHAR(100),
+  JoinDate VARCHAR(50),
+  ContractStart VARCHAR(50),
+  DepartmentNo VARCHAR(50),
+  DepartmentName VARCHAR(200),
+  Specialty VARCHAR(200),
+  `Active/Inactive` VARCHAR(20)
+);

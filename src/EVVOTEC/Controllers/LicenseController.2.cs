@@ -366,7 +366,7 @@ namespace EVVOTEC.Controllers
 
                         if (Convert.ToString(DT.Rows[i]["AppointmentTime"].ToString()) != "")
                         {
-                            DateTime Apptime = DateTime.Parse(lic.AppointmentTime);
+                            DateTime Apptime = DateTime.Parse(DT.Rows[i]["AppointmentTime"].ToString());
                             TimeSpan AtoB = BillDate.Subtract(Apptime);
                             lic.AtoB = AtoB.Hours.ToString() + " :" + AtoB.Minutes.ToString() + " ";
 
@@ -379,7 +379,7 @@ namespace EVVOTEC.Controllers
 
                         if (Convert.ToString(DT.Rows[i]["AppointmentTime"].ToString()) != "")
                         {
-                            DateTime Apptime = DateTime.Parse(lic.AppointmentTime);
+                            DateTime Apptime = DateTime.Parse(DT.Rows[i]["AppointmentTime"].ToString());
                             TimeSpan diff2 = CheckInDate.Subtract(Apptime);
                             lic.AtoC = diff2.Hours.ToString() + " :" + diff2.Minutes.ToString() + " ";
                         }

@@ -153,11 +153,11 @@ namespace EVVOTEC.Controllers
                 for (int i = 0; i < dtt.Rows.Count; i++)
                 {
                     QMSModel qd = new QMSModel();
-                    qd.EncounterNo = dtt.Rows[i]["EncounterNo"].ToString();
+                    qd.EncounterNo = dtt.Rows[i]["ENCOUNTER NO"].ToString();
                     qd.Duration = Convert.ToInt32(dtt.Rows[i]["Duration"]);
                     if (qd.Duration >= 20)
                     {
-                        string qry = "Update his_revenue_daily_revenue_op_report Set Status='2',Checkout_By='Auto Checkout',Checkout_Time=(Select current_timestamp()) where EncounterNo=@EncounterNo";
+                        string qry = "Update his_revenue_daily_revenue_op_report Set Status='2',Checkout_By='Auto Checkout',Checkout_Time=(Select current_timestamp()) where `ENCOUNTER NO`=@EncounterNo";
                         cmd = new MySqlCommand(qry, con);
                         cmd.CommandType = CommandType.Text;
                         cmd.Parameters.AddWithValue("@EncounterNo", qd.EncounterNo);
@@ -536,10 +536,11 @@ namespace EVVOTEC.Controllers
                 foreach (QMSModel q in que)
                 {
                     qry = "insert into blocked_slots(`DOCTOR ID`,`DOCTOR`,`DEPARTMENT NR`,`DEPARTMENT`,`BLOCKING STARTDATE`,`BLOCKING ENDDATE`,`BLOCKING STARTTIME`,`BLOCKING ENDTIME`,`REASON OF BLOCKING`,`BLOCKING STATUS`) values("
-                            + "@Age,(Select current_date()),@AppointmentStatus,@ConsultantName,@DepartmentName,@MobileNo,@PatientName,@Sex,@SlotTime,@UHID)";
+                            + "@Age,@AppDate,@AppointmentStatus,@ConsultantName,@DepartmentName,@MobileNo,@PatientName,@Sex,@SlotTime,@UHID)";
                     cmd = new MySqlCommand(qry, con);
                     cmd.CommandType = CommandType.Text;
                     cmd.Parameters.AddWithValue("@Age", q.Age);
+                    cmd.Parameters.AddWithValue("@AppDate", q.APP_DATE_DUMMY);
                     cmd.Parameters.AddWithValue("@AppointmentStatus", q.APPIONTMENT_STATUS_DUMMY);
                     cmd.Parameters.AddWithValue("@ConsultantName", q.CONSULTANT_NAME_DUMMY);
                     cmd.Parameters.AddWithValue("@DepartmentName", q.DEPARTMENT_NAME_DUMMY);

@@ -1,0 +1,209 @@
+-- qms: the OP queue (QMS), appointment and OP follow-up module's database (only what the code reads or writes)
+CREATE DATABASE IF NOT EXISTS qms;
+USE qms;
+
+-- today's OP visits in the doctors' queue
+CREATE TABLE IF NOT EXISTS patientdetails_qms (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  UHID VARCHAR(50),
+  PatientName VARCHAR(200),
+  DoctorName VARCHAR(200),
+  Department VARCHAR(200),
+  Status VARCHAR(10),
+  EncounterNo VARCHAR(50),
+  Age VARCHAR(20),
+  MobileNo VARCHAR(50),
+  Date_of_Appointment DATE,
+  Visit_Type VARCHAR(100),
+  AppointmentTime VARCHAR(50),
+  BillingTime VARCHAR(50),
+  TokenNo INT,
+  Time VARCHAR(50),
+  Checkin_Time DATETIME,
+  Checkout_By VARCHAR(100),
+  Checkout_Time DATETIME
+);
+
+-- the HIS daily OP revenue report (one row per OP bill), the queue of the newer screens
+CREATE TABLE IF NOT EXISTS his_revenue_daily_revenue_op_report (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  UHID VARCHAR(50),
+  `ENCOUNTER NO` VARCHAR(50),
+  `PATIENT NAME` VARCHAR(200),
+  DOCTOR VARCHAR(200),
+  DEPARTMENT VARCHAR(200),
+  `BILL DATE` VARCHAR(50),
+  `BILL TIME` VARCHAR(50),
+  CURRENTDATE DATE,
+  TOKENNO INT,
+  APPOINTMENTTIME VARCHAR(50),
+  Time VARCHAR(50),
+  STATUS VARCHAR(10) DEFAULT '0',
+  Checkin_By VARCHAR(100),
+  Checkin_Time DATETIME,
+  Checkout_By VARCHAR(100),
+  Checkout_Time DATETIME,
+  OP_Folowup VARCHAR(10) DEFAULT '0'
+);
+
+-- the HIS appointment list
+CREATE TABLE IF NOT EXISTS his_appointment_list (
+  SNo INT,
+  `AGE` VARCHAR(20),
+  `APP BOOKED BY USER NAME` VARCHAR(100),
+  `APP CANCELLED BY USER NAME` VARCHAR(100),
+  `APP CANCELLED DATE` VARCHAR(50),
+  `APP CANCELLED REASON` VARCHAR(200),
+  `APP DATE` DATE,
+  `APPIONTMENT STATUS` VARCHAR(50),
+  `CONSULTANT NAME` VARCHAR(200),
+  `DEPARTMENT NAME` VARCHAR(200),
+  `MOBILE NO` VARCHAR(50),
+  `PATIENT NAME` VARCHAR(200),
+  `PURPOSE` VARCHAR(200),
+  `REFERRED BY NAME` VARCHAR(200),
+  `REFERRED TYPE` VARCHAR(100),
+  `SATELLITE LOCATION NAME` VARCHAR(200),
+  `SEX` VARCHAR(20),
+  `SLOT TIME` VARCHAR(50),
+  `TEMP ID` VARCHAR(50),
+  `UHID` VARCHAR(50),
+  `encounter` VARCHAR(50)
+);
+
+-- the call centre's copy of the appointment list
+CREATE TABLE IF NOT EXISTS his_appointment_list_call_center (
+  `APP DATE` DATE,
+  `SLOT TIME` VARCHAR(50),
+  `CONSULTANT NAME` VARCHAR(200),
+  UHID VARCHAR(50)
+);
+
+-- the appointment list loaded for the call centre's free-slot search
+CREATE TABLE IF NOT EXISTS his_appointment_list_call_center_for_doctors_appointment (
+  `AGE` VARCHAR(20),
+  `APP DATE` DATE,
+  `APPIONTMENT STATUS` VARCHAR(50),
+  `CONSULTANT NAME` VARCHAR(200),
+  `DEPARTMENT NAME` VARCHAR(200),
+  `MOBILE NO` VARCHAR(50),
+  `PATIENT NAME` VARCHAR(200),
+  `SEX` VARCHAR(20),
+  `SLOT TIME` VARCHAR(50),
+  `UHID` VARCHAR(50)
+);
+
+-- doctors' blocked consulting slots
+CREATE TABLE IF NOT EXISTS blocked_slots (
+  `DOCTOR ID` VARCHAR(50),
+  `DOCTOR` VARCHAR(200),
+  `DEPARTMENT NR` VARCHAR(50),
+  `DEPARTMENT` VARCHAR(200),
+  `BLOCKING STARTDATE` VARCHAR(50),
+  `BLOCKING ENDDATE` VARCHAR(50),
+  `BLOCKING STARTTIME` VARCHAR(50),
+  `BLOCKING ENDTIME` VARCHAR(50),
+  `REASON OF BLOCKING` VARCHAR(200),
+  `BLOCKING STATUS` VARCHAR(50)
+);
+
+-- HIS OP visits (visit type tells consultations from services)
+CREATE TABLE IF NOT EXISTS out_patient_visit (
+  `ENCOUNTER NO` VARCHAR(50),
+  `VISIT TYPE BY DEPARTMENT` VARCHAR(100),
+  `DATE - TIME` VARCHAR(50)
+);
+
+-- doctors: QMS logins (MGMID, Password) copied from the HIS doctor master
+CREATE TABLE IF NOT EXISTS doctormaster (
+  UHID VARCHAR(50),
+  DoctorID VARCHAR(50),
+  MGMID VARCHAR(50),
+  Name VARCHAR(200),
+  Gender VARCHAR(20),
+  Designation VARCHAR(200),
+  Qualification VARCHAR(200),
+  Mobile VARCHAR(50),
+  Email VARCHAR(100),
+  JobType VARCHAR(50),
+  JobTypeName VARCHAR(100),
+  RegistrationNo VARCHAR(100),
+  JoinDate VARCHAR(50),
+  ContractStart VARCHAR(50),
+  DepartmentNo VARCHAR(50),
+  DepartmentName VARCHAR(200),
+  Specialty VARCHAR(200),
+  Active VARCHAR(20),
+  Password VARCHAR(100),
+  Blocked VARCHAR(5) DEFAULT '0'
+);
+
+CREATE TABLE IF NOT EXISTS doctor_master_new (
+  DepartmentName VARCHAR(200)
+);
+
+-- OP follow-up entries (one per encounter) and their uploaded files
+CREATE TABLE IF NOT EXISTS doctors_op_followup_files_uploaded_details (
+  UHID VARCHAR(50),
+  PatientName VARCHAR(200),
+  DoctorName VARCHAR(200),
+  Department VARCHAR(200),
+  EncounterNo VARCHAR(50),
+  Admission VARCHAR(50),
+  Admission_Date VARCHAR(50),
+  Admission_Remarks TEXT,
+  Radiology VARCHAR(50),
+  Lab VARCHAR(50),
+  Pharmacy VARCHAR(50),
+  Procedures VARCHAR(200),
+  Uploaded_By VARCHAR(100),
+  Cross_Referral VARCHAR(200),
+  Cross_Referral2 VARCHAR(200),
+  FileName VARCHAR(300),
+  FileName2 VARCHAR(300),
+  Bill_Date VARCHAR(50),
+  Uploaded_Date DATETIME
+);
+
+CREATE TABLE IF NOT EXISTS doctors_op_followup_files_uploaded_files_details (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  EncounterNo VARCHAR(50),
+  Location VARCHAR(50),
+  File_Name VARCHAR(300)
+);
+
+-- OP follow-up dashboard: per doctor of the OP revenue report between FromDate and ToDate (of one department, or of
+-- all when DEPARTMENT is null): patients, service visits, follow-up entries, and advised (anything but '' / 'No')
+-- against completed ('Completed') admissions, radiology, lab, procedures and pharmacy
+DROP PROCEDURE IF EXISTS Get_Dash_Board_Data;
+DROP PROCEDURE IF EXISTS Get_Dash_Board_Data_All;
+DELIMITER $$
+CREATE PROCEDURE Get_Dash_Board_Data(IN FromDate DATE, IN ToDate DATE, IN DEPARTMENT VARCHAR(200))
+BEGIN
+  SELECT r.DOCTOR AS Doctor, r.DEPARTMENT AS Department,
+    COUNT(DISTINCT r.`ENCOUNTER NO`) AS Patient_Count,
+    COUNT(DISTINCT CASE WHEN v.`VISIT TYPE BY DEPARTMENT` = 'SERVICES' THEN r.`ENCOUNTER NO` END) AS Service_Count,
+    COUNT(DISTINCT f.EncounterNo) AS Entry_Count,
+    COUNT(DISTINCT CASE WHEN f.Admission NOT IN ('', 'No') THEN f.EncounterNo END) AS Total_Admission_Count,
+    COUNT(DISTINCT CASE WHEN f.Admission = 'Completed' THEN f.EncounterNo END) AS Admission_Count,
+    COUNT(DISTINCT CASE WHEN f.Radiology NOT IN ('', 'No') THEN f.EncounterNo END) AS Total_Radiology_Count,
+    COUNT(DISTINCT CASE WHEN f.Radiology = 'Completed' THEN f.EncounterNo END) AS Radiology_Count,
+    COUNT(DISTINCT CASE WHEN f.Lab NOT IN ('', 'No') THEN f.EncounterNo END) AS Total_Lab_Count,
+    COUNT(DISTINCT CASE WHEN f.Lab = 'Completed' THEN f.EncounterNo END) AS Lab_Count,
+    COUNT(DISTINCT CASE WHEN f.Procedures NOT IN ('', 'No') THEN f.EncounterNo END) AS Total_Procedures_Count,
+    COUNT(DISTINCT CASE WHEN f.Procedures = 'Completed' THEN f.EncounterNo END) AS Procedures_Count,
+    COUNT(DISTINCT CASE WHEN f.Pharmacy NOT IN ('', 'No') THEN f.EncounterNo END) AS Total_Pharmacy_Count,
+    COUNT(DISTINCT CASE WHEN f.Pharmacy = 'Completed' THEN f.EncounterNo END) AS Pharmacy_Count
+  FROM his_revenue_daily_revenue_op_report r
+  LEFT JOIN out_patient_visit v ON v.`ENCOUNTER NO` = r.`ENCOUNTER NO`
+  LEFT JOIN doctors_op_followup_files_uploaded_details f ON f.EncounterNo = r.`ENCOUNTER NO`
+  WHERE r.CURRENTDATE BETWEEN FromDate AND ToDate AND r.DOCTOR != ''
+    AND (DEPARTMENT IS NULL OR r.DEPARTMENT = DEPARTMENT)
+  GROUP BY r.DOCTOR, r.DEPARTMENT
+  ORDER BY r.DOCTOR;
+END$$
+CREATE PROCEDURE Get_Dash_Board_Data_All(IN FromDate DATE, IN ToDate DATE)
+BEGIN
+  CALL Get_Dash_Board_Data(FromDate, ToDate, NULL);
+END$$
+DELIMITER ;
