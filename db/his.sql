@@ -8,16 +8,33 @@ CREATE TABLE IF NOT EXISTS `inpatient expenses` (
   age VARCHAR(20),
   ward VARCHAR(100),
   room VARCHAR(50),
-  locname VARCHAR(50)
+  locname VARCHAR(50),
+  VisitID VARCHAR(50),
+  sex VARCHAR(20),
+  doa DATETIME,
+  doctor VARCHAR(200),
+  deptname VARCHAR(200),
+  Payor VARCHAR(200),
+  phoneno VARCHAR(20)
+);
+
+CREATE TABLE IF NOT EXISTS `new registration report` (
+  UHID VARCHAR(50),
+  Address VARCHAR(500),
+  District VARCHAR(100),
+  State VARCHAR(100),
+  Country VARCHAR(100)
 );
 
 CREATE TABLE IF NOT EXISTS `doctor masters` (
-  UHID VARCHAR(50),
   DoctorID VARCHAR(50),
-  MGMID VARCHAR(50),
   Name VARCHAR(200),
-  Gender VARCHAR(20),
   Designation VARCHAR(200),
+  departmentname VARCHAR(200),
+  Locationame VARCHAR(100),
+  UHID VARCHAR(50),
+  MGMID VARCHAR(50),
+  Gender VARCHAR(20),
   Qualification VARCHAR(200),
   Mobile VARCHAR(50),
   Email VARCHAR(100),
@@ -27,7 +44,6 @@ CREATE TABLE IF NOT EXISTS `doctor masters` (
   JoinDate VARCHAR(50),
   ContractStart VARCHAR(50),
   DepartmentNo VARCHAR(50),
-  DepartmentName VARCHAR(200),
   Specialty VARCHAR(200),
   `Active/Inactive` VARCHAR(20)
 );
