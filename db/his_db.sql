@@ -196,7 +196,12 @@ CREATE TABLE IF NOT EXISTS vizag_patient_details (
 );
 
 CREATE TABLE IF NOT EXISTS drug_fomulary (
-  `Brand Name` VARCHAR(200)
+  `Brand Name` VARCHAR(200),
+  CATEGORY VARCHAR(100),
+  `GENERIC NAME` VARCHAR(200),
+  STRENGTH VARCHAR(100),
+  MANUFACTURER VARCHAR(200),
+  `THERAPEUTIC CLASS` VARCHAR(200)
 );
 
 -- vendor invoices, approved in three levels: Status '0' registered, '1' checked, '2' verified, '3' approved
@@ -602,4 +607,8 @@ CREATE TABLE IF NOT EXISTS payor_details (
 
 CREATE TABLE IF NOT EXISTS bed_eligible_details (
   Eligible_Details VARCHAR(200)
+);
+
+CREATE TABLE IF NOT EXISTS doctor_list_for_free_slot (
+  Department VARCHAR(200)
 );

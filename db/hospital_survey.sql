@@ -73,3 +73,8 @@ BEGIN
   FROM feedback_details GROUP BY Designation ORDER BY Designation;
 END$$
 DELIMITER ;
+
+CREATE TABLE IF NOT EXISTS department_master (
+  Department VARCHAR(200),
+  Designation VARCHAR(200)
+);
