@@ -27,7 +27,11 @@ CREATE TABLE IF NOT EXISTS userdetails_complaint (
   QMS VARCHAR(5),
   Pharmacy_Item_Finding VARCHAR(5),
   Payable_Report_Intimation VARCHAR(5),
-  Cross_Consultant_Reference VARCHAR(5)
+  Cross_Consultant_Reference VARCHAR(5),
+  Pharmacy_Pending VARCHAR(5),
+  Refund VARCHAR(5),
+  Free_Slot VARCHAR(5),
+  IP_Review_Admin VARCHAR(5)
 );
 
 CREATE TABLE IF NOT EXISTS it_contact_details (

@@ -20,7 +20,11 @@ CREATE TABLE IF NOT EXISTS `inpatient expenses` (
 
 CREATE TABLE IF NOT EXISTS `new registration report` (
   UHID VARCHAR(50),
+  `Patient Name` VARCHAR(200),
+  Gender VARCHAR(20),
   Address VARCHAR(500),
+  Landmark VARCHAR(200),
+  `City/Town` VARCHAR(100),
   District VARCHAR(100),
   State VARCHAR(100),
   Country VARCHAR(100)
@@ -51,5 +55,6 @@ CREATE TABLE IF NOT EXISTS `doctor masters` (
 CREATE TABLE IF NOT EXISTS `patient visit` (
   UHID VARCHAR(50),
   `Visit ID` VARCHAR(50),
-  `Visit Date` DATETIME
+  `Visit Date` DATETIME,
+  `Mobile number` VARCHAR(20)
 );

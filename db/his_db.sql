@@ -610,5 +610,83 @@ CREATE TABLE IF NOT EXISTS bed_eligible_details (
 );
 
 CREATE TABLE IF NOT EXISTS doctor_list_for_free_slot (
+  SNO INT,
+  NAME VARCHAR(200),
   Department VARCHAR(200)
+);
+
+-- today's admissions (DATE as dd-MMM-yyyy) with the patient's arrival time entered at reception
+CREATE TABLE IF NOT EXISTS admission_list (
+  `DATE` VARCHAR(50),
+  `TIME` VARCHAR(20),
+  UHID VARCHAR(50),
+  PATIENTNAME VARCHAR(200),
+  `ENCOUNTER NO` VARCHAR(50),
+  AGE VARCHAR(20),
+  SEX VARCHAR(20),
+  `CONSULTANT NAME` VARCHAR(200),
+  DEPARTMENT VARCHAR(200),
+  `WARD / ROOM / BED` VARCHAR(200),
+  Patient_Arraival_Time VARCHAR(50),
+  Entered_By VARCHAR(100),
+  Entered_Time DATETIME
+);
+
+-- admissions as loaded for the wifi service (Admission Date as dd-MMM-yyyy)
+CREATE TABLE IF NOT EXISTS `discharged patient list_for_wifi_service` (
+  UHID VARCHAR(50),
+  `Admission Date` VARCHAR(50)
+);
+
+-- the HIS patient registrations (pharmacy token desk)
+CREATE TABLE IF NOT EXISTS `new registration report` (
+  UHID VARCHAR(50),
+  `Patient Name` VARCHAR(200),
+  `Mobile No` VARCHAR(20)
+);
+
+-- ward pharmacy orders not yet issued (ORDER DATE as dd-MMM-yyyy HH:mm) and the wards to choose from
+CREATE TABLE IF NOT EXISTS pharmacy_pending (
+  UHID VARCHAR(50),
+  `ENCOUNTER NO` VARCHAR(50),
+  `PATIENT NAME` VARCHAR(200),
+  AGE VARCHAR(20),
+  SEX VARCHAR(20),
+  PRIORITY VARCHAR(50),
+  `ORDER NO` VARCHAR(50),
+  PAYER VARCHAR(200),
+  `ORDER DATE` VARCHAR(50),
+  `ORDER QTY` VARCHAR(20),
+  `ITEM NAME` VARCHAR(300),
+  `ORDER BY` VARCHAR(200),
+  `WARD NAME` VARCHAR(200),
+  `CONSULTANT NAME` VARCHAR(200)
+);
+
+CREATE TABLE IF NOT EXISTS department_list_pharmacy_pending (
+  Department VARCHAR(200)
+);
+
+-- doctors' weekly OP hours (e.g. 09:00-13:00), minutes per patient and break, per weekday
+CREATE TABLE IF NOT EXISTS doctor_consulting_schedule_report (
+  `DOCTOR NAME` VARCHAR(200),
+  DEPARTMENT VARCHAR(200),
+  MONDAY VARCHAR(100),
+  MON_TIMEPERPATIENT VARCHAR(20),
+  MON_BREAK_1 VARCHAR(100),
+  TUESDAY VARCHAR(100),
+  TUE_TIMEPERPATIENT VARCHAR(20),
+  TUE_BREAK_1 VARCHAR(100),
+  WEDNESDAY VARCHAR(100),
+  WED_TIMEPERPATIENT VARCHAR(20),
+  WED_BREAK_1 VARCHAR(100),
+  THURSDAY VARCHAR(100),
+  THU_TIMEPERPATIENT VARCHAR(20),
+  THU_BREAK_1 VARCHAR(100),
+  FRIDAY VARCHAR(100),
+  FRI_TIMEPERPATIENT VARCHAR(20),
+  FRI_BREAK_1 VARCHAR(100),
+  SATURDAY VARCHAR(100),
+  SAT_TIMEPERPATIENT VARCHAR(20),
+  SAT_BREAK_1 VARCHAR(100)
 );

@@ -19,6 +19,7 @@ CREATE TABLE IF NOT EXISTS patientdetails_qms (
   BillingTime VARCHAR(50),
   TokenNo INT,
   Time VARCHAR(50),
+  Checkin_By VARCHAR(100),
   Checkin_Time DATETIME,
   Checkout_By VARCHAR(100),
   Checkout_Time DATETIME
@@ -172,6 +173,50 @@ CREATE TABLE IF NOT EXISTS doctors_op_followup_files_uploaded_files_details (
   File_Name VARCHAR(300)
 );
 
+-- HIS OP visits as loaded for the OP follow-up screens (DATE - TIME as dd-MMM-yyyy HH:mm), with the PHC follow-up
+-- entered against each encounter ('Yes' advised, 'Completed' once the HIS bill or admission is found)
+CREATE TABLE IF NOT EXISTS phc_patient_visit_for_opd_followup (
+  `ENCOUNTER NO` VARCHAR(50),
+  `DATE - TIME` VARCHAR(50),
+  UHID VARCHAR(50),
+  `PATIENT NAME` VARCHAR(200),
+  DOCTOR VARCHAR(200),
+  DEPARTMENT VARCHAR(200),
+  Country VARCHAR(100),
+  PHC_Folowup VARCHAR(10) DEFAULT '0',
+  Cross_Referral_Details_1 VARCHAR(200),
+  Cross_Referral_Details_2 VARCHAR(200),
+  Admission_Details VARCHAR(50),
+  Admission_Date VARCHAR(50),
+  Admission_Remarks TEXT,
+  Radiology_Details VARCHAR(50),
+  Radiology_Remarks TEXT,
+  Lab_Details VARCHAR(50),
+  Lab_Remarks TEXT,
+  Procedure_Details VARCHAR(200),
+  Pharmacy_Details VARCHAR(50),
+  Upload_File_Path1 VARCHAR(300),
+  Upload_File_Path2 VARCHAR(300),
+  Uploaded_By VARCHAR(100),
+  Uploaded_Time DATETIME
+);
+
+-- the daily OP revenue report with the PHC follow-up entered against each encounter
+CREATE TABLE IF NOT EXISTS daily_revenue_op_report (
+  UHID VARCHAR(50),
+  DEPARTMENT VARCHAR(200),
+  `ENCOUNTER NO` VARCHAR(50),
+  PHC_Folowup VARCHAR(10) DEFAULT '0',
+  Radiology_Details VARCHAR(50),
+  Lab_Details VARCHAR(50)
+);
+
+-- OP tariff per service code (a doctor's consultation fee under the doctor's id)
+CREATE TABLE IF NOT EXISTS tariff_master (
+  Code VARCHAR(50),
+  OP VARCHAR(50)
+);
+
 -- OP follow-up dashboard: per doctor of the OP revenue report between FromDate and ToDate (of one department, or of
 -- all when DEPARTMENT is null): patients, service visits, follow-up entries, and advised (anything but '' / 'No')
 -- against completed ('Completed') admissions, radiology, lab, procedures and pharmacy
@@ -205,5 +250,47 @@ END$$
 CREATE PROCEDURE Get_Dash_Board_Data_All(IN FromDate DATE, IN ToDate DATE)
 BEGIN
   CALL Get_Dash_Board_Data(FromDate, ToDate, NULL);
+END$$
+DELIMITER ;
+
+-- PHC dashboard: per doctor of the PHC follow-up visits between FromDate and ToDate: patients, follow-up entries, and
+-- advised ('Yes' or 'Completed') against completed admissions, radiology, lab, procedures and pharmacy
+DROP PROCEDURE IF EXISTS Get_Dash_Board_Data_PHC;
+-- PHC follow-up entry: stores the advice and file names against the encounter's visit and marks it followed up
+DROP PROCEDURE IF EXISTS SP_Save_File_Path_for_Uploads_OPD_New_Changes;
+DELIMITER $$
+CREATE PROCEDURE Get_Dash_Board_Data_PHC(IN FromDate DATE, IN ToDate DATE)
+BEGIN
+  SELECT v.DOCTOR AS Doctor, v.DEPARTMENT AS Department,
+    COUNT(DISTINCT v.UHID) AS Total_Patient_Count,
+    COUNT(CASE WHEN v.PHC_Folowup = '1' THEN 1 END) AS Entry_count,
+    COUNT(CASE WHEN v.Admission_Details IN ('Yes', 'Completed') THEN 1 END) AS Admission_Count,
+    COUNT(CASE WHEN v.Admission_Details = 'Completed' THEN 1 END) AS Admission_Done_Count,
+    COUNT(CASE WHEN v.Radiology_Details IN ('Yes', 'Completed') THEN 1 END) AS Radiology_Count,
+    COUNT(CASE WHEN v.Radiology_Details = 'Completed' THEN 1 END) AS Radiology_Done_Count,
+    COUNT(CASE WHEN v.Lab_Details IN ('Yes', 'Completed') THEN 1 END) AS Lab_Count,
+    COUNT(CASE WHEN v.Lab_Details = 'Completed' THEN 1 END) AS Lab_Done_Count,
+    COUNT(CASE WHEN v.Procedure_Details IN ('Yes', 'Completed') THEN 1 END) AS Procedure_Count,
+    COUNT(CASE WHEN v.Procedure_Details = 'Completed' THEN 1 END) AS Procedure_Done_Count,
+    COUNT(CASE WHEN v.Pharmacy_Details IN ('Yes', 'Completed') THEN 1 END) AS Pharmacy_Count,
+    COUNT(CASE WHEN v.Pharmacy_Details = 'Completed' THEN 1 END) AS Pharmacy_Done_Count
+  FROM phc_patient_visit_for_opd_followup v
+  WHERE DATE(STR_TO_DATE(v.`DATE - TIME`, '%d-%M-%Y')) BETWEEN FromDate AND ToDate AND v.DOCTOR != ''
+  GROUP BY v.DEPARTMENT, v.DOCTOR
+  ORDER BY v.DEPARTMENT, v.DOCTOR;
+END$$
+CREATE PROCEDURE SP_Save_File_Path_for_Uploads_OPD_New_Changes(IN Cross_Referral_Details_1 VARCHAR(200),
+  IN Cross_Referral_Details_2 VARCHAR(200), IN Admission_Details VARCHAR(50), IN Admission_Date VARCHAR(50),
+  IN Admission_Remarks TEXT, IN Radiology_Details VARCHAR(50), IN Lab VARCHAR(50), IN Procedure_Details VARCHAR(200),
+  IN Pharmacy VARCHAR(50), IN FileName VARCHAR(300), IN FileName2 VARCHAR(300), IN Uploaded_By VARCHAR(100),
+  IN Radiology_Remarks TEXT, IN Lab_Remarks TEXT, IN EncounterNo VARCHAR(50))
+BEGIN
+  UPDATE phc_patient_visit_for_opd_followup v SET v.Cross_Referral_Details_1 = Cross_Referral_Details_1,
+    v.Cross_Referral_Details_2 = Cross_Referral_Details_2, v.Admission_Details = Admission_Details,
+    v.Admission_Date = Admission_Date, v.Admission_Remarks = Admission_Remarks, v.Radiology_Details = Radiology_Details,
+    v.Radiology_Remarks = Radiology_Remarks, v.Lab_Details = Lab, v.Lab_Remarks = Lab_Remarks,
+    v.Procedure_Details = Procedure_Details, v.Pharmacy_Details = Pharmacy, v.Upload_File_Path1 = FileName,
+    v.Upload_File_Path2 = FileName2, v.Uploaded_By = Uploaded_By, v.Uploaded_Time = NOW(), v.PHC_Folowup = '1'
+  WHERE v.`ENCOUNTER NO` = EncounterNo;
 END$$
 DELIMITER ;

@@ -628,7 +628,7 @@ namespace EVVOTEC.Controllers
                     cmd.CommandType = CommandType.Text;
                     myconqa.Open();
                     Int32 i = cmd.ExecuteNonQuery();
-                    job.ReturnStatus = 1;
+                    john.ReturnStatus = 1;
                     myconqa.Close();
                 }
             }
