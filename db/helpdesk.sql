@@ -30,5 +30,16 @@ CREATE TABLE IF NOT EXISTS shortcode (
   Department VARCHAR(200),
   MobileNo VARCHAR(50),
   ShortCode VARCHAR(50),
-  blocked VARCHAR(5)
+  blocked VARCHAR(5),
+  ModifiedBy VARCHAR(100),
+  ModifiedTime DATETIME
+);
+
+-- the directory's editors (api/HelpDesk login; updates and disables check their user name and password)
+CREATE TABLE IF NOT EXISTS userdetails_helpdesk (
+  Username VARCHAR(100),
+  Password VARCHAR(100),
+  empno VARCHAR(50),
+  empname VARCHAR(200),
+  Blocked VARCHAR(5)
 );

@@ -15,7 +15,11 @@ CREATE TABLE IF NOT EXISTS `inpatient expenses` (
   doctor VARCHAR(200),
   deptname VARCHAR(200),
   Payor VARCHAR(200),
-  phoneno VARCHAR(20)
+  phoneno VARCHAR(20),
+  cellno VARCHAR(20),
+  Debit DECIMAL(12,2),
+  Balance DECIMAL(12,2),
+  Credit DECIMAL(12,2)
 );
 
 CREATE TABLE IF NOT EXISTS `new registration report` (
@@ -45,7 +49,8 @@ CREATE TABLE IF NOT EXISTS `doctor masters` (
   ContractStart VARCHAR(50),
   DepartmentNo VARCHAR(50),
   Specialty VARCHAR(200),
-  `Active/Inactive` VARCHAR(20)
+  `Active/Inactive` VARCHAR(20),
+  location_id VARCHAR(20)
 );
 
 CREATE TABLE IF NOT EXISTS `patient visit` (

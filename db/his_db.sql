@@ -612,3 +612,73 @@ CREATE TABLE IF NOT EXISTS bed_eligible_details (
 CREATE TABLE IF NOT EXISTS doctor_list_for_free_slot (
   Department VARCHAR(200)
 );
+
+-- self-pay balance SMS log (api/Ticket payable report)
+CREATE TABLE IF NOT EXISTS sms_sent_details_payable_report (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  UHID VARCHAR(50),
+  PatientName VARCHAR(200),
+  MobileNo VARCHAR(20),
+  Amount VARCHAR(20),
+  SMS_Sent_By VARCHAR(100),
+  SMS_Sent_Time DATETIME
+);
+
+-- cross-consultant references of in-patients
+CREATE TABLE IF NOT EXISTS cross_consultant_reference_details (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  UHID VARCHAR(50),
+  EncounterNo VARCHAR(50),
+  PatientName VARCHAR(200),
+  Patient_MobileNo VARCHAR(20),
+  Referred_Doctor_Name VARCHAR(200),
+  Referred_Doctor_MobileNo VARCHAR(20),
+  Registered_By VARCHAR(100),
+  Registered_Time DATETIME
+);
+
+-- interpreters; a new one is active (Inactive 0), as the list reads it
+CREATE TABLE IF NOT EXISTS interpreter_list (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  `Employee Name` VARCHAR(200),
+  Department VARCHAR(100),
+  `Phone No` VARCHAR(20),
+  Language VARCHAR(100),
+  Type VARCHAR(50),
+  Remarks VARCHAR(500),
+  Registered_By VARCHAR(100),
+  Registered_Time DATETIME,
+  Inactive INT DEFAULT 0
+);
+
+-- admitted patients for the WiFi SMS (Admission Date as dd-Month-yyyy, Time beside it); api/License/Get_InPatient_Details_for_Wifi
+-- fills the first 23 columns, the WiFi portal reads Time and Location and corrects MobileNo
+CREATE TABLE IF NOT EXISTS `discharged patient list_for_wifi_service` (
+  `Admission Date` VARCHAR(50),
+  UHID VARCHAR(50),
+  EncounterNo VARCHAR(50),
+  `Patient Name` VARCHAR(200),
+  `ER to IP` VARCHAR(50),
+  `OP to IP` VARCHAR(50),
+  `Covid flag` VARCHAR(50),
+  `Admitting Ward type` VARCHAR(100),
+  `Bed/Room No` VARCHAR(50),
+  `Admitting Bed Category` VARCHAR(100),
+  `Chargeable bed category` VARCHAR(100),
+  `Admitting doctor` VARCHAR(200),
+  Department VARCHAR(200),
+  `Payor type` VARCHAR(100),
+  `Payor name` VARCHAR(200),
+  DischargeDate VARCHAR(50),
+  `Discharge bed category` VARCHAR(100),
+  `Discharge Ward type` VARCHAR(100),
+  `Discharge type` VARCHAR(100),
+  country VARCHAR(100),
+  MobileNo VARCHAR(20),
+  isSMSSent VARCHAR(5),
+  SMS_Sent_Time VARCHAR(50),
+  Time VARCHAR(20),
+  Location VARCHAR(50),
+  Modified_By VARCHAR(100),
+  Modified_Time DATETIME
+);

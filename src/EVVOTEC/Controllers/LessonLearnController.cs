@@ -117,7 +117,7 @@ namespace EVVOTEC.Controllers
 
                         j.Pending_Department_Count = Convert.ToInt32(obj2.ToString());
 
-                        var s = dt1.Rows[i]["Assigned_To_Department"].ToString().Split(new[] { ',' }, 2);
+                        var s = dt1.Rows[i]["Assigned_To_Department"].ToString().Split(new[] { ',' });
 
                         List<SubjectModel> p1 = new List<SubjectModel>();
                         for (int sd = 0; sd < s.Length; sd++)

@@ -417,7 +417,7 @@ namespace EVVOTEC.Controllers
                             con.Close();
                             rdr.Close();
                             string uhid = dt.Rows[j]["UHID"].ToString();
-                            com = new MySqlCommand("insert into `discharged patient list_for_wifi_service` values(@admissionDate,@uhid,@encounterNo,@patientName,@erToIp,@opToIp,@covidFlag,@admittingWardType,@bedRoomNo,@admittingBedCategory,@chargeableBedCategory,@admittingDoctor,@department,@payorType,@payorName,@dischargeDate,@dischargeBedCategory,@dischargeWardType,@dischargeType,@country,@mobileNo,'0','')", cons);
+                            com = new MySqlCommand("insert into `discharged patient list_for_wifi_service`(`Admission Date`,UHID,EncounterNo,`Patient Name`,`ER to IP`,`OP to IP`,`Covid flag`,`Admitting Ward type`,`Bed/Room No`,`Admitting Bed Category`,`Chargeable bed category`,`Admitting doctor`,Department,`Payor type`,`Payor name`,DischargeDate,`Discharge bed category`,`Discharge Ward type`,`Discharge type`,country,MobileNo,isSMSSent,SMS_Sent_Time) values(@admissionDate,@uhid,@encounterNo,@patientName,@erToIp,@opToIp,@covidFlag,@admittingWardType,@bedRoomNo,@admittingBedCategory,@chargeableBedCategory,@admittingDoctor,@department,@payorType,@payorName,@dischargeDate,@dischargeBedCategory,@dischargeWardType,@dischargeType,@country,@mobileNo,'0','')", cons);
                             com.Parameters.AddWithValue("@admissionDate", dt.Rows[j]["Admission Date"].ToString());
                             com.Parameters.AddWithValue("@uhid", uhid.ToString());
                             com.Parameters.AddWithValue("@encounterNo", dt.Rows[j]["EncounterNo"].ToString());

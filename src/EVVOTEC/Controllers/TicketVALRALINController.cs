@@ -978,7 +978,7 @@ namespace EVVOTEC.Controllers
                         var datediff = Dt3.Subtract(Dt2);
                         job.AtoB = datediff.Hours.ToString() + " H:" + datediff.Minutes.ToString() + " M";
 
-                        int query3 = Convert.ToInt32(datediff.Hours) + Convert.ToInt32(datediff.Minutes);
+                        int query3 = Convert.ToInt32(Math.Floor(datediff.TotalMinutes));
                         if (query3 <= 10)
                         {
                             job.Time_below_10 = job.Time_below_10 + 1;

@@ -141,7 +141,7 @@ namespace EVVOTEC.Controllers
                     {
                         job.EmpName = _dr["empname"].ToString();
                         job.Department = (_dr["Department"].ToString());
-                        job.AdminPriority = (_dr["LessonLearnt"].ToString());
+                        job.AdminPriority = (_dr["wifisms"].ToString());
                     }
                     con.Close();
                 }

@@ -1572,7 +1572,7 @@ namespace OnlineModel
 
 
 
-                        int sum = Convert.ToInt32(diff.Hours) + Convert.ToInt32(diff.Minutes);
+                        int sum = Convert.ToInt32(Math.Floor(diff.TotalMinutes));
                         if (sum <= 10)
                         {
                             job.Time_below_10 = job.Time_below_10 + 1;
