@@ -50,9 +50,9 @@ namespace EVVOTEC.Tests
             Site.Sql("delete from helpdesk_it.list_of_departments where department like 'T10%'; delete from helpdesk_it.complaint_requested_ward_by_callcenter where department like 'T10%';" +
                      "delete from helpdesk_it.list_of_complaints_master_deptwise where dept like 'T10%'; delete from helpdesk_it.department_complaint where department like 'T10%';" +
                      "delete from helpdesk_it.complaintdetails where OrderBy like 'T10%';" +
-                     "insert into helpdesk_it.list_of_departments values ('T10-IT',0),('T10-HK',0),('T10-Old',1);" +
-                     "insert into helpdesk_it.complaint_requested_ward_by_callcenter values ('T10-Ward1',0),('T10-Ward2',1);" +
-                     "insert into helpdesk_it.department_complaint values ('T10-IT','9000010001')");
+                     "insert into helpdesk_it.list_of_departments (department,Blocked) values ('T10-IT',0),('T10-HK',0),('T10-Old',1);" +
+                     "insert into helpdesk_it.complaint_requested_ward_by_callcenter (department,Blocked) values ('T10-Ward1',0),('T10-Ward2',1);" +
+                     "insert into helpdesk_it.department_complaint (department,contactno) values ('T10-IT','9000010001')");
             var depts = Site.Get("api/Ticket/GetToDepartmentDetails").Select(d => (string)d["Dept"]).Where(d => d.StartsWith("T10")).ToList();
             Assert.Equal(new[] { "T10-HK", "T10-IT" }, depts);
             Assert.Equal(new[] { "T10-Ward1" }, Site.Get("api/Ticket/GetRequestedWardDetails").Select(d => (string)d["Dept"]).Where(d => d.StartsWith("T10")));
@@ -199,8 +199,8 @@ namespace EVVOTEC.Tests
                      "delete from reports.dialysis_details where `ENCOUNTER NO.` like 'T10%'; delete from his_db.`discharged patient list_for_wifi_service` where UHID like 'T10%';" +
                      "insert into qms.doctors_op_followup_files_uploaded_details (UHID,EncounterNo,PatientName,Radiology,Lab,Pharmacy,Procedures,Admission,Admission_Date,Uploaded_Date) values " +
                      "('T10-O1','T10-OE1','T10 Oli','Yes','Yes','Yes','Yes','Yes',CURDATE(),NOW()),('T10-O2','T10-OE2','T10 Pia','Yes','Yes','Yes','Yes','Yes',CURDATE(),NOW());" +
-                     "insert into reports.radiology_investigations values ('T10-O1',@p0),('T10-O2','01-January-2003'); insert into reports.lab_investigations values ('T10-O1',@p0);" +
-                     "insert into reports.pharmacy_daily_sales_for_op_followup values ('T10-O2',@p0); insert into reports.dialysis_details values ('T10-OE2');" +
+                     "insert into reports.radiology_investigations (UHID,`BILL DATE`) values ('T10-O1',@p0),('T10-O2','01-January-2003'); insert into reports.lab_investigations (UHID,`BILL DATE`) values ('T10-O1',@p0);" +
+                     "insert into reports.pharmacy_daily_sales_for_op_followup (`PATIENT ID`,`BILL DATE`) values ('T10-O2',@p0); insert into reports.dialysis_details (`ENCOUNTER NO.`) values ('T10-OE2');" +
                      "insert into his_db.`discharged patient list_for_wifi_service` (UHID,`Admission Date`) values ('T10-O1',@p1)", bill, DateTime.Today.ToString("dd-MMMM-yyyy"));
             Func<string, string> state = col => string.Join(",", Site.Query("select " + col + " from qms.doctors_op_followup_files_uploaded_details where UHID like 'T10%' order by UHID").Rows.Cast<System.Data.DataRow>().Select(r => r[0]));
 
@@ -220,7 +220,7 @@ namespace EVVOTEC.Tests
             Assert.Equal("Completed,Completed", state("Procedures"));
 
             Assert.Equal(0, (int)Site.Post("api/Ticket/Update_Radiology_Details", new { UHID = "T10-O2" })["ReturnStatus"]);
-            Site.Sql("insert into reports.radiology_investigations values ('T10-O2',@p0); insert into reports.lab_investigations values ('T10-O2',@p0); insert into reports.pharmacy_daily_sales_for_op_followup values ('T10-O1',@p0)", bill);
+            Site.Sql("insert into reports.radiology_investigations (UHID,`BILL DATE`) values ('T10-O2',@p0); insert into reports.lab_investigations (UHID,`BILL DATE`) values ('T10-O2',@p0); insert into reports.pharmacy_daily_sales_for_op_followup (`PATIENT ID`,`BILL DATE`) values ('T10-O1',@p0)", bill);
             foreach (var route in new[] { "Radiology", "Lab" })
                 Assert.Equal(1, (int)Site.Post("api/Ticket/Update_" + route + "_Details", new { UHID = "T10-O2" })["ReturnStatus"]);
             Assert.Equal(1, (int)Site.Post("api/Ticket/Update_Pharmacy_Details", new { UHID = "T10-O1" })["ReturnStatus"]);
@@ -234,7 +234,7 @@ namespace EVVOTEC.Tests
                                 new[] { "reports_vizag", "_for_MGMVI", "MGMVI", "VALRALIN Vizag" }, new[] { "reports_pelmelix", "_PELMELIX", "PELMELIX", "PELMELIX" } };
             foreach (var u in units)
             {
-                Site.Sql("delete from " + u[0] + ".mis_finance where Date like '1990-%'; insert into " + u[0] + ".mis_finance values ('1990-01-01','100','60','40'),('1990-01-02','200','150','50')");
+                Site.Sql("delete from " + u[0] + ".mis_finance where Date like '1990-%'; insert into " + u[0] + ".mis_finance (Date,Total_Collection,OP_IP_Collection,TPA_Collection) values ('1990-01-01','100','60','40'),('1990-01-02','200','150','50')");
                 var list = Site.Get("api/Ticket/Get_Collection_Details" + u[1]).Where(c => ((string)c["Collection_Date"]).StartsWith("1990")).ToList();
                 Assert.Equal(new[] { "02/01/1990", "01/01/1990" }, list.Select(c => (string)c["Collection_Date_Dummy"]));
                 var day = P("Get_Collection_Details_for_Individual" + u[1], new { Collection_Date = "1990-01-01" }).Single();

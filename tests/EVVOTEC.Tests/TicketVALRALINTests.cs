@@ -42,10 +42,10 @@ namespace EVVOTEC.Tests
             Site.Sql("delete from ticket_system_pelmelix.list_of_departments where department like 'T10%'; delete from ticket_system_pelmelix.complaint_requested_ward_by_callcenter where department like 'T10%';" +
                      "delete from ticket_system_pelmelix.list_of_complaints_master_deptwise where dept like 'T10%'; delete from ticket_system_pelmelix.department_complaint where department like 'T10%';" +
                      "delete from ticket_system_pelmelix.complaintdetails where OrderBy like 'T10%';" +
-                     "insert into ticket_system_pelmelix.list_of_departments values ('T10-BIO',0),('T10-MNT',0),('T10-Gone',1);" +
-                     "insert into ticket_system_pelmelix.complaint_requested_ward_by_callcenter values ('T10-OPD',0),('T10-Closed',1);" +
+                     "insert into ticket_system_pelmelix.list_of_departments (department,Blocked) values ('T10-BIO',0),('T10-MNT',0),('T10-Gone',1);" +
+                     "insert into ticket_system_pelmelix.complaint_requested_ward_by_callcenter (department,Blocked) values ('T10-OPD',0),('T10-Closed',1);" +
                      "insert into ticket_system_pelmelix.list_of_complaints_master_deptwise (ComplaintType,dept,Blocked) values ('T10 Ventilator','T10-BIO',0),('T10 Monitor','T10-BIO',0),('T10 AC','T10-MNT',0);" +
-                     "insert into ticket_system_pelmelix.department_complaint values ('T10-BIO','9000010051')");
+                     "insert into ticket_system_pelmelix.department_complaint (department,contactno) values ('T10-BIO','9000010051')");
             Assert.Equal(new[] { "T10-BIO", "T10-MNT" }, Site.Get("api/TicketVALRALIN/GetToDepartmentDetails").Select(d => (string)d["Dept"]).Where(d => d.StartsWith("T10")));
             Assert.Equal(new[] { "T10-OPD" }, Site.Get("api/TicketVALRALIN/GetRequestedWardDetails").Select(d => (string)d["Dept"]).Where(d => d.StartsWith("T10")));
             Assert.Equal(new[] { "T10 Monitor", "T10 Ventilator" }, P("GetComplaintDetails", new { Dept = " T10-BIO" }).Select(t => (string)t["ComplaintType"]).OrderBy(t => t));
