@@ -334,7 +334,7 @@ namespace EVVOTEC.Controllers
                 q.Hygienic_Hand_Washing_Count = Convert.ToInt32(res.ToString());
                 q.Hygienic_Hand_Washing_Per = Math.Round(((Convert.ToDouble(q.Hygienic_Hand_Washing_Count) / 14) * 100), 2);
 
-                q.Part5_Count = ((q.Hygienic_Hand_Washing_Per + q.PPE_Per + q.Removing_PPE_Per + q.Bundle_Care_Per + q.NSI_Per + q.BMW_Per + q.Transmission_Based_Precautions_Per) / 3);
+                q.Part5_Count = ((q.Hygienic_Hand_Washing_Per + q.PPE_Per + q.Removing_PPE_Per + q.Bundle_Care_Per + q.NSI_Per + q.BMW_Per + q.Transmission_Based_Precautions_Per) / 7);
 
                 if (q.Part5_Count >= 0 && q.Part5_Count <= 49) q.Part5_Status = "Average";
                 if (q.Part5_Count == 50) q.Part5_Status = "Fair";
@@ -544,7 +544,7 @@ namespace EVVOTEC.Controllers
                 q.Handling_Defib_Per = Math.Round(((Convert.ToDouble(q.Handling_Defib_Count) / 25) * 100), 2);
 
 
-                q.Part4_Count = ((q.Handling_Defib_Per + q.Handling_Infusion_Pump_Per + q.Handling_Syringe_Pump_Per + q.Handling_Cardiac_Monitor_Per + q.Handling_OT_Instruments_Per + q.Bipap_Operation_Per) / 3);
+                q.Part4_Count = ((q.Handling_Defib_Per + q.Handling_Infusion_Pump_Per + q.Handling_Syringe_Pump_Per + q.Handling_Cardiac_Monitor_Per + q.Handling_OT_Instruments_Per + q.Bipap_Operation_Per) / 6);
 
                 if (q.Part4_Count >= 0 && q.Part4_Count <= 49) q.Part4_Status = "Average";
                 if (q.Part4_Count == 50) q.Part4_Status = "Fair";
@@ -725,7 +725,7 @@ namespace EVVOTEC.Controllers
                 q.Safe_Medication_Administration_Count = Convert.ToInt32(res.ToString());
                 q.Safe_Medication_Administration_Per = Math.Round(((Convert.ToDouble(q.Safe_Medication_Administration_Count) / 39) * 100), 2);
 
-                q.Part3_Count = ((q.Safe_Medication_Administration_Per + q.CVC_Care_Per + q.Tracheostomy_Care_Per + q.NGT_Feeding_Per + q.Urinary_Catheter_Care_Per) / 3);
+                q.Part3_Count = ((q.Safe_Medication_Administration_Per + q.CVC_Care_Per + q.Tracheostomy_Care_Per + q.NGT_Feeding_Per + q.Urinary_Catheter_Care_Per) / 5);
 
                 if (q.Part3_Count >= 0 && q.Part3_Count <= 49) q.Part3_Status = "Average";
                 if (q.Part3_Count == 50) q.Part3_Status = "Fair";
@@ -1025,7 +1025,7 @@ namespace EVVOTEC.Controllers
                 if (q.Vitals_Per >= 91) q.Vitals_Status = "Excellent";
 
 
-                q.Part2_Count = ((q.BLS_Per + q.Patient_with_Breathing_Difficulty_Per + q.Patient_with_Chest_Pain_Per + q.Patient_with_Seizure_Per + q.Patient_with_Hypoglycemia_Per + q.Patient_with_Hypothermia_Per + q.Patient_with_Hyperthermia_Per) / 3);
+                q.Part2_Count = ((q.BLS_Per + q.Patient_with_Breathing_Difficulty_Per + q.Patient_with_Chest_Pain_Per + q.Patient_with_Seizure_Per + q.Patient_with_Hypoglycemia_Per + q.Patient_with_Hypothermia_Per + q.Patient_with_Hyperthermia_Per) / 7);
 
                 if (q.Part2_Count >= 0 && q.Part2_Count <= 49) q.Part2_Status = "Average";
                 if (q.Part2_Count == 50) q.Part2_Status = "Fair";
