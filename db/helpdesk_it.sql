@@ -8,5 +8,13 @@ CREATE TABLE IF NOT EXISTS userdetails_complaint (
   empname VARCHAR(200),
   Department VARCHAR(100),
   Blocked VARCHAR(5),
-  Diet_Module VARCHAR(5)
+  Diet_Module VARCHAR(5),
+  empno VARCHAR(50),
+  Dashboard_VALRALIN VARCHAR(5),
+  DoctorsHandingOver VARCHAR(5),
+  PROM VARCHAR(5),
+  IP_Review VARCHAR(5),
+  IP_Review_Admin VARCHAR(5),
+  OP_Review VARCHAR(5),
+  ER_Review VARCHAR(5)
 );

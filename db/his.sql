@@ -8,5 +8,28 @@ CREATE TABLE IF NOT EXISTS `inpatient expenses` (
   age VARCHAR(20),
   ward VARCHAR(100),
   room VARCHAR(50),
-  locname VARCHAR(50)
+  locname VARCHAR(50),
+  VisitID VARCHAR(50),
+  sex VARCHAR(20),
+  doa DATETIME DEFAULT CURRENT_TIMESTAMP,
+  doctor VARCHAR(200),
+  deptname VARCHAR(100)
+);
+
+CREATE TABLE IF NOT EXISTS `patient visit` (
+  `Visit ID` VARCHAR(50),
+  UHID VARCHAR(50),
+  PatientName VARCHAR(200),
+  Age VARCHAR(20),
+  Gender VARCHAR(20),
+  `Visit Date` DATETIME,
+  `Mobile number` VARCHAR(20),
+  Careprovider VARCHAR(200),
+  Department VARCHAR(100),
+  `Patient Visit Type` VARCHAR(50),
+  Payor VARCHAR(200),
+  `Referral Type` VARCHAR(100),
+  `Referred By` VARCHAR(200),
+  State VARCHAR(100),
+  Country VARCHAR(100)
 );
