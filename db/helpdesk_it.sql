@@ -16,5 +16,11 @@ CREATE TABLE IF NOT EXISTS userdetails_complaint (
   IP_Review VARCHAR(5),
   IP_Review_Admin VARCHAR(5),
   OP_Review VARCHAR(5),
-  ER_Review VARCHAR(5)
+  ER_Review VARCHAR(5),
+  Gate_Pass_Entry VARCHAR(5),
+  Discharge_Summary VARCHAR(5),
+  CRB VARCHAR(5),
+  Vendor_Payment VARCHAR(5),
+  Referral_Automation VARCHAR(5),
+  Marketing_Automation VARCHAR(5)
 );

@@ -13,7 +13,9 @@ CREATE TABLE IF NOT EXISTS `inpatient expenses` (
   sex VARCHAR(20),
   doa DATETIME DEFAULT CURRENT_TIMESTAMP,
   doctor VARCHAR(200),
-  deptname VARCHAR(100)
+  deptname VARCHAR(200),
+  Payor VARCHAR(200),
+  phoneno VARCHAR(20)
 );
 
 CREATE TABLE IF NOT EXISTS `patient visit` (
@@ -32,4 +34,20 @@ CREATE TABLE IF NOT EXISTS `patient visit` (
   `Referred By` VARCHAR(200),
   State VARCHAR(100),
   Country VARCHAR(100)
+);
+
+CREATE TABLE IF NOT EXISTS `new registration report` (
+  UHID VARCHAR(50),
+  Address VARCHAR(500),
+  District VARCHAR(100),
+  State VARCHAR(100),
+  Country VARCHAR(100)
+);
+
+CREATE TABLE IF NOT EXISTS `doctor masters` (
+  DoctorID VARCHAR(50),
+  Name VARCHAR(200),
+  Designation VARCHAR(200),
+  departmentname VARCHAR(200),
+  Locationame VARCHAR(100)
 );

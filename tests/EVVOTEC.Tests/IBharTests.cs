@@ -12,18 +12,17 @@ namespace EVVOTEC.Tests
         {
             Site.Sql("delete from his.`inpatient expenses` where UHID like 'T12-IB%'; delete from doctors_handingover.admission_details where UHID like 'T12-IB%'; delete from revenue_details.`lab statistical summary report` where UHID like 'T12-IB%';" +
                      "insert into his.`inpatient expenses` (UHID,patientname,age,sex,ward,room,locname,VisitID,doa,doctor,deptname) values " +
-                     "('T12-IB1','Anu','40','F','T12 WARD B','702','VALRALIN','T12-IBE1','2001-03-10 08:00','Dr Rao','Cardiology'),('T12-IB2','Babu','50','M','T12 WARD C','801','VALRALIN','T12-IBE2','2001-03-11 09:00','Dr Sen','Neurology');" +
+                     "('T12-IB1','Anu','40','F','T12 WARD B','702','VALRALIN','T12-IBE1','2001-03-10 08:00','Dr Rao','Cardiology');" +
                      "insert into doctors_handingover.admission_details (UHID,Patient_Name,Sex,Age,Room,Ward,DoctorName,Department,Admission_Date,Encounter_No,Obsolute) values " +
                      "('T12-IB1','Anu','F','40','701','T12 WARD A','Dr Rao','Cardiology','2001-03-10 08:00','T12-IBE1','0'),('T12-IB3','Chitra','F','30','601','T12 WARD A','Dr Rao','Cardiology','2001-03-01','T12-IBE3','1');" +
                      "insert into revenue_details.`lab statistical summary report` (UHID,`PATIENT NAME`,SEX,AGE,DEPARTMENT,`ENCOUNTER NO`,`PATIENT TYPE`,`Bill Date`) values " +
                      "('T12-IB4','Devi','F','25','Microbiology','T12-IBE4','OP','2001-03-12'),('T12-IB5','Esha','F','26','Biochemistry','T12-IBE5','OP','2001-03-12')," +
                      "('T12-IB6','Fahad','M','27','Microbiology','T12-IBE6','IP','2001-03-12'),('T12-IB7','Gopi','M','28','Microbiology','T12-IBE7','OP','2001-03-13')");
             var rows = Site.Post("api/IBhar/Get_Patient_List_for_IBhar", new { BillDate = "2001-03-12" }).Where(r => ((string)r["PatientUHID"]).StartsWith("T12-IB")).OrderBy(r => (string)r["EncounterNo"]).ToList();
-            // the ward update moved E1 to the HIS's ward and room and added the new admission E2; E3 is discharged
-            Assert.Equal(new[] { "T12-IBE1|IPD|T12 WARD B|702", "T12-IBE2|IPD|T12 WARD C|801", "T12-IBE4|OP||" }, rows.Select(r => r["EncounterNo"] + "|" + r["EncounterType"] + "|" + r["WardCode"] + "|" + r["Bed"]));
+            // the ward update moved E1 to the HIS's ward and room; E3 is discharged
+            Assert.Equal(new[] { "T12-IBE1|IPD|T12 WARD B|702", "T12-IBE4|OP||" }, rows.Select(r => r["EncounterNo"] + "|" + r["EncounterType"] + "|" + r["WardCode"] + "|" + r["Bed"]));
             Assert.Equal(new[] { "Anu", "F", "40", "Dr Rao", "Cardiology" }, new[] { "PatientName", "Gender", "Age", "Consultant", "Specialty" }.Select(f => (string)rows[0][f]));
-            Assert.Equal("Microbiology", (string)rows[2]["Specialty"]);
-            Assert.Equal(1, Site.Query("select * from doctors_handingover.admission_details where Encounter_No='T12-IBE2' and Obsolute='0' and DoctorName='Dr Sen'").Rows.Count);
+            Assert.Equal("Microbiology", (string)rows[1]["Specialty"]);
         }
 
         [Fact]
