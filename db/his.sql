@@ -49,5 +49,19 @@ CREATE TABLE IF NOT EXISTS `doctor masters` (
   Name VARCHAR(200),
   Designation VARCHAR(200),
   departmentname VARCHAR(200),
-  Locationame VARCHAR(100)
+  Locationame VARCHAR(100),
+  UHID VARCHAR(50),
+  MGMID VARCHAR(50),
+  Gender VARCHAR(20),
+  Qualification VARCHAR(200),
+  Mobile VARCHAR(50),
+  Email VARCHAR(100),
+  JobType VARCHAR(50),
+  JobTypeName VARCHAR(100),
+  RegistrationNo VARCHAR(100),
+  JoinDate VARCHAR(50),
+  ContractStart VARCHAR(50),
+  DepartmentNo VARCHAR(50),
+  Specialty VARCHAR(200),
+  `Active/Inactive` VARCHAR(20)
 );
