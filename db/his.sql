@@ -8,5 +8,50 @@ CREATE TABLE IF NOT EXISTS `inpatient expenses` (
   age VARCHAR(20),
   ward VARCHAR(100),
   room VARCHAR(50),
+  locname VARCHAR(50),
+  VisitID VARCHAR(50),
+  sex VARCHAR(10),
+  doa DATETIME,
+  doctor VARCHAR(200),
+  deptname VARCHAR(200),
+  Payor VARCHAR(200),
+  Country VARCHAR(100)
+);
+
+CREATE TABLE IF NOT EXISTS `new registration report` (
+  UHID VARCHAR(50),
+  `Mobile No` VARCHAR(20)
+);
+
+CREATE TABLE IF NOT EXISTS `patient visit` (
+  UHID VARCHAR(50),
+  `Visit ID` VARCHAR(50),
+  `Visit Date` DATETIME,
+  `Patient Visit Type` VARCHAR(50),
+  PatientName VARCHAR(200),
+  DOB DATE,
+  Gender VARCHAR(10),
+  Age VARCHAR(50),
+  `Mobile Number` VARCHAR(20),
+  Department VARCHAR(200),
+  Careprovider VARCHAR(200),
+  Payor VARCHAR(200),
+  State VARCHAR(100),
+  Locationame VARCHAR(50)
+);
+
+CREATE TABLE IF NOT EXISTS `doctor masters` (
+  DoctorID VARCHAR(50),
+  Name VARCHAR(200),
+  DepartmentName VARCHAR(200),
+  Mobile VARCHAR(20),
+  MGMID VARCHAR(50),
+  Locationame VARCHAR(50),
+  `Active/Inactive` VARCHAR(20)
+);
+
+CREATE TABLE IF NOT EXISTS `daily patient orders` (
+  OrderDate DATETIME,
+  itemstatus VARCHAR(20),
   locname VARCHAR(50)
 );
