@@ -8,5 +8,18 @@ CREATE TABLE IF NOT EXISTS userdetails_complaint (
   empname VARCHAR(200),
   Department VARCHAR(100),
   Blocked VARCHAR(5),
-  Diet_Module VARCHAR(5)
+  Diet_Module VARCHAR(5),
+  empno VARCHAR(50),
+  Score_Card_Quality VARCHAR(5),
+  MOSC_Score_Card_Quality VARCHAR(5),
+  WhatsApp_Sending_Module VARCHAR(5),
+  Dashboard VARCHAR(5)
+);
+
+CREATE TABLE IF NOT EXISTS complaint_path (
+  Complaint_ID VARCHAR(50),
+  Original_Filename VARCHAR(255),
+  Path VARCHAR(500),
+  Uploaded_By VARCHAR(100),
+  Uploaded_Date DATETIME
 );

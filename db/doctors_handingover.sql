@@ -1,0 +1,115 @@
+-- doctors_handingover: doctors' patient handover (only what the code reads or writes)
+CREATE DATABASE IF NOT EXISTS doctors_handingover;
+USE doctors_handingover;
+
+-- Status: '0' waiting, '1' handed over, '2' taken over by the ward's doctor
+CREATE TABLE IF NOT EXISTS patient_details (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  UHID VARCHAR(50),
+  EncounterNo VARCHAR(50),
+  Patient_Name VARCHAR(200),
+  Age VARCHAR(50),
+  Ward VARCHAR(200),
+  DOA VARCHAR(50),
+  DoctorName VARCHAR(200),
+  Department VARCHAR(200),
+  Payor VARCHAR(200),
+  Clinical_Presentation TEXT,
+  Primary_Diagnosis TEXT,
+  Medical_Surgery_History TEXT,
+  Past_Medications TEXT,
+  Pending_Investigations TEXT,
+  Handing_Over_To_Doctor_ID VARCHAR(50),
+  Handing_Over_To VARCHAR(200),
+  Registered_By VARCHAR(100),
+  Handing_Over_Time VARCHAR(50),
+  Status VARCHAR(5) DEFAULT '0'
+);
+
+-- the draft of a handover; Status counts its saves
+CREATE TABLE IF NOT EXISTS patient_details_dummy (
+  UHID VARCHAR(50),
+  EncounterNo VARCHAR(50),
+  Patient_Name VARCHAR(200),
+  Age VARCHAR(50),
+  Ward VARCHAR(200),
+  DOA VARCHAR(50),
+  DoctorName VARCHAR(200),
+  Department VARCHAR(200),
+  Clinical_Presentation TEXT,
+  Primary_Diagnosis TEXT,
+  Medical_Surgery_History TEXT,
+  Past_Medications TEXT,
+  Pending_Investigations TEXT,
+  Handing_Over_To_Doctor_ID VARCHAR(50),
+  Handing_Over_To VARCHAR(200),
+  Registered_By VARCHAR(100),
+  Handing_Over_Time VARCHAR(50),
+  Status VARCHAR(5) DEFAULT '0'
+);
+
+CREATE TABLE IF NOT EXISTS admission_details (
+  UHID VARCHAR(50),
+  Encounter_No VARCHAR(50),
+  Patient_Name VARCHAR(200),
+  Age VARCHAR(50),
+  Sex VARCHAR(10),
+  Admission_Date VARCHAR(50),
+  Ward VARCHAR(200),
+  Room VARCHAR(50),
+  Bed VARCHAR(50),
+  DoctorName VARCHAR(200),
+  Department VARCHAR(200)
+);
+
+CREATE TABLE IF NOT EXISTS doctor_details (
+  MGMID VARCHAR(50),
+  Name VARCHAR(200)
+);
+
+DELIMITER //
+
+-- first save of a draft (Status '0': the caller counts the saves)
+CREATE OR REPLACE PROCEDURE Insert_Patient_Details_Dummy(
+  IN UHID VARCHAR(50), IN EncounterNo VARCHAR(50), IN Patient_Name VARCHAR(200), IN Age VARCHAR(50), IN Ward VARCHAR(200),
+  IN DOA VARCHAR(50), IN DoctorName VARCHAR(200), IN Department VARCHAR(200), IN Clinical_Presentation TEXT,
+  IN Primary_Diagnosis TEXT, IN Medical_Surgery_History TEXT, IN Past_Medications TEXT, IN Pending_Investigations TEXT,
+  IN Handing_Over_To_Doctor_ID VARCHAR(50), IN Handing_Over_To VARCHAR(200), IN Registered_By VARCHAR(100),
+  IN Handing_Over_Time VARCHAR(50))
+BEGIN
+  INSERT INTO patient_details_dummy (UHID, EncounterNo, Patient_Name, Age, Ward, DOA, DoctorName, Department,
+    Clinical_Presentation, Primary_Diagnosis, Medical_Surgery_History, Past_Medications, Pending_Investigations,
+    Handing_Over_To_Doctor_ID, Handing_Over_To, Registered_By, Handing_Over_Time, Status)
+  VALUES (UHID, EncounterNo, Patient_Name, Age, Ward, DOA, DoctorName, Department,
+    Clinical_Presentation, Primary_Diagnosis, Medical_Surgery_History, Past_Medications, Pending_Investigations,
+    Handing_Over_To_Doctor_ID, Handing_Over_To, Registered_By, Handing_Over_Time, '0');
+END //
+
+-- a later save of the draft: its clinical fields and the save count
+CREATE OR REPLACE PROCEDURE Update_Patient_Details_Dummy(
+  IN _EncounterNo VARCHAR(50), IN Clinical_Presentation TEXT, IN Primary_Diagnosis TEXT, IN Past_Medications TEXT,
+  IN Pending_Investigations TEXT, IN Dummy_Count INT)
+BEGIN
+  UPDATE patient_details_dummy d SET d.Clinical_Presentation = Clinical_Presentation, d.Primary_Diagnosis = Primary_Diagnosis,
+    d.Past_Medications = Past_Medications, d.Pending_Investigations = Pending_Investigations, d.Status = Dummy_Count
+  WHERE d.EncounterNo = _EncounterNo;
+END //
+
+-- the submitted handover; its id comes back in Complaintid
+CREATE OR REPLACE PROCEDURE Insert_Patient_Details(
+  IN UHID VARCHAR(50), IN EncounterNo VARCHAR(50), IN Patient_Name VARCHAR(200), IN Age VARCHAR(50), IN Ward VARCHAR(200),
+  IN DOA VARCHAR(50), IN DoctorName VARCHAR(200), IN Department VARCHAR(200), IN Clinical_Presentation TEXT,
+  IN Primary_Diagnosis TEXT, IN Medical_Surgery_History TEXT, IN Past_Medications TEXT, IN Pending_Investigations TEXT,
+  IN Handing_Over_To_Doctor_ID VARCHAR(50), IN Handing_Over_To VARCHAR(200), IN Registered_By VARCHAR(100),
+  IN Handing_Over_Time VARCHAR(50), OUT Complaintid INT)
+BEGIN
+  INSERT INTO patient_details (UHID, EncounterNo, Patient_Name, Age, Ward, DOA, DoctorName, Department,
+    Clinical_Presentation, Primary_Diagnosis, Medical_Surgery_History, Past_Medications, Pending_Investigations,
+    Handing_Over_To_Doctor_ID, Handing_Over_To, Registered_By, Handing_Over_Time, Status)
+  VALUES (UHID, EncounterNo, Patient_Name, Age, Ward, DOA, DoctorName, Department,
+    Clinical_Presentation, Primary_Diagnosis, Medical_Surgery_History, Past_Medications, Pending_Investigations,
+    Handing_Over_To_Doctor_ID, Handing_Over_To, Registered_By, Handing_Over_Time, '0');
+  SET Complaintid = LAST_INSERT_ID();
+END //
+
+DELIMITER ;
