@@ -336,7 +336,7 @@ namespace EVVOTEC.Controllers
                     l.MobileNo = dt1.Rows[i]["Mobile_No"].ToString();
                     l.Status= dt1.Rows[i]["Status"].ToString();
                     l.OTP_Verifified_By = dt1.Rows[i]["OTP_Verifified_By"].ToString();                   
-                    if (l.Mobile_No == "" || l.Mobile_No == null)
+                    if (l.MobileNo == "" || l.MobileNo == null)
                     {
                         cmd = new MySqlCommand("SELECT Mobile FROM `doctor masters` where DoctorID=@DoctorID", constring1);
                         cmd.Parameters.AddWithValue("@DoctorID", l.DoctorID ?? "");
