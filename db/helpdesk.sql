@@ -1,0 +1,48 @@
+-- helpdesk: phone directories of the sites (only what the code reads or writes)
+CREATE DATABASE IF NOT EXISTS helpdesk;
+USE helpdesk;
+
+CREATE TABLE IF NOT EXISTS did_nos_pelmelix (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  Floor VARCHAR(50),
+  Location VARCHAR(200),
+  ExtnNos VARCHAR(50),
+  DID_Nos VARCHAR(50)
+);
+
+CREATE TABLE IF NOT EXISTS shortcode_pelmelix (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  MobileNo VARCHAR(20),
+  Designation VARCHAR(200),
+  ShortCut VARCHAR(20)
+);
+
+CREATE TABLE IF NOT EXISTS quametro_doctor_short_code (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  Doctor_Name VARCHAR(200),
+  Speciality VARCHAR(200),
+  Short_Code VARCHAR(20),
+  Mobile_No VARCHAR(20)
+);
+
+CREATE TABLE IF NOT EXISTS quametro_staff_short_code (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  Name VARCHAR(200),
+  Department VARCHAR(200),
+  Short_Code VARCHAR(20),
+  Mobile_No VARCHAR(20)
+);
+
+CREATE TABLE IF NOT EXISTS quametro_doctor_list (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  Name VARCHAR(200),
+  Department VARCHAR(200),
+  Mobile_No VARCHAR(20)
+);
+
+CREATE TABLE IF NOT EXISTS quametro_extension_list (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  Name VARCHAR(200),
+  Call_No VARCHAR(20),
+  DID VARCHAR(50)
+);
