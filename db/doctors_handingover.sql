@@ -1,15 +1,32 @@
--- doctors_handingover: doctors' patient handover (only what the code reads or writes)
+-- doctors_handingover: doctors' patient handover between shifts (only what the code reads or writes)
 CREATE DATABASE IF NOT EXISTS doctors_handingover;
 USE doctors_handingover;
 
--- Status: '0' waiting, '1' handed over, '2' taken over by the ward's doctor
+-- admitted patients; Obsolute '1' once they leave
+CREATE TABLE IF NOT EXISTS admission_details (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  UHID VARCHAR(50),
+  Encounter_No VARCHAR(50),
+  Patient_Name VARCHAR(200),
+  Age VARCHAR(20),
+  Sex VARCHAR(20),
+  Admission_Date DATETIME,
+  Ward VARCHAR(100),
+  room VARCHAR(50),
+  Bed VARCHAR(50),
+  DoctorName VARCHAR(200),
+  Department VARCHAR(200),
+  Obsolute VARCHAR(5) DEFAULT '0'
+);
+
+-- handovers; Status '0' waiting, '1' handed over, '2' taken over by the ward's doctor
 CREATE TABLE IF NOT EXISTS patient_details (
   id INT AUTO_INCREMENT PRIMARY KEY,
   UHID VARCHAR(50),
   EncounterNo VARCHAR(50),
   Patient_Name VARCHAR(200),
-  Age VARCHAR(50),
-  Ward VARCHAR(200),
+  Age VARCHAR(20),
+  Ward VARCHAR(100),
   DOA VARCHAR(50),
   DoctorName VARCHAR(200),
   Department VARCHAR(200),
@@ -22,17 +39,18 @@ CREATE TABLE IF NOT EXISTS patient_details (
   Handing_Over_To_Doctor_ID VARCHAR(50),
   Handing_Over_To VARCHAR(200),
   Registered_By VARCHAR(100),
-  Handing_Over_Time VARCHAR(50),
-  Status VARCHAR(5) DEFAULT '0'
+  Handing_Over_Time DATETIME,
+  Status VARCHAR(5)
 );
 
--- the draft of a handover; Status counts its saves
+-- drafts of handovers; Status counts a draft's saves
 CREATE TABLE IF NOT EXISTS patient_details_dummy (
+  id INT AUTO_INCREMENT PRIMARY KEY,
   UHID VARCHAR(50),
   EncounterNo VARCHAR(50),
   Patient_Name VARCHAR(200),
-  Age VARCHAR(50),
-  Ward VARCHAR(200),
+  Age VARCHAR(20),
+  Ward VARCHAR(100),
   DOA VARCHAR(50),
   DoctorName VARCHAR(200),
   Department VARCHAR(200),
@@ -44,22 +62,8 @@ CREATE TABLE IF NOT EXISTS patient_details_dummy (
   Handing_Over_To_Doctor_ID VARCHAR(50),
   Handing_Over_To VARCHAR(200),
   Registered_By VARCHAR(100),
-  Handing_Over_Time VARCHAR(50),
+  Handing_Over_Time DATETIME,
   Status VARCHAR(5) DEFAULT '0'
-);
-
-CREATE TABLE IF NOT EXISTS admission_details (
-  UHID VARCHAR(50),
-  Encounter_No VARCHAR(50),
-  Patient_Name VARCHAR(200),
-  Age VARCHAR(50),
-  Sex VARCHAR(10),
-  Admission_Date VARCHAR(50),
-  Ward VARCHAR(200),
-  Room VARCHAR(50),
-  Bed VARCHAR(50),
-  DoctorName VARCHAR(200),
-  Department VARCHAR(200)
 );
 
 CREATE TABLE IF NOT EXISTS doctor_details (
@@ -68,6 +72,14 @@ CREATE TABLE IF NOT EXISTS doctor_details (
 );
 
 DELIMITER //
+
+-- brings each admitted patient's ward and room up to date from the HIS in-patient list
+CREATE OR REPLACE PROCEDURE Ward_Updatation_new()
+BEGIN
+  UPDATE admission_details a JOIN his.`inpatient expenses` e ON e.VisitID = a.Encounter_No
+  SET a.Ward = e.ward, a.room = e.room
+  WHERE a.Obsolute = '0';
+END //
 
 -- first save of a draft (Status '0': the caller counts the saves)
 CREATE OR REPLACE PROCEDURE Insert_Patient_Details_Dummy(

@@ -13,7 +13,13 @@ CREATE TABLE IF NOT EXISTS userdetails_complaint (
   Score_Card_Quality VARCHAR(5),
   MOSC_Score_Card_Quality VARCHAR(5),
   WhatsApp_Sending_Module VARCHAR(5),
-  Dashboard VARCHAR(5)
+  Dashboard VARCHAR(5),
+  Gate_Pass_Entry VARCHAR(5),
+  Discharge_Summary VARCHAR(5),
+  CRB VARCHAR(5),
+  Vendor_Payment VARCHAR(5),
+  Referral_Automation VARCHAR(5),
+  Marketing_Automation VARCHAR(5)
 );
 
 CREATE TABLE IF NOT EXISTS complaint_path (

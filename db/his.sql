@@ -10,17 +10,22 @@ CREATE TABLE IF NOT EXISTS `inpatient expenses` (
   room VARCHAR(50),
   locname VARCHAR(50),
   VisitID VARCHAR(50),
-  sex VARCHAR(10),
+  sex VARCHAR(20),
   doa DATETIME,
   doctor VARCHAR(200),
   deptname VARCHAR(200),
   Payor VARCHAR(200),
+  phoneno VARCHAR(20),
   Country VARCHAR(100)
 );
 
 CREATE TABLE IF NOT EXISTS `new registration report` (
   UHID VARCHAR(50),
-  `Mobile No` VARCHAR(20)
+  `Mobile No` VARCHAR(20),
+  Address VARCHAR(500),
+  District VARCHAR(100),
+  State VARCHAR(100),
+  Country VARCHAR(100)
 );
 
 CREATE TABLE IF NOT EXISTS `patient visit` (
@@ -43,10 +48,11 @@ CREATE TABLE IF NOT EXISTS `patient visit` (
 CREATE TABLE IF NOT EXISTS `doctor masters` (
   DoctorID VARCHAR(50),
   Name VARCHAR(200),
-  DepartmentName VARCHAR(200),
+  Designation VARCHAR(200),
+  departmentname VARCHAR(200),
   Mobile VARCHAR(20),
   MGMID VARCHAR(50),
-  Locationame VARCHAR(50),
+  Locationame VARCHAR(100),
   `Active/Inactive` VARCHAR(20)
 );
 

@@ -1,8 +1,8 @@
--- lab_reports: outsourced lab reports and WhatsApp templates (only what the code reads or writes)
+-- lab_reports: the lab report and WhatsApp message module's database (only what the code reads or writes)
 CREATE DATABASE IF NOT EXISTS lab_reports;
 USE lab_reports;
 
--- `REPORT UPLOADED DATETIME` is text such as '14-January-2030 10:15' (read with STR_TO_DATE(...,'%d-%M-%Y'))
+-- outsourced lab reports; `REPORT UPLOADED DATETIME` is text such as '14-January-2030 10:15' (read with STR_TO_DATE(...,'%d-%M-%Y'))
 CREATE TABLE IF NOT EXISTS outsource_lab_report_upload (
   UHID VARCHAR(50),
   `ENCOUNTER NR` VARCHAR(50),
@@ -18,8 +18,18 @@ CREATE TABLE IF NOT EXISTS outsource_lab_report_upload (
 );
 
 CREATE TABLE IF NOT EXISTS whatsapp_content_template (
+  id INT AUTO_INCREMENT PRIMARY KEY,
   Template_Name VARCHAR(200),
+  Msg_Type VARCHAR(100),
   Content TEXT,
-  Msg_Type VARCHAR(50),
   STATUS VARCHAR(5)
+);
+
+CREATE TABLE IF NOT EXISTS whatsapp_msg_sent_details (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  Customer_Name VARCHAR(200),
+  MobileNo VARCHAR(20),
+  Content TEXT,
+  Sent_By VARCHAR(100),
+  Sent_Time DATETIME
 );

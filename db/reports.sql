@@ -1,11 +1,11 @@
--- reports: visit and revenue copies of the second site (only what the code reads or writes)
+-- reports: copies of HIS reports, visits and revenue of the second site (only what the code reads or writes)
 CREATE DATABASE IF NOT EXISTS reports;
 USE reports;
 
 CREATE TABLE IF NOT EXISTS `patient visit` (
   UHID VARCHAR(50),
-  `Mobile number` VARCHAR(20),
   `Visit Date` DATETIME,
+  `Mobile number` VARCHAR(20),
   Country VARCHAR(100),
   `Referral Type` VARCHAR(100)
 );

@@ -14,7 +14,7 @@ namespace EVVOTEC.Tests
                      "insert into doctors_handingover.patient_details (UHID,EncounterNo,Ward,Status) values ('T19H-1','T19H-E1','T19H Ward A','1'),('T19H-2','T19H-E2','T19H Ward A','1'),('T19H-3','T19H-E3','T19H Ward A','0'),('T19H-4','T19H-E4','T19H Ward B','1')");
             var draft = new { EncounterNo = "T19H-E9", UHID = "T19H-9", Patient_Name = "Anu", Age = "40/F", Ward = "T19H Ward A / 101", DOA = "01/02/2031", DoctorName = "Dr A",
                 Department = "Medicine", Clinical_Presentation = "fever", Primary_Diagnosis = "dengue", Medical_Surgery_History = "none", Past_Medications = "none",
-                Pending_Investigations = "CBC", Handing_Over_To_Doctor_ID = "D2", Handing_Over_To = "Dr B", Registered_By = "T19H nurse", Handing_Over_Time = "20:00" };
+                Pending_Investigations = "CBC", Handing_Over_To_Doctor_ID = "D2", Handing_Over_To = "Dr B", Registered_By = "T19H nurse", Handing_Over_Time = "2031-02-04 20:00" };
             var first = Site.Post("api/License/Insert_Handing_Over_Data_Dummy", draft);
             Assert.Equal((1, 1), ((int)first["ReturnStatus"], (int)first["Dummy_Count"]));
             // the second save updates the draft and counts it (that branch reports no ReturnStatus)

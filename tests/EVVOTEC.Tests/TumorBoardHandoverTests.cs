@@ -21,13 +21,13 @@ namespace EVVOTEC.Tests
             SeedDoctorMasters();
             Site.Sql("delete from his_db.tumor_board_attending_doctor_details where Request_ID like 'T19T%'; delete from his_db.tumor_board_doctor_details_master_sign where DoctorID like 'T19T%';" +
                      "insert into his_db.tumor_board_attending_doctor_details (Request_ID,T_ID,Department,Doctor_ID,Doctor_Name,Doctor_Category,OTP,Mobile_No,Status,OTP_Verifified_By) values " +
-                     "('T19T-R1','T19T-T1','Surgery','T19T-D1','Dr One','Primary','1111','','0',''),('T19T-R1','T19T-T1','Oncology','T19T-D2','Dr Two','Attending','2222','9000000002','1','Dr Two')," +
-                     "('T19T-R1','T19T-T2','Radiology','T19T-D3','Dr Three','Attending','3333','','0','')");
+                     "('T19T-R1','919001','Surgery','T19T-D1','Dr One','Primary','1111','','0',''),('T19T-R1','919001','Oncology','T19T-D2','Dr Two','Attending','2222','9000000002','1','Dr Two')," +
+                     "('T19T-R1','919002','Radiology','T19T-D3','Dr Three','Attending','3333','','0','')");
             Site.Post("api/License/Uploading_Doctor_Sign", new { DoctorID = "T19T-D1", Department = "Surgery", DoctorName = "Dr One", Qualification = "MS", Original_Filename = "one.png", Signature = "T19T-D1.png", Registered_By = "T19T admin" });
             Site.Post("api/License/Uploading_Doctor_Sign", new { DoctorID = "T19T-D2", Department = "Oncology", DoctorName = "Dr Two", Qualification = "DM", Original_Filename = "two.png", Signature = "T19T-D2.png", Registered_By = "T19T admin" });
             Assert.Equal(2, Site.Query("select * from his_db.tumor_board_doctor_details_master_sign where DoctorID like 'T19T%' and Uploaded_By='T19T admin' and Uploaded_Date is not null").Rows.Count);
 
-            var req = new { Request_ID = "T19T-R1", T_Encounter_ID = "T19T-T1" };
+            var req = new { Request_ID = "T19T-R1", T_Encounter_ID = "919001" };
             var board = Site.Post("api/License/Get_Tumor_Board_Attending_Doctor_Details", req);
             Assert.Equal(new[] { "Oncology T19T-D2 Dr Two DM", "Surgery T19T-D1 Dr One MS" }, board.Select(d => d["Department"] + " " + d["DoctorID"] + " " + d["DoctorName"] + " " + d["Qualification"]));
             Assert.EndsWith("/Tumor_Board_User_Upload/T19T-D2.png", (string)board[0]["Signature"]);
@@ -49,7 +49,7 @@ namespace EVVOTEC.Tests
                      "insert into his.`inpatient expenses` (UHID,VisitID,patientname,age,sex,ward,room,doa,doctor,deptname,Payor,Country,locname) values " +
                      "('T19T-P1','T19T-E1','Anu','40','F','Ward 3','301','2031-02-03 10:00','Dr One','Surgery','Self','India','VALRALIN'),('T19T-P1','T19T-E0','Anu','39','F','Ward 1','101','2030-02-03 10:00','Dr One','Surgery','Self','India','PELMELIX');" +
                      "insert into doctors_handingover.patient_details (UHID,EncounterNo,Patient_Name,Ward,Payor,Status) values ('T19T-P2','T19T-E2','Bala','Ward 3','TPA','0'),('T19T-P3','T19T-E3','Chitra','Ward 3','Self','1');" +
-                     "insert into doctors_handingover.admission_details (UHID,Encounter_No,Patient_Name,Age,Sex,Admission_Date,Ward,Room,Bed,DoctorName,Department) values ('T19T-P1','T19T-E1','Anu','40','F','03/02/2031','Ward 3','301','B2','Dr One','Surgery');" +
+                     "insert into doctors_handingover.admission_details (UHID,Encounter_No,Patient_Name,Age,Sex,Admission_Date,Ward,Room,Bed,DoctorName,Department) values ('T19T-P1','T19T-E1','Anu','40','F','2031-02-03 10:00','Ward 3','301','B2','Dr One','Surgery');" +
                      "insert into doctors_handingover.patient_details_dummy (UHID,EncounterNo,Status) values ('T19T-P1','T19T-E1','3')");
 
             var his = Site.Post("api/License/Get_Patient_Details_from_Kranium", new { UHID = "T19T-P1" }).Single();
@@ -58,7 +58,7 @@ namespace EVVOTEC.Tests
             var waiting = Site.Post("api/License/Get_Patient_Details_for_Handing_Over", new { }).Where(p => ((string)p["UHID"]).StartsWith("T19T"));
             Assert.Equal("T19T-E2 Bala TPA 0", string.Join("|", waiting.Select(p => p["EncounterNo"] + " " + p["Patient_Name"] + " " + p["Payor"] + " " + p["Status"])));
             var adm = Site.Post("api/License/Get_Particular_Patient_List_for_Handing_Over", new { EncounterNo = "T19T-E1" }).Single();
-            Assert.Equal(("T19T-P1", "F", "301", "B2", "03/02/2031"), ((string)adm["UHID"], (string)adm["Sex"], (string)adm["Room"], (string)adm["Bed"], (string)adm["DOA"]));
+            Assert.Equal(("T19T-P1", "Anu", "F", "Ward 3", "301", "B2"), ((string)adm["UHID"], (string)adm["Patient_Name"], (string)adm["Sex"], (string)adm["Ward"], (string)adm["Room"], (string)adm["Bed"]));
 
             var done = Site.Post("api/License/Insert_Handing_Over_Data", new { UHID = "T19T-P1", EncounterNo = "T19T-E1", Patient_Name = "Anu", Age = "40/F", Ward = "Ward 3 / 301", DOA = "03/02/2031",
                 DoctorName = "Dr One", Department = "Surgery", Clinical_Presentation = "pain", Primary_Diagnosis = "appendicitis", Medical_Surgery_History = "none", Past_Medications = "none",
