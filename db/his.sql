@@ -53,7 +53,18 @@ CREATE TABLE IF NOT EXISTS `doctor masters` (
   Mobile VARCHAR(20),
   MGMID VARCHAR(50),
   Locationame VARCHAR(100),
-  `Active/Inactive` VARCHAR(20)
+  `Active/Inactive` VARCHAR(20),
+  UHID VARCHAR(50),
+  Gender VARCHAR(20),
+  Qualification VARCHAR(200),
+  Email VARCHAR(100),
+  JobType VARCHAR(50),
+  JobTypeName VARCHAR(100),
+  RegistrationNo VARCHAR(100),
+  JoinDate VARCHAR(50),
+  ContractStart VARCHAR(50),
+  DepartmentNo VARCHAR(50),
+  Specialty VARCHAR(200)
 );
 
 CREATE TABLE IF NOT EXISTS `daily patient orders` (
