@@ -10,6 +10,10 @@ CREATE TABLE IF NOT EXISTS userdetails_complaint (
   Blocked VARCHAR(5),
   Diet_Module VARCHAR(5),
   empno VARCHAR(50),
+  Score_Card_Quality VARCHAR(5),
+  MOSC_Score_Card_Quality VARCHAR(5),
+  WhatsApp_Sending_Module VARCHAR(5),
+  Dashboard VARCHAR(5),
   Gate_Pass_Entry VARCHAR(5),
   Discharge_Summary VARCHAR(5),
   CRB VARCHAR(5),
@@ -28,6 +32,14 @@ CREATE TABLE IF NOT EXISTS userdetails_complaint (
   Pharmacy_Item_Finding VARCHAR(5),
   Payable_Report_Intimation VARCHAR(5),
   Cross_Consultant_Reference VARCHAR(5)
+);
+
+CREATE TABLE IF NOT EXISTS complaint_path (
+  Complaint_ID VARCHAR(50),
+  Original_Filename VARCHAR(255),
+  Path VARCHAR(500),
+  Uploaded_By VARCHAR(100),
+  Uploaded_Date DATETIME
 );
 
 CREATE TABLE IF NOT EXISTS it_contact_details (

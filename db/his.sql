@@ -15,15 +15,34 @@ CREATE TABLE IF NOT EXISTS `inpatient expenses` (
   doctor VARCHAR(200),
   deptname VARCHAR(200),
   Payor VARCHAR(200),
-  phoneno VARCHAR(20)
+  phoneno VARCHAR(20),
+  Country VARCHAR(100)
 );
 
 CREATE TABLE IF NOT EXISTS `new registration report` (
   UHID VARCHAR(50),
+  `Mobile No` VARCHAR(20),
   Address VARCHAR(500),
   District VARCHAR(100),
   State VARCHAR(100),
   Country VARCHAR(100)
+);
+
+CREATE TABLE IF NOT EXISTS `patient visit` (
+  UHID VARCHAR(50),
+  `Visit ID` VARCHAR(50),
+  `Visit Date` DATETIME,
+  `Patient Visit Type` VARCHAR(50),
+  PatientName VARCHAR(200),
+  DOB DATE,
+  Gender VARCHAR(10),
+  Age VARCHAR(50),
+  `Mobile Number` VARCHAR(20),
+  Department VARCHAR(200),
+  Careprovider VARCHAR(200),
+  Payor VARCHAR(200),
+  State VARCHAR(100),
+  Locationame VARCHAR(50)
 );
 
 CREATE TABLE IF NOT EXISTS `doctor masters` (
@@ -31,12 +50,13 @@ CREATE TABLE IF NOT EXISTS `doctor masters` (
   Name VARCHAR(200),
   Designation VARCHAR(200),
   departmentname VARCHAR(200),
-  Locationame VARCHAR(100),
-  UHID VARCHAR(50),
+  Mobile VARCHAR(20),
   MGMID VARCHAR(50),
+  Locationame VARCHAR(100),
+  `Active/Inactive` VARCHAR(20),
+  UHID VARCHAR(50),
   Gender VARCHAR(20),
   Qualification VARCHAR(200),
-  Mobile VARCHAR(50),
   Email VARCHAR(100),
   JobType VARCHAR(50),
   JobTypeName VARCHAR(100),
@@ -44,12 +64,11 @@ CREATE TABLE IF NOT EXISTS `doctor masters` (
   JoinDate VARCHAR(50),
   ContractStart VARCHAR(50),
   DepartmentNo VARCHAR(50),
-  Specialty VARCHAR(200),
-  `Active/Inactive` VARCHAR(20)
+  Specialty VARCHAR(200)
 );
 
-CREATE TABLE IF NOT EXISTS `patient visit` (
-  UHID VARCHAR(50),
-  `Visit ID` VARCHAR(50),
-  `Visit Date` DATETIME
+CREATE TABLE IF NOT EXISTS `daily patient orders` (
+  OrderDate DATETIME,
+  itemstatus VARCHAR(20),
+  locname VARCHAR(50)
 );
