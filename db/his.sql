@@ -15,7 +15,8 @@ CREATE TABLE IF NOT EXISTS `inpatient expenses` (
   doctor VARCHAR(200),
   deptname VARCHAR(200),
   Payor VARCHAR(200),
-  phoneno VARCHAR(20)
+  phoneno VARCHAR(20),
+  Country VARCHAR(100)
 );
 
 CREATE TABLE IF NOT EXISTS `patient visit` (
@@ -33,7 +34,9 @@ CREATE TABLE IF NOT EXISTS `patient visit` (
   `Referral Type` VARCHAR(100),
   `Referred By` VARCHAR(200),
   State VARCHAR(100),
-  Country VARCHAR(100)
+  Country VARCHAR(100),
+  DOB DATE,
+  Locationame VARCHAR(50)
 );
 
 CREATE TABLE IF NOT EXISTS `new registration report` (
@@ -41,7 +44,8 @@ CREATE TABLE IF NOT EXISTS `new registration report` (
   Address VARCHAR(500),
   District VARCHAR(100),
   State VARCHAR(100),
-  Country VARCHAR(100)
+  Country VARCHAR(100),
+  `Mobile No` VARCHAR(20)
 );
 
 CREATE TABLE IF NOT EXISTS `doctor masters` (
@@ -54,7 +58,7 @@ CREATE TABLE IF NOT EXISTS `doctor masters` (
   MGMID VARCHAR(50),
   Gender VARCHAR(20),
   Qualification VARCHAR(200),
-  Mobile VARCHAR(50),
+  Mobile VARCHAR(20),
   Email VARCHAR(100),
   JobType VARCHAR(50),
   JobTypeName VARCHAR(100),
@@ -64,4 +68,10 @@ CREATE TABLE IF NOT EXISTS `doctor masters` (
   DepartmentNo VARCHAR(50),
   Specialty VARCHAR(200),
   `Active/Inactive` VARCHAR(20)
+);
+
+CREATE TABLE IF NOT EXISTS `daily patient orders` (
+  OrderDate DATETIME,
+  itemstatus VARCHAR(20),
+  locname VARCHAR(50)
 );
