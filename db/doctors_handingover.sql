@@ -96,17 +96,21 @@ CREATE TABLE IF NOT EXISTS patient_details_dummy (
   Handing_Over_Time DATETIME
 );
 
-DELIMITER $$
+CREATE TABLE IF NOT EXISTS doctor_details (
+  MGMID VARCHAR(50),
+  Name VARCHAR(200)
+);
+
+DELIMITER //
+
 -- brings each admitted patient's ward and room up to date from the HIS in-patient list
 CREATE OR REPLACE PROCEDURE Ward_Updatation_new()
 BEGIN
   UPDATE admission_details a JOIN his.`inpatient expenses` e ON e.VisitID = a.Encounter_No
   SET a.Ward = e.ward, a.room = e.room
   WHERE a.Obsolute = '0';
-END $$
-DELIMITER ;
+END //
 
-DELIMITER $$
 -- the day's notes on an in-patient
 CREATE OR REPLACE PROCEDURE Insert_Patient_Medical_Details(IN UHID VARCHAR(50), IN EncounterNo VARCHAR(50), IN Ward VARCHAR(100),
   IN Room VARCHAR(50), IN `DATE` VARCHAR(20), IN Presenting_Complaints TEXT, IN Issue TEXT, IN Update_24_Hrs TEXT,
@@ -114,10 +118,8 @@ CREATE OR REPLACE PROCEDURE Insert_Patient_Medical_Details(IN UHID VARCHAR(50), 
 BEGIN
   INSERT INTO patient_medical_details (UHID, EncounterNo, Ward, Room, `DATE`, Presenting_Complaints, Issue, Update_24_Hrs, Plan_for_the_Day, Registered_By, Registered_Date)
     VALUES (UHID, EncounterNo, Ward, Room, `DATE`, Presenting_Complaints, Issue, Update_24_Hrs, Plan_for_the_Day, Registered_By, NOW());
-END $$
-DELIMITER ;
+END //
 
-DELIMITER $$
 -- one background per encounter: a later save replaces it
 CREATE OR REPLACE PROCEDURE Insert_Background_Details(IN UHID VARCHAR(50), IN EncounterNo VARCHAR(50), IN Ward VARCHAR(100),
   IN Room VARCHAR(50), IN Background TEXT)
@@ -127,15 +129,8 @@ BEGIN
   ELSE
     INSERT INTO background_details (UHID, EncounterNo, Ward, Room, Background) VALUES (UHID, EncounterNo, Ward, Room, Background);
   END IF;
-END $$
-DELIMITER ;
+END //
 
-CREATE TABLE IF NOT EXISTS doctor_details (
-  MGMID VARCHAR(50),
-  Name VARCHAR(200)
-);
-
-DELIMITER $$
 -- first save of a draft (Status '0': the caller counts the saves)
 CREATE OR REPLACE PROCEDURE Insert_Patient_Details_Dummy(
   IN UHID VARCHAR(50), IN EncounterNo VARCHAR(50), IN Patient_Name VARCHAR(200), IN Age VARCHAR(50), IN Ward VARCHAR(200),
@@ -150,10 +145,8 @@ BEGIN
   VALUES (UHID, EncounterNo, Patient_Name, Age, Ward, DOA, DoctorName, Department,
     Clinical_Presentation, Primary_Diagnosis, Medical_Surgery_History, Past_Medications, Pending_Investigations,
     Handing_Over_To_Doctor_ID, Handing_Over_To, Registered_By, Handing_Over_Time, '0');
-END $$
-DELIMITER ;
+END //
 
-DELIMITER $$
 -- a later save of the draft: its clinical fields and the save count
 CREATE OR REPLACE PROCEDURE Update_Patient_Details_Dummy(
   IN _EncounterNo VARCHAR(50), IN Clinical_Presentation TEXT, IN Primary_Diagnosis TEXT, IN Past_Medications TEXT,
@@ -162,10 +155,8 @@ BEGIN
   UPDATE patient_details_dummy d SET d.Clinical_Presentation = Clinical_Presentation, d.Primary_Diagnosis = Primary_Diagnosis,
     d.Past_Medications = Past_Medications, d.Pending_Investigations = Pending_Investigations, d.Status = Dummy_Count
   WHERE d.EncounterNo = _EncounterNo;
-END $$
-DELIMITER ;
+END //
 
-DELIMITER $$
 -- the submitted handover; its id comes back in Complaintid
 CREATE OR REPLACE PROCEDURE Insert_Patient_Details(
   IN UHID VARCHAR(50), IN EncounterNo VARCHAR(50), IN Patient_Name VARCHAR(200), IN Age VARCHAR(50), IN Ward VARCHAR(200),
@@ -181,5 +172,6 @@ BEGIN
     Clinical_Presentation, Primary_Diagnosis, Medical_Surgery_History, Past_Medications, Pending_Investigations,
     Handing_Over_To_Doctor_ID, Handing_Over_To, Registered_By, Handing_Over_Time, '0');
   SET Complaintid = LAST_INSERT_ID();
-END $$
+END //
+
 DELIMITER ;
