@@ -973,7 +973,7 @@ namespace EVVOTEC.Controllers
                     comd.CommandType = System.Data.CommandType.Text;
                     conn.Open();
                     int counts = comd.ExecuteNonQuery();
-                    q.ReturnStatus = 1;
+                    details.ReturnStatus = 1;
                     conn.Close();
                 }
             }
@@ -1009,7 +1009,7 @@ namespace EVVOTEC.Controllers
                     comd.CommandType = System.Data.CommandType.Text;
                     conn.Open();
                     int counts = comd.ExecuteNonQuery();
-                    q.ReturnStatus = 1;
+                    details.ReturnStatus = 1;
                     conn.Close();
                 }
             }
