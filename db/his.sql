@@ -10,3 +10,35 @@ CREATE TABLE IF NOT EXISTS `inpatient expenses` (
   room VARCHAR(50),
   locname VARCHAR(50)
 );
+
+CREATE TABLE IF NOT EXISTS `new registration report` (
+  UHID VARCHAR(50),
+  `Patient Name` VARCHAR(200),
+  DOB VARCHAR(50),
+  Gender VARCHAR(20),
+  Address VARCHAR(500),
+  District VARCHAR(100),
+  State VARCHAR(100),
+  Pincode VARCHAR(20),
+  Country VARCHAR(100),
+  `Mobile No` VARCHAR(50),
+  Email VARCHAR(200)
+);
+
+CREATE TABLE IF NOT EXISTS `patient visit` (
+  `Visit ID` VARCHAR(50),
+  `Visit Date` DATETIME,
+  UHID VARCHAR(50),
+  PatientName VARCHAR(200),
+  Age VARCHAR(20),
+  Gender VARCHAR(20),
+  Locationame VARCHAR(100)
+);
+
+CREATE TABLE IF NOT EXISTS `doctor masters` (
+  DoctorID VARCHAR(50),
+  Name VARCHAR(200),
+  DepartmentName VARCHAR(200),
+  Locationame VARCHAR(100),
+  `Active/Inactive` VARCHAR(20)
+);
