@@ -49,7 +49,7 @@ namespace EVVOTEC.Controllers
                     cmd.CommandType = CommandType.Text;
                     consettings.Open();
                     int i = cmd.ExecuteNonQuery();
-                    q.ReturnStatus = 1;
+                    obj.ReturnStatus = 1;
                     consettings.Close();
                 }
             }
@@ -649,8 +649,8 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection cnn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=Vehicle_Booking"));
-                MySqlCommand cmd = new MySqlCommand("Update userdetails_vehicle set Password=@newPassword where username=@userName", cnn);
+                MySqlConnection cnn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
+                MySqlCommand cmd = new MySqlCommand("Update userdetails_complaint set Password=@newPassword where username=@userName", cnn);
                 cmd.Parameters.AddWithValue("@newPassword", Value(lic.NewPassword));
                 cmd.Parameters.AddWithValue("@userName", Value(lic.UserName));
                 cmd.CommandType = CommandType.Text;
