@@ -8,7 +8,14 @@ CREATE TABLE IF NOT EXISTS `inpatient expenses` (
   age VARCHAR(20),
   ward VARCHAR(100),
   room VARCHAR(50),
-  locname VARCHAR(50)
+  locname VARCHAR(50),
+  VisitID VARCHAR(50),
+  sex VARCHAR(20),
+  doa DATETIME,
+  doctor VARCHAR(200),
+  deptname VARCHAR(200),
+  Payor VARCHAR(200),
+  phoneno VARCHAR(20)
 );
 
 CREATE TABLE IF NOT EXISTS `new registration report` (
@@ -40,5 +47,19 @@ CREATE TABLE IF NOT EXISTS `doctor masters` (
   Name VARCHAR(200),
   DepartmentName VARCHAR(200),
   Locationame VARCHAR(100),
-  `Active/Inactive` VARCHAR(20)
+  `Active/Inactive` VARCHAR(20),
+  Designation VARCHAR(200),
+  UHID VARCHAR(50),
+  MGMID VARCHAR(50),
+  Gender VARCHAR(20),
+  Qualification VARCHAR(200),
+  Mobile VARCHAR(50),
+  Email VARCHAR(100),
+  JobType VARCHAR(50),
+  JobTypeName VARCHAR(100),
+  RegistrationNo VARCHAR(100),
+  JoinDate VARCHAR(50),
+  ContractStart VARCHAR(50),
+  DepartmentNo VARCHAR(50),
+  Specialty VARCHAR(200)
 );

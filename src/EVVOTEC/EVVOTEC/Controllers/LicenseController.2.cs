@@ -356,7 +356,7 @@ namespace EVVOTEC.Controllers
                     job.Department = DT.Rows[j]["DEPARTMENT"].ToString();
                     job.PatientName = DT.Rows[j]["PATIENT NAME"].ToString();
                     DateTime dt = DateTime.Parse(DT.Rows[j]["ENTERED TIME"].ToString());
-                    job.Report_Date = dt.ToString("dd/MM/yyyy hh:mm");
+                    job.Report_Date = dt.ToString("dd/MM/yyyy HH:mm");
                     job.PLAIN = DT.Rows[j]["PLAIN"].ToString();
                     job.EDTA = DT.Rows[j]["EDTA"].ToString();
                     job.FLUORIDE = DT.Rows[j]["FLUORIDE"].ToString();
@@ -489,7 +489,7 @@ namespace EVVOTEC.Controllers
                 System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
                 message.Body = Mail_Body;
                 message.IsBodyHtml = true;
-                var smtpClient = new System.Net.Mail.SmtpClient("smtp.office365.com", 587);
+                var smtpClient = CommonClass.getsmtpclient("smtp.office365.com", 587);
                 System.Net.NetworkCredential NetworkCred = new System.Net.NetworkCredential("donotreply@lakeview-hospital.example", "SMTP_PASSWORD_PLACEHOLDER");
                 smtpClient.EnableSsl = true;
                 smtpClient.UseDefaultCredentials = false;
