@@ -6,7 +6,7 @@ using Xunit;
 namespace EVVOTEC.Tests
 {
     // api/HallBooking hall booking screens (main site and PELMELIX): logins, halls, availability, bookings, general
-    // requirements, admin status and the other apps' logins; every seeded value starts with T9 (bookings lie in 2031-2033).
+    // requirements, admin status, the mail to the team and the other apps' logins; every seeded value starts with T9 (bookings lie in 2031-2033).
     public class HallBookingTests
     {
         const string Users = "insert into helpdesk_it.userdetails_complaint (Username,Password,empname,Department,Blocked,domain_name,Hall_Booking,HallBooking_Priority,hall_booking_PELMELIX,HallBooking_Priority_PELMELIX,Training_Returns,Payable_Report_Intimation) values ";
@@ -212,6 +212,24 @@ namespace EVVOTEC.Tests
             Assert.Equal("T9-E2", pel.Rows[1]["CancellationBy"]);
             Assert.NotEqual(DBNull.Value, pel.Rows[1]["CancellationTime"]);
             Assert.Equal("1", pel.Rows[1]["IsImportant"]);
+        }
+
+        [Fact]
+        public void Mail_intimation_to_the_team()
+        {
+            Site.Sql("delete from hall_booking.mail_list where Mail_ID like 't9.%'; insert into hall_booking.mail_list (Mail_ID) values ('t9.it@hospital.example'),('t9.fnb@hospital.example')");
+            var team = Site.Get("api/HallBooking/Get_Mail_List_for_Mail_Send").Select(m => (string)m["MailID"]).Where(m => m.StartsWith("t9.")).ToList();
+            Assert.Equal(new[] { "t9.it@hospital.example", "t9.fnb@hospital.example" }, team);
+
+            string evt = "T9 Conclave " + Guid.NewGuid().ToString("N");
+            var sent = Site.Post("api/HallBooking/Mail_Send_for_Hall_Booking", new { To_Mail_ID = string.Join(",", team), CC_Mail_ID = "t9.booker@hospital.example", HallName = "Hall 2", EventName = evt,
+                From_Date = "01/03/2031 09:00", To_Date = "01/03/2031 11:30", Booking_Person_MailID = "t9.booker@hospital.example", Booking_Person_ContactNo = "9000000009" });
+            Assert.Equal(evt, (string)sent["EventName"]);
+            string mail = Site.Mails(evt).Single();
+            Assert.Contains("X-RcptTo: t9.it@hospital.example, t9.fnb@hospital.example, t9.booker@hospital.example, bcc.archive@hospital.example\n", mail);
+            Assert.Contains("Subject: Hall Booking Details - Intimation", mail);
+            Assert.Contains("<td>Hall Name:</td><td>Hall 2</td>", mail);
+            Assert.Contains("<td>Event Start Date:</td><td>01/03/2031 09:00</td></tr><tr><td>Event End Date:</td><td>01/03/2031 11:30</td>", mail);
         }
 
         [Fact]

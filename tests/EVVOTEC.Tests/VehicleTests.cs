@@ -37,13 +37,22 @@ namespace EVVOTEC.Tests
             Assert.Equal("T9 Babu", (string)Site.Post("api/Vehicle/Get_User_Name_Vehicle", new { UserName = "T9-E2" })["EmpName"]);
             Assert.Null((string)Site.Post("api/Vehicle/Get_User_Name_Vehicle", new { UserName = "T9-E3" })["EmpName"]);
 
+            string guest = "T9 Dr Guest " + Guid.NewGuid().ToString("N");
             var sent = Site.Post("api/Vehicle/Insert_Vehicle_Booking_Details", new { Requested_Name = "T9 Anu", Employee_ID = "T9-E1", Department = "T9 Cardiology", MailID = "t9.anu@hospital.example",
-                Vehicle_Type = "Car", Requested_for = "Guest", Passengers_details = "T9 Dr Guest", Contact_Number = "9000000001", Requested_Date = "2031-02-03", Time_of_Requirement = "08:30",
+                Vehicle_Type = "Car", Requested_for = "Guest", Passengers_details = guest, Contact_Number = "9000000001", Requested_Date = "2031-02-03", Time_of_Requirement = "08:30",
                 Pickup_Point = "Airport", Drop_Point = "Hospital", Total_Duration = "2 hrs", Usage_Type = "Complimentary", Complimentary_Reason = "Visiting faculty", Chargable_Amount = "0", Requested_By = "T9-E1 T9 Anu" });
             Assert.Equal("T9 Anu", (string)sent["Requested_Name"]);
             var row = Site.Query("select * from vehicle_booking.vehicle_requisition_details where Requested_By='T9-E1 T9 Anu'").Rows.Cast<System.Data.DataRow>().Single();
             Assert.Equal("T9-E1|T9 Cardiology|Car|Guest|Airport|Hospital|Complimentary|Visiting faculty|0", string.Join("|", new[] { "Employee_ID", "Department", "Vehicle_Type", "Requested_for", "Pickup_Point", "Drop_Point", "Usage_Type", "Complimentary_Reason", "Status" }.Select(c => row[c])));
             Assert.Equal(new DateTime(2031, 2, 3), row["Requested_Date"]);
+
+            // the transport and security team is told
+            string mail = Site.Mails(guest).Single();
+            Assert.Contains("X-RcptTo: intranet.developer@hospital.example, logisticsn.security@hospital.example, transport.lead@hospital.example, surveillance@hospital.example, security.office@hospital.example\n", mail);
+            Assert.Contains("Subject: Vehicle Requisition Details - Intimation", mail);
+            Assert.Contains("<td>Date of Journey:</td><td>2031-02-03</td></tr><tr><td>Time of Req.:</td><td>08:30</td></tr><tr><td>Requested Vehicle Type:</td><td>Car</td>", mail);
+            Assert.Contains("<td>Pickup Point:</td><td>Airport</td></tr><tr><td>Drop Point:</td><td>Hospital</td>", mail);
+            Assert.Contains("<td>Requested By:</td><td>T9-E1 T9 Anu</td></tr><tr><td>Contact No:</td><td>9000000001</td>", mail);
         }
 
         [Fact]
@@ -79,12 +88,19 @@ namespace EVVOTEC.Tests
 
             string id = Requisition("T9 Anu", "T9-E1", "2031-02-03 08:30", "0");
             string untouched = Requisition("T9 Babu", "T9-E2", "2031-02-03 09:30", "0");
-            var given = Site.Post("api/Vehicle/Update_Driver_Details", new { id = id, Given_Vehicle_Type = "T9 Van", Vehicle_Number = "T9-V1", Driver_Name = "T9 Raju", Driver_Number = "T9-900", Details_Sent_By = "T9 Desk", MailID = "t9.anu@hospital.example" });
+            string mailId = "t9." + Guid.NewGuid().ToString("N") + "@hospital.example";
+            var given = Site.Post("api/Vehicle/Update_Driver_Details", new { id = id, Given_Vehicle_Type = "T9 Van", Vehicle_Number = "T9-V1", Driver_Name = "T9 Raju", Driver_Number = "T9-900", Details_Sent_By = "T9 Desk", MailID = mailId });
             Assert.Equal("T9-V1", (string)given["Vehicle_Number"]);
             var row = Site.Query("select Given_Vehicle_Type,Vehicle_Number,Driver_Name,Driver_Number,Details_Sent_By,Details_Sent_Time,Status from vehicle_booking.vehicle_requisition_details where id=@p0", id).Rows[0];
             Assert.Equal("T9 Van|T9-V1|T9 Raju|T9-900|T9 Desk|1", row["Given_Vehicle_Type"] + "|" + row["Vehicle_Number"] + "|" + row["Driver_Name"] + "|" + row["Driver_Number"] + "|" + row["Details_Sent_By"] + "|" + row["Status"]);
             Assert.NotEqual(DBNull.Value, row["Details_Sent_Time"]);
             Assert.Equal("0", Site.Query("select Status from vehicle_booking.vehicle_requisition_details where id=@p0", untouched).Rows[0][0]);
+
+            // the requester is told which vehicle and driver come
+            string mail = Site.Mails(mailId).Single();
+            Assert.Contains("X-RcptTo: " + mailId + "\n", mail);
+            Assert.Contains("Subject: Vehicle Details - Information", mail);
+            Assert.Contains("<td>Vehicle Type:</td><td>T9 Van</td></tr><tr><td>Vehicle Number:</td><td>T9-V1</td></tr><tr><td>Driver Name:</td><td>T9 Raju</td></tr><tr><td>Driver Number:</td><td>T9-900</td>", mail);
         }
 
         [Fact]
