@@ -15,7 +15,8 @@ CREATE TABLE IF NOT EXISTS `inpatient expenses` (
   doctor VARCHAR(200),
   deptname VARCHAR(200),
   Payor VARCHAR(200),
-  phoneno VARCHAR(20)
+  phoneno VARCHAR(20),
+  Country VARCHAR(100)
 );
 
 CREATE TABLE IF NOT EXISTS `new registration report` (
@@ -39,7 +40,14 @@ CREATE TABLE IF NOT EXISTS `patient visit` (
   PatientName VARCHAR(200),
   Age VARCHAR(20),
   Gender VARCHAR(20),
-  Locationame VARCHAR(100)
+  Locationame VARCHAR(100),
+  `Patient Visit Type` VARCHAR(50),
+  DOB DATE,
+  `Mobile Number` VARCHAR(20),
+  Department VARCHAR(200),
+  Careprovider VARCHAR(200),
+  Payor VARCHAR(200),
+  State VARCHAR(100)
 );
 
 CREATE TABLE IF NOT EXISTS `doctor masters` (
@@ -53,7 +61,7 @@ CREATE TABLE IF NOT EXISTS `doctor masters` (
   MGMID VARCHAR(50),
   Gender VARCHAR(20),
   Qualification VARCHAR(200),
-  Mobile VARCHAR(50),
+  Mobile VARCHAR(20),
   Email VARCHAR(100),
   JobType VARCHAR(50),
   JobTypeName VARCHAR(100),
@@ -62,4 +70,10 @@ CREATE TABLE IF NOT EXISTS `doctor masters` (
   ContractStart VARCHAR(50),
   DepartmentNo VARCHAR(50),
   Specialty VARCHAR(200)
+);
+
+CREATE TABLE IF NOT EXISTS `daily patient orders` (
+  OrderDate DATETIME,
+  itemstatus VARCHAR(20),
+  locname VARCHAR(50)
 );

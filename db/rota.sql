@@ -12,7 +12,8 @@ CREATE TABLE IF NOT EXISTS rotadetails (
   `2nd_on_Call` VARCHAR(200),
   `3rd_on_Call` VARCHAR(200),
   ModifiedBy VARCHAR(200),
-  ModifiedTime DATETIME
+  ModifiedTime DATETIME,
+  Day VARCHAR(20)
 );
 
 -- one row per department and rota month; Status '1' approved
