@@ -10,10 +10,15 @@ CREATE TABLE IF NOT EXISTS userdetails_complaint (
   Blocked VARCHAR(5),
   Diet_Module VARCHAR(5),
   empno VARCHAR(50),
-  Score_Card_Quality VARCHAR(5),
-  MOSC_Score_Card_Quality VARCHAR(5),
-  WhatsApp_Sending_Module VARCHAR(5),
-  Dashboard VARCHAR(5),
+  domain_name VARCHAR(200),
+  Hall_Booking VARCHAR(5),
+  HallBooking_Priority VARCHAR(5),
+  hall_booking_PELMELIX VARCHAR(5),
+  HallBooking_Priority_PELMELIX VARCHAR(5),
+  Training_Returns VARCHAR(5),
+  Payable_Report_Intimation VARCHAR(5),
+  Online_Rota VARCHAR(5),
+  Vehicle_Booking VARCHAR(5),
   Gate_Pass_Entry VARCHAR(5),
   Discharge_Summary VARCHAR(5),
   CRB VARCHAR(5),
@@ -30,16 +35,11 @@ CREATE TABLE IF NOT EXISTS userdetails_complaint (
   MHC_Process_Flow VARCHAR(5),
   QMS VARCHAR(5),
   Pharmacy_Item_Finding VARCHAR(5),
-  Payable_Report_Intimation VARCHAR(5),
-  Cross_Consultant_Reference VARCHAR(5)
-);
-
-CREATE TABLE IF NOT EXISTS complaint_path (
-  Complaint_ID VARCHAR(50),
-  Original_Filename VARCHAR(255),
-  Path VARCHAR(500),
-  Uploaded_By VARCHAR(100),
-  Uploaded_Date DATETIME
+  Cross_Consultant_Reference VARCHAR(5),
+  Score_Card_Quality VARCHAR(5),
+  MOSC_Score_Card_Quality VARCHAR(5),
+  WhatsApp_Sending_Module VARCHAR(5),
+  Dashboard VARCHAR(5)
 );
 
 CREATE TABLE IF NOT EXISTS it_contact_details (
@@ -66,4 +66,12 @@ CREATE TABLE IF NOT EXISTS domain_details (
   Date VARCHAR(20),
   Registrar VARCHAR(200),
   Status VARCHAR(50)
+);
+
+CREATE TABLE IF NOT EXISTS complaint_path (
+  Complaint_ID VARCHAR(50),
+  Original_Filename VARCHAR(255),
+  Path VARCHAR(500),
+  Uploaded_By VARCHAR(100),
+  Uploaded_Date DATETIME
 );

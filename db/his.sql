@@ -21,42 +21,47 @@ CREATE TABLE IF NOT EXISTS `inpatient expenses` (
 
 CREATE TABLE IF NOT EXISTS `new registration report` (
   UHID VARCHAR(50),
-  `Mobile No` VARCHAR(20),
+  `Patient Name` VARCHAR(200),
+  DOB VARCHAR(50),
+  Gender VARCHAR(20),
   Address VARCHAR(500),
   District VARCHAR(100),
   State VARCHAR(100),
-  Country VARCHAR(100)
+  Pincode VARCHAR(20),
+  Country VARCHAR(100),
+  `Mobile No` VARCHAR(50),
+  Email VARCHAR(200)
 );
 
 CREATE TABLE IF NOT EXISTS `patient visit` (
-  UHID VARCHAR(50),
   `Visit ID` VARCHAR(50),
   `Visit Date` DATETIME,
-  `Patient Visit Type` VARCHAR(50),
+  UHID VARCHAR(50),
   PatientName VARCHAR(200),
+  Age VARCHAR(20),
+  Gender VARCHAR(20),
+  Locationame VARCHAR(100),
+  `Patient Visit Type` VARCHAR(50),
   DOB DATE,
-  Gender VARCHAR(10),
-  Age VARCHAR(50),
   `Mobile Number` VARCHAR(20),
   Department VARCHAR(200),
   Careprovider VARCHAR(200),
   Payor VARCHAR(200),
-  State VARCHAR(100),
-  Locationame VARCHAR(50)
+  State VARCHAR(100)
 );
 
 CREATE TABLE IF NOT EXISTS `doctor masters` (
   DoctorID VARCHAR(50),
   Name VARCHAR(200),
-  Designation VARCHAR(200),
-  departmentname VARCHAR(200),
-  Mobile VARCHAR(20),
-  MGMID VARCHAR(50),
+  DepartmentName VARCHAR(200),
   Locationame VARCHAR(100),
   `Active/Inactive` VARCHAR(20),
+  Designation VARCHAR(200),
   UHID VARCHAR(50),
+  MGMID VARCHAR(50),
   Gender VARCHAR(20),
   Qualification VARCHAR(200),
+  Mobile VARCHAR(20),
   Email VARCHAR(100),
   JobType VARCHAR(50),
   JobTypeName VARCHAR(100),

@@ -1,8 +1,234 @@
--- his_db: stand-in for the hospital information system's side database (only what the code reads or writes)
+-- his_db: stand-in for the hospital information system's reporting database (only what the code reads or writes)
 CREATE DATABASE IF NOT EXISTS his_db;
 USE his_db;
 
--- PHC/MHC follow-up calls (1st and 2nd attempt); the call dates are kept as the caller sends them ('' when not given)
+-- Quametro / Kranium service, tariff and pharmacy item mappings
+CREATE TABLE IF NOT EXISTS servicename_quametro (
+  `Lanratra HIS Service Name` VARCHAR(500),
+  `VALRALIN HIS Service Description` VARCHAR(500)
+);
+
+CREATE TABLE IF NOT EXISTS quametro_opd_tariff (
+  `Lanratra HIS Service Code` VARCHAR(50),
+  `Lanratra HIS Service Description` VARCHAR(500),
+  OPD VARCHAR(20)
+);
+
+CREATE TABLE IF NOT EXISTS quametro_ip_tariff (
+  `Lanratra HIS Service Code` VARCHAR(50),
+  `Lanratra HIS Service Description` VARCHAR(500),
+  EMERGENCY VARCHAR(20),
+  `DAYCARE GENERAL` VARCHAR(20),
+  `DAYCARE SINGLE` VARCHAR(20),
+  `DAYCARE TWIN` VARCHAR(20),
+  `GENERAL WARD` VARCHAR(20),
+  `TWIN SHARING` VARCHAR(20),
+  `SINGLE ROOM` VARCHAR(20),
+  ICU VARCHAR(20),
+  `DELUXE ROOM` VARCHAR(20),
+  SUITE VARCHAR(20),
+  `Group for VALRALIN HIS` VARCHAR(200),
+  `Report Main Group` VARCHAR(200),
+  `Report Sub Group` VARCHAR(200),
+  `Lanratra Billing Class Name` VARCHAR(200)
+);
+
+CREATE TABLE IF NOT EXISTS billing_prices_kranium (
+  Code VARCHAR(50),
+  Description VARCHAR(500),
+  `Effective From` VARCHAR(50),
+  `Expiry Date` VARCHAR(50),
+  RJ22STANDARD VARCHAR(20)
+);
+
+CREATE TABLE IF NOT EXISTS quametro_pharmacy_data (
+  `Item Name Quametro` VARCHAR(500),
+  `Item Code` VARCHAR(50),
+  `Item Name VALRALIN` VARCHAR(500),
+  `Item Code VALRALIN` VARCHAR(50)
+);
+
+-- patient registration copies (Quametro, Vizag)
+CREATE TABLE IF NOT EXISTS quametro_db (
+  UHID VARCHAR(50),
+  Current_UHID VARCHAR(50),
+  OldUHID VARCHAR(50),
+  title VARCHAR(20),
+  firstname VARCHAR(100),
+  middlename VARCHAR(100),
+  LastName VARCHAR(100),
+  DateOfBirth VARCHAR(50),
+  gender VARCHAR(20),
+  CountryName VARCHAR(100),
+  address VARCHAR(500),
+  LCity VARCHAR(100),
+  State VARCHAR(100),
+  LPINCode VARCHAR(20),
+  Country VARCHAR(100),
+  MobileNo VARCHAR(50),
+  EMail VARCHAR(200)
+);
+
+CREATE TABLE IF NOT EXISTS vizag_patient_details (
+  EMR_CODE VARCHAR(50),
+  `Kranium UHID` VARCHAR(50),
+  FIRST_NAME VARCHAR(100),
+  MID_NAME VARCHAR(100),
+  LAST_NAME VARCHAR(100),
+  GENDER VARCHAR(20)
+);
+
+-- medication chart review audits (MERP) and out-patient prescription audits (POPP)
+CREATE TABLE IF NOT EXISTS medication_chart_review_checklist (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  UHID VARCHAR(50),
+  Auditor_Name VARCHAR(200),
+  No_of_Medications VARCHAR(20),
+  Date_of_Audit DATE,
+  Location VARCHAR(200),
+  Drug_Name_Description VARCHAR(1000),
+  Prescribing_Error VARCHAR(500),
+  Transcription_Error VARCHAR(500),
+  Dispensing_Error VARCHAR(500),
+  Administration_Error VARCHAR(500),
+  Other_Administration_Error VARCHAR(500),
+  Did_the_error_reach_the_patient VARCHAR(100),
+  Outcome_of_the_Event VARCHAR(500),
+  Possible_Causes_Contributing_Factors VARCHAR(500),
+  Other_Possible_Causes_Contributing_Factors VARCHAR(500),
+  Interventions VARCHAR(500),
+  Other_Interventions VARCHAR(500),
+  Monitoring_Errors VARCHAR(500),
+  Created_By VARCHAR(200),
+  Created_Time DATETIME
+);
+
+CREATE TABLE IF NOT EXISTS pharmacy_out_patient_prescription_checklist (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  Auditor_By VARCHAR(200),
+  Location VARCHAR(200),
+  Patient_Name VARCHAR(200),
+  UHID VARCHAR(50),
+  Age VARCHAR(20),
+  Gender VARCHAR(20),
+  Body_Weight VARCHAR(20),
+  Date DATE,
+  Department VARCHAR(200),
+  Dignosis VARCHAR(500),
+  Brand_Name VARCHAR(50),
+  Generic_Name VARCHAR(50),
+  Capital_Letters VARCHAR(50),
+  Dose VARCHAR(50),
+  Dosage_Instruction VARCHAR(50),
+  Duration VARCHAR(50),
+  Time_of_Administration VARCHAR(50),
+  Doctor_Name VARCHAR(50),
+  Doctor_Sign VARCHAR(50),
+  Doctor_Registration_Number VARCHAR(50),
+  Created_By VARCHAR(200),
+  Created_Time DATETIME
+);
+
+-- tumor board cases (RID given by the caller: max+1, first 1001), their uploads, discussions and T-encounters
+CREATE TABLE IF NOT EXISTS tumor_board_patient_details (
+  RID INT,
+  EncounterNo VARCHAR(50),
+  UHID VARCHAR(50),
+  Patient_Name VARCHAR(200),
+  Age VARCHAR(20),
+  Gender VARCHAR(20),
+  Primary_Consultant VARCHAR(200),
+  Tumor_Area VARCHAR(200),
+  RegisteredBy VARCHAR(200),
+  RegisteredDate DATETIME,
+  Status VARCHAR(5)
+);
+
+DELIMITER $$
+CREATE OR REPLACE PROCEDURE Insert_Tumor_Board_details(
+  IN RID INT, IN EncounterNo VARCHAR(50), IN UHID VARCHAR(50), IN Patient_Name VARCHAR(200), IN Primary_Consultant VARCHAR(200),
+  IN RegisteredBy VARCHAR(200), IN Age VARCHAR(20), IN Gender VARCHAR(20), IN Tumor_Area VARCHAR(200))
+BEGIN
+  INSERT INTO his_db.tumor_board_patient_details (RID, EncounterNo, UHID, Patient_Name, Age, Gender, Primary_Consultant, Tumor_Area,
+    RegisteredBy, RegisteredDate, Status)
+  VALUES (RID, EncounterNo, UHID, Patient_Name, Age, Gender, Primary_Consultant, Tumor_Area, RegisteredBy, NOW(), '0');
+END $$
+DELIMITER ;
+
+CREATE TABLE IF NOT EXISTS tumor_board_upload_details (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  Request_ID VARCHAR(20),
+  UHID VARCHAR(50),
+  Patient_Name VARCHAR(200),
+  Upload_VisitID VARCHAR(50),
+  Topic VARCHAR(500),
+  Date_of_Visit VARCHAR(50),
+  FilePath VARCHAR(500),
+  Original_Filename VARCHAR(500),
+  Uploaded_By VARCHAR(200),
+  Uplaoded_Date DATETIME
+);
+
+CREATE TABLE IF NOT EXISTS tumor_board_discussion_details (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  Request_ID VARCHAR(20),
+  T_ID INT,
+  Consultant_Initiating_treatment VARCHAR(200),
+  Date_of_discussion DATE,
+  Diagnosis TEXT,
+  TNM_Stage VARCHAR(100),
+  Plan_of_treatment TEXT,
+  RegisteredBy VARCHAR(100),
+  Registered_Date DATETIME
+);
+
+CREATE TABLE IF NOT EXISTS tumor_board_t_encounter_details (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  RID VARCHAR(20),
+  T_Encounter_ID INT,
+  Patient_Name VARCHAR(200),
+  Age VARCHAR(20),
+  Primary_Consultant VARCHAR(200),
+  OTP_Verified VARCHAR(5) DEFAULT '0'
+);
+
+-- doctor-wise occupancy, admissions and discharges sheet (one column per day, July 2022)
+CREATE TABLE IF NOT EXISTS book1 (
+  DoctorName VARCHAR(200),
+  Department VARCHAR(200)
+);
+
+CREATE TABLE IF NOT EXISTS occupancy (
+  `Doctor Name` VARCHAR(200),
+  `01-07-2022` VARCHAR(20), `02-07-2022` VARCHAR(20), `03-07-2022` VARCHAR(20), `04-07-2022` VARCHAR(20),
+  `05-07-2022` VARCHAR(20), `06-07-2022` VARCHAR(20), `07-07-2022` VARCHAR(20), `08-07-2022` VARCHAR(20),
+  `09-07-2022` VARCHAR(20), `10-07-2022` VARCHAR(20), `11-07-2022` VARCHAR(20), `12-07-2022` VARCHAR(20),
+  `13-07-2022` VARCHAR(20), `14-07-2022` VARCHAR(20), `15-07-2022` VARCHAR(20), `16-07-2022` VARCHAR(20),
+  `17-07-2022` VARCHAR(20), `18-07-2022` VARCHAR(20), `19-07-2022` VARCHAR(20), `20-07-2022` VARCHAR(20),
+  `21-07-2022` VARCHAR(20), `22-07-2022` VARCHAR(20), `23-07-2022` VARCHAR(20), `24-07-2022` VARCHAR(20)
+);
+
+CREATE TABLE IF NOT EXISTS `ip admission` (
+  `Doctor Name` VARCHAR(200),
+  `01-07-2022` VARCHAR(20), `02-07-2022` VARCHAR(20), `03-07-2022` VARCHAR(20), `04-07-2022` VARCHAR(20),
+  `05-07-2022` VARCHAR(20), `06-07-2022` VARCHAR(20), `07-07-2022` VARCHAR(20), `08-07-2022` VARCHAR(20),
+  `09-07-2022` VARCHAR(20), `10-07-2022` VARCHAR(20), `11-07-2022` VARCHAR(20), `12-07-2022` VARCHAR(20),
+  `13-07-2022` VARCHAR(20), `14-07-2022` VARCHAR(20), `15-07-2022` VARCHAR(20), `16-07-2022` VARCHAR(20),
+  `17-07-2022` VARCHAR(20), `18-07-2022` VARCHAR(20), `19-07-2022` VARCHAR(20), `20-07-2022` VARCHAR(20),
+  `21-07-2022` VARCHAR(20), `22-07-2022` VARCHAR(20), `23-07-2022` VARCHAR(20), `24-07-2022` VARCHAR(20)
+);
+
+CREATE TABLE IF NOT EXISTS discharge (
+  `Doctor Name` VARCHAR(200),
+  `01-07-2022` VARCHAR(20), `02-07-2022` VARCHAR(20), `03-07-2022` VARCHAR(20), `04-07-2022` VARCHAR(20),
+  `05-07-2022` VARCHAR(20), `06-07-2022` VARCHAR(20), `07-07-2022` VARCHAR(20), `08-07-2022` VARCHAR(20),
+  `09-07-2022` VARCHAR(20), `10-07-2022` VARCHAR(20), `11-07-2022` VARCHAR(20), `12-07-2022` VARCHAR(20),
+  `13-07-2022` VARCHAR(20), `14-07-2022` VARCHAR(20), `15-07-2022` VARCHAR(20), `16-07-2022` VARCHAR(20),
+  `17-07-2022` VARCHAR(20), `18-07-2022` VARCHAR(20), `19-07-2022` VARCHAR(20), `20-07-2022` VARCHAR(20),
+  `21-07-2022` VARCHAR(20), `22-07-2022` VARCHAR(20), `23-07-2022` VARCHAR(20), `24-07-2022` VARCHAR(20)
+);
+
+-- PHC/MHC follow-up calls (1st and 2nd attempt)
 CREATE TABLE IF NOT EXISTS phc_followup_details (
   id INT AUTO_INCREMENT PRIMARY KEY,
   `Visit Date` DATETIME,
@@ -207,15 +433,6 @@ CREATE TABLE IF NOT EXISTS insurance_tracking_details (
   STATUS VARCHAR(10)
 );
 
-CREATE TABLE IF NOT EXISTS vizag_patient_details (
-  EMR_CODE VARCHAR(50),
-  `Kranium UHID` VARCHAR(50),
-  FIRST_NAME VARCHAR(100),
-  MID_NAME VARCHAR(100),
-  LAST_NAME VARCHAR(100),
-  GENDER VARCHAR(20)
-);
-
 CREATE TABLE IF NOT EXISTS drug_fomulary (
   `Brand Name` VARCHAR(200),
   CATEGORY VARCHAR(100),
@@ -260,19 +477,6 @@ CREATE TABLE IF NOT EXISTS referral_automation_details (
   Location VARCHAR(100)
 );
 
--- tumor board: a case (RID), its discussions (T_ID), the doctors attending each and their OTP sign-off
-CREATE TABLE IF NOT EXISTS tumor_board_patient_details (
-  RID INT PRIMARY KEY,
-  EncounterNo VARCHAR(50),
-  UHID VARCHAR(50),
-  Patient_Name VARCHAR(200),
-  Age VARCHAR(20),
-  Gender VARCHAR(20),
-  Primary_Consultant VARCHAR(200),
-  RegisteredDate DATETIME,
-  Status VARCHAR(5)
-);
-
 CREATE TABLE IF NOT EXISTS tumor_board_attending_doctor_details (
   id INT AUTO_INCREMENT PRIMARY KEY,
   Request_ID VARCHAR(20),
@@ -291,233 +495,9 @@ CREATE TABLE IF NOT EXISTS tumor_board_attending_doctor_details (
   Status VARCHAR(5) DEFAULT '0'
 );
 
-CREATE TABLE IF NOT EXISTS tumor_board_discussion_details (
-  id INT AUTO_INCREMENT PRIMARY KEY,
-  Request_ID VARCHAR(20),
-  T_ID INT,
-  Consultant_Initiating_treatment VARCHAR(200),
-  Date_of_discussion DATE,
-  Diagnosis TEXT,
-  TNM_Stage VARCHAR(100),
-  Plan_of_treatment TEXT,
-  RegisteredBy VARCHAR(100),
-  Registered_Date DATETIME
-);
-
-CREATE TABLE IF NOT EXISTS tumor_board_t_encounter_details (
-  id INT AUTO_INCREMENT PRIMARY KEY,
-  RID VARCHAR(20),
-  T_Encounter_ID INT,
-  Patient_Name VARCHAR(200),
-  Age VARCHAR(20),
-  Primary_Consultant VARCHAR(200),
-  OTP_Verified VARCHAR(5) DEFAULT '0'
-);
-
-CREATE TABLE IF NOT EXISTS tumor_board_upload_details (
-  id INT AUTO_INCREMENT PRIMARY KEY,
-  Request_ID VARCHAR(20),
-  Topic VARCHAR(100),
-  FilePath VARCHAR(500),
-  Original_Filename VARCHAR(300)
-);
-
 CREATE TABLE IF NOT EXISTS tumor_area (
   id INT AUTO_INCREMENT PRIMARY KEY,
   Tumor_Area VARCHAR(200)
-);
-
-CREATE TABLE IF NOT EXISTS tumor_board_doctor_details_master_sign (
-  DoctorID VARCHAR(50),
-  Department VARCHAR(200),
-  Doctor_Name VARCHAR(200),
-  Qualification VARCHAR(200),
-  Original_Filename VARCHAR(255),
-  Signature VARCHAR(255),
-  Uploaded_By VARCHAR(100),
-  Uploaded_Date DATETIME
-);
-
--- surgical outcome score cards; Location MGMHC, PELMELIX or MGMAD
-CREATE TABLE IF NOT EXISTS score_card_details (
-  UHID VARCHAR(50),
-  ENCOUNTER_NO VARCHAR(50),
-  PATIENT_NAME VARCHAR(200),
-  NAME_OF_THE_SURGEON VARCHAR(200),
-  Expected_Discharge_Date VARCHAR(50),
-  PREOPERATIVE_DIAGNOSIS TEXT,
-  NAME_OF_THE_SURGERY TEXT,
-  DATE_OF_SURGERY VARCHAR(50),
-  STATED_SURGICAL_OUTCOME VARCHAR(10),
-  STATED_SURGICAL_OUTCOME_REMARKS TEXT,
-  PERI_POST_OPERATIVE_COMPLICATIONS VARCHAR(10),
-  PERI_POST_OPERATIVE_COMPLICATIONS_REMARKS TEXT,
-  RESOURCE_UTILISATION VARCHAR(10),
-  RESOURCE_UTILISATION_REMARKS TEXT,
-  PATIENT_SATISFACTION_WITH_OUTCOME VARCHAR(10),
-  PATIENT_SATISFACTION_WITH_OUTCOME_REMARKS TEXT,
-  TOTAL_SCORE VARCHAR(10),
-  Registered_By VARCHAR(100),
-  Registered_Time DATETIME,
-  Location VARCHAR(50)
-);
-
--- master health check patients; each service column is 'Available' when the package has it
-CREATE TABLE IF NOT EXISTS mhc_process_flow_data (
-  id INT AUTO_INCREMENT PRIMARY KEY,
-  UHID VARCHAR(50),
-  EncounterNo VARCHAR(50),
-  PatientName VARCHAR(200),
-  DoctorName VARCHAR(200),
-  Department VARCHAR(200),
-  BillDate VARCHAR(50),
-  ServiceCode VARCHAR(50),
-  CountryType VARCHAR(50),
-  PatientType VARCHAR(50),
-  PackageName VARCHAR(200),
-  Registration_Bill VARCHAR(50),
-  Uploaded_Time DATETIME,
-  Pap_Smear VARCHAR(20),
-  Opthal VARCHAR(20),
-  Cardiology_Consultation VARCHAR(20),
-  ENT_Consultation VARCHAR(20),
-  Dental_Consultation VARCHAR(20),
-  Obgyn_Consultation VARCHAR(20),
-  Urology_Consultation VARCHAR(20),
-  Gastroenterology_Consultation VARCHAR(20),
-  Audio VARCHAR(20),
-  PFT VARCHAR(20),
-  XRay VARCHAR(20),
-  USG VARCHAR(20),
-  ECG VARCHAR(20),
-  Echo VARCHAR(20),
-  TMT VARCHAR(20),
-  Mammo VARCHAR(20),
-  BMD VARCHAR(20),
-  PP_Time VARCHAR(50),
-  Status VARCHAR(5)
-);
-
-CREATE TABLE IF NOT EXISTS medication_chart_review_checklist (
-  Outcome_of_the_Event TEXT,
-  Possible_Causes_Contributing_Factors TEXT,
-  Interventions TEXT,
-  Administration_Error TEXT
-);
-
-CREATE TABLE IF NOT EXISTS ixrarex_patient_details (
-  UHID VARCHAR(50),
-  `Visit ID` VARCHAR(50),
-  PatientName VARCHAR(200),
-  `Visit Date` DATETIME,
-  `Patient Visit Type` VARCHAR(50),
-  Careprovider VARCHAR(200),
-  Department VARCHAR(200),
-  Locationame VARCHAR(50)
-);
-
-CREATE TABLE IF NOT EXISTS whatsapp_template_list (
-  Template_Name VARCHAR(200),
-  Content TEXT,
-  Type VARCHAR(20)
-);
-
-CREATE TABLE IF NOT EXISTS whatsapp_sms_sent_details (
-  Template_Name VARCHAR(200),
-  EmpNo VARCHAR(50),
-  EmpName VARCHAR(200),
-  MobileNo VARCHAR(20),
-  SMS_Sent_BY VARCHAR(100),
-  SMS_Sent_Time DATETIME
-);
-
-CREATE TABLE IF NOT EXISTS employee_db (
-  empno VARCHAR(50),
-  empname VARCHAR(200),
-  Department VARCHAR(200),
-  Designation VARCHAR(200),
-  MobileNo VARCHAR(20),
-  blocked VARCHAR(5) DEFAULT '0',
-  Reason_for_Disable VARCHAR(500)
-);
-
-CREATE TABLE IF NOT EXISTS employee_current_data (
-  Code VARCHAR(50),
-  `Employee Name` VARCHAR(200),
-  Department VARCHAR(200),
-  Designation VARCHAR(200),
-  Phone VARCHAR(20)
-);
-
-CREATE TABLE IF NOT EXISTS antibiotic_tracking_data_collection (
-  id INT AUTO_INCREMENT PRIMARY KEY,
-  UHID VARCHAR(50),
-  Age VARCHAR(50),
-  Sex VARCHAR(10),
-  Location VARCHAR(100),
-  Consultant_Name VARCHAR(200),
-  High_End_antibiotic_Form VARCHAR(50),
-  Form_Compliance VARCHAR(50),
-  Dignosis TEXT,
-  Culture_Sent VARCHAR(50),
-  Date_of_Culture VARCHAR(50),
-  Specimen VARCHAR(200),
-  Others_Pls VARCHAR(200),
-  Organisms VARCHAR(200),
-  Treatment TEXT,
-  Date_of_starting_Antibiotic VARCHAR(50),
-  Antibiotic_Allergy VARCHAR(50),
-  If_Yes VARCHAR(200),
-  Name_of_Antibiotic_Dose_Frequency TEXT,
-  ID_Involved VARCHAR(50),
-  Compile_with_Policy VARCHAR(50),
-  Action TEXT,
-  Date_on_which_action_taken VARCHAR(50),
-  Created_By VARCHAR(100),
-  Created_Time DATETIME
-);
-
-CREATE TABLE IF NOT EXISTS op_refund_acknowledment_details (
-  id INT AUTO_INCREMENT PRIMARY KEY,
-  EncounterNo VARCHAR(50),
-  UHID VARCHAR(50),
-  Patient_Name VARCHAR(200),
-  Bill_Date VARCHAR(50),
-  Bill_Type VARCHAR(50),
-  Bill_Amount VARCHAR(20),
-  Credit_Note_Amount VARCHAR(20),
-  Credit_Note_Remarks TEXT,
-  Acknowledgement_Received_By VARCHAR(100),
-  Acknowledgement_Time DATETIME
-);
-
--- website enquiries, written only through sp_web_site_digispoc_data_insert
-CREATE TABLE IF NOT EXISTS web_site_digispoc_data (
-  id INT AUTO_INCREMENT PRIMARY KEY,
-  f_headerfrm VARCHAR(200),
-  f_name VARCHAR(200),
-  f_email VARCHAR(200),
-  f_phnno VARCHAR(20),
-  f_msgstatus VARCHAR(10),
-  f_Msg_content_if_yes TEXT,
-  f_Source VARCHAR(200),
-  f_Campaign VARCHAR(200),
-  f_Medium VARCHAR(200),
-  f_URL VARCHAR(500),
-  f_Dept VARCHAR(200),
-  f_loc VARCHAR(200),
-  f_Org VARCHAR(200),
-  f_country VARCHAR(100),
-  f_state VARCHAR(100),
-  f_city VARCHAR(100),
-  f_speciality VARCHAR(200),
-  f_pastvisited VARCHAR(50),
-  f_Formname VARCHAR(200),
-  f_age VARCHAR(20),
-  f_procedure VARCHAR(200),
-  f_Designation VARCHAR(200),
-  f_Activitycodes VARCHAR(200),
-  Created_Time DATETIME
 );
 
 DELIMITER $$
@@ -588,25 +568,6 @@ BEGIN
 END $$
 DELIMITER ;
 
-DELIMITER $$
--- one website enquiry: one row (the caller answers success only when the call reports exactly 1 row)
-CREATE OR REPLACE PROCEDURE sp_web_site_digispoc_data_insert(
-  IN f_headerfrm VARCHAR(200), IN f_name VARCHAR(200), IN f_email VARCHAR(200), IN f_phnno VARCHAR(20),
-  IN f_msgstatus VARCHAR(10), IN f_Msg_content_if_yes TEXT, IN f_Source VARCHAR(200), IN f_Campaign VARCHAR(200),
-  IN f_Medium VARCHAR(200), IN f_URL VARCHAR(500), IN f_Dept VARCHAR(200), IN f_loc VARCHAR(200), IN f_Org VARCHAR(200),
-  IN f_country VARCHAR(100), IN f_state VARCHAR(100), IN f_city VARCHAR(100), IN f_speciality VARCHAR(200),
-  IN f_pastvisited VARCHAR(50), IN f_Formname VARCHAR(200), IN f_age VARCHAR(20), IN f_procedure VARCHAR(200),
-  IN f_Designation VARCHAR(200), IN f_Activitycodes VARCHAR(200))
-BEGIN
-  INSERT INTO web_site_digispoc_data (f_headerfrm, f_name, f_email, f_phnno, f_msgstatus, f_Msg_content_if_yes, f_Source,
-    f_Campaign, f_Medium, f_URL, f_Dept, f_loc, f_Org, f_country, f_state, f_city, f_speciality, f_pastvisited, f_Formname,
-    f_age, f_procedure, f_Designation, f_Activitycodes, Created_Time)
-  VALUES (f_headerfrm, f_name, f_email, f_phnno, f_msgstatus, f_Msg_content_if_yes, f_Source,
-    f_Campaign, f_Medium, f_URL, f_Dept, f_loc, f_Org, f_country, f_state, f_city, f_speciality, f_pastvisited, f_Formname,
-    f_age, f_procedure, f_Designation, f_Activitycodes, NOW());
-END $$
-DELIMITER ;
-
 CREATE TABLE IF NOT EXISTS sample_collection_details (
   UHID VARCHAR(50),
   ENCOUNTER VARCHAR(50),
@@ -644,6 +605,41 @@ CREATE TABLE IF NOT EXISTS lab_report_mail_sent_to_patients (
   Bill_URL TEXT,
   Report_Triggered_By VARCHAR(100),
   Report_Triggered_Time DATETIME
+);
+
+CREATE TABLE IF NOT EXISTS mhc_process_flow_data (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  UHID VARCHAR(50),
+  EncounterNo VARCHAR(50),
+  PatientName VARCHAR(200),
+  DoctorName VARCHAR(200),
+  Department VARCHAR(200),
+  BillDate VARCHAR(50),
+  ServiceCode VARCHAR(50),
+  CountryType VARCHAR(50),
+  PatientType VARCHAR(50),
+  PackageName VARCHAR(200),
+  Registration_Bill VARCHAR(50),
+  XRay VARCHAR(20),
+  PP_Time VARCHAR(50),
+  Status VARCHAR(5),
+  Uploaded_Time DATETIME,
+  Pap_Smear VARCHAR(20),
+  Opthal VARCHAR(20),
+  Cardiology_Consultation VARCHAR(20),
+  ENT_Consultation VARCHAR(20),
+  Dental_Consultation VARCHAR(20),
+  Obgyn_Consultation VARCHAR(20),
+  Urology_Consultation VARCHAR(20),
+  Gastroenterology_Consultation VARCHAR(20),
+  Audio VARCHAR(20),
+  PFT VARCHAR(20),
+  USG VARCHAR(20),
+  ECG VARCHAR(20),
+  Echo VARCHAR(20),
+  TMT VARCHAR(20),
+  Mammo VARCHAR(20),
+  BMD VARCHAR(20)
 );
 
 CREATE TABLE IF NOT EXISTS ipsg_details (
@@ -792,6 +788,29 @@ BEGIN
 END$$
 DELIMITER ;
 
+CREATE TABLE IF NOT EXISTS score_card_details (
+  UHID VARCHAR(50),
+  ENCOUNTER_NO VARCHAR(50),
+  PATIENT_NAME VARCHAR(200),
+  NAME_OF_THE_SURGEON VARCHAR(200),
+  Expected_Discharge_Date VARCHAR(50),
+  PREOPERATIVE_DIAGNOSIS TEXT,
+  NAME_OF_THE_SURGERY TEXT,
+  DATE_OF_SURGERY VARCHAR(50),
+  STATED_SURGICAL_OUTCOME VARCHAR(10),
+  STATED_SURGICAL_OUTCOME_REMARKS TEXT,
+  PERI_POST_OPERATIVE_COMPLICATIONS VARCHAR(10),
+  PERI_POST_OPERATIVE_COMPLICATIONS_REMARKS TEXT,
+  RESOURCE_UTILISATION VARCHAR(10),
+  RESOURCE_UTILISATION_REMARKS TEXT,
+  PATIENT_SATISFACTION_WITH_OUTCOME VARCHAR(10),
+  PATIENT_SATISFACTION_WITH_OUTCOME_REMARKS TEXT,
+  TOTAL_SCORE VARCHAR(10),
+  Registered_By VARCHAR(100),
+  Registered_Time DATETIME,
+  Location VARCHAR(50)
+);
+
 CREATE TABLE IF NOT EXISTS payor_details (
   Payor_Name VARCHAR(200)
 );
@@ -803,3 +822,148 @@ CREATE TABLE IF NOT EXISTS bed_eligible_details (
 CREATE TABLE IF NOT EXISTS doctor_list_for_free_slot (
   Department VARCHAR(200)
 );
+
+CREATE TABLE IF NOT EXISTS tumor_board_doctor_details_master_sign (
+  DoctorID VARCHAR(50),
+  Department VARCHAR(200),
+  Doctor_Name VARCHAR(200),
+  Qualification VARCHAR(200),
+  Original_Filename VARCHAR(255),
+  Signature VARCHAR(255),
+  Uploaded_By VARCHAR(100),
+  Uploaded_Date DATETIME
+);
+
+CREATE TABLE IF NOT EXISTS ixrarex_patient_details (
+  UHID VARCHAR(50),
+  `Visit ID` VARCHAR(50),
+  PatientName VARCHAR(200),
+  `Visit Date` DATETIME,
+  `Patient Visit Type` VARCHAR(50),
+  Careprovider VARCHAR(200),
+  Department VARCHAR(200),
+  Locationame VARCHAR(50)
+);
+
+CREATE TABLE IF NOT EXISTS whatsapp_template_list (
+  Template_Name VARCHAR(200),
+  Content TEXT,
+  Type VARCHAR(20)
+);
+
+CREATE TABLE IF NOT EXISTS whatsapp_sms_sent_details (
+  Template_Name VARCHAR(200),
+  EmpNo VARCHAR(50),
+  EmpName VARCHAR(200),
+  MobileNo VARCHAR(20),
+  SMS_Sent_BY VARCHAR(100),
+  SMS_Sent_Time DATETIME
+);
+
+CREATE TABLE IF NOT EXISTS employee_db (
+  empno VARCHAR(50),
+  empname VARCHAR(200),
+  Department VARCHAR(200),
+  Designation VARCHAR(200),
+  MobileNo VARCHAR(20),
+  blocked VARCHAR(5) DEFAULT '0',
+  Reason_for_Disable VARCHAR(500)
+);
+
+CREATE TABLE IF NOT EXISTS employee_current_data (
+  Code VARCHAR(50),
+  `Employee Name` VARCHAR(200),
+  Department VARCHAR(200),
+  Designation VARCHAR(200),
+  Phone VARCHAR(20)
+);
+
+CREATE TABLE IF NOT EXISTS antibiotic_tracking_data_collection (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  UHID VARCHAR(50),
+  Age VARCHAR(50),
+  Sex VARCHAR(10),
+  Location VARCHAR(100),
+  Consultant_Name VARCHAR(200),
+  High_End_antibiotic_Form VARCHAR(50),
+  Form_Compliance VARCHAR(50),
+  Dignosis TEXT,
+  Culture_Sent VARCHAR(50),
+  Date_of_Culture VARCHAR(50),
+  Specimen VARCHAR(200),
+  Others_Pls VARCHAR(200),
+  Organisms VARCHAR(200),
+  Treatment TEXT,
+  Date_of_starting_Antibiotic VARCHAR(50),
+  Antibiotic_Allergy VARCHAR(50),
+  If_Yes VARCHAR(200),
+  Name_of_Antibiotic_Dose_Frequency TEXT,
+  ID_Involved VARCHAR(50),
+  Compile_with_Policy VARCHAR(50),
+  Action TEXT,
+  Date_on_which_action_taken VARCHAR(50),
+  Created_By VARCHAR(100),
+  Created_Time DATETIME
+);
+
+CREATE TABLE IF NOT EXISTS op_refund_acknowledment_details (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  EncounterNo VARCHAR(50),
+  UHID VARCHAR(50),
+  Patient_Name VARCHAR(200),
+  Bill_Date VARCHAR(50),
+  Bill_Type VARCHAR(50),
+  Bill_Amount VARCHAR(20),
+  Credit_Note_Amount VARCHAR(20),
+  Credit_Note_Remarks TEXT,
+  Acknowledgement_Received_By VARCHAR(100),
+  Acknowledgement_Time DATETIME
+);
+
+-- website enquiries, written only through sp_web_site_digispoc_data_insert
+CREATE TABLE IF NOT EXISTS web_site_digispoc_data (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  f_headerfrm VARCHAR(200),
+  f_name VARCHAR(200),
+  f_email VARCHAR(200),
+  f_phnno VARCHAR(20),
+  f_msgstatus VARCHAR(10),
+  f_Msg_content_if_yes TEXT,
+  f_Source VARCHAR(200),
+  f_Campaign VARCHAR(200),
+  f_Medium VARCHAR(200),
+  f_URL VARCHAR(500),
+  f_Dept VARCHAR(200),
+  f_loc VARCHAR(200),
+  f_Org VARCHAR(200),
+  f_country VARCHAR(100),
+  f_state VARCHAR(100),
+  f_city VARCHAR(100),
+  f_speciality VARCHAR(200),
+  f_pastvisited VARCHAR(50),
+  f_Formname VARCHAR(200),
+  f_age VARCHAR(20),
+  f_procedure VARCHAR(200),
+  f_Designation VARCHAR(200),
+  f_Activitycodes VARCHAR(200),
+  Created_Time DATETIME
+);
+
+DELIMITER $$
+-- one website enquiry: one row (the caller answers success only when the call reports exactly 1 row)
+CREATE OR REPLACE PROCEDURE sp_web_site_digispoc_data_insert(
+  IN f_headerfrm VARCHAR(200), IN f_name VARCHAR(200), IN f_email VARCHAR(200), IN f_phnno VARCHAR(20),
+  IN f_msgstatus VARCHAR(10), IN f_Msg_content_if_yes TEXT, IN f_Source VARCHAR(200), IN f_Campaign VARCHAR(200),
+  IN f_Medium VARCHAR(200), IN f_URL VARCHAR(500), IN f_Dept VARCHAR(200), IN f_loc VARCHAR(200), IN f_Org VARCHAR(200),
+  IN f_country VARCHAR(100), IN f_state VARCHAR(100), IN f_city VARCHAR(100), IN f_speciality VARCHAR(200),
+  IN f_pastvisited VARCHAR(50), IN f_Formname VARCHAR(200), IN f_age VARCHAR(20), IN f_procedure VARCHAR(200),
+  IN f_Designation VARCHAR(200), IN f_Activitycodes VARCHAR(200))
+BEGIN
+  INSERT INTO web_site_digispoc_data (f_headerfrm, f_name, f_email, f_phnno, f_msgstatus, f_Msg_content_if_yes, f_Source,
+    f_Campaign, f_Medium, f_URL, f_Dept, f_loc, f_Org, f_country, f_state, f_city, f_speciality, f_pastvisited, f_Formname,
+    f_age, f_procedure, f_Designation, f_Activitycodes, Created_Time)
+  VALUES (f_headerfrm, f_name, f_email, f_phnno, f_msgstatus, f_Msg_content_if_yes, f_Source,
+    f_Campaign, f_Medium, f_URL, f_Dept, f_loc, f_Org, f_country, f_state, f_city, f_speciality, f_pastvisited, f_Formname,
+    f_age, f_procedure, f_Designation, f_Activitycodes, NOW());
+END $$
+DELIMITER ;
