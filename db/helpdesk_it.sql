@@ -38,7 +38,15 @@ CREATE TABLE IF NOT EXISTS userdetails_complaint (
   Score_Card_Quality VARCHAR(5),
   MOSC_Score_Card_Quality VARCHAR(5),
   WhatsApp_Sending_Module VARCHAR(5),
-  Dashboard VARCHAR(5)
+  Dashboard VARCHAR(5),
+  domain_name VARCHAR(200),
+  Hall_Booking VARCHAR(5),
+  HallBooking_Priority VARCHAR(5),
+  hall_booking_PELMELIX VARCHAR(5),
+  HallBooking_Priority_PELMELIX VARCHAR(5),
+  Training_Returns VARCHAR(5),
+  Online_Rota VARCHAR(5),
+  Vehicle_Booking VARCHAR(5)
 );
 
 CREATE TABLE IF NOT EXISTS it_contact_details (

@@ -36,7 +36,7 @@ CREATE TABLE IF NOT EXISTS `patient visit` (
   State VARCHAR(100),
   Country VARCHAR(100),
   DOB DATE,
-  Locationame VARCHAR(50)
+  Locationame VARCHAR(100)
 );
 
 CREATE TABLE IF NOT EXISTS `new registration report` (
@@ -45,7 +45,12 @@ CREATE TABLE IF NOT EXISTS `new registration report` (
   District VARCHAR(100),
   State VARCHAR(100),
   Country VARCHAR(100),
-  `Mobile No` VARCHAR(20)
+  `Mobile No` VARCHAR(50),
+  `Patient Name` VARCHAR(200),
+  DOB VARCHAR(50),
+  Gender VARCHAR(20),
+  Pincode VARCHAR(20),
+  Email VARCHAR(200)
 );
 
 CREATE TABLE IF NOT EXISTS `doctor masters` (
