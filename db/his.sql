@@ -10,3 +10,31 @@ CREATE TABLE IF NOT EXISTS `inpatient expenses` (
   room VARCHAR(50),
   locname VARCHAR(50)
 );
+
+-- OP/ER/IP visits (Locationame: the site)
+CREATE TABLE IF NOT EXISTS `patient visit` (
+  UHID VARCHAR(50),
+  `Visit ID` VARCHAR(50),
+  `Visit Date` DATETIME,
+  `Patient Visit Type` VARCHAR(50),
+  PatientName VARCHAR(200),
+  Gender VARCHAR(10),
+  Age VARCHAR(50),
+  `Mobile Number` VARCHAR(20),
+  Department VARCHAR(200),
+  Careprovider VARCHAR(200),
+  Payor VARCHAR(200),
+  State VARCHAR(100),
+  Locationame VARCHAR(50),
+  Country VARCHAR(100),
+  `Referred By` VARCHAR(200),
+  `Referral Type` VARCHAR(100)
+);
+
+-- patient registrations
+CREATE TABLE IF NOT EXISTS `new registration report` (
+  UHID VARCHAR(50),
+  `Patient Name` VARCHAR(200),
+  `Mobile No` VARCHAR(20),
+  Email VARCHAR(200)
+);

@@ -68,7 +68,7 @@ namespace EVVOTEC.Controllers
                     Con1.Close();
 
 
-                    com = new MySqlCommand("SELECT Count(*) FROM qms.er_followup_data where Doctor=@Doctor and (Admission_Details = 'Yes' or Admission_Details = 'Completed') and  DATE_FORMAT(STR_TO_DATE(`VISIT_DATE`,'%d-%m-%Y'),'%Y-%m-%d') between @FromDate and @ToDate ", Con1);
+                    com = new MySqlCommand("SELECT Count(*) FROM qms.op_followup_data where Doctor=@Doctor and (Admission_Details = 'Yes' or Admission_Details = 'Completed') and  DATE_FORMAT(STR_TO_DATE(`VISIT_DATE`,'%d-%m-%Y'),'%Y-%m-%d') between @FromDate and @ToDate ", Con1);
                     com.CommandType = CommandType.Text;
                     com.CommandTimeout = 300000;
                     com.Parameters.Add(new MySqlParameter("@FromDate", q.FromDate));
@@ -82,7 +82,7 @@ namespace EVVOTEC.Controllers
                     Con1.Close();
 
 
-                    com = new MySqlCommand("SELECT Count(*) FROM qms.er_followup_data where Doctor=@Doctor and (Admission_Details = 'Completed') and  DATE_FORMAT(STR_TO_DATE(`VISIT_DATE`,'%d-%m-%Y'),'%Y-%m-%d') between @FromDate and @ToDate", Con1);
+                    com = new MySqlCommand("SELECT Count(*) FROM qms.op_followup_data where Doctor=@Doctor and (Admission_Details = 'Completed') and  DATE_FORMAT(STR_TO_DATE(`VISIT_DATE`,'%d-%m-%Y'),'%Y-%m-%d') between @FromDate and @ToDate", Con1);
                     com.CommandType = CommandType.Text;
                     com.CommandTimeout = 300000;
                     com.Parameters.Add(new MySqlParameter("@FromDate", q.FromDate));
@@ -268,7 +268,7 @@ namespace EVVOTEC.Controllers
                     Con1.Close();
 
 
-                    com = new MySqlCommand("SELECT Count(*) FROM qms.er_followup_data where Doctor=@Doctor and (Admission_Details = 'Yes' or Admission_Details = 'Completed') and  DATE_FORMAT(STR_TO_DATE(`VISIT_DATE`,'%d-%m-%Y'),'%Y-%m-%d') between @FromDate and @ToDate ", Con1);
+                    com = new MySqlCommand("SELECT Count(*) FROM qms.op_followup_data where Doctor=@Doctor and (Admission_Details = 'Yes' or Admission_Details = 'Completed') and  DATE_FORMAT(STR_TO_DATE(`VISIT_DATE`,'%d-%m-%Y'),'%Y-%m-%d') between @FromDate and @ToDate ", Con1);
                     com.CommandType = CommandType.Text;
                     com.Parameters.Add(new MySqlParameter("@FromDate", q.FromDate));
                     com.Parameters.Add(new MySqlParameter("@ToDate", q.ToDate));
@@ -281,7 +281,7 @@ namespace EVVOTEC.Controllers
                     Con1.Close();
 
 
-                    com = new MySqlCommand("SELECT Count(*) FROM qms.er_followup_data where Doctor=@Doctor and (Admission_Details = 'Completed') and  DATE_FORMAT(STR_TO_DATE(`VISIT_DATE`,'%d-%m-%Y'),'%Y-%m-%d') between @FromDate and @ToDate", Con1);
+                    com = new MySqlCommand("SELECT Count(*) FROM qms.op_followup_data where Doctor=@Doctor and (Admission_Details = 'Completed') and  DATE_FORMAT(STR_TO_DATE(`VISIT_DATE`,'%d-%m-%Y'),'%Y-%m-%d') between @FromDate and @ToDate", Con1);
                     com.CommandType = CommandType.Text;
                     com.Parameters.Add(new MySqlParameter("@FromDate", q.FromDate));
                     com.Parameters.Add(new MySqlParameter("@ToDate", q.ToDate));

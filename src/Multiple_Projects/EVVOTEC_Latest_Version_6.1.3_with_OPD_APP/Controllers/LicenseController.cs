@@ -68,7 +68,7 @@ namespace EVVOTEC.Controllers
                     stk.Entry_Count = value1.ToString();
                     myConn_OPFU.Close();
 
-                    cmd = new MySqlCommand("SELECT Count(*) FROM qms.er_followup_data where Doctor=@Doctor and (Admission_Details = 'Yes' or Admission_Details = 'Completed') and  DATE_FORMAT(STR_TO_DATE(`VISIT_DATE`,'%d-%m-%Y'),'%Y-%m-%d') between @FromDate and @ToDate ", myConn_OPFU);
+                    cmd = new MySqlCommand("SELECT Count(*) FROM qms.op_followup_data where Doctor=@Doctor and (Admission_Details = 'Yes' or Admission_Details = 'Completed') and  DATE_FORMAT(STR_TO_DATE(`VISIT_DATE`,'%d-%m-%Y'),'%Y-%m-%d') between @FromDate and @ToDate ", myConn_OPFU);
                     cmd.CommandType = CommandType.Text;
                     cmd.Parameters.AddWithValue("@FromDate", q.FromDate);
                     cmd.Parameters.AddWithValue("@ToDate", q.ToDate);
@@ -80,7 +80,7 @@ namespace EVVOTEC.Controllers
                     stk.Admission_Count = value1.ToString();
                     myConn_OPFU.Close();
 
-                    cmd = new MySqlCommand("SELECT Count(*) FROM qms.er_followup_data where Doctor=@Doctor and (Admission_Details = 'Completed') and  DATE_FORMAT(STR_TO_DATE(`VISIT_DATE`,'%d-%m-%Y'),'%Y-%m-%d') between @FromDate and @ToDate", myConn_OPFU);
+                    cmd = new MySqlCommand("SELECT Count(*) FROM qms.op_followup_data where Doctor=@Doctor and (Admission_Details = 'Completed') and  DATE_FORMAT(STR_TO_DATE(`VISIT_DATE`,'%d-%m-%Y'),'%Y-%m-%d') between @FromDate and @ToDate", myConn_OPFU);
                     cmd.CommandType = CommandType.Text;
                     cmd.Parameters.AddWithValue("@FromDate", q.FromDate);
                     cmd.Parameters.AddWithValue("@ToDate", q.ToDate);

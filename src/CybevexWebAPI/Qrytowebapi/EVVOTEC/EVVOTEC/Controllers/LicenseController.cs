@@ -18,7 +18,7 @@ namespace EVVOTEC.Controllers
         public List<QMSModel> Get_Particular_Doctor_Info_for_Free_Slot(QMSModel q)
         {
             List<QMSModel> Roomfacility = new List<QMSModel>();
-            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection(@"server=10.10.1.16;user id=root;database=hisdb"));
+            MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(CommonClass.getconnection(@"server=10.10.1.16;user id=root;database=his_db"));
 
             try
             {
@@ -217,12 +217,12 @@ namespace EVVOTEC.Controllers
                 {
                     QMSModel addLicense = new QMSModel();
 
-                    addLicense.EncounterNo = t.Rows[i]["EncounterNo"].ToString();
+                    addLicense.EncounterNo = t.Rows[i]["ENCOUNTER NO"].ToString();
                     addLicense.Duration = Convert.ToInt32(t.Rows[i]["Duration"]);
 
                     if (addLicense.Duration >= 20)
                     {
-                        cmd = new MySql.Data.MySqlClient.MySqlCommand("Update his_revenue_daily_revenue_op_report Set Status='2',Checkout_By='Auto Checkout',Checkout_Time=(Select current_timestamp()) where EncounterNo=@EncounterNo", conn);
+                        cmd = new MySql.Data.MySqlClient.MySqlCommand("Update his_revenue_daily_revenue_op_report Set Status='2',Checkout_By='Auto Checkout',Checkout_Time=(Select current_timestamp()) where `ENCOUNTER NO`=@EncounterNo", conn);
                         cmd.Parameters.AddWithValue("@EncounterNo", addLicense.EncounterNo);
                         cmd.CommandType = CommandType.Text;
                         conn.Open();

@@ -1,0 +1,299 @@
+-- qms: the OP queue (QMS), appointment and OP follow-up module's database (only what the code reads or writes)
+CREATE DATABASE IF NOT EXISTS qms;
+USE qms;
+
+-- the HIS daily OP revenue report (one row per OP bill), the queue of the newer screens
+CREATE TABLE IF NOT EXISTS his_revenue_daily_revenue_op_report (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  UHID VARCHAR(50),
+  `ENCOUNTER NO` VARCHAR(50),
+  `PATIENT NAME` VARCHAR(200),
+  DOCTOR VARCHAR(200),
+  DEPARTMENT VARCHAR(200),
+  `BILL DATE` VARCHAR(50),
+  `BILL TIME` VARCHAR(50),
+  CURRENTDATE DATE,
+  TOKENNO INT,
+  APPOINTMENTTIME VARCHAR(50),
+  Time VARCHAR(50),
+  STATUS VARCHAR(10) DEFAULT '0',
+  Checkin_By VARCHAR(100),
+  Checkin_Time DATETIME,
+  Checkout_By VARCHAR(100),
+  Checkout_Time DATETIME,
+  OP_Folowup VARCHAR(10) DEFAULT '0'
+);
+
+-- HIS OP visits (visit type tells consultations from services)
+CREATE TABLE IF NOT EXISTS out_patient_visit (
+  `ENCOUNTER NO` VARCHAR(50),
+  `VISIT TYPE BY DEPARTMENT` VARCHAR(100),
+  `DATE - TIME` VARCHAR(50),
+  UHID VARCHAR(50),
+  `PATIENT NAME` VARCHAR(200),
+  AGE VARCHAR(20),
+  SEX VARCHAR(20),
+  DOCTOR VARCHAR(200),
+  DEPARTMENT VARCHAR(200)
+);
+
+-- HIS OP visits as loaded for the OP follow-up screens
+CREATE TABLE IF NOT EXISTS phc_patient_visit_for_opd_followup (
+  `ENCOUNTER NO` VARCHAR(50),
+  `VISIT TYPE BY DEPARTMENT` VARCHAR(100),
+  `DATE - TIME` VARCHAR(50)
+);
+
+-- which TV and room shows each doctor's queue
+CREATE TABLE IF NOT EXISTS doctor_tv_mapping (
+  DoctorName VARCHAR(200),
+  Qualification VARCHAR(200),
+  RoomNo VARCHAR(50),
+  TV VARCHAR(50)
+);
+
+-- tomorrow's Paediatrics/Gynaecology appointments for the Varam SMS reminder (APP DATE1: the date as shown)
+CREATE TABLE IF NOT EXISTS his_appointment_list_for_varam_sms (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  `APP DATE` DATE,
+  `APP DATE1` VARCHAR(50),
+  `SLOT TIME` VARCHAR(50),
+  `PATIENT NAME` VARCHAR(200),
+  `CONSULTANT NAME` VARCHAR(200),
+  `DEPARTMENT NAME` VARCHAR(200),
+  `MOBILE NO` VARCHAR(50),
+  `APPIONTMENT STATUS` VARCHAR(50),
+  STATUS VARCHAR(10) DEFAULT '0',
+  SMS_SENT_TIME DATETIME
+);
+
+-- today's appointments for the WhatsApp/SMS reminder
+CREATE TABLE IF NOT EXISTS his_appointment_list_for_whataapp_sms (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  `APP DATE` DATE,
+  `SLOT TIME` VARCHAR(50),
+  `PATIENT NAME` VARCHAR(200),
+  `CONSULTANT NAME` VARCHAR(200),
+  `MOBILE NO` VARCHAR(50),
+  `APPIONTMENT STATUS` VARCHAR(50),
+  WhatsApp_Status VARCHAR(10) DEFAULT '0',
+  SMS_SENT_TIME DATETIME
+);
+
+-- the call centre's list of today's appointments with their bill time (NULL: not billed yet)
+CREATE TABLE IF NOT EXISTS qms_call_center (
+  UHID VARCHAR(50),
+  `PATIENT NAME` VARCHAR(200),
+  `CONSULTANT NAME` VARCHAR(200),
+  `MOBILE NO` VARCHAR(50),
+  `SLOT TIME` VARCHAR(50),
+  BillTime VARCHAR(50)
+);
+
+-- patients who came for their OP visit (call centre)
+CREATE TABLE IF NOT EXISTS outpatient_visit_details_for_call_center (
+  UHID VARCHAR(50)
+);
+
+-- the daily OP revenue report with the PHC follow-up entered against each encounter
+CREATE TABLE IF NOT EXISTS daily_revenue_op_report (
+  UHID VARCHAR(50),
+  `PATIENT NAME` VARCHAR(200),
+  DOCTOR VARCHAR(200),
+  DEPARTMENT VARCHAR(200),
+  `ENCOUNTER NO` VARCHAR(50),
+  `BILL DATE` VARCHAR(50),
+  `NET BILL AMOUNT` DECIMAL(12,2),
+  PHC_Folowup VARCHAR(10) DEFAULT '0',
+  Cross_Referral_Details_1 VARCHAR(200),
+  CR1_Consultation_Date VARCHAR(50),
+  CR1_Remaks TEXT,
+  Cross_Referral_Details_2 VARCHAR(200),
+  CR2_Consultation_Date VARCHAR(50),
+  CR2_Remarks TEXT,
+  Cross_Referral_Details_3 VARCHAR(200),
+  CR3_Consultation_Date VARCHAR(50),
+  CR3_Remarks TEXT,
+  Cross_Referral_Details_4 VARCHAR(200),
+  CR4_Consultation_Date VARCHAR(50),
+  CR4_Remarks TEXT,
+  Admission_Details VARCHAR(50),
+  Admission_Date VARCHAR(50),
+  Admission_Remarks TEXT,
+  Radiology_Details VARCHAR(50),
+  Radiology_Date VARCHAR(50),
+  Radiology_Remarks TEXT,
+  Lab_Details VARCHAR(50),
+  Lab_Date VARCHAR(50),
+  Lab_Remarks TEXT,
+  Procedure_Details VARCHAR(200),
+  Procedure_Date VARCHAR(50),
+  Procedure_Remarks TEXT,
+  Pharmacy_Details VARCHAR(50),
+  Upload_File_Path1 VARCHAR(300),
+  Upload_File_Path2 VARCHAR(300),
+  Uploaded_By VARCHAR(100),
+  Uploaded_Time DATETIME
+);
+
+-- OP follow-up entries (VISIT_DATE as dd-MM-yyyy HH:mm; *_Value: the amount billed once the advice was followed)
+CREATE TABLE IF NOT EXISTS op_followup_data (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  UHID VARCHAR(50),
+  `PATIENT NAME` VARCHAR(200),
+  ENCOUNTERNO VARCHAR(50),
+  VISIT_DATE VARCHAR(50),
+  DOCTOR VARCHAR(200),
+  DEPARTMENT VARCHAR(200),
+  AGE VARCHAR(20),
+  SEX VARCHAR(20),
+  `PAY TYPE` VARCHAR(100),
+  `REFERRED TYPE` VARCHAR(100),
+  `REFERRED BY NAME` VARCHAR(200),
+  State VARCHAR(100),
+  Country VARCHAR(100),
+  Location VARCHAR(50),
+  Cross_Referral_Details_1 VARCHAR(200),
+  Cross_Referral_Details_2 VARCHAR(200),
+  Admission_Details VARCHAR(50),
+  Admission_Date VARCHAR(50),
+  Admission_Remarks TEXT,
+  Radiology_Details VARCHAR(50),
+  Radiology_Remarks TEXT,
+  Lab_Details VARCHAR(50),
+  Lab_Remarks TEXT,
+  Procedure_Details VARCHAR(200),
+  Pharmacy_Details VARCHAR(50),
+  Mammogram_Advised VARCHAR(50),
+  Chemotheraphy_Advised VARCHAR(50),
+  Surgery_Advised VARCHAR(50),
+  Upload_File_Path1 VARCHAR(300),
+  Upload_File_Path2 VARCHAR(300),
+  Uploaded_By VARCHAR(100),
+  Uploaded_Time DATETIME,
+  OP_Pharmacy_Value VARCHAR(50) DEFAULT '',
+  Bill_Value VARCHAR(50) DEFAULT '',
+  Radiology_Value VARCHAR(50) DEFAULT '',
+  Lab_Value VARCHAR(50) DEFAULT '',
+  Procedure_Value VARCHAR(50) DEFAULT ''
+);
+
+-- ER follow-up entries (same shape as op_followup_data, with the patient's contact and admitting doctor)
+CREATE TABLE IF NOT EXISTS er_followup_data (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  UHID VARCHAR(50),
+  `PATIENT NAME` VARCHAR(200),
+  ENCOUNTERNO VARCHAR(50),
+  VISIT_DATE VARCHAR(50),
+  DOCTOR VARCHAR(200),
+  DEPARTMENT VARCHAR(200),
+  AGE VARCHAR(20),
+  SEX VARCHAR(20),
+  MobileNo VARCHAR(50),
+  `PAY TYPE` VARCHAR(100),
+  `REFERRED TYPE` VARCHAR(100),
+  `REFERRED BY NAME` VARCHAR(200),
+  Country VARCHAR(100),
+  Cross_Referral_Details_1 VARCHAR(200),
+  Cross_Referral_Details_2 VARCHAR(200),
+  Admission_Details VARCHAR(50),
+  Admitted_Under VARCHAR(200),
+  Admission_Date VARCHAR(50),
+  Admission_Remarks TEXT,
+  Radiology_Details VARCHAR(50),
+  Lab_Details VARCHAR(50),
+  Procedure_Details VARCHAR(200),
+  Pharmacy_Details VARCHAR(50),
+  Upload_File_Path1 VARCHAR(300),
+  Upload_File_Path2 VARCHAR(300),
+  Uploaded_By VARCHAR(100),
+  Uploaded_Time DATETIME,
+  OP_Pharmacy_Value VARCHAR(50) DEFAULT '',
+  Bill_Value VARCHAR(50) DEFAULT '',
+  Radiology_Value VARCHAR(50) DEFAULT '',
+  Lab_Value VARCHAR(50) DEFAULT '',
+  Procedure_Value VARCHAR(50) DEFAULT ''
+);
+
+-- save one OP follow-up entry (VALRALIN, VALRALIN Quametro and MGMHC screens; Location tells the site)
+DROP PROCEDURE IF EXISTS SP_Save_OP_Followup_Details;
+DROP PROCEDURE IF EXISTS SP_Save_OP_Followup_Details_PELMELIX;
+DROP PROCEDURE IF EXISTS Get_Dash_Board_Data_OPD;
+DELIMITER $$
+CREATE PROCEDURE SP_Save_OP_Followup_Details(IN UHID VARCHAR(50), IN PatientName VARCHAR(200), IN ENCOUNTERNO VARCHAR(50),
+  IN VISIT_DATE VARCHAR(50), IN Doctor_Name VARCHAR(200), IN Department VARCHAR(200),
+  IN Cross_Referral_Details_1 VARCHAR(200), IN Cross_Referral_Details_2 VARCHAR(200),
+  IN Admission_Details VARCHAR(50), IN Admission_Date VARCHAR(50), IN Admission_Remarks TEXT,
+  IN Radiology_Details VARCHAR(50), IN Lab VARCHAR(50), IN Procedure_Details VARCHAR(200), IN Pharmacy VARCHAR(50),
+  IN FileName VARCHAR(300), IN FileName2 VARCHAR(300), IN Uploaded_By VARCHAR(100),
+  IN Radiology_Remarks TEXT, IN Lab_Remarks TEXT, IN Pay_Type VARCHAR(100), IN Referred_By_Name VARCHAR(200),
+  IN Referred_Type VARCHAR(100), IN Age VARCHAR(20), IN Sex VARCHAR(20), IN State VARCHAR(100), IN Country VARCHAR(100),
+  IN Location VARCHAR(50))
+BEGIN
+  INSERT INTO op_followup_data (UHID, `PATIENT NAME`, ENCOUNTERNO, VISIT_DATE, DOCTOR, DEPARTMENT,
+    Cross_Referral_Details_1, Cross_Referral_Details_2, Admission_Details, Admission_Date, Admission_Remarks,
+    Radiology_Details, Radiology_Remarks, Lab_Details, Lab_Remarks, Procedure_Details, Pharmacy_Details,
+    Upload_File_Path1, Upload_File_Path2, Uploaded_By, Uploaded_Time,
+    `PAY TYPE`, `REFERRED BY NAME`, `REFERRED TYPE`, AGE, SEX, State, Country, Location)
+  VALUES (UHID, PatientName, ENCOUNTERNO, VISIT_DATE, Doctor_Name, Department,
+    Cross_Referral_Details_1, Cross_Referral_Details_2, Admission_Details, Admission_Date, Admission_Remarks,
+    Radiology_Details, Radiology_Remarks, Lab, Lab_Remarks, Procedure_Details, Pharmacy,
+    FileName, FileName2, Uploaded_By, NOW(),
+    Pay_Type, Referred_By_Name, Referred_Type, Age, Sex, State, Country, Location);
+END$$
+
+-- the PELMELIX screen's entry: the same, with the oncology advice
+CREATE PROCEDURE SP_Save_OP_Followup_Details_PELMELIX(IN UHID VARCHAR(50), IN PatientName VARCHAR(200), IN ENCOUNTERNO VARCHAR(50),
+  IN VISIT_DATE VARCHAR(50), IN Doctor_Name VARCHAR(200), IN Department VARCHAR(200),
+  IN Cross_Referral_Details_1 VARCHAR(200), IN Cross_Referral_Details_2 VARCHAR(200),
+  IN Admission_Details VARCHAR(50), IN Admission_Date VARCHAR(50), IN Admission_Remarks TEXT,
+  IN Radiology_Details VARCHAR(50), IN Lab VARCHAR(50), IN Procedure_Details VARCHAR(200), IN Pharmacy VARCHAR(50),
+  IN FileName VARCHAR(300), IN FileName2 VARCHAR(300), IN Uploaded_By VARCHAR(100),
+  IN Radiology_Remarks TEXT, IN Lab_Remarks TEXT, IN Pay_Type VARCHAR(100), IN Referred_By_Name VARCHAR(200),
+  IN Referred_Type VARCHAR(100), IN Age VARCHAR(20), IN Sex VARCHAR(20), IN State VARCHAR(100), IN Country VARCHAR(100),
+  IN Location VARCHAR(50), IN Mammogram_Advised VARCHAR(50), IN Chemotheraphy_Advised VARCHAR(50), IN Surgery_Advised VARCHAR(50))
+BEGIN
+  INSERT INTO op_followup_data (UHID, `PATIENT NAME`, ENCOUNTERNO, VISIT_DATE, DOCTOR, DEPARTMENT,
+    Cross_Referral_Details_1, Cross_Referral_Details_2, Admission_Details, Admission_Date, Admission_Remarks,
+    Radiology_Details, Radiology_Remarks, Lab_Details, Lab_Remarks, Procedure_Details, Pharmacy_Details,
+    Upload_File_Path1, Upload_File_Path2, Uploaded_By, Uploaded_Time,
+    `PAY TYPE`, `REFERRED BY NAME`, `REFERRED TYPE`, AGE, SEX, State, Country, Location,
+    Mammogram_Advised, Chemotheraphy_Advised, Surgery_Advised)
+  VALUES (UHID, PatientName, ENCOUNTERNO, VISIT_DATE, Doctor_Name, Department,
+    Cross_Referral_Details_1, Cross_Referral_Details_2, Admission_Details, Admission_Date, Admission_Remarks,
+    Radiology_Details, Radiology_Remarks, Lab, Lab_Remarks, Procedure_Details, Pharmacy,
+    FileName, FileName2, Uploaded_By, NOW(),
+    Pay_Type, Referred_By_Name, Referred_Type, Age, Sex, State, Country, Location,
+    Mammogram_Advised, Chemotheraphy_Advised, Surgery_Advised);
+END$$
+
+-- OPD follow-up dashboard (VALRALIN): per department and doctor of the HIS OP visits between FromDate and ToDate,
+-- patients, service visits and follow-up entries, and advised ('Yes' or 'Completed') against done (a value billed)
+-- admissions (done: 'Completed'), radiology, lab, procedures and pharmacy
+CREATE PROCEDURE Get_Dash_Board_Data_OPD(IN FromDate DATE, IN ToDate DATE)
+BEGIN
+  SELECT d.Doctor, d.Department, d.Total_Patient_Count, d.Service_count,
+    COUNT(f.id) AS Entry_count,
+    COUNT(CASE WHEN f.Admission_Details IN ('Yes', 'Completed') THEN 1 END) AS Admission_Count,
+    COUNT(CASE WHEN f.Admission_Details = 'Completed' THEN 1 END) AS Admission_Done_Count,
+    COUNT(CASE WHEN f.Radiology_Details IN ('Yes', 'Completed') THEN 1 END) AS Radiology_Count,
+    COUNT(CASE WHEN f.Radiology_Value != '' THEN 1 END) AS Radiology_Done_Count,
+    COUNT(CASE WHEN f.Lab_Details IN ('Yes', 'Completed') THEN 1 END) AS Lab_Count,
+    COUNT(CASE WHEN f.Lab_Value != '' THEN 1 END) AS Lab_Done_Count,
+    COUNT(CASE WHEN f.Procedure_Details IN ('Yes', 'Completed') THEN 1 END) AS Procedure_Count,
+    COUNT(CASE WHEN f.Procedure_Value != '' THEN 1 END) AS Procedure_Done_Count,
+    COUNT(CASE WHEN f.Pharmacy_Details IN ('Yes', 'Completed') THEN 1 END) AS Pharmacy_Count,
+    COUNT(CASE WHEN f.OP_Pharmacy_Value != '' THEN 1 END) AS Pharmacy_Done_Count
+  FROM (SELECT Careprovider AS Doctor, DEPARTMENT AS Department, COUNT(DISTINCT UHID) AS Total_Patient_Count,
+          COUNT(CASE WHEN `Patient Visit Type` = 'SERVICES' THEN 1 END) AS Service_count
+        FROM his.`patient visit`
+        WHERE DATE(`Visit Date`) BETWEEN FromDate AND ToDate AND Locationame = 'VALRALIN'
+          AND `Patient Visit Type` != 'Inpatient' AND DEPARTMENT != 'PREVENTIVE HEALTH CARE' AND DEPARTMENT != ''
+          AND Careprovider != ''
+        GROUP BY DEPARTMENT, Careprovider) d
+  LEFT JOIN op_followup_data f ON f.DOCTOR = d.Doctor AND f.DEPARTMENT = d.Department
+    AND DATE(STR_TO_DATE(f.VISIT_DATE, '%d-%m-%Y')) BETWEEN FromDate AND ToDate
+  GROUP BY d.Department, d.Doctor, d.Total_Patient_Count, d.Service_count
+  ORDER BY d.Department, d.Doctor;
+END$$
+DELIMITER ;

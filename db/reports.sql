@@ -1,0 +1,47 @@
+-- reports: the HIS reports copied for the back end (only what the code reads or writes)
+CREATE DATABASE IF NOT EXISTS reports;
+USE reports;
+
+-- bill lines by service (VALRALIN), and the same for PELMELIX
+CREATE TABLE IF NOT EXISTS `itemwise service_jdoe` (
+  ENCOUNTER VARCHAR(50),
+  UHID VARCHAR(50),
+  `PATIENT NAME` VARCHAR(200),
+  `PATIENT TYPE` VARCHAR(50),
+  `SERVICE GROUPNAME` VARCHAR(200),
+  `SERVICE CODE` VARCHAR(50),
+  `SERVICE NAME` VARCHAR(300),
+  `SERVICE QTY` VARCHAR(20),
+  `SERVICE UNITPRICE` VARCHAR(20),
+  `SERVICE DISCOUNT` VARCHAR(20),
+  `SERVICE AMOUNT` VARCHAR(20),
+  `BILL TYPE` VARCHAR(50),
+  `BILL DATE` VARCHAR(50),
+  `BILL NO` VARCHAR(50),
+  `DOCTOR NAME` VARCHAR(200),
+  SPECIALITY VARCHAR(200),
+  WARD VARCHAR(100),
+  BED VARCHAR(50),
+  `BED TYPE` VARCHAR(100),
+  COMPANY VARCHAR(200),
+  CITY VARCHAR(100),
+  STATE VARCHAR(100),
+  COUNTRY VARCHAR(100),
+  `PACKAGE NAME` VARCHAR(200),
+  `PACKAGE VALUE` VARCHAR(20),
+  `SATELLITE LOCATION NAME` VARCHAR(200)
+);
+
+CREATE TABLE IF NOT EXISTS `itemwise service_jdoe_pelmelix` LIKE `itemwise service_jdoe`;
+
+-- OP pharmacy sales (BILL DATE as dd-MMM-yyyy)
+CREATE TABLE IF NOT EXISTS pharmacy_daily_sales_for_op_followup (
+  `PATIENT ID` VARCHAR(50),
+  `BILL DATE` VARCHAR(50)
+);
+
+-- lab and procedure bills per encounter (BILL DATE as dd-MMM-yyyy)
+CREATE TABLE IF NOT EXISTS lab_investigations (
+  `Encounter No` VARCHAR(50),
+  `BILL DATE` VARCHAR(50)
+);
