@@ -10,7 +10,7 @@ namespace EVVOTEC.Tests
     // api/License routes of CybevexWebAPI/.../LicenseController.cs: the QMS visit loader, a doctor's live queue, the TAT
     // report, the oncology TV, the phone directory, the Varam SMS reminders and the knowledge portal login.
     // Every seeded value starts with T14C.
-    public class CybevexLicenseTests
+    public class License14CybevexTests
     {
         // HIS writes visit and bill dates as dd-MMM-yyyy
         static string HisDate(DateTime d) { return d.ToString("dd-MMM-yyyy", CultureInfo.InvariantCulture); }

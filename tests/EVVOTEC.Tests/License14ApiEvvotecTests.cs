@@ -7,7 +7,7 @@ namespace EVVOTEC.Tests
     // api/License routes of API/EVVOTEC/Controllers/LicenseController.cs: the services-ordered report's login and
     // item-wise bill lines, a doctor's patients awaiting OP follow-up, and the PHC follow-up (list, record, report).
     // Every seeded value starts with T14E.
-    public class ApiEvvotecLicenseTests
+    public class License14ApiEvvotecTests
     {
         static string[] Fields(JToken row, params string[] names) { return names.Select(n => (string)row[n]).ToArray(); }
 

@@ -6,7 +6,7 @@ namespace EVVOTEC.Tests
 {
     // api/License routes of API/Controllers/LicenseController.cs: the OP follow-up entries uploaded at VALRALIN Quametro
     // and PHC, and the medication chart review error counts. Every seeded value starts with T14A (or carries it).
-    public class ApiLicenseTests
+    public class License14ApiTests
     {
         [Fact]
         public void OP_followup_uploaded_reports_per_site()
