@@ -43,9 +43,9 @@ namespace EVVOTEC.Tests
         public void Doctor_leave_requisition_dashboard_counts()
         {
             Site.Sql("delete from his_db.doctors_leave_requisition where Registered_By like 'T14L%';" +
-                     "insert into his_db.doctors_leave_requisition (Registered_By,Registered_Time,OP_Acknowledged_By,IP_Acknowledged_By,DMS_Acknowledged_By,HR_Acknowledged_By) values " +
-                     "('T14L Dr A','1994-04-10 09:00:00','op','ip','dms','hr'),('T14L Dr B','1994-04-11 18:00:00','op','ip',null,null),('T14L Dr C','1994-04-11 10:00:00','op',null,null,null)," +
-                     "('T14L Dr D','1994-04-12 10:00:00','op','ip','dms','hr')");
+                     "insert into his_db.doctors_leave_requisition (From_Date,To_Date,Registered_By,Registered_Time,OP_Acknowledged_By,IP_Acknowledged_By,DMS_Acknowledged_By,HR_Acknowledged_By) values " +
+                     "('1994-05-02','1994-05-03','T14L Dr A','1994-04-10 09:00:00','op','ip','dms','hr'),('1994-05-02','1994-05-03','T14L Dr B','1994-04-11 18:00:00','op','ip',null,null)," +
+                     "('1994-05-02','1994-05-03','T14L Dr C','1994-04-11 10:00:00','op',null,null,null),('1994-05-02','1994-05-03','T14L Dr D','1994-04-12 10:00:00','op','ip','dms','hr')");
             var counts = Site.Post("api/License/GetDashboardDetailsCount", new { FromDate = "1994-04-10", ToDate = "1994-04-11" });
             Assert.Equal(new[] { 3, 3, 2, 1, 1 }, new[] { "New_Counts", "OP_Ack_Counts", "IP_Ack_Counts", "DMS_Count", "HR_Count" }.Select(f => (int)counts[f]));
         }
