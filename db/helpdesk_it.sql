@@ -14,5 +14,48 @@ CREATE TABLE IF NOT EXISTS userdetails_complaint (
   Services_Ordered_Details VARCHAR(5),
   Lab_Directory VARCHAR(5),
   Lab_Reports VARCHAR(5),
-  OPD_Tariff VARCHAR(5)
+  OPD_Tariff VARCHAR(5),
+  Gate_Pass_Entry VARCHAR(5),
+  Discharge_Summary VARCHAR(5),
+  CRB VARCHAR(5),
+  Vendor_Payment VARCHAR(5),
+  Referral_Automation VARCHAR(5),
+  Marketing_Automation VARCHAR(5),
+  MobileNo VARCHAR(20),
+  Sample_Collection VARCHAR(5),
+  IPSG VARCHAR(5),
+  Training_Assessment VARCHAR(5),
+  Medicine_Order VARCHAR(5),
+  Insurance_Tracking VARCHAR(5),
+  MHC_Process_Flow VARCHAR(5),
+  QMS VARCHAR(5),
+  Pharmacy_Item_Finding VARCHAR(5),
+  Payable_Report_Intimation VARCHAR(5),
+  Cross_Consultant_Reference VARCHAR(5)
+);
+
+CREATE TABLE IF NOT EXISTS it_contact_details (
+  empname VARCHAR(200),
+  mobile1 VARCHAR(20),
+  mobile2 VARCHAR(20),
+  Blocked VARCHAR(5)
+);
+
+-- the PELMELIX site's users
+CREATE TABLE IF NOT EXISTS userdetails_complaint_valralin (
+  empno VARCHAR(50),
+  empname VARCHAR(200),
+  Username VARCHAR(100),
+  Password VARCHAR(100),
+  Feedback VARCHAR(5),
+  Blocked VARCHAR(5)
+);
+
+-- registered internet domains
+CREATE TABLE IF NOT EXISTS domain_details (
+  Name VARCHAR(200),
+  Domain VARCHAR(200),
+  Date VARCHAR(20),
+  Registrar VARCHAR(200),
+  Status VARCHAR(50)
 );

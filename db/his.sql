@@ -8,7 +8,14 @@ CREATE TABLE IF NOT EXISTS `inpatient expenses` (
   age VARCHAR(20),
   ward VARCHAR(100),
   room VARCHAR(50),
-  locname VARCHAR(50)
+  locname VARCHAR(50),
+  VisitID VARCHAR(50),
+  sex VARCHAR(20),
+  doa DATETIME,
+  doctor VARCHAR(200),
+  deptname VARCHAR(200),
+  Payor VARCHAR(200),
+  phoneno VARCHAR(20)
 );
 
 -- OP/ER/IP visits (Locationame: the site)
@@ -36,5 +43,31 @@ CREATE TABLE IF NOT EXISTS `new registration report` (
   UHID VARCHAR(50),
   `Patient Name` VARCHAR(200),
   `Mobile No` VARCHAR(20),
-  Email VARCHAR(200)
+  Email VARCHAR(200),
+  Address VARCHAR(500),
+  District VARCHAR(100),
+  State VARCHAR(100),
+  Country VARCHAR(100)
+);
+
+CREATE TABLE IF NOT EXISTS `doctor masters` (
+  DoctorID VARCHAR(50),
+  Name VARCHAR(200),
+  Designation VARCHAR(200),
+  departmentname VARCHAR(200),
+  Locationame VARCHAR(100),
+  UHID VARCHAR(50),
+  MGMID VARCHAR(50),
+  Gender VARCHAR(20),
+  Qualification VARCHAR(200),
+  Mobile VARCHAR(50),
+  Email VARCHAR(100),
+  JobType VARCHAR(50),
+  JobTypeName VARCHAR(100),
+  RegistrationNo VARCHAR(100),
+  JoinDate VARCHAR(50),
+  ContractStart VARCHAR(50),
+  DepartmentNo VARCHAR(50),
+  Specialty VARCHAR(200),
+  `Active/Inactive` VARCHAR(20)
 );

@@ -45,3 +45,11 @@ CREATE TABLE IF NOT EXISTS lab_investigations (
   `Encounter No` VARCHAR(50),
   `BILL DATE` VARCHAR(50)
 );
+
+CREATE TABLE IF NOT EXISTS `patient visit` (
+  UHID VARCHAR(50),
+  `Visit Date` DATETIME,
+  `Mobile number` VARCHAR(20),
+  Country VARCHAR(100),
+  `Referral Type` VARCHAR(100)
+);
