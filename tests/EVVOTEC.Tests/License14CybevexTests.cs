@@ -87,10 +87,10 @@ namespace EVVOTEC.Tests
             string today = HisDate(DateTime.Today) + " 08:00";
             Site.Sql("delete from qms.doctor_tv_mapping where DoctorName like 'T14C%'; insert into qms.doctor_tv_mapping values ('T14C Onco Dr','MD DM','R7','TV2'),('T14C Other Dr','MD','R9','TV3');" +
                      "delete from qms.his_revenue_daily_revenue_op_report where UHID like 'T14C%'; delete from qms.out_patient_visit where UHID like 'T14C%';" +
-                     "insert into qms.his_revenue_daily_revenue_op_report (UHID,`ENCOUNTER NO`,DOCTOR,DEPARTMENT,CURRENTDATE,TOKENNO,APPOINTMENTTIME,STATUS) values " +
-                     "('T14C-O1','T14C-OE1','T14C Onco Dr','T14C Medical Oncology',CURDATE(),2,'10:00','0'),('T14C-O2','T14C-OE2','T14C Onco Dr','T14C Medical Oncology',CURDATE(),3,'10:15','1')," +
-                     "('T14C-O3','T14C-OE3','T14C Onco Dr','T14C Medical Oncology',CURDATE(),1,'09:30','2'),('T14C-O4','T14C-OE4','T14C Onco Dr','T14C Medical Oncology',CURDATE(),null,'09:45','0')," +
-                     "('T14C-O5','T14C-OE5','T14C Onco Dr','T14C Medical Oncology',CURDATE(),4,'10:30','0'),('T14C-O6','T14C-OE6','T14C Cardio Dr','T14C Cardiology',CURDATE(),1,'10:00','0');" +
+                     "insert into qms.his_revenue_daily_revenue_op_report (UHID,`ENCOUNTER NO`,DOCTOR,DEPARTMENT,CURRENTDATE,TOKENNO,APPOINTMENTTIME,STATUS,Checkin_Time) values " +
+                     "('T14C-O1','T14C-OE1','T14C Onco Dr','T14C Medical Oncology',CURDATE(),2,'10:00','0',null),('T14C-O2','T14C-OE2','T14C Onco Dr','T14C Medical Oncology',CURDATE(),3,'10:15','1',NOW())," +
+                     "('T14C-O3','T14C-OE3','T14C Onco Dr','T14C Medical Oncology',CURDATE(),1,'09:30','2',null),('T14C-O4','T14C-OE4','T14C Onco Dr','T14C Medical Oncology',CURDATE(),null,'09:45','0',null)," +
+                     "('T14C-O5','T14C-OE5','T14C Onco Dr','T14C Medical Oncology',CURDATE(),4,'10:30','0',null),('T14C-O6','T14C-OE6','T14C Cardio Dr','T14C Cardiology',CURDATE(),1,'10:00','0',null);" +
                      "insert into qms.out_patient_visit (UHID,`ENCOUNTER NO`,`VISIT TYPE BY DEPARTMENT`,`DATE - TIME`) values ('T14C-O1','T14C-OE1','CONSULTATION',@p0),('T14C-O2','T14C-OE2','CONSULTATION',@p0)," +
                      "('T14C-O3','T14C-OE3','CONSULTATION',@p0),('T14C-O4','T14C-OE4','CONSULTATION',@p0),('T14C-O5','T14C-OE5','SERVICES',@p0),('T14C-O6','T14C-OE6','CONSULTATION',@p0)", today);
             var tv = Site.Get("api/License/Get_QMS_Data_for_Oncology").Where(r => ((string)r["UHID"]).StartsWith("T14C")).ToList();
