@@ -31,7 +31,11 @@ CREATE TABLE IF NOT EXISTS userdetails_complaint (
   QMS VARCHAR(5),
   Pharmacy_Item_Finding VARCHAR(5),
   Payable_Report_Intimation VARCHAR(5),
-  Cross_Consultant_Reference VARCHAR(5)
+  Cross_Consultant_Reference VARCHAR(5),
+  Score_Card_Quality VARCHAR(5),
+  MOSC_Score_Card_Quality VARCHAR(5),
+  WhatsApp_Sending_Module VARCHAR(5),
+  Dashboard VARCHAR(5)
 );
 
 CREATE TABLE IF NOT EXISTS it_contact_details (
@@ -58,4 +62,12 @@ CREATE TABLE IF NOT EXISTS domain_details (
   Date VARCHAR(20),
   Registrar VARCHAR(200),
   Status VARCHAR(50)
+);
+
+CREATE TABLE IF NOT EXISTS complaint_path (
+  Complaint_ID VARCHAR(50),
+  Original_Filename VARCHAR(255),
+  Path VARCHAR(500),
+  Uploaded_By VARCHAR(100),
+  Uploaded_Date DATETIME
 );

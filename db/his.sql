@@ -15,7 +15,8 @@ CREATE TABLE IF NOT EXISTS `inpatient expenses` (
   doctor VARCHAR(200),
   deptname VARCHAR(200),
   Payor VARCHAR(200),
-  phoneno VARCHAR(20)
+  phoneno VARCHAR(20),
+  Country VARCHAR(100)
 );
 
 -- OP/ER/IP visits (Locationame: the site)
@@ -35,7 +36,8 @@ CREATE TABLE IF NOT EXISTS `patient visit` (
   Locationame VARCHAR(50),
   Country VARCHAR(100),
   `Referred By` VARCHAR(200),
-  `Referral Type` VARCHAR(100)
+  `Referral Type` VARCHAR(100),
+  DOB DATE
 );
 
 -- patient registrations
@@ -60,7 +62,7 @@ CREATE TABLE IF NOT EXISTS `doctor masters` (
   MGMID VARCHAR(50),
   Gender VARCHAR(20),
   Qualification VARCHAR(200),
-  Mobile VARCHAR(50),
+  Mobile VARCHAR(20),
   Email VARCHAR(100),
   JobType VARCHAR(50),
   JobTypeName VARCHAR(100),
@@ -70,4 +72,10 @@ CREATE TABLE IF NOT EXISTS `doctor masters` (
   DepartmentNo VARCHAR(50),
   Specialty VARCHAR(200),
   `Active/Inactive` VARCHAR(20)
+);
+
+CREATE TABLE IF NOT EXISTS `daily patient orders` (
+  OrderDate DATETIME,
+  itemstatus VARCHAR(20),
+  locname VARCHAR(50)
 );
