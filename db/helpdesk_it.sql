@@ -39,7 +39,11 @@ CREATE TABLE IF NOT EXISTS userdetails_complaint (
   Score_Card_Quality VARCHAR(5),
   MOSC_Score_Card_Quality VARCHAR(5),
   WhatsApp_Sending_Module VARCHAR(5),
-  Dashboard VARCHAR(5)
+  Dashboard VARCHAR(5),
+  Services_Ordered_Details VARCHAR(5),
+  Lab_Directory VARCHAR(5),
+  Lab_Reports VARCHAR(5),
+  OPD_Tariff VARCHAR(5)
 );
 
 CREATE TABLE IF NOT EXISTS it_contact_details (

@@ -47,7 +47,10 @@ CREATE TABLE IF NOT EXISTS `patient visit` (
   Department VARCHAR(200),
   Careprovider VARCHAR(200),
   Payor VARCHAR(200),
-  State VARCHAR(100)
+  State VARCHAR(100),
+  Country VARCHAR(100),
+  `Referred By` VARCHAR(200),
+  `Referral Type` VARCHAR(100)
 );
 
 CREATE TABLE IF NOT EXISTS `doctor masters` (
