@@ -46,7 +46,11 @@ CREATE TABLE IF NOT EXISTS userdetails_complaint (
   HallBooking_Priority_PELMELIX VARCHAR(5),
   Training_Returns VARCHAR(5),
   Online_Rota VARCHAR(5),
-  Vehicle_Booking VARCHAR(5)
+  Vehicle_Booking VARCHAR(5),
+  Services_Ordered_Details VARCHAR(5),
+  Lab_Directory VARCHAR(5),
+  Lab_Reports VARCHAR(5),
+  OPD_Tariff VARCHAR(5)
 );
 
 CREATE TABLE IF NOT EXISTS it_contact_details (
