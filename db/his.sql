@@ -11,7 +11,7 @@ CREATE TABLE IF NOT EXISTS `inpatient expenses` (
   locname VARCHAR(50),
   VisitID VARCHAR(50),
   sex VARCHAR(20),
-  doa DATETIME,
+  doa DATETIME DEFAULT CURRENT_TIMESTAMP,
   doctor VARCHAR(200),
   deptname VARCHAR(200),
   Payor VARCHAR(200),
@@ -19,47 +19,46 @@ CREATE TABLE IF NOT EXISTS `inpatient expenses` (
   Country VARCHAR(100)
 );
 
-CREATE TABLE IF NOT EXISTS `new registration report` (
-  UHID VARCHAR(50),
-  `Patient Name` VARCHAR(200),
-  DOB VARCHAR(50),
-  Gender VARCHAR(20),
-  Address VARCHAR(500),
-  District VARCHAR(100),
-  State VARCHAR(100),
-  Pincode VARCHAR(20),
-  Country VARCHAR(100),
-  `Mobile No` VARCHAR(50),
-  Email VARCHAR(200)
-);
-
 CREATE TABLE IF NOT EXISTS `patient visit` (
   `Visit ID` VARCHAR(50),
-  `Visit Date` DATETIME,
   UHID VARCHAR(50),
   PatientName VARCHAR(200),
   Age VARCHAR(20),
   Gender VARCHAR(20),
-  Locationame VARCHAR(100),
-  `Patient Visit Type` VARCHAR(50),
-  DOB DATE,
-  `Mobile Number` VARCHAR(20),
-  Department VARCHAR(200),
+  `Visit Date` DATETIME,
+  `Mobile number` VARCHAR(20),
   Careprovider VARCHAR(200),
+  Department VARCHAR(100),
+  `Patient Visit Type` VARCHAR(50),
   Payor VARCHAR(200),
+  `Referral Type` VARCHAR(100),
+  `Referred By` VARCHAR(200),
   State VARCHAR(100),
   Country VARCHAR(100),
-  `Referred By` VARCHAR(200),
-  `Referral Type` VARCHAR(100)
+  DOB DATE,
+  Locationame VARCHAR(100)
+);
+
+CREATE TABLE IF NOT EXISTS `new registration report` (
+  UHID VARCHAR(50),
+  Address VARCHAR(500),
+  District VARCHAR(100),
+  State VARCHAR(100),
+  Country VARCHAR(100),
+  `Mobile No` VARCHAR(50),
+  `Patient Name` VARCHAR(200),
+  DOB VARCHAR(50),
+  Gender VARCHAR(20),
+  Pincode VARCHAR(20),
+  Email VARCHAR(200)
 );
 
 CREATE TABLE IF NOT EXISTS `doctor masters` (
   DoctorID VARCHAR(50),
   Name VARCHAR(200),
-  DepartmentName VARCHAR(200),
-  Locationame VARCHAR(100),
-  `Active/Inactive` VARCHAR(20),
   Designation VARCHAR(200),
+  departmentname VARCHAR(200),
+  Locationame VARCHAR(100),
   UHID VARCHAR(50),
   MGMID VARCHAR(50),
   Gender VARCHAR(20),
@@ -72,7 +71,8 @@ CREATE TABLE IF NOT EXISTS `doctor masters` (
   JoinDate VARCHAR(50),
   ContractStart VARCHAR(50),
   DepartmentNo VARCHAR(50),
-  Specialty VARCHAR(200)
+  Specialty VARCHAR(200),
+  `Active/Inactive` VARCHAR(20)
 );
 
 CREATE TABLE IF NOT EXISTS `daily patient orders` (

@@ -1,231 +1,83 @@
--- his_db: stand-in for the hospital information system's reporting database (only what the code reads or writes)
+-- his_db: stand-in for the hospital information system's side database (only what the code reads or writes)
 CREATE DATABASE IF NOT EXISTS his_db;
 USE his_db;
 
--- Quametro / Kranium service, tariff and pharmacy item mappings
-CREATE TABLE IF NOT EXISTS servicename_quametro (
-  `Lanratra HIS Service Name` VARCHAR(500),
-  `VALRALIN HIS Service Description` VARCHAR(500)
-);
-
-CREATE TABLE IF NOT EXISTS quametro_opd_tariff (
-  `Lanratra HIS Service Code` VARCHAR(50),
-  `Lanratra HIS Service Description` VARCHAR(500),
-  OPD VARCHAR(20)
-);
-
-CREATE TABLE IF NOT EXISTS quametro_ip_tariff (
-  `Lanratra HIS Service Code` VARCHAR(50),
-  `Lanratra HIS Service Description` VARCHAR(500),
-  EMERGENCY VARCHAR(20),
-  `DAYCARE GENERAL` VARCHAR(20),
-  `DAYCARE SINGLE` VARCHAR(20),
-  `DAYCARE TWIN` VARCHAR(20),
-  `GENERAL WARD` VARCHAR(20),
-  `TWIN SHARING` VARCHAR(20),
-  `SINGLE ROOM` VARCHAR(20),
-  ICU VARCHAR(20),
-  `DELUXE ROOM` VARCHAR(20),
-  SUITE VARCHAR(20),
-  `Group for VALRALIN HIS` VARCHAR(200),
-  `Report Main Group` VARCHAR(200),
-  `Report Sub Group` VARCHAR(200),
-  `Lanratra Billing Class Name` VARCHAR(200)
-);
-
-CREATE TABLE IF NOT EXISTS billing_prices_kranium (
-  Code VARCHAR(50),
-  Description VARCHAR(500),
-  `Effective From` VARCHAR(50),
-  `Expiry Date` VARCHAR(50),
-  RJ22STANDARD VARCHAR(20)
-);
-
-CREATE TABLE IF NOT EXISTS quametro_pharmacy_data (
-  `Item Name Quametro` VARCHAR(500),
-  `Item Code` VARCHAR(50),
-  `Item Name VALRALIN` VARCHAR(500),
-  `Item Code VALRALIN` VARCHAR(50)
-);
-
--- patient registration copies (Quametro, Vizag)
-CREATE TABLE IF NOT EXISTS quametro_db (
+-- patients due for discharge (PROM module); dates as the HIS writes them: ENCDATE a date, PLANNED DISCHARGE DATE '14-July-2024'
+CREATE TABLE IF NOT EXISTS pending_discharge (
+  DATE VARCHAR(20),
   UHID VARCHAR(50),
-  Current_UHID VARCHAR(50),
-  OldUHID VARCHAR(50),
-  title VARCHAR(20),
-  firstname VARCHAR(100),
-  middlename VARCHAR(100),
-  LastName VARCHAR(100),
-  DateOfBirth VARCHAR(50),
-  gender VARCHAR(20),
-  CountryName VARCHAR(100),
-  address VARCHAR(500),
-  LCity VARCHAR(100),
-  State VARCHAR(100),
-  LPINCode VARCHAR(20),
-  Country VARCHAR(100),
-  MobileNo VARCHAR(50),
-  EMail VARCHAR(200)
+  `ENCOUNTER NO` VARCHAR(50),
+  `PATIENT NAME` VARCHAR(200),
+  AGE VARCHAR(20),
+  SEX VARCHAR(20),
+  `MOBILE NO` VARCHAR(20),
+  ENCDATE DATETIME,
+  `PLANNED DISCHARGE DATE` VARCHAR(30),
+  STATUS VARCHAR(5),
+  Diagnosis VARCHAR(500),
+  POD VARCHAR(100),
+  Medicine_Order_Details TEXT,
+  Medicine_Order_Status VARCHAR(5)
 );
 
-CREATE TABLE IF NOT EXISTS vizag_patient_details (
-  EMR_CODE VARCHAR(50),
-  `Kranium UHID` VARCHAR(50),
-  FIRST_NAME VARCHAR(100),
-  MID_NAME VARCHAR(100),
-  LAST_NAME VARCHAR(100),
-  GENDER VARCHAR(20)
+CREATE TABLE IF NOT EXISTS list_of_forms (
+  Department VARCHAR(100),
+  Form_Name VARCHAR(200)
 );
 
--- medication chart review audits (MERP) and out-patient prescription audits (POPP)
-CREATE TABLE IF NOT EXISTS medication_chart_review_checklist (
-  id INT AUTO_INCREMENT PRIMARY KEY,
-  UHID VARCHAR(50),
-  Auditor_Name VARCHAR(200),
-  No_of_Medications VARCHAR(20),
-  Date_of_Audit DATE,
-  Location VARCHAR(200),
-  Drug_Name_Description VARCHAR(1000),
-  Prescribing_Error VARCHAR(500),
-  Transcription_Error VARCHAR(500),
-  Dispensing_Error VARCHAR(500),
-  Administration_Error VARCHAR(500),
-  Other_Administration_Error VARCHAR(500),
-  Did_the_error_reach_the_patient VARCHAR(100),
-  Outcome_of_the_Event VARCHAR(500),
-  Possible_Causes_Contributing_Factors VARCHAR(500),
-  Other_Possible_Causes_Contributing_Factors VARCHAR(500),
-  Interventions VARCHAR(500),
-  Other_Interventions VARCHAR(500),
-  Monitoring_Errors VARCHAR(500),
-  Created_By VARCHAR(200),
-  Created_Time DATETIME
+CREATE TABLE IF NOT EXISTS prom_details (
+  UHID VARCHAR(50), EncounterNo VARCHAR(50), Patient_Name VARCHAR(200), Age VARCHAR(20), DOA VARCHAR(20), DOD VARCHAR(20),
+  Diagnosis VARCHAR(500), POD VARCHAR(100), Form_Type VARCHAR(100),
+  Question1 VARCHAR(200), Question2 VARCHAR(200), Question3 VARCHAR(200), Question4 VARCHAR(200), Question5 VARCHAR(200),
+  Question6 VARCHAR(200), Question7 VARCHAR(200), Question8 VARCHAR(200), Question9 VARCHAR(200), Question10 VARCHAR(200),
+  Question11 VARCHAR(200), Question12 VARCHAR(200), Question13 VARCHAR(200), Question14 VARCHAR(200), Question15 VARCHAR(200),
+  Question16 VARCHAR(200),
+  Registered_Time DATETIME
 );
 
-CREATE TABLE IF NOT EXISTS pharmacy_out_patient_prescription_checklist (
-  id INT AUTO_INCREMENT PRIMARY KEY,
-  Auditor_By VARCHAR(200),
-  Location VARCHAR(200),
-  Patient_Name VARCHAR(200),
-  UHID VARCHAR(50),
-  Age VARCHAR(20),
-  Gender VARCHAR(20),
-  Body_Weight VARCHAR(20),
-  Date DATE,
-  Department VARCHAR(200),
-  Dignosis VARCHAR(500),
-  Brand_Name VARCHAR(50),
-  Generic_Name VARCHAR(50),
-  Capital_Letters VARCHAR(50),
-  Dose VARCHAR(50),
-  Dosage_Instruction VARCHAR(50),
-  Duration VARCHAR(50),
-  Time_of_Administration VARCHAR(50),
-  Doctor_Name VARCHAR(50),
-  Doctor_Sign VARCHAR(50),
-  Doctor_Registration_Number VARCHAR(50),
-  Created_By VARCHAR(200),
-  Created_Time DATETIME
+-- IP review: discharged patients (`DOD - TIME` as '14-July-2024 10:30'), their review date (yyyy-mm-dd or 'No Review Date')
+-- and the call centre's two follow-up calls
+CREATE TABLE IF NOT EXISTS discharge_list_for_ip_review (
+  UHID VARCHAR(50), `ENCOUNTER NO` VARCHAR(50), `Patient Name` VARCHAR(200), DoctorName VARCHAR(200), WardName VARCHAR(100),
+  Department VARCHAR(100), `DOD - TIME` VARCHAR(30), `REVIEW DATE` VARCHAR(30), `MOBILE NO` VARCHAR(20), REMARKS VARCHAR(500),
+  `1st_Review_Remarks` VARCHAR(500), `2nd_Review_Remarks` VARCHAR(500), UPDATEDBY VARCHAR(100), UPDATEDTIME DATETIME,
+  Status VARCHAR(5), FINAL_STATUS VARCHAR(100), `ENTERED BY` VARCHAR(100), `ENTERED DATE` DATETIME,
+  Appointment_Date VARCHAR(30), Doctor VARCHAR(200), DepartmentName VARCHAR(100), SlotTime VARCHAR(30),
+  First_Review_Comments VARCHAR(500), Second_Review_Comments VARCHAR(500)
 );
 
--- tumor board cases (RID given by the caller: max+1, first 1001), their uploads, discussions and T-encounters
-CREATE TABLE IF NOT EXISTS tumor_board_patient_details (
-  RID INT,
-  EncounterNo VARCHAR(50),
-  UHID VARCHAR(50),
-  Patient_Name VARCHAR(200),
-  Age VARCHAR(20),
-  Gender VARCHAR(20),
-  Primary_Consultant VARCHAR(200),
-  Tumor_Area VARCHAR(200),
-  RegisteredBy VARCHAR(200),
-  RegisteredDate DATETIME,
-  Status VARCHAR(5)
+CREATE TABLE IF NOT EXISTS discharge_list_for_ip_review_valralin_quametro (
+  UHID VARCHAR(50), `ENCOUNTER NO` VARCHAR(50), `Patient Name` VARCHAR(200), DoctorName VARCHAR(200), WardName VARCHAR(100),
+  Department VARCHAR(100), `DOD - TIME` VARCHAR(30), `REVIEW DATE` VARCHAR(30), `MOBILE NO` VARCHAR(20),
+  `1st_Review_Remarks` VARCHAR(500), `2nd_Review_Remarks` VARCHAR(500), UPDATEDBY VARCHAR(100), UPDATEDTIME DATETIME,
+  Status VARCHAR(5), FINAL_STATUS VARCHAR(100), `ENTERED BY` VARCHAR(100), `ENTERED DATE` DATETIME,
+  Appointment_Date VARCHAR(30), Doctor VARCHAR(200), DepartmentName VARCHAR(100), SlotTime VARCHAR(30),
+  First_Review_Comments VARCHAR(500), Second_Review_Comments VARCHAR(500)
 );
 
-DELIMITER $$
-CREATE OR REPLACE PROCEDURE Insert_Tumor_Board_details(
-  IN RID INT, IN EncounterNo VARCHAR(50), IN UHID VARCHAR(50), IN Patient_Name VARCHAR(200), IN Primary_Consultant VARCHAR(200),
-  IN RegisteredBy VARCHAR(200), IN Age VARCHAR(20), IN Gender VARCHAR(20), IN Tumor_Area VARCHAR(200))
-BEGIN
-  INSERT INTO his_db.tumor_board_patient_details (RID, EncounterNo, UHID, Patient_Name, Age, Gender, Primary_Consultant, Tumor_Area,
-    RegisteredBy, RegisteredDate, Status)
-  VALUES (RID, EncounterNo, UHID, Patient_Name, Age, Gender, Primary_Consultant, Tumor_Area, RegisteredBy, NOW(), '0');
-END $$
-DELIMITER ;
-
-CREATE TABLE IF NOT EXISTS tumor_board_upload_details (
-  id INT AUTO_INCREMENT PRIMARY KEY,
-  Request_ID VARCHAR(20),
-  UHID VARCHAR(50),
-  Patient_Name VARCHAR(200),
-  Upload_VisitID VARCHAR(50),
-  Topic VARCHAR(500),
-  Date_of_Visit VARCHAR(50),
-  FilePath VARCHAR(500),
-  Original_Filename VARCHAR(500),
-  Uploaded_By VARCHAR(200),
-  Uplaoded_Date DATETIME
+-- OP review: out-patients due for a follow-up; dates as text dd-mm-yyyy (some dd/mm/yyyy)
+CREATE TABLE IF NOT EXISTS op_next_review_date (
+  UHID VARCHAR(50), `ENCOUNTER NO` VARCHAR(50), `Patient Name` VARCHAR(200), `MOBILE NO` VARCHAR(20),
+  `Doctor Name` VARCHAR(200), Department VARCHAR(100), `Encounter Date` VARCHAR(30), `Followup Date` VARCHAR(30),
+  Status VARCHAR(5), `1st_Review_Remarks` VARCHAR(500), `2nd_Review_Remarks` VARCHAR(500), UPDATEDBY VARCHAR(100),
+  UPDATEDTIME DATETIME, FINAL_STATUS VARCHAR(100), `ENTERED BY` VARCHAR(100), `ENTERED DATE` DATETIME,
+  Appointment_Date VARCHAR(30), Doctor VARCHAR(200), DepartmentName VARCHAR(100), SlotTime VARCHAR(30),
+  First_Review_Comments VARCHAR(500), Second_Review_Comments VARCHAR(500)
 );
 
-CREATE TABLE IF NOT EXISTS tumor_board_discussion_details (
-  id INT AUTO_INCREMENT PRIMARY KEY,
-  Request_ID VARCHAR(20),
-  T_ID INT,
-  Consultant_Initiating_treatment VARCHAR(200),
-  Date_of_discussion DATE,
-  Diagnosis TEXT,
-  TNM_Stage VARCHAR(100),
-  Plan_of_treatment TEXT,
-  RegisteredBy VARCHAR(100),
-  Registered_Date DATETIME
-);
-
-CREATE TABLE IF NOT EXISTS tumor_board_t_encounter_details (
-  id INT AUTO_INCREMENT PRIMARY KEY,
-  RID VARCHAR(20),
-  T_Encounter_ID INT,
-  Patient_Name VARCHAR(200),
-  Age VARCHAR(20),
-  Primary_Consultant VARCHAR(200),
-  OTP_Verified VARCHAR(5) DEFAULT '0'
-);
-
--- doctor-wise occupancy, admissions and discharges sheet (one column per day, July 2022)
-CREATE TABLE IF NOT EXISTS book1 (
-  DoctorName VARCHAR(200),
-  Department VARCHAR(200)
-);
-
-CREATE TABLE IF NOT EXISTS occupancy (
-  `Doctor Name` VARCHAR(200),
-  `01-07-2022` VARCHAR(20), `02-07-2022` VARCHAR(20), `03-07-2022` VARCHAR(20), `04-07-2022` VARCHAR(20),
-  `05-07-2022` VARCHAR(20), `06-07-2022` VARCHAR(20), `07-07-2022` VARCHAR(20), `08-07-2022` VARCHAR(20),
-  `09-07-2022` VARCHAR(20), `10-07-2022` VARCHAR(20), `11-07-2022` VARCHAR(20), `12-07-2022` VARCHAR(20),
-  `13-07-2022` VARCHAR(20), `14-07-2022` VARCHAR(20), `15-07-2022` VARCHAR(20), `16-07-2022` VARCHAR(20),
-  `17-07-2022` VARCHAR(20), `18-07-2022` VARCHAR(20), `19-07-2022` VARCHAR(20), `20-07-2022` VARCHAR(20),
-  `21-07-2022` VARCHAR(20), `22-07-2022` VARCHAR(20), `23-07-2022` VARCHAR(20), `24-07-2022` VARCHAR(20)
-);
-
-CREATE TABLE IF NOT EXISTS `ip admission` (
-  `Doctor Name` VARCHAR(200),
-  `01-07-2022` VARCHAR(20), `02-07-2022` VARCHAR(20), `03-07-2022` VARCHAR(20), `04-07-2022` VARCHAR(20),
-  `05-07-2022` VARCHAR(20), `06-07-2022` VARCHAR(20), `07-07-2022` VARCHAR(20), `08-07-2022` VARCHAR(20),
-  `09-07-2022` VARCHAR(20), `10-07-2022` VARCHAR(20), `11-07-2022` VARCHAR(20), `12-07-2022` VARCHAR(20),
-  `13-07-2022` VARCHAR(20), `14-07-2022` VARCHAR(20), `15-07-2022` VARCHAR(20), `16-07-2022` VARCHAR(20),
-  `17-07-2022` VARCHAR(20), `18-07-2022` VARCHAR(20), `19-07-2022` VARCHAR(20), `20-07-2022` VARCHAR(20),
-  `21-07-2022` VARCHAR(20), `22-07-2022` VARCHAR(20), `23-07-2022` VARCHAR(20), `24-07-2022` VARCHAR(20)
-);
-
-CREATE TABLE IF NOT EXISTS discharge (
-  `Doctor Name` VARCHAR(200),
-  `01-07-2022` VARCHAR(20), `02-07-2022` VARCHAR(20), `03-07-2022` VARCHAR(20), `04-07-2022` VARCHAR(20),
-  `05-07-2022` VARCHAR(20), `06-07-2022` VARCHAR(20), `07-07-2022` VARCHAR(20), `08-07-2022` VARCHAR(20),
-  `09-07-2022` VARCHAR(20), `10-07-2022` VARCHAR(20), `11-07-2022` VARCHAR(20), `12-07-2022` VARCHAR(20),
-  `13-07-2022` VARCHAR(20), `14-07-2022` VARCHAR(20), `15-07-2022` VARCHAR(20), `16-07-2022` VARCHAR(20),
-  `17-07-2022` VARCHAR(20), `18-07-2022` VARCHAR(20), `19-07-2022` VARCHAR(20), `20-07-2022` VARCHAR(20),
-  `21-07-2022` VARCHAR(20), `22-07-2022` VARCHAR(20), `23-07-2022` VARCHAR(20), `24-07-2022` VARCHAR(20)
+-- ER review: ER visits (`ENCOUNTER DATE` as '14-July-2024'), the ER team's outcome and the call centre's follow-up
+CREATE TABLE IF NOT EXISTS er_next_review_date (
+  `ENCOUNTER DATE` VARCHAR(30), UHID VARCHAR(50), `ENCOUNTER NO` VARCHAR(50), `Patient Name` VARCHAR(200), AGE VARCHAR(20),
+  SEX VARCHAR(20), `Doctor Name` VARCHAR(200), Department VARCHAR(100), `VISIT TYPE BY PATIENT` VARCHAR(50),
+  `ENCOUNTER TYPE` VARCHAR(20), `PAY TYPE` VARCHAR(100), `REFERRED TYPE` VARCHAR(100), `REFERRED BY NAME` VARCHAR(200),
+  `CONTACT NUMBER` VARCHAR(20), `COUNTRY NAME` VARCHAR(100), OUTCOME VARCHAR(200), Diagnosis VARCHAR(500),
+  `STAFFS DETAILS` VARCHAR(500), `DAMA REASONS` VARCHAR(500), Review_Date VARCHAR(30), Remarks VARCHAR(500),
+  ER_Person_name VARCHAR(200), `MLC STATUS` VARCHAR(20), `CALLING DATE` VARCHAR(30), `CALLED BY` VARCHAR(100),
+  Called_Time_ER VARCHAR(30), `APPOINTMENT FIXED_STATUS` VARCHAR(10), Appointment_Date VARCHAR(30), Appointment_Time VARCHAR(30),
+  Doctor_Name_ER VARCHAR(200), Appointment_Date2 VARCHAR(30), Appointment_Date3 VARCHAR(30), Appointment_Time2 VARCHAR(30),
+  Appointment_Time3 VARCHAR(30), Doctor_Name2 VARCHAR(200), Doctor_Name3 VARCHAR(200), Updated_Time_ER DATETIME,
+  `1st Followup` VARCHAR(500), `Called Date` VARCHAR(30), `Calling Time` VARCHAR(30), Appointment_booked_Status_Agent VARCHAR(10),
+  Called_By_Aget VARCHAR(100), Final_Status VARCHAR(100), Status VARCHAR(5), Updated_Time_CT DATETIME
 );
 
 -- PHC/MHC follow-up calls (1st and 2nd attempt)
@@ -433,6 +285,15 @@ CREATE TABLE IF NOT EXISTS insurance_tracking_details (
   STATUS VARCHAR(10)
 );
 
+CREATE TABLE IF NOT EXISTS vizag_patient_details (
+  EMR_CODE VARCHAR(50),
+  `Kranium UHID` VARCHAR(50),
+  FIRST_NAME VARCHAR(100),
+  MID_NAME VARCHAR(100),
+  LAST_NAME VARCHAR(100),
+  GENDER VARCHAR(20)
+);
+
 CREATE TABLE IF NOT EXISTS drug_fomulary (
   `Brand Name` VARCHAR(200),
   CATEGORY VARCHAR(100),
@@ -477,6 +338,21 @@ CREATE TABLE IF NOT EXISTS referral_automation_details (
   Location VARCHAR(100)
 );
 
+-- tumor board: a case (RID), its discussions (T_ID), the doctors attending each and their OTP sign-off
+CREATE TABLE IF NOT EXISTS tumor_board_patient_details (
+  RID INT,
+  EncounterNo VARCHAR(50),
+  UHID VARCHAR(50),
+  Patient_Name VARCHAR(200),
+  Age VARCHAR(20),
+  Gender VARCHAR(20),
+  Primary_Consultant VARCHAR(200),
+  RegisteredDate DATETIME,
+  Status VARCHAR(5),
+  Tumor_Area VARCHAR(200),
+  RegisteredBy VARCHAR(200)
+);
+
 CREATE TABLE IF NOT EXISTS tumor_board_attending_doctor_details (
   id INT AUTO_INCREMENT PRIMARY KEY,
   Request_ID VARCHAR(20),
@@ -493,6 +369,43 @@ CREATE TABLE IF NOT EXISTS tumor_board_attending_doctor_details (
   OTP_Verifified_By VARCHAR(100),
   OTP_Verified_Time DATETIME,
   Status VARCHAR(5) DEFAULT '0'
+);
+
+CREATE TABLE IF NOT EXISTS tumor_board_discussion_details (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  Request_ID VARCHAR(20),
+  T_ID INT,
+  Consultant_Initiating_treatment VARCHAR(200),
+  Date_of_discussion DATE,
+  Diagnosis TEXT,
+  TNM_Stage VARCHAR(100),
+  Plan_of_treatment TEXT,
+  RegisteredBy VARCHAR(100),
+  Registered_Date DATETIME
+);
+
+CREATE TABLE IF NOT EXISTS tumor_board_t_encounter_details (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  RID VARCHAR(20),
+  T_Encounter_ID INT,
+  Patient_Name VARCHAR(200),
+  Age VARCHAR(20),
+  Primary_Consultant VARCHAR(200),
+  OTP_Verified VARCHAR(5) DEFAULT '0'
+);
+
+CREATE TABLE IF NOT EXISTS tumor_board_upload_details (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  Request_ID VARCHAR(20),
+  Topic VARCHAR(500),
+  FilePath VARCHAR(500),
+  Original_Filename VARCHAR(500),
+  UHID VARCHAR(50),
+  Patient_Name VARCHAR(200),
+  Upload_VisitID VARCHAR(50),
+  Date_of_Visit VARCHAR(50),
+  Uploaded_By VARCHAR(200),
+  Uplaoded_Date DATETIME
 );
 
 CREATE TABLE IF NOT EXISTS tumor_area (
@@ -839,6 +752,30 @@ CREATE TABLE IF NOT EXISTS tumor_board_doctor_details_master_sign (
   Uploaded_Date DATETIME
 );
 
+CREATE TABLE IF NOT EXISTS medication_chart_review_checklist (
+  Outcome_of_the_Event VARCHAR(500),
+  Possible_Causes_Contributing_Factors VARCHAR(500),
+  Interventions VARCHAR(500),
+  Administration_Error VARCHAR(500),
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  UHID VARCHAR(50),
+  Auditor_Name VARCHAR(200),
+  No_of_Medications VARCHAR(20),
+  Date_of_Audit DATE,
+  Location VARCHAR(200),
+  Drug_Name_Description VARCHAR(1000),
+  Prescribing_Error VARCHAR(500),
+  Transcription_Error VARCHAR(500),
+  Dispensing_Error VARCHAR(500),
+  Other_Administration_Error VARCHAR(500),
+  Did_the_error_reach_the_patient VARCHAR(100),
+  Other_Possible_Causes_Contributing_Factors VARCHAR(500),
+  Other_Interventions VARCHAR(500),
+  Monitoring_Errors VARCHAR(500),
+  Created_By VARCHAR(200),
+  Created_Time DATETIME
+);
+
 CREATE TABLE IF NOT EXISTS ixrarex_patient_details (
   UHID VARCHAR(50),
   `Visit ID` VARCHAR(50),
@@ -972,6 +909,146 @@ BEGIN
     f_age, f_procedure, f_Designation, f_Activitycodes, NOW());
 END $$
 DELIMITER ;
+
+-- Quametro / Kranium service, tariff and pharmacy item mappings
+CREATE TABLE IF NOT EXISTS servicename_quametro (
+  `Lanratra HIS Service Name` VARCHAR(500),
+  `VALRALIN HIS Service Description` VARCHAR(500)
+);
+
+CREATE TABLE IF NOT EXISTS quametro_opd_tariff (
+  `Lanratra HIS Service Code` VARCHAR(50),
+  `Lanratra HIS Service Description` VARCHAR(500),
+  OPD VARCHAR(20)
+);
+
+CREATE TABLE IF NOT EXISTS quametro_ip_tariff (
+  `Lanratra HIS Service Code` VARCHAR(50),
+  `Lanratra HIS Service Description` VARCHAR(500),
+  EMERGENCY VARCHAR(20),
+  `DAYCARE GENERAL` VARCHAR(20),
+  `DAYCARE SINGLE` VARCHAR(20),
+  `DAYCARE TWIN` VARCHAR(20),
+  `GENERAL WARD` VARCHAR(20),
+  `TWIN SHARING` VARCHAR(20),
+  `SINGLE ROOM` VARCHAR(20),
+  ICU VARCHAR(20),
+  `DELUXE ROOM` VARCHAR(20),
+  SUITE VARCHAR(20),
+  `Group for VALRALIN HIS` VARCHAR(200),
+  `Report Main Group` VARCHAR(200),
+  `Report Sub Group` VARCHAR(200),
+  `Lanratra Billing Class Name` VARCHAR(200)
+);
+
+CREATE TABLE IF NOT EXISTS billing_prices_kranium (
+  Code VARCHAR(50),
+  Description VARCHAR(500),
+  `Effective From` VARCHAR(50),
+  `Expiry Date` VARCHAR(50),
+  RJ22STANDARD VARCHAR(20)
+);
+
+CREATE TABLE IF NOT EXISTS quametro_pharmacy_data (
+  `Item Name Quametro` VARCHAR(500),
+  `Item Code` VARCHAR(50),
+  `Item Name VALRALIN` VARCHAR(500),
+  `Item Code VALRALIN` VARCHAR(50)
+);
+
+-- patient registration copies (Quametro, Vizag)
+CREATE TABLE IF NOT EXISTS quametro_db (
+  UHID VARCHAR(50),
+  Current_UHID VARCHAR(50),
+  OldUHID VARCHAR(50),
+  title VARCHAR(20),
+  firstname VARCHAR(100),
+  middlename VARCHAR(100),
+  LastName VARCHAR(100),
+  DateOfBirth VARCHAR(50),
+  gender VARCHAR(20),
+  CountryName VARCHAR(100),
+  address VARCHAR(500),
+  LCity VARCHAR(100),
+  State VARCHAR(100),
+  LPINCode VARCHAR(20),
+  Country VARCHAR(100),
+  MobileNo VARCHAR(50),
+  EMail VARCHAR(200)
+);
+
+CREATE TABLE IF NOT EXISTS pharmacy_out_patient_prescription_checklist (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  Auditor_By VARCHAR(200),
+  Location VARCHAR(200),
+  Patient_Name VARCHAR(200),
+  UHID VARCHAR(50),
+  Age VARCHAR(20),
+  Gender VARCHAR(20),
+  Body_Weight VARCHAR(20),
+  Date DATE,
+  Department VARCHAR(200),
+  Dignosis VARCHAR(500),
+  Brand_Name VARCHAR(50),
+  Generic_Name VARCHAR(50),
+  Capital_Letters VARCHAR(50),
+  Dose VARCHAR(50),
+  Dosage_Instruction VARCHAR(50),
+  Duration VARCHAR(50),
+  Time_of_Administration VARCHAR(50),
+  Doctor_Name VARCHAR(50),
+  Doctor_Sign VARCHAR(50),
+  Doctor_Registration_Number VARCHAR(50),
+  Created_By VARCHAR(200),
+  Created_Time DATETIME
+);
+
+DELIMITER $$
+CREATE OR REPLACE PROCEDURE Insert_Tumor_Board_details(
+  IN RID INT, IN EncounterNo VARCHAR(50), IN UHID VARCHAR(50), IN Patient_Name VARCHAR(200), IN Primary_Consultant VARCHAR(200),
+  IN RegisteredBy VARCHAR(200), IN Age VARCHAR(20), IN Gender VARCHAR(20), IN Tumor_Area VARCHAR(200))
+BEGIN
+  INSERT INTO his_db.tumor_board_patient_details (RID, EncounterNo, UHID, Patient_Name, Age, Gender, Primary_Consultant, Tumor_Area,
+    RegisteredBy, RegisteredDate, Status)
+  VALUES (RID, EncounterNo, UHID, Patient_Name, Age, Gender, Primary_Consultant, Tumor_Area, RegisteredBy, NOW(), '0');
+END $$
+DELIMITER ;
+
+-- doctor-wise occupancy, admissions and discharges sheet (one column per day, July 2022)
+CREATE TABLE IF NOT EXISTS book1 (
+  DoctorName VARCHAR(200),
+  Department VARCHAR(200)
+);
+
+CREATE TABLE IF NOT EXISTS occupancy (
+  `Doctor Name` VARCHAR(200),
+  `01-07-2022` VARCHAR(20), `02-07-2022` VARCHAR(20), `03-07-2022` VARCHAR(20), `04-07-2022` VARCHAR(20),
+  `05-07-2022` VARCHAR(20), `06-07-2022` VARCHAR(20), `07-07-2022` VARCHAR(20), `08-07-2022` VARCHAR(20),
+  `09-07-2022` VARCHAR(20), `10-07-2022` VARCHAR(20), `11-07-2022` VARCHAR(20), `12-07-2022` VARCHAR(20),
+  `13-07-2022` VARCHAR(20), `14-07-2022` VARCHAR(20), `15-07-2022` VARCHAR(20), `16-07-2022` VARCHAR(20),
+  `17-07-2022` VARCHAR(20), `18-07-2022` VARCHAR(20), `19-07-2022` VARCHAR(20), `20-07-2022` VARCHAR(20),
+  `21-07-2022` VARCHAR(20), `22-07-2022` VARCHAR(20), `23-07-2022` VARCHAR(20), `24-07-2022` VARCHAR(20)
+);
+
+CREATE TABLE IF NOT EXISTS `ip admission` (
+  `Doctor Name` VARCHAR(200),
+  `01-07-2022` VARCHAR(20), `02-07-2022` VARCHAR(20), `03-07-2022` VARCHAR(20), `04-07-2022` VARCHAR(20),
+  `05-07-2022` VARCHAR(20), `06-07-2022` VARCHAR(20), `07-07-2022` VARCHAR(20), `08-07-2022` VARCHAR(20),
+  `09-07-2022` VARCHAR(20), `10-07-2022` VARCHAR(20), `11-07-2022` VARCHAR(20), `12-07-2022` VARCHAR(20),
+  `13-07-2022` VARCHAR(20), `14-07-2022` VARCHAR(20), `15-07-2022` VARCHAR(20), `16-07-2022` VARCHAR(20),
+  `17-07-2022` VARCHAR(20), `18-07-2022` VARCHAR(20), `19-07-2022` VARCHAR(20), `20-07-2022` VARCHAR(20),
+  `21-07-2022` VARCHAR(20), `22-07-2022` VARCHAR(20), `23-07-2022` VARCHAR(20), `24-07-2022` VARCHAR(20)
+);
+
+CREATE TABLE IF NOT EXISTS discharge (
+  `Doctor Name` VARCHAR(200),
+  `01-07-2022` VARCHAR(20), `02-07-2022` VARCHAR(20), `03-07-2022` VARCHAR(20), `04-07-2022` VARCHAR(20),
+  `05-07-2022` VARCHAR(20), `06-07-2022` VARCHAR(20), `07-07-2022` VARCHAR(20), `08-07-2022` VARCHAR(20),
+  `09-07-2022` VARCHAR(20), `10-07-2022` VARCHAR(20), `11-07-2022` VARCHAR(20), `12-07-2022` VARCHAR(20),
+  `13-07-2022` VARCHAR(20), `14-07-2022` VARCHAR(20), `15-07-2022` VARCHAR(20), `16-07-2022` VARCHAR(20),
+  `17-07-2022` VARCHAR(20), `18-07-2022` VARCHAR(20), `19-07-2022` VARCHAR(20), `20-07-2022` VARCHAR(20),
+  `21-07-2022` VARCHAR(20), `22-07-2022` VARCHAR(20), `23-07-2022` VARCHAR(20), `24-07-2022` VARCHAR(20)
+);
 
 -- doctors' leave requests and their acknowledgements
 CREATE TABLE IF NOT EXISTS doctors_leave_requisition (
