@@ -33,7 +33,30 @@ CREATE TABLE IF NOT EXISTS userdetails_complaint (
   Patient_Arrival_Time VARCHAR(5),
   LessonLearnt VARCHAR(5),
   wifisms VARCHAR(5),
-  Doctor_HR VARCHAR(5)
+  Doctor_HR VARCHAR(5),
+  Dashboard_VALRALIN VARCHAR(5),
+  DoctorsHandingOver VARCHAR(5),
+  PROM VARCHAR(5),
+  IP_Review VARCHAR(5),
+  IP_Review_Admin VARCHAR(5),
+  OP_Review VARCHAR(5),
+  ER_Review VARCHAR(5),
+  Score_Card_Quality VARCHAR(5),
+  MOSC_Score_Card_Quality VARCHAR(5),
+  WhatsApp_Sending_Module VARCHAR(5),
+  Dashboard VARCHAR(5),
+  domain_name VARCHAR(200),
+  Hall_Booking VARCHAR(5),
+  HallBooking_Priority VARCHAR(5),
+  hall_booking_PELMELIX VARCHAR(5),
+  HallBooking_Priority_PELMELIX VARCHAR(5),
+  Training_Returns VARCHAR(5),
+  Online_Rota VARCHAR(5),
+  Vehicle_Booking VARCHAR(5),
+  Services_Ordered_Details VARCHAR(5),
+  Lab_Directory VARCHAR(5),
+  Lab_Reports VARCHAR(5),
+  OPD_Tariff VARCHAR(5)
 );
 
 CREATE TABLE IF NOT EXISTS it_contact_details (
@@ -158,8 +181,7 @@ CREATE TABLE IF NOT EXISTS complaintdetails_reassign_details (
   CanceledReason VARCHAR(500)
 );
 
-DELIMITER //
-
+DELIMITER $$
 -- a new ticket of a branch, ordered now; the new row's id comes back in Complaintid (the caller reads its OrderNo by id)
 CREATE OR REPLACE PROCEDURE InsertComplaint(
   IN Branch VARCHAR(100), IN OrderNo VARCHAR(20), IN Priority VARCHAR(50), IN OrderBy VARCHAR(200), IN OrderDept VARCHAR(100),
@@ -172,14 +194,18 @@ BEGIN
   VALUES (Branch, OrderNo, Priority, NOW(), OrderBy, OrderDept, RequestedDept, Dept, SubDept, ComplaintType,
     ComplaintTypeOthers, Complaint, ComplainantName, MobileNo, Status, SelfComplaint);
   SET Complaintid = LAST_INSERT_ID();
-END //
+END $$
+DELIMITER ;
 
+DELIMITER $$
 -- a complaint type for a department
 CREATE OR REPLACE PROCEDURE InsertComplaintype(IN ComplaintType VARCHAR(200), IN Department VARCHAR(100))
 BEGIN
   INSERT INTO list_of_complaints_master_deptwise (ComplaintType, dept, Blocked) VALUES (ComplaintType, Department, 0);
-END //
+END $$
+DELIMITER ;
 
+DELIMITER $$
 -- a new ticket acknowledged and allotted
 CREATE OR REPLACE PROCEDURE UpdateComplaint(IN Order_No VARCHAR(20), IN AckowledgedBy VARCHAR(200),
   IN ComplaintStatusDescription VARCHAR(500), IN AllottedBy VARCHAR(200), IN ComplaintStatus VARCHAR(50))
@@ -187,8 +213,10 @@ BEGIN
   UPDATE complaintdetails c SET c.Status = ComplaintStatus, c.AcknowledgeBy = AckowledgedBy, c.AcknowledgeDate = NOW(),
     c.WorkStatus = ComplaintStatusDescription, c.AllottedBy = AllottedBy
   WHERE c.OrderNo = Order_No;
-END //
+END $$
+DELIMITER ;
 
+DELIMITER $$
 -- an acknowledged ticket put on hold until ETCTime
 CREATE OR REPLACE PROCEDURE UpdateComplaint_Pending(IN Order_No VARCHAR(20), IN ComplaintStatusDescription VARCHAR(500),
   IN ComplaintStatus VARCHAR(50), IN PendingBy VARCHAR(200), IN PendingReason VARCHAR(500), IN ETCTime VARCHAR(50))
@@ -196,8 +224,10 @@ BEGIN
   UPDATE complaintdetails c SET c.Status = ComplaintStatus, c.WorkStatus = ComplaintStatusDescription, c.PendingBy = PendingBy,
     c.PendingReason = PendingReason, c.ETCTime = ETCTime, c.PendingDate = NOW()
   WHERE c.OrderNo = Order_No;
-END //
+END $$
+DELIMITER ;
 
+DELIMITER $$
 -- an acknowledged or pending ticket completed (callers from the Acknowledged stage also pass starttime/endtime, the
 -- Pending stage does not: a procedure has no optional parameters, so they are not parameters here)
 CREATE OR REPLACE PROCEDURE UpdateComplaint_Acknowledged(IN Order_No VARCHAR(20), IN ComplaintStatusDescription VARCHAR(500),
@@ -206,8 +236,10 @@ BEGIN
   UPDATE complaintdetails c SET c.Status = ComplaintStatus, c.WorkStatus = ComplaintStatusDescription, c.CompletedBy = CompletedBy,
     c.CompletedDate = NOW()
   WHERE c.OrderNo = Order_No;
-END //
+END $$
+DELIMITER ;
 
+DELIMITER $$
 -- a ticket cancelled
 CREATE OR REPLACE PROCEDURE UpdateComplaint_Cancel(IN Order_No VARCHAR(20), IN ComplaintStatusDescription VARCHAR(500),
   IN ComplaintStatus VARCHAR(50), IN CanceledBy VARCHAR(200), IN CanceledReason VARCHAR(500))
@@ -215,8 +247,10 @@ BEGIN
   UPDATE complaintdetails c SET c.Status = ComplaintStatus, c.WorkStatus = ComplaintStatusDescription, c.CanceledBy = CanceledBy,
     c.CanceledReason = CanceledReason, c.CanceledDate = NOW()
   WHERE c.OrderNo = Order_No;
-END //
+END $$
+DELIMITER ;
 
+DELIMITER $$
 -- a completed ticket closed
 CREATE OR REPLACE PROCEDURE UpdateComplaint_Completed(IN Order_No VARCHAR(20), IN ComplaintStatusDescription VARCHAR(500),
   IN ComplaintStatus VARCHAR(50), IN ClosedBy VARCHAR(200))
@@ -224,6 +258,13 @@ BEGIN
   UPDATE complaintdetails c SET c.Status = ComplaintStatus, c.WorkStatus = ComplaintStatusDescription, c.ClosedBy = ClosedBy,
     c.ClosedDate = NOW()
   WHERE c.OrderNo = Order_No;
-END //
-
+END $$
 DELIMITER ;
+
+CREATE TABLE IF NOT EXISTS complaint_path (
+  Complaint_ID VARCHAR(50),
+  Original_Filename VARCHAR(255),
+  Path VARCHAR(500),
+  Uploaded_By VARCHAR(100),
+  Uploaded_Date DATETIME
+);

@@ -8,7 +8,27 @@ CREATE TABLE IF NOT EXISTS phc_followup_details (
   `Visit Date` DATETIME,
   Called_By VARCHAR(100),
   Disposition VARCHAR(100),
-  Disposition_2nd_Chance VARCHAR(100)
+  Disposition_2nd_Chance VARCHAR(100),
+  `Encounter No` VARCHAR(50),
+  UHID VARCHAR(50),
+  PatientName VARCHAR(200),
+  DOB VARCHAR(50),
+  Gender VARCHAR(10),
+  Department VARCHAR(200),
+  Payor VARCHAR(200),
+  State VARCHAR(100),
+  MobileNo VARCHAR(20),
+  Location VARCHAR(50),
+  Called_Date VARCHAR(50),
+  Call_Back_Date VARCHAR(50),
+  Appointment_Date VARCHAR(50),
+  Comments TEXT,
+  Status VARCHAR(5),
+  Call_Back_Date_2nd_Chance VARCHAR(50),
+  Appointment_Date_2nd_Chance VARCHAR(50),
+  Comments_2nd_Chance TEXT,
+  Called_Date_2nd_Chance VARCHAR(50),
+  Called_By_2nd_Chance VARCHAR(100)
 );
 
 -- medical outcome score card (MOSC), one row per encounter and site
@@ -50,7 +70,8 @@ CREATE TABLE IF NOT EXISTS gate_pass_entry_transport_department (
   Updated_By VARCHAR(100),
   Status VARCHAR(5) DEFAULT '0',
   Vehicle1_Pass_No VARCHAR(50),
-  Vehicle2_Pass_No VARCHAR(50)
+  Vehicle2_Pass_No VARCHAR(50),
+  Updated_Date DATETIME
 );
 
 CREATE TABLE IF NOT EXISTS location_master_for_ipsg (
@@ -241,7 +262,7 @@ CREATE TABLE IF NOT EXISTS referral_automation_details (
 
 -- tumor board: a case (RID), its discussions (T_ID), the doctors attending each and their OTP sign-off
 CREATE TABLE IF NOT EXISTS tumor_board_patient_details (
-  RID INT PRIMARY KEY,
+  RID INT,
   EncounterNo VARCHAR(50),
   UHID VARCHAR(50),
   Patient_Name VARCHAR(200),
@@ -249,7 +270,9 @@ CREATE TABLE IF NOT EXISTS tumor_board_patient_details (
   Gender VARCHAR(20),
   Primary_Consultant VARCHAR(200),
   RegisteredDate DATETIME,
-  Status VARCHAR(5)
+  Status VARCHAR(5),
+  Tumor_Area VARCHAR(200),
+  RegisteredBy VARCHAR(200)
 );
 
 CREATE TABLE IF NOT EXISTS tumor_board_attending_doctor_details (
@@ -296,9 +319,15 @@ CREATE TABLE IF NOT EXISTS tumor_board_t_encounter_details (
 CREATE TABLE IF NOT EXISTS tumor_board_upload_details (
   id INT AUTO_INCREMENT PRIMARY KEY,
   Request_ID VARCHAR(20),
-  Topic VARCHAR(100),
+  Topic VARCHAR(500),
   FilePath VARCHAR(500),
-  Original_Filename VARCHAR(300)
+  Original_Filename VARCHAR(500),
+  UHID VARCHAR(50),
+  Patient_Name VARCHAR(200),
+  Upload_VisitID VARCHAR(50),
+  Date_of_Visit VARCHAR(50),
+  Uploaded_By VARCHAR(200),
+  Uplaoded_Date DATETIME
 );
 
 CREATE TABLE IF NOT EXISTS tumor_area (
@@ -419,17 +448,37 @@ CREATE TABLE IF NOT EXISTS mhc_process_flow_data (
   EncounterNo VARCHAR(50),
   PatientName VARCHAR(200),
   DoctorName VARCHAR(200),
-  Department VARCHAR(100),
+  Department VARCHAR(200),
   BillDate VARCHAR(50),
   ServiceCode VARCHAR(50),
   CountryType VARCHAR(50),
   PatientType VARCHAR(50),
   PackageName VARCHAR(200),
   Registration_Bill VARCHAR(50),
-  XRay VARCHAR(20), USG VARCHAR(20), ECG VARCHAR(20), Echo VARCHAR(20), TMT VARCHAR(20), Mammo VARCHAR(20), BMD VARCHAR(20), Gastroenterology_Consultation VARCHAR(20), Opthal VARCHAR(20), Cardiology_Consultation VARCHAR(20), ENT_Consultation VARCHAR(20), Dental_Consultation VARCHAR(20), Obgyn_Consultation VARCHAR(20), Urology_Consultation VARCHAR(20), Audio VARCHAR(20), PFT VARCHAR(20), Pap_Smear VARCHAR(20),
+  XRay VARCHAR(50),
   PP_Time VARCHAR(50),
-  Status VARCHAR(5),
-  Uploaded_Time DATETIME
+  status VARCHAR(10),
+  Uploaded_Time DATETIME,
+  Pap_Smear VARCHAR(50),
+  Opthal VARCHAR(50),
+  Cardiology_Consultation VARCHAR(50),
+  ENT_Consultation VARCHAR(50),
+  Dental_Consultation VARCHAR(50),
+  Obgyn_Consultation VARCHAR(50),
+  Urology_Consultation VARCHAR(50),
+  Gastroenterology_Consultation VARCHAR(50),
+  Audio VARCHAR(50),
+  PFT VARCHAR(50),
+  USG VARCHAR(50),
+  ECG VARCHAR(50),
+  Echo VARCHAR(50),
+  TMT VARCHAR(50),
+  Mammo VARCHAR(50),
+  BMD VARCHAR(50),
+  Vitals VARCHAR(50),
+  Fasting VARCHAR(50),
+  PastHistory VARCHAR(50),
+  Uploaded_By VARCHAR(100)
 );
 
 CREATE TABLE IF NOT EXISTS ipsg_details (
@@ -584,18 +633,18 @@ CREATE TABLE IF NOT EXISTS score_card_details (
   PATIENT_NAME VARCHAR(200),
   NAME_OF_THE_SURGEON VARCHAR(200),
   Expected_Discharge_Date VARCHAR(50),
-  PREOPERATIVE_DIAGNOSIS VARCHAR(200),
-  NAME_OF_THE_SURGERY VARCHAR(200),
+  PREOPERATIVE_DIAGNOSIS TEXT,
+  NAME_OF_THE_SURGERY TEXT,
   DATE_OF_SURGERY VARCHAR(50),
-  STATED_SURGICAL_OUTCOME VARCHAR(20),
+  STATED_SURGICAL_OUTCOME VARCHAR(10),
   STATED_SURGICAL_OUTCOME_REMARKS TEXT,
-  PERI_POST_OPERATIVE_COMPLICATIONS VARCHAR(20),
+  PERI_POST_OPERATIVE_COMPLICATIONS VARCHAR(10),
   PERI_POST_OPERATIVE_COMPLICATIONS_REMARKS TEXT,
-  RESOURCE_UTILISATION VARCHAR(20),
+  RESOURCE_UTILISATION VARCHAR(10),
   RESOURCE_UTILISATION_REMARKS TEXT,
-  PATIENT_SATISFACTION_WITH_OUTCOME VARCHAR(20),
+  PATIENT_SATISFACTION_WITH_OUTCOME VARCHAR(10),
   PATIENT_SATISFACTION_WITH_OUTCOME_REMARKS TEXT,
-  TOTAL_SCORE VARCHAR(20),
+  TOTAL_SCORE VARCHAR(10),
   Registered_By VARCHAR(100),
   Registered_Time DATETIME,
   Location VARCHAR(50)
@@ -610,7 +659,8 @@ CREATE TABLE IF NOT EXISTS bed_eligible_details (
 );
 
 CREATE TABLE IF NOT EXISTS doctor_list_for_free_slot (
-  Department VARCHAR(200)
+  Department VARCHAR(200),
+  Name VARCHAR(200)
 );
 
 -- self-pay balance SMS log (api/Ticket payable report)
@@ -681,4 +731,448 @@ CREATE TABLE IF NOT EXISTS `discharged patient list_for_wifi_service` (
   Location VARCHAR(50),
   Modified_By VARCHAR(100),
   Modified_Time DATETIME
+);
+
+-- patients due for discharge (PROM module); dates as the HIS writes them: ENCDATE a date, PLANNED DISCHARGE DATE '14-July-2024'
+CREATE TABLE IF NOT EXISTS pending_discharge (
+  DATE VARCHAR(20),
+  UHID VARCHAR(50),
+  `ENCOUNTER NO` VARCHAR(50),
+  `PATIENT NAME` VARCHAR(200),
+  AGE VARCHAR(20),
+  SEX VARCHAR(20),
+  `MOBILE NO` VARCHAR(20),
+  ENCDATE DATETIME,
+  `PLANNED DISCHARGE DATE` VARCHAR(30),
+  STATUS VARCHAR(5),
+  Diagnosis VARCHAR(500),
+  POD VARCHAR(100),
+  Medicine_Order_Details TEXT,
+  Medicine_Order_Status VARCHAR(5)
+);
+
+CREATE TABLE IF NOT EXISTS list_of_forms (
+  Department VARCHAR(100),
+  Form_Name VARCHAR(200)
+);
+
+CREATE TABLE IF NOT EXISTS prom_details (
+  UHID VARCHAR(50), EncounterNo VARCHAR(50), Patient_Name VARCHAR(200), Age VARCHAR(20), DOA VARCHAR(20), DOD VARCHAR(20),
+  Diagnosis VARCHAR(500), POD VARCHAR(100), Form_Type VARCHAR(100),
+  Question1 VARCHAR(200), Question2 VARCHAR(200), Question3 VARCHAR(200), Question4 VARCHAR(200), Question5 VARCHAR(200),
+  Question6 VARCHAR(200), Question7 VARCHAR(200), Question8 VARCHAR(200), Question9 VARCHAR(200), Question10 VARCHAR(200),
+  Question11 VARCHAR(200), Question12 VARCHAR(200), Question13 VARCHAR(200), Question14 VARCHAR(200), Question15 VARCHAR(200),
+  Question16 VARCHAR(200),
+  Registered_Time DATETIME
+);
+
+-- IP review: discharged patients (`DOD - TIME` as '14-July-2024 10:30'), their review date (yyyy-mm-dd or 'No Review Date')
+-- and the call centre's two follow-up calls
+CREATE TABLE IF NOT EXISTS discharge_list_for_ip_review (
+  UHID VARCHAR(50), `ENCOUNTER NO` VARCHAR(50), `Patient Name` VARCHAR(200), DoctorName VARCHAR(200), WardName VARCHAR(100),
+  Department VARCHAR(100), `DOD - TIME` VARCHAR(30), `REVIEW DATE` VARCHAR(30), `MOBILE NO` VARCHAR(20), REMARKS VARCHAR(500),
+  `1st_Review_Remarks` VARCHAR(500), `2nd_Review_Remarks` VARCHAR(500), UPDATEDBY VARCHAR(100), UPDATEDTIME DATETIME,
+  Status VARCHAR(5), FINAL_STATUS VARCHAR(100), `ENTERED BY` VARCHAR(100), `ENTERED DATE` DATETIME,
+  Appointment_Date VARCHAR(30), Doctor VARCHAR(200), DepartmentName VARCHAR(100), SlotTime VARCHAR(30),
+  First_Review_Comments VARCHAR(500), Second_Review_Comments VARCHAR(500)
+);
+
+CREATE TABLE IF NOT EXISTS discharge_list_for_ip_review_valralin_quametro (
+  UHID VARCHAR(50), `ENCOUNTER NO` VARCHAR(50), `Patient Name` VARCHAR(200), DoctorName VARCHAR(200), WardName VARCHAR(100),
+  Department VARCHAR(100), `DOD - TIME` VARCHAR(30), `REVIEW DATE` VARCHAR(30), `MOBILE NO` VARCHAR(20),
+  `1st_Review_Remarks` VARCHAR(500), `2nd_Review_Remarks` VARCHAR(500), UPDATEDBY VARCHAR(100), UPDATEDTIME DATETIME,
+  Status VARCHAR(5), FINAL_STATUS VARCHAR(100), `ENTERED BY` VARCHAR(100), `ENTERED DATE` DATETIME,
+  Appointment_Date VARCHAR(30), Doctor VARCHAR(200), DepartmentName VARCHAR(100), SlotTime VARCHAR(30),
+  First_Review_Comments VARCHAR(500), Second_Review_Comments VARCHAR(500)
+);
+
+-- OP review: out-patients due for a follow-up; dates as text dd-mm-yyyy (some dd/mm/yyyy)
+CREATE TABLE IF NOT EXISTS op_next_review_date (
+  UHID VARCHAR(50), `ENCOUNTER NO` VARCHAR(50), `Patient Name` VARCHAR(200), `MOBILE NO` VARCHAR(20),
+  `Doctor Name` VARCHAR(200), Department VARCHAR(100), `Encounter Date` VARCHAR(30), `Followup Date` VARCHAR(30),
+  Status VARCHAR(5), `1st_Review_Remarks` VARCHAR(500), `2nd_Review_Remarks` VARCHAR(500), UPDATEDBY VARCHAR(100),
+  UPDATEDTIME DATETIME, FINAL_STATUS VARCHAR(100), `ENTERED BY` VARCHAR(100), `ENTERED DATE` DATETIME,
+  Appointment_Date VARCHAR(30), Doctor VARCHAR(200), DepartmentName VARCHAR(100), SlotTime VARCHAR(30),
+  First_Review_Comments VARCHAR(500), Second_Review_Comments VARCHAR(500)
+);
+
+-- ER review: ER visits (`ENCOUNTER DATE` as '14-July-2024'), the ER team's outcome and the call centre's follow-up
+CREATE TABLE IF NOT EXISTS er_next_review_date (
+  `ENCOUNTER DATE` VARCHAR(30), UHID VARCHAR(50), `ENCOUNTER NO` VARCHAR(50), `Patient Name` VARCHAR(200), AGE VARCHAR(20),
+  SEX VARCHAR(20), `Doctor Name` VARCHAR(200), Department VARCHAR(100), `VISIT TYPE BY PATIENT` VARCHAR(50),
+  `ENCOUNTER TYPE` VARCHAR(20), `PAY TYPE` VARCHAR(100), `REFERRED TYPE` VARCHAR(100), `REFERRED BY NAME` VARCHAR(200),
+  `CONTACT NUMBER` VARCHAR(20), `COUNTRY NAME` VARCHAR(100), OUTCOME VARCHAR(200), Diagnosis VARCHAR(500),
+  `STAFFS DETAILS` VARCHAR(500), `DAMA REASONS` VARCHAR(500), Review_Date VARCHAR(30), Remarks VARCHAR(500),
+  ER_Person_name VARCHAR(200), `MLC STATUS` VARCHAR(20), `CALLING DATE` VARCHAR(30), `CALLED BY` VARCHAR(100),
+  Called_Time_ER VARCHAR(30), `APPOINTMENT FIXED_STATUS` VARCHAR(10), Appointment_Date VARCHAR(30), Appointment_Time VARCHAR(30),
+  Doctor_Name_ER VARCHAR(200), Appointment_Date2 VARCHAR(30), Appointment_Date3 VARCHAR(30), Appointment_Time2 VARCHAR(30),
+  Appointment_Time3 VARCHAR(30), Doctor_Name2 VARCHAR(200), Doctor_Name3 VARCHAR(200), Updated_Time_ER DATETIME,
+  `1st Followup` VARCHAR(500), `Called Date` VARCHAR(30), `Calling Time` VARCHAR(30), Appointment_booked_Status_Agent VARCHAR(10),
+  Called_By_Aget VARCHAR(100), Final_Status VARCHAR(100), Status VARCHAR(5), Updated_Time_CT DATETIME
+);
+
+CREATE TABLE IF NOT EXISTS tumor_board_doctor_details_master_sign (
+  DoctorID VARCHAR(50),
+  Department VARCHAR(200),
+  Doctor_Name VARCHAR(200),
+  Qualification VARCHAR(200),
+  Original_Filename VARCHAR(255),
+  Signature VARCHAR(255),
+  Uploaded_By VARCHAR(100),
+  Uploaded_Date DATETIME
+);
+
+CREATE TABLE IF NOT EXISTS medication_chart_review_checklist (
+  Outcome_of_the_Event VARCHAR(500),
+  Possible_Causes_Contributing_Factors VARCHAR(500),
+  Interventions VARCHAR(500),
+  Administration_Error VARCHAR(500),
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  UHID VARCHAR(50),
+  Auditor_Name VARCHAR(200),
+  No_of_Medications VARCHAR(20),
+  Date_of_Audit DATE,
+  Location VARCHAR(200),
+  Drug_Name_Description VARCHAR(1000),
+  Prescribing_Error VARCHAR(500),
+  Transcription_Error VARCHAR(500),
+  Dispensing_Error VARCHAR(500),
+  Other_Administration_Error VARCHAR(500),
+  Did_the_error_reach_the_patient VARCHAR(100),
+  Other_Possible_Causes_Contributing_Factors VARCHAR(500),
+  Other_Interventions VARCHAR(500),
+  Monitoring_Errors VARCHAR(500),
+  Created_By VARCHAR(200),
+  Created_Time DATETIME
+);
+
+CREATE TABLE IF NOT EXISTS ixrarex_patient_details (
+  UHID VARCHAR(50),
+  `Visit ID` VARCHAR(50),
+  PatientName VARCHAR(200),
+  `Visit Date` DATETIME,
+  `Patient Visit Type` VARCHAR(50),
+  Careprovider VARCHAR(200),
+  Department VARCHAR(200),
+  Locationame VARCHAR(50)
+);
+
+CREATE TABLE IF NOT EXISTS whatsapp_template_list (
+  Template_Name VARCHAR(200),
+  Content TEXT,
+  Type VARCHAR(20)
+);
+
+CREATE TABLE IF NOT EXISTS whatsapp_sms_sent_details (
+  Template_Name VARCHAR(200),
+  EmpNo VARCHAR(50),
+  EmpName VARCHAR(200),
+  MobileNo VARCHAR(20),
+  SMS_Sent_BY VARCHAR(100),
+  SMS_Sent_Time DATETIME
+);
+
+CREATE TABLE IF NOT EXISTS employee_db (
+  empno VARCHAR(50),
+  empname VARCHAR(200),
+  Department VARCHAR(200),
+  Designation VARCHAR(200),
+  MobileNo VARCHAR(20),
+  blocked VARCHAR(5) DEFAULT '0',
+  Reason_for_Disable VARCHAR(500)
+);
+
+CREATE TABLE IF NOT EXISTS employee_current_data (
+  Code VARCHAR(50),
+  `Employee Name` VARCHAR(200),
+  Department VARCHAR(200),
+  Designation VARCHAR(200),
+  Phone VARCHAR(20)
+);
+
+CREATE TABLE IF NOT EXISTS antibiotic_tracking_data_collection (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  UHID VARCHAR(50),
+  Age VARCHAR(50),
+  Sex VARCHAR(10),
+  Location VARCHAR(100),
+  Consultant_Name VARCHAR(200),
+  High_End_antibiotic_Form VARCHAR(50),
+  Form_Compliance VARCHAR(50),
+  Dignosis TEXT,
+  Culture_Sent VARCHAR(50),
+  Date_of_Culture VARCHAR(50),
+  Specimen VARCHAR(200),
+  Others_Pls VARCHAR(200),
+  Organisms VARCHAR(200),
+  Treatment TEXT,
+  Date_of_starting_Antibiotic VARCHAR(50),
+  Antibiotic_Allergy VARCHAR(50),
+  If_Yes VARCHAR(200),
+  Name_of_Antibiotic_Dose_Frequency TEXT,
+  ID_Involved VARCHAR(50),
+  Compile_with_Policy VARCHAR(50),
+  Action TEXT,
+  Date_on_which_action_taken VARCHAR(50),
+  Created_By VARCHAR(100),
+  Created_Time DATETIME
+);
+
+CREATE TABLE IF NOT EXISTS op_refund_acknowledment_details (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  EncounterNo VARCHAR(50),
+  UHID VARCHAR(50),
+  Patient_Name VARCHAR(200),
+  Bill_Date VARCHAR(50),
+  Bill_Type VARCHAR(50),
+  Bill_Amount VARCHAR(20),
+  Credit_Note_Amount VARCHAR(20),
+  Credit_Note_Remarks TEXT,
+  Acknowledgement_Received_By VARCHAR(100),
+  Acknowledgement_Time DATETIME
+);
+
+-- website enquiries, written only through sp_web_site_digispoc_data_insert
+CREATE TABLE IF NOT EXISTS web_site_digispoc_data (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  f_headerfrm VARCHAR(200),
+  f_name VARCHAR(200),
+  f_email VARCHAR(200),
+  f_phnno VARCHAR(20),
+  f_msgstatus VARCHAR(10),
+  f_Msg_content_if_yes TEXT,
+  f_Source VARCHAR(200),
+  f_Campaign VARCHAR(200),
+  f_Medium VARCHAR(200),
+  f_URL VARCHAR(500),
+  f_Dept VARCHAR(200),
+  f_loc VARCHAR(200),
+  f_Org VARCHAR(200),
+  f_country VARCHAR(100),
+  f_state VARCHAR(100),
+  f_city VARCHAR(100),
+  f_speciality VARCHAR(200),
+  f_pastvisited VARCHAR(50),
+  f_Formname VARCHAR(200),
+  f_age VARCHAR(20),
+  f_procedure VARCHAR(200),
+  f_Designation VARCHAR(200),
+  f_Activitycodes VARCHAR(200),
+  Created_Time DATETIME
+);
+
+DELIMITER $$
+-- one website enquiry: one row (the caller answers success only when the call reports exactly 1 row)
+CREATE OR REPLACE PROCEDURE sp_web_site_digispoc_data_insert(
+  IN f_headerfrm VARCHAR(200), IN f_name VARCHAR(200), IN f_email VARCHAR(200), IN f_phnno VARCHAR(20),
+  IN f_msgstatus VARCHAR(10), IN f_Msg_content_if_yes TEXT, IN f_Source VARCHAR(200), IN f_Campaign VARCHAR(200),
+  IN f_Medium VARCHAR(200), IN f_URL VARCHAR(500), IN f_Dept VARCHAR(200), IN f_loc VARCHAR(200), IN f_Org VARCHAR(200),
+  IN f_country VARCHAR(100), IN f_state VARCHAR(100), IN f_city VARCHAR(100), IN f_speciality VARCHAR(200),
+  IN f_pastvisited VARCHAR(50), IN f_Formname VARCHAR(200), IN f_age VARCHAR(20), IN f_procedure VARCHAR(200),
+  IN f_Designation VARCHAR(200), IN f_Activitycodes VARCHAR(200))
+BEGIN
+  INSERT INTO web_site_digispoc_data (f_headerfrm, f_name, f_email, f_phnno, f_msgstatus, f_Msg_content_if_yes, f_Source,
+    f_Campaign, f_Medium, f_URL, f_Dept, f_loc, f_Org, f_country, f_state, f_city, f_speciality, f_pastvisited, f_Formname,
+    f_age, f_procedure, f_Designation, f_Activitycodes, Created_Time)
+  VALUES (f_headerfrm, f_name, f_email, f_phnno, f_msgstatus, f_Msg_content_if_yes, f_Source,
+    f_Campaign, f_Medium, f_URL, f_Dept, f_loc, f_Org, f_country, f_state, f_city, f_speciality, f_pastvisited, f_Formname,
+    f_age, f_procedure, f_Designation, f_Activitycodes, NOW());
+END $$
+DELIMITER ;
+
+-- Quametro / Kranium service, tariff and pharmacy item mappings
+CREATE TABLE IF NOT EXISTS servicename_quametro (
+  `Lanratra HIS Service Name` VARCHAR(500),
+  `VALRALIN HIS Service Description` VARCHAR(500)
+);
+
+CREATE TABLE IF NOT EXISTS quametro_opd_tariff (
+  `Lanratra HIS Service Code` VARCHAR(50),
+  `Lanratra HIS Service Description` VARCHAR(500),
+  OPD VARCHAR(20)
+);
+
+CREATE TABLE IF NOT EXISTS quametro_ip_tariff (
+  `Lanratra HIS Service Code` VARCHAR(50),
+  `Lanratra HIS Service Description` VARCHAR(500),
+  EMERGENCY VARCHAR(20),
+  `DAYCARE GENERAL` VARCHAR(20),
+  `DAYCARE SINGLE` VARCHAR(20),
+  `DAYCARE TWIN` VARCHAR(20),
+  `GENERAL WARD` VARCHAR(20),
+  `TWIN SHARING` VARCHAR(20),
+  `SINGLE ROOM` VARCHAR(20),
+  ICU VARCHAR(20),
+  `DELUXE ROOM` VARCHAR(20),
+  SUITE VARCHAR(20),
+  `Group for VALRALIN HIS` VARCHAR(200),
+  `Report Main Group` VARCHAR(200),
+  `Report Sub Group` VARCHAR(200),
+  `Lanratra Billing Class Name` VARCHAR(200)
+);
+
+CREATE TABLE IF NOT EXISTS billing_prices_kranium (
+  Code VARCHAR(50),
+  Description VARCHAR(500),
+  `Effective From` VARCHAR(50),
+  `Expiry Date` VARCHAR(50),
+  RJ22STANDARD VARCHAR(20)
+);
+
+CREATE TABLE IF NOT EXISTS quametro_pharmacy_data (
+  `Item Name Quametro` VARCHAR(500),
+  `Item Code` VARCHAR(50),
+  `Item Name VALRALIN` VARCHAR(500),
+  `Item Code VALRALIN` VARCHAR(50)
+);
+
+-- patient registration copies (Quametro, Vizag)
+CREATE TABLE IF NOT EXISTS quametro_db (
+  UHID VARCHAR(50),
+  Current_UHID VARCHAR(50),
+  OldUHID VARCHAR(50),
+  title VARCHAR(20),
+  firstname VARCHAR(100),
+  middlename VARCHAR(100),
+  LastName VARCHAR(100),
+  DateOfBirth VARCHAR(50),
+  gender VARCHAR(20),
+  CountryName VARCHAR(100),
+  address VARCHAR(500),
+  LCity VARCHAR(100),
+  State VARCHAR(100),
+  LPINCode VARCHAR(20),
+  Country VARCHAR(100),
+  MobileNo VARCHAR(50),
+  EMail VARCHAR(200)
+);
+
+CREATE TABLE IF NOT EXISTS pharmacy_out_patient_prescription_checklist (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  Auditor_By VARCHAR(200),
+  Location VARCHAR(200),
+  Patient_Name VARCHAR(200),
+  UHID VARCHAR(50),
+  Age VARCHAR(20),
+  Gender VARCHAR(20),
+  Body_Weight VARCHAR(20),
+  Date DATE,
+  Department VARCHAR(200),
+  Dignosis VARCHAR(500),
+  Brand_Name VARCHAR(50),
+  Generic_Name VARCHAR(50),
+  Capital_Letters VARCHAR(50),
+  Dose VARCHAR(50),
+  Dosage_Instruction VARCHAR(50),
+  Duration VARCHAR(50),
+  Time_of_Administration VARCHAR(50),
+  Doctor_Name VARCHAR(50),
+  Doctor_Sign VARCHAR(50),
+  Doctor_Registration_Number VARCHAR(50),
+  Created_By VARCHAR(200),
+  Created_Time DATETIME
+);
+
+DELIMITER $$
+CREATE OR REPLACE PROCEDURE Insert_Tumor_Board_details(
+  IN RID INT, IN EncounterNo VARCHAR(50), IN UHID VARCHAR(50), IN Patient_Name VARCHAR(200), IN Primary_Consultant VARCHAR(200),
+  IN RegisteredBy VARCHAR(200), IN Age VARCHAR(20), IN Gender VARCHAR(20), IN Tumor_Area VARCHAR(200))
+BEGIN
+  INSERT INTO his_db.tumor_board_patient_details (RID, EncounterNo, UHID, Patient_Name, Age, Gender, Primary_Consultant, Tumor_Area,
+    RegisteredBy, RegisteredDate, Status)
+  VALUES (RID, EncounterNo, UHID, Patient_Name, Age, Gender, Primary_Consultant, Tumor_Area, RegisteredBy, NOW(), '0');
+END $$
+DELIMITER ;
+
+-- doctor-wise occupancy, admissions and discharges sheet (one column per day, July 2022)
+CREATE TABLE IF NOT EXISTS book1 (
+  DoctorName VARCHAR(200),
+  Department VARCHAR(200)
+);
+
+CREATE TABLE IF NOT EXISTS occupancy (
+  `Doctor Name` VARCHAR(200),
+  `01-07-2022` VARCHAR(20), `02-07-2022` VARCHAR(20), `03-07-2022` VARCHAR(20), `04-07-2022` VARCHAR(20),
+  `05-07-2022` VARCHAR(20), `06-07-2022` VARCHAR(20), `07-07-2022` VARCHAR(20), `08-07-2022` VARCHAR(20),
+  `09-07-2022` VARCHAR(20), `10-07-2022` VARCHAR(20), `11-07-2022` VARCHAR(20), `12-07-2022` VARCHAR(20),
+  `13-07-2022` VARCHAR(20), `14-07-2022` VARCHAR(20), `15-07-2022` VARCHAR(20), `16-07-2022` VARCHAR(20),
+  `17-07-2022` VARCHAR(20), `18-07-2022` VARCHAR(20), `19-07-2022` VARCHAR(20), `20-07-2022` VARCHAR(20),
+  `21-07-2022` VARCHAR(20), `22-07-2022` VARCHAR(20), `23-07-2022` VARCHAR(20), `24-07-2022` VARCHAR(20)
+);
+
+CREATE TABLE IF NOT EXISTS `ip admission` (
+  `Doctor Name` VARCHAR(200),
+  `01-07-2022` VARCHAR(20), `02-07-2022` VARCHAR(20), `03-07-2022` VARCHAR(20), `04-07-2022` VARCHAR(20),
+  `05-07-2022` VARCHAR(20), `06-07-2022` VARCHAR(20), `07-07-2022` VARCHAR(20), `08-07-2022` VARCHAR(20),
+  `09-07-2022` VARCHAR(20), `10-07-2022` VARCHAR(20), `11-07-2022` VARCHAR(20), `12-07-2022` VARCHAR(20),
+  `13-07-2022` VARCHAR(20), `14-07-2022` VARCHAR(20), `15-07-2022` VARCHAR(20), `16-07-2022` VARCHAR(20),
+  `17-07-2022` VARCHAR(20), `18-07-2022` VARCHAR(20), `19-07-2022` VARCHAR(20), `20-07-2022` VARCHAR(20),
+  `21-07-2022` VARCHAR(20), `22-07-2022` VARCHAR(20), `23-07-2022` VARCHAR(20), `24-07-2022` VARCHAR(20)
+);
+
+CREATE TABLE IF NOT EXISTS discharge (
+  `Doctor Name` VARCHAR(200),
+  `01-07-2022` VARCHAR(20), `02-07-2022` VARCHAR(20), `03-07-2022` VARCHAR(20), `04-07-2022` VARCHAR(20),
+  `05-07-2022` VARCHAR(20), `06-07-2022` VARCHAR(20), `07-07-2022` VARCHAR(20), `08-07-2022` VARCHAR(20),
+  `09-07-2022` VARCHAR(20), `10-07-2022` VARCHAR(20), `11-07-2022` VARCHAR(20), `12-07-2022` VARCHAR(20),
+  `13-07-2022` VARCHAR(20), `14-07-2022` VARCHAR(20), `15-07-2022` VARCHAR(20), `16-07-2022` VARCHAR(20),
+  `17-07-2022` VARCHAR(20), `18-07-2022` VARCHAR(20), `19-07-2022` VARCHAR(20), `20-07-2022` VARCHAR(20),
+  `21-07-2022` VARCHAR(20), `22-07-2022` VARCHAR(20), `23-07-2022` VARCHAR(20), `24-07-2022` VARCHAR(20)
+);
+
+-- doctors' leave requests and their acknowledgements
+CREATE TABLE IF NOT EXISTS doctors_leave_requisition (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  From_Date DATE,
+  To_Date DATE,
+  OP_Covered_By VARCHAR(200),
+  OP_Covered_MGMID VARCHAR(50),
+  IP_Covered_By VARCHAR(200),
+  IP_Covered_MGMID VARCHAR(50),
+  Requisition_Type VARCHAR(100),
+  Reason TEXT,
+  Telephone_No VARCHAR(50),
+  Mobile_No VARCHAR(50),
+  Email_ID VARCHAR(100),
+  Registered_By VARCHAR(200),
+  Registered_Time DATETIME,
+  Request_Doctor_Name VARCHAR(200),
+  Status VARCHAR(10),
+  Registered_Empno VARCHAR(50),
+  Head_EmpNo VARCHAR(50),
+  Head_MobileNo VARCHAR(50),
+  OP_Acknowledged_By VARCHAR(100),
+  IP_Acknowledged_By VARCHAR(100),
+  DMS_Acknowledged_By VARCHAR(100),
+  HR_Acknowledged_By VARCHAR(100)
+);
+
+-- doctors' logins for the leave requisition
+CREATE TABLE IF NOT EXISTS userdetails_doctor_leave_request (
+  Username VARCHAR(100),
+  Password VARCHAR(100),
+  empno VARCHAR(50),
+  empname VARCHAR(200),
+  Department VARCHAR(200),
+  Mail_ID VARCHAR(100),
+  adminpriority VARCHAR(5),
+  Head_EmpNo VARCHAR(50),
+  Head_MobileNo VARCHAR(50),
+  Blocked VARCHAR(5)
+);
+
+-- the lab's test directory
+CREATE TABLE IF NOT EXISTS lab_directory (
+  TestCode VARCHAR(50),
+  TestDescription VARCHAR(300),
+  Department VARCHAR(200),
+  Sample VARCHAR(200),
+  SampleInstructions TEXT,
+  CapColor VARCHAR(50),
+  Method VARCHAR(200),
+  CollectionSchedule VARCHAR(200),
+  TestCompletion VARCHAR(200),
+  AnalyteDescription TEXT,
+  Altered_By VARCHAR(100),
+  Altered_Time DATETIME
 );
