@@ -26,7 +26,7 @@ namespace EVVOTEC.Tests
                      "('T14S-1','T14S-E1','Preventive Health Care','1','Yes','Yes','Yes',CURDATE() - INTERVAL 2 DAY),('T14S-2','T14S-E2','Preventive Health Care','1','Yes','Yes','Yes',CURDATE() - INTERVAL 2 DAY)," +
                      "('T14S-3','T14S-E3','Preventive Health Care','1','Yes','Yes','Yes',CURDATE() - INTERVAL 30 DAY),('T14S-4','T14S-E4','Preventive Health Care','0','Yes','Yes','Yes',CURDATE());" +
                      "insert into reports.pharmacy_daily_sales_for_op_followup values ('T14S-1',@p0),('T14S-2',@p1),('T14S-4',@p0);" +
-                     "insert into reports.lab_investigations values ('T14S-E1',@p1),('T14S-E2',@p0),('T14S-E4',@p0);" +
+                     "insert into reports.lab_investigations (`Encounter No`,`BILL DATE`) values ('T14S-E1',@p1),('T14S-E2',@p0),('T14S-E4',@p0);" +
                      "insert into his_db.`discharged patient list_for_wifi_service` (UHID,`Admission Date`) values ('T14S-1',@p0),('T14S-2',@p1),('T14S-3',@p0),('T14S-4',@p0)", HisDate(3), HisDate(30));
 
             // each route lists the PHC follow-ups still advised and completes those billed in the last 17 days
