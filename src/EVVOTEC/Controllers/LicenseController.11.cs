@@ -542,7 +542,7 @@ namespace EVVOTEC.Controllers
 
                 MySqlCommand cmd = new MySqlCommand();
 
-                cmd = new MySqlCommand("SELECT Count(*) FROM his_db.sample_collection_details where `Encounter No`=@EncounterNo ", Con);
+                cmd = new MySqlCommand("SELECT Count(*) FROM his_db.sample_collection_details where ENCOUNTER=@EncounterNo ", Con);
                 cmd.Parameters.AddWithValue("@EncounterNo", q.EncounterNo);
 
                 cmd.CommandType = CommandType.Text;

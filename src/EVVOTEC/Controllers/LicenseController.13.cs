@@ -447,7 +447,7 @@ namespace EVVOTEC.Controllers
                     obj.Admission_Done = o1.ToString();
                     con1.Close();
 
-                    cmd1 = new MySqlCommand(@"SELECT Count(*) FROM qms.er_followup_data where Doctor=@Doctor and Radiology_Value!='' and  DATE_FORMAT(STR_TO_DATE(`VISIT_DATE`,'%d-%m-%Y'),'%Y-%m-%d') between @FromDate and @ToDate ", con1);
+                    cmd1 = new MySqlCommand(@"SELECT Count(*) FROM qms.er_followup_data where Doctor=@Doctor and (Radiology_Details = 'Yes' or Radiology_Details = 'Completed') and  DATE_FORMAT(STR_TO_DATE(`VISIT_DATE`,'%d-%m-%Y'),'%Y-%m-%d') between @FromDate and @ToDate ", con1);
                     cmd1.CommandType = CommandType.Text;
                     cmd1.Parameters.AddWithValue("@Doctor", ds.Rows[i]["Careprovider"].ToString());
                     cmd1.Parameters.AddWithValue("@FromDate", q.FromDate);
