@@ -41,7 +41,7 @@ namespace EVVOTEC.Tests
         }
 
         [Fact]
-        public void International_registrations_to_message()
+        public void International_patients_registration_SMS_worklist()
         {
             Site.Sql("delete from his_db.`new registration report` where UHID like 'T16%'; delete from his_db.`patient visit` where UHID like 'T16%';" +
                      "insert into his_db.`new registration report` (UHID,`Patient Name`,`Registered Date`,Country,isSMSSent) values " +
@@ -61,7 +61,7 @@ namespace EVVOTEC.Tests
         }
 
         [Fact]
-        public void Transplant_admissions_to_message()
+        public void Heart_lung_transplant_admissions_SMS_worklist()
         {
             Site.Sql("delete from his_db.`discharged patient list` where UHID like 'T16%';" +
                      "insert into his_db.`discharged patient list` (UHID,`Patient Name`,`Admitting Ward type`,`Bed/Room No`,EncounterNo,`Admitting doctor`,`Admission Date`,Department,isSMSSent) values " +
@@ -78,7 +78,7 @@ namespace EVVOTEC.Tests
         }
 
         [Fact]
-        public void Interpreter_list_and_drug_formulary()
+        public void Interpreter_list_and_drug_formulary_lookups()
         {
             Site.Sql("delete from his_db.interpreter_list where `Employee Name` like 'T16%'; delete from his_db.drug_fomulary where `BRAND NAME` like 'T16%';" +
                      "insert into his_db.interpreter_list (`Employee Name`,Department,`Phone No`,Language,Type,Inactive) values ('T16 Ana','Nursing','801','Arabic','Internal',0),('T16 Ben','Billing','802','French','External',0),('T16 Cy','IT','803','Hindi','Internal',1);" +
@@ -93,7 +93,7 @@ namespace EVVOTEC.Tests
         }
 
         [Fact]
-        public void Ward_info_login_and_nurses_on_duty()
+        public void Ward_info_app_login_and_nurses_on_duty_update()
         {
             Site.Sql("delete from his_db.userdetails_wardinfo where Username like 'T16%'; delete from his_db.ward_info_nurses_name_updation where Location like 'T16%';" +
                      "insert into his_db.userdetails_wardinfo values ('T16-E9','T16 Nila','T16nila','pw1','Nursing'),('T16-E8','T16 Mala','T16mala','pw8','ICU');" +
