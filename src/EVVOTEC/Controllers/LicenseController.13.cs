@@ -148,7 +148,7 @@ namespace EVVOTEC.Controllers
                  sqlcon.Close();
                  q.Lab_Module_Count = Convert.ToInt32(val);
 
-                 cmd = new MySqlCommand(@"Select count(*) from helpdesk_it.training_assessment_details where Session_Name not IN ('" + "LAB MODULE" + "','" + "IP Precription - pharmacy" + "','" + "INTERNAL MODULES" + "','" + "Charm Video Consultation" + "','" + "NURSING INDENT ACK" + "','" + "HIS TRAINING" + "') and Date(Submitted_Time) between @FromDate and @ToDate", sqlcon);
+                 cmd = new MySqlCommand(@"Select count(*) from helpdesk_it.training_assessment_details where Session_Name not IN ('" + "LAB MODULE" + "','" + "IP Precription - pharmacy" + "','" + "INTERNAL MODULES" + "','" + "Charm Video Consultation" + "','" + "NURSING INDENT ACK" + "','" + "NURSING HIS TRAINING" + "','" + "HIS TRAINING" + "') and Date(Submitted_Time) between @FromDate and @ToDate", sqlcon);
                  cmd.CommandType = CommandType.Text;
                  cmd.Parameters.AddWithValue("@FromDate", q.FromDate);
                  cmd.Parameters.AddWithValue("@ToDate", q.ToDate);
