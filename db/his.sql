@@ -9,7 +9,14 @@ CREATE TABLE IF NOT EXISTS `inpatient expenses` (
   ward VARCHAR(100),
   room VARCHAR(50),
   locname VARCHAR(50),
-  phoneno VARCHAR(20)
+  phoneno VARCHAR(20),
+  VisitID VARCHAR(50),
+  sex VARCHAR(20),
+  doa DATETIME,
+  doctor VARCHAR(200),
+  deptname VARCHAR(200),
+  Payor VARCHAR(200),
+  Country VARCHAR(100)
 );
 
 CREATE TABLE IF NOT EXISTS `patient visit` (
@@ -20,7 +27,13 @@ CREATE TABLE IF NOT EXISTS `patient visit` (
   Careprovider VARCHAR(200),
   Department VARCHAR(200),
   Locationame VARCHAR(100),
-  `Patient Visit Type` VARCHAR(50)
+  `Patient Visit Type` VARCHAR(50),
+  Age VARCHAR(20),
+  Gender VARCHAR(20),
+  DOB DATE,
+  `Mobile Number` VARCHAR(20),
+  Payor VARCHAR(200),
+  State VARCHAR(100)
 );
 
 CREATE TABLE IF NOT EXISTS `discharged patient list` (
@@ -44,4 +57,46 @@ CREATE TABLE IF NOT EXISTS `discharged patient list` (
   `Discharge Ward type` VARCHAR(100),
   `Discharge type` VARCHAR(100),
   country VARCHAR(100)
+);
+
+CREATE TABLE IF NOT EXISTS `new registration report` (
+  UHID VARCHAR(50),
+  `Patient Name` VARCHAR(200),
+  DOB VARCHAR(50),
+  Gender VARCHAR(20),
+  Address VARCHAR(500),
+  District VARCHAR(100),
+  State VARCHAR(100),
+  Pincode VARCHAR(20),
+  Country VARCHAR(100),
+  `Mobile No` VARCHAR(50),
+  Email VARCHAR(200)
+);
+
+CREATE TABLE IF NOT EXISTS `doctor masters` (
+  DoctorID VARCHAR(50),
+  Name VARCHAR(200),
+  DepartmentName VARCHAR(200),
+  Locationame VARCHAR(100),
+  `Active/Inactive` VARCHAR(20),
+  Designation VARCHAR(200),
+  UHID VARCHAR(50),
+  MGMID VARCHAR(50),
+  Gender VARCHAR(20),
+  Qualification VARCHAR(200),
+  Mobile VARCHAR(20),
+  Email VARCHAR(100),
+  JobType VARCHAR(50),
+  JobTypeName VARCHAR(100),
+  RegistrationNo VARCHAR(100),
+  JoinDate VARCHAR(50),
+  ContractStart VARCHAR(50),
+  DepartmentNo VARCHAR(50),
+  Specialty VARCHAR(200)
+);
+
+CREATE TABLE IF NOT EXISTS `daily patient orders` (
+  OrderDate DATETIME,
+  itemstatus VARCHAR(20),
+  locname VARCHAR(50)
 );

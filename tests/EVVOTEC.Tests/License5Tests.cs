@@ -1,111 +1,79 @@
-using System;
 using System.Linq;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // LicenseController.5.cs: ward reference details, doctor directory, interpreter list maintenance, the WiFi SMS
-    // feed, the incident mail list and the appointment-time copy. Every seeded value starts with T16.
+    // api/License routes of Controllers/LicenseController.5.cs: the handover draft and ward status, complaint attachments,
+    // the patient mobile app's lookups and the mobile-number test route. Seeded values start with T19H.
     public class License5Tests
     {
-        static JToken[] Mine(JToken list, string field) { return list.Where(r => ((string)r[field] ?? "").StartsWith("T16")).OrderBy(r => (string)r[field]).ToArray(); }
-
         [Fact]
-        public void Ward_patient_reference_details()
+        public void Handover_draft_save_read_and_ward_status()
         {
-            Site.Sql("delete from his_db.ward_information_new where uhid like 'T16%'; delete from his_db.ward_information_reference_details where uhid like 'T16%';" +
-                     "insert into his_db.ward_information_new values ('T16-N1','T16-P1','Anu','1001','B TYPE  10TH NORTH','01-Jan-2024','Dr A'),('T16-N2','T16-P2','Bala','1002','B TYPE  10TH NORTH','02-Jan-2024','Dr B'),('T16-N3','T16-P3','Chitra','501','A TYPE 5TH','03-Jan-2024','Dr C');");
-            var r = Site.Post("api/License/Insert_Reference_Details", new { UHID = "T16-P2", Encounter_No = "T16-N2", Reference_Details = "Friend of Dr X" });
-            Assert.Equal(1, (int)r["ReturnStatus"]);
+            Site.Sql("delete from doctors_handingover.patient_details_dummy where EncounterNo like 'T19H%'; delete from doctors_handingover.patient_details where UHID like 'T19H%';" +
+                     "insert into doctors_handingover.patient_details (UHID,EncounterNo,Ward,Status) values ('T19H-1','T19H-E1','T19H Ward A','1'),('T19H-2','T19H-E2','T19H Ward A','1'),('T19H-3','T19H-E3','T19H Ward A','0'),('T19H-4','T19H-E4','T19H Ward B','1')");
+            var draft = new { EncounterNo = "T19H-E9", UHID = "T19H-9", Patient_Name = "Anu", Age = "40/F", Ward = "T19H Ward A / 101", DOA = "01/02/2031", DoctorName = "Dr A",
+                Department = "Medicine", Clinical_Presentation = "fever", Primary_Diagnosis = "dengue", Medical_Surgery_History = "none", Past_Medications = "none",
+                Pending_Investigations = "CBC", Handing_Over_To_Doctor_ID = "D2", Handing_Over_To = "Dr B", Registered_By = "T19H nurse", Handing_Over_Time = "2031-02-04 20:00" };
+            var first = Site.Post("api/License/Insert_Handing_Over_Data_Dummy", draft);
+            Assert.Equal((1, 1), ((int)first["ReturnStatus"], (int)first["Dummy_Count"]));
+            // the second save updates the draft and counts it (that branch reports no ReturnStatus)
+            var second = Site.Post("api/License/Insert_Handing_Over_Data_Dummy", new { EncounterNo = "T19H-E9", Clinical_Presentation = "fever, rash", Primary_Diagnosis = "dengue",
+                Past_Medications = "paracetamol", Pending_Investigations = "platelets" });
+            Assert.Equal((0, 2), ((int)second["ReturnStatus"], (int)second["Dummy_Count"]));
+            Assert.Equal(2, (int)Site.Post("api/License/Get_Dummy_Data_Count", new { EncounterNo = "T19H-E9" })["Dummy_Count"]);
+            Assert.Equal(0, (int)Site.Post("api/License/Get_Dummy_Data_Count", new { EncounterNo = "T19H-none" })["Dummy_Count"]);
 
-            var list = Mine(Site.Get("api/License/Reference_Names_Details"), "UHID");
-            Assert.Equal(new[] { "T16-P1", "T16-P2" }, list.Select(p => (string)p["UHID"]));
-            Assert.Equal(new[] { "T16-N2", "Bala", "1002", "02-Jan-2024", "Dr B", "Friend of Dr X" }, new[] { "Encounter_No", "Patient_Name", "Room", "DOA", "Doctor", "Reference_Details" }.Select(f => (string)list[1][f]));
-            Assert.Equal("", (string)list[0]["Reference_Details"]);
+            var read = Site.Post("api/License/Get_Particular_Patient_List_for_Handing_Over_for_Dummy_Data", new { EncounterNo = "T19H-E9" });
+            Assert.Equal(("T19H-9", "Anu", "01/02/2031", "Dr A", "fever, rash", "paracetamol", "platelets"), ((string)read["UHID"], (string)read["Patient_Name"], (string)read["DOA"],
+                (string)read["DoctorName"], (string)read["Clinical_Presentation"], (string)read["Past_Medications"], (string)read["Pending_Investigations"]));
+            Assert.Equal("none", Site.Query("select Medical_Surgery_History from doctors_handingover.patient_details_dummy where EncounterNo='T19H-E9'").Rows[0][0]);
+
+            // the ward's handed-over patients go to the taking-over doctor
+            Site.Post("api/License/Update_Handing_Over_Status", new { Ward = "T19H Ward A", Handing_Over_To_Doctor_ID = "D7", Handing_Over_To = "Dr G" });
+            var rows = Site.Query("select EncounterNo,Status,Handing_Over_To from doctors_handingover.patient_details where UHID like 'T19H%' order by EncounterNo").Rows.Cast<System.Data.DataRow>();
+            Assert.Equal(new[] { "T19H-E1 2 Dr G", "T19H-E2 2 Dr G", "T19H-E3 0 ", "T19H-E4 1 " }, rows.Select(r => r[0] + " " + r[1] + " " + r[2]));
         }
 
         [Fact]
-        public void Doctor_directory_by_specialty()
+        public void Helpdesk_complaint_attachments()
         {
-            Site.Sql("delete from his_db.doctor_master where MGMID like 'T16%';" +
-                     "insert into his_db.doctor_master (Specialty,MGMID,Name,Mobile) values ('T16 Cardiology','T16-M1','Dr Arun','701'),('T16 Cardiology','T16-M2','Dr Beena','702'),('T16 Neurology','T16-M3','Dr Chandra','703');");
-            var specialties = Site.Get("api/License/Get_Doctor_Departemnt_Details").Select(d => (string)d["Department"]).ToList();
-            Assert.Contains("T16 Cardiology", specialties);
-            Assert.Single(specialties, "T16 Neurology");
-
-            var doctors = Mine(Site.Post("api/License/Get_Doctor_Details", new { Department = "T16 Cardiology" }), "DoctorID");
-            Assert.Equal(new[] { "Dr Arun", "Dr Beena" }, doctors.Select(d => (string)d["DoctorName"]));
-            Assert.Equal("702", (string)doctors[1]["MobileNo"]);
-            // the single-doctor route runs the same specialty query
-            Assert.Equal(new[] { "T16-M3" }, Site.Post("api/License/Get_Single_Doctor_Details", new { Department = "T16 Neurology" }).Select(d => (string)d["DoctorID"]));
+            Site.Sql("delete from helpdesk_it.complaint_path where Complaint_ID like 'T19H%'");
+            Site.Post("api/License/Insert_Complaint_Upload_Details", new object[] {
+                new { Complaint_ID = "T19H-C1", Original_Filename = "screen.png", FilePath = "uploads/a1.png", Uploaded_By = "T19H user" },
+                new { Original_Filename = "log.txt", FilePath = "uploads/a2.txt", Uploaded_By = "T19H user" } });
+            var files = Site.Post("api/License/Get_Complaint_Upload_Reports", new { Complaint_ID = "T19H-C1" });
+            Assert.Equal(new[] { "log.txt uploads/a2.txt", "screen.png uploads/a1.png" }, files.Select(f => f["Original_Filename"] + " " + f["FilePath"]).OrderBy(f => f));
+            Assert.Equal(2, Site.Query("select * from helpdesk_it.complaint_path where Complaint_ID='T19H-C1' and Uploaded_By='T19H user' and Uploaded_Date is not null").Rows.Count);
+            Assert.Empty(Site.Post("api/License/Get_Complaint_Upload_Reports", new { Complaint_ID = "T19H-none" }));
         }
 
         [Fact]
-        public void Interpreter_list_maintenance()
+        public void Patient_mobile_app_lookups()
         {
-            Site.Sql("delete from his_db.interpreter_list where `Employee Name` like 'T16%'; delete from his_db.language_details where Language like 'T16%'; delete from helpdesk_it.userdetails_complaint where Username like 'T16%';" +
-                     "insert into his_db.language_details values ('T16 Tamil',0),('T16 Latin',1);" +
-                     "insert into helpdesk_it.userdetails_complaint (Username,Department) values ('T16u1','T16 Radiology'),('T16u2','T16 Radiology');");
-            Assert.Single(Site.Get("api/License/Get_Depatment_List_for_Interpreter_List"), d => (string)d["Department"] == "T16 Radiology");
-            Assert.Equal(new[] { "T16 Tamil" }, Mine(Site.Get("api/License/Get_Language_List_for_Interpreter_List"), "Language").Select(l => (string)l["Language"]));
+            Site.Sql("delete from his.`patient visit` where UHID like 'T19H%'; delete from revenue_details.doctor_master where DoctorID like 'T19H%';" +
+                     "insert into his.`patient visit` (UHID,PatientName,DOB,Gender,Age,`Mobile Number`,`Visit Date`) values ('T19H-P1','Anu','1990-04-05','f','41Y02M05D (adult)','9190000041','2031-01-01')," +
+                     "('T19H-P1','Anu','1990-04-05','f','41Y02M05D (adult)','9190000041','2031-01-09'),('T19H-P2','Bala','1960-12-31','m','70 Y','9190000041','2031-01-02'),('T19H-P3','Chitra','1970-01-01','f','61 Y','9190000042','2031-01-02');" +
+                     "insert into revenue_details.doctor_master (DoctorID,Name,DepartmentNo,DepartmentName) values ('T19H-D2','Dr Zeta','T19H-1','T19H Cardiology'),('T19H-D1','Dr Alpha','T19H-1','T19H Cardiology'),('T19H-D3','Dr Beta','T19H-2','T19H Neurology')");
 
-            Site.Post("api/License/Insert_Interpreter_List", new { Employee_Name = "T16 Devi", Department = "Nursing", ContactNo = "811", Language = "T16 Tamil", Type = "Internal", Registered_By = "T16 Admin" });
-            Site.Post("api/License/Insert_Interpreter_List", new { Employee_Name = "T16 Emil", Department = "Billing", ContactNo = "812", Language = "German", Type = "External", Registered_By = "T16 Admin" });
-            string id = Site.Query("select id from his_db.interpreter_list where `Employee Name`='T16 Devi'").Rows[0][0].ToString();
-            var one = Site.Post("api/License/Get_InterPreter_Particular_List", new { id }).Single();
-            Assert.Equal(new[] { "T16 Devi", "Nursing", "811", "T16 Tamil", "Internal" }, new[] { "Employee_Name", "Department", "ContactNo", "Language", "Type" }.Select(f => (string)one[f]));
+            var pats = Site.Post("api/License/Get_Patient_Details_for_Mobile_Appication", new { Mobile_No = "9190000041" }).OrderBy(p => (string)p["UHID"]).ToList();
+            Assert.Equal(new[] { "T19H-P1 Anu 05-04-1990 Female 41Y02M05D", "T19H-P2 Bala 31-12-1960 Male 70 Y" },
+                pats.Select(p => p["UHID"] + " " + p["PatientName"] + " " + p["DOB"] + " " + p["Gender"] + " " + p["Age"]));
+            Assert.Empty(Site.Post("api/License/Get_Patient_Details_for_Mobile_Appication", new { Mobile_No = "9190000049" }));
 
-            Site.Post("api/License/Update_Interpreter_List", new { id, Employee_Name = "T16 Devi R", Department = "ICU", ContactNo = "821", Language = "T16 Tamil", Type = "Internal", Reason = "moved", Registered_By = "T16 Admin2" });
-            var row = Site.Query("select `Employee Name`,Department,`Phone No`,Remarks,Registered_By,Inactive from his_db.interpreter_list where id=@p0", id).Rows[0];
-            Assert.Equal(new object[] { "T16 Devi R", "ICU", "821", "moved", "T16 Admin2", 0 }, row.ItemArray);
-
-            Site.Post("api/License/Disable_Interpreter_List", new { id, Reason = "left", Registered_By = "T16 Admin3" });
-            Assert.Equal(new[] { "T16 Emil" }, Mine(Site.Get("api/License/Get_InterPreter_List"), "Employee_Name").Select(i => (string)i["Employee_Name"]));
-            Assert.Equal("left", Site.Query("select Remarks from his_db.interpreter_list where id=@p0 and Inactive=1", id).Rows[0][0]);
+            var depts = Site.Post("api/License/Get_Department_List_Appoitment_Booking", new { }).Where(d => ((string)d["DepartmentNo"]).StartsWith("T19H"));
+            Assert.Equal(new[] { "T19H-1 T19H Cardiology", "T19H-2 T19H Neurology" }, depts.Select(d => d["DepartmentNo"] + " " + d["Department"]));
+            var docs = Site.Post("api/License/Get_Doctor_List_for_Appointment_Booking", new { DepartmentNo = "T19H-1" });
+            Assert.Equal(new[] { "T19H-D1 Dr Alpha", "T19H-D2 Dr Zeta" }, docs.Select(d => d["DoctorID"] + " " + d["Name"]));
         }
 
         [Fact]
-        public void Admitted_patient_wifi_sms_feed()
+        public void Store_a_mobile_number()
         {
-            Site.Sql("delete from his.`discharged patient list` where UHID like 'T16%'; delete from his.`inpatient expenses` where UHID like 'T16%'; delete from his_db.`discharged patient list_for_wifi_service` where UHID like 'T16%';" +
-                     "insert into his.`discharged patient list` (`Admission Date`,UHID,EncounterNo,`Patient Name`,`Admitting Ward type`,`Admitting doctor`,Department,country) values " +
-                     "(now(),'T16-W1','T16-WE1','Wasim','Ward 4','Dr A','Cardiology','India'),(now(),'T16-W2','T16-WE2','Xavier','ICU','Dr B','Neurology','Oman'),(now() - interval 1 day,'T16-W3','T16-WE3','Yamini','ICU','Dr B','Neurology','India');" +
-                     "insert into his.`inpatient expenses` (UHID,phoneno) values ('T16-W1','9000000001');");
-            Assert.Equal(1, (int)Site.Get("api/License/Get_InPatient_Details_for_Wifi")["ReturnStatus"]);
-            var copied = Site.Query("select UHID,MobileNo,`Admitting Ward type`,country,isSMSSent from his_db.`discharged patient list_for_wifi_service` where UHID like 'T16%' order by UHID");
-            Assert.Equal(new object[] { "T16-W1", "9000000001", "Ward 4", "India", "0" }, copied.Rows[0].ItemArray);
-            Assert.Equal(2, copied.Rows.Count);
-            // encounters already copied are skipped
-            Assert.Equal(0, (int)Site.Get("api/License/Get_InPatient_Details_for_Wifi")["ReturnStatus"]);
-            Assert.Equal(2, Site.Query("select * from his_db.`discharged patient list_for_wifi_service` where UHID like 'T16%'").Rows.Count);
-
-            var sms = Mine(Site.Get("api/License/Get_MobileNo_for_Wifi"), "UHID");
-            Assert.Equal(new[] { "Wasim", "Xavier" }, sms.Select(p => (string)p["Patient_Name"]));
-            Assert.Equal("9000000001", (string)sms[0]["Mobile"]);
-            Assert.Empty(Mine(Site.Get("api/License/Get_MobileNo_for_Wifi"), "UHID"));
-            Assert.Equal(2, Site.Query("select * from his_db.`discharged patient list_for_wifi_service` where UHID like 'T16%' and isSMSSent='1' and SMS_Sent_Time<>''").Rows.Count);
-        }
-
-        [Fact]
-        public void Incident_sub_department_mail_list()
-        {
-            Site.Sql("delete from incident.mail_list where Department like 'T16%';" +
-                     "insert into incident.mail_list values ('T16 Nursing','ICU','icu@hospital.example'),('T16 Nursing','Wards','wards@hospital.example');");
-            var list = Mine(Site.Get("api/License/Get_Sub_Dept_Info"), "Department").OrderBy(m => (string)m["SubDepartment"]).ToArray();
-            Assert.Equal(new[] { "ICU", "Wards" }, list.Select(m => (string)m["SubDepartment"]));
-            Assert.Equal("wards@hospital.example", (string)list[1]["MailID"]);
-        }
-
-        [Fact]
-        public void Copy_todays_slot_times_into_the_op_revenue_report()
-        {
-            Site.Sql("delete from qms.his_appointment_list_call_center where UHID like 'T16-U%'; delete from qms.his_revenue_daily_revenue_op_report where UHID like 'T16-U%';" +
-                     "insert into qms.his_appointment_list_call_center (UHID,`APP DATE`,`SLOT TIME`,`CONSULTANT NAME`,`APPIONTMENT STATUS`) values ('T16-U1',curdate(),'11:45','T16 Dr A','BOOKED'),('T16-U2',curdate(),'12:00','T16 Dr A','CANCELLED'),('T16-U3',curdate() - interval 1 day,'09:00','T16 Dr A','BOOKED');" +
-                     "insert into qms.his_revenue_daily_revenue_op_report (UHID,DOCTOR,CURRENTDATE) values ('T16-U1','T16 Dr A',curdate()),('T16-U1','T16 Dr B',curdate()),('T16-U2','T16 Dr A',curdate()),('T16-U3','T16 Dr A',curdate());");
-            Assert.Empty(Site.Get("api/License/Update_Appointment_No_New"));
-            var rows = Site.Query("select concat(UHID,'/',DOCTOR,'=',ifnull(APPOINTMENTTIME,'-')) from qms.his_revenue_daily_revenue_op_report where UHID like 'T16-U%' order by UHID,DOCTOR");
-            Assert.Equal(new object[] { "T16-U1/T16 Dr A=11:45", "T16-U1/T16 Dr B=-", "T16-U2/T16 Dr A=-", "T16-U3/T16 Dr A=-" }, rows.Rows.Cast<System.Data.DataRow>().Select(r => r[0]));
+            Site.Sql("delete from test1.data_test where Mobile_No like 'T19H%'");
+            Assert.Equal("T19H-901", (string)Site.Post("api/License/Mobile_No_Add", new { MobileNo = "T19H-901" })["MobileNo"]);
+            Site.Post("api/License/Mobile_No_Add", new { MobileNo = "T19H-902" });
+            Assert.Equal(new[] { "T19H-901", "T19H-902" }, Site.Query("select Mobile_No from test1.data_test where Mobile_No like 'T19H%' order by Mobile_No").Rows.Cast<System.Data.DataRow>().Select(r => (string)r[0]));
         }
     }
 }

@@ -9,9 +9,9 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // LicenseController.11.cs: the Lab Reports app's login, the WhatsApp lab report worklists and sent log, and the
+    // EVVOTEC/Controllers/LicenseController.11.cs: the Lab Reports app's login, the WhatsApp lab report worklists and sent log, and the
     // sample collection screens. Every seeded value starts with T16; the visits are on 6 May 1991, a day no other test uses.
-    public class License11Tests
+    public class EvvotecLicense11Tests
     {
         static readonly HttpClient Client = new HttpClient { BaseAddress = new Uri(Site.BaseAddress) };
 
@@ -33,7 +33,7 @@ namespace EVVOTEC.Tests
         public void Lab_Reports_app_login_user_name_password_change()
         {
             Site.Sql("delete from his_db.userdetails_complaint where Username like 'T16%'; delete from helpdesk_it.userdetails_complaint where Username like 'T16%';" +
-                     "insert into his_db.userdetails_complaint values ('T16-E1','T16 Lina','T16lina','pw1','0','Lab','1'),('T16-E2','T16 Mira','T16mira','pw2','0','Lab','0');" +
+                     "insert into his_db.userdetails_complaint (empno,empname,Username,Password,Blocked,Department,Lab_Reports) values ('T16-E1','T16 Lina','T16lina','pw1','0','Lab','1'),('T16-E2','T16 Mira','T16mira','pw2','0','Lab','0');" +
                      "insert into helpdesk_it.userdetails_complaint (empno,empname,Username,Password,Blocked,Department,Lab_Reports) values ('T16-E1','T16 Lina','T16lina','pw1','0','Lab','2');");
             var ok = Site.Post("api/License/LoginCheck_For_Lab_Reports_Cloud", new { UserName = "T16lina", Password = "pw1" });
             Assert.Equal(new[] { "1", "T16 Lina", "1", "Lab" }, new[] { "ReturnStatus", "EmpName", "AdminPriority", "Department" }.Select(f => (string)ok[f]));
@@ -54,11 +54,11 @@ namespace EVVOTEC.Tests
         {
             Site.Sql("delete from his_db.finalized_bill_servicewise_details where UHID like 'T16%'; delete from lab_reports.patient_details_lab where UHID like 'T16%';" +
                      "delete from lab_reports.lab_report_whatsapp_sent_to_patients where UHID like 'T16%'; delete from his_db.lab_report_whatsapp_sent_to_patients where Lab_No like 'T16%';" +
-                     "insert into his_db.finalized_bill_servicewise_details values ('T16-B1','T16-BE1',date_format(curdate(),'%d-%M-%Y'),'MHCM000039'),('T16-B2','T16-BE2',date_format(curdate(),'%d-%M-%Y'),'MHCM000001')," +
+                     "insert into his_db.finalized_bill_servicewise_details (UHID,ENCOUNTER,`BILL DATE`,`SERVICE CODE`) values ('T16-B1','T16-BE1',date_format(curdate(),'%d-%M-%Y'),'MHCM000039'),('T16-B2','T16-BE2',date_format(curdate(),'%d-%M-%Y'),'MHCM000001')," +
                      "('T16-B3','T16-BE3',date_format(curdate() - interval 1 day,'%d-%M-%Y'),'MHCM000039'),('T16-B4','T16-BE4',date_format(curdate(),'%d-%M-%Y'),'MHCM000039');" +
-                     "insert into lab_reports.patient_details_lab values ('T16-U1','T16-X1','T16-LAB1','Biochemistry','MGMHC',0),('T16-U1','T16-X1','T16-LAB2','Haematology','MGMHC',0),('T16-U2','T16-X2','T16-LAB3','Histopathology','MGMHC',0)," +
+                     "insert into lab_reports.patient_details_lab (UHID,`ENCOUNTER NO`,`LAB NO`,DEPARTMENT,Location,STATUS) values ('T16-U1','T16-X1','T16-LAB1','Biochemistry','MGMHC',0),('T16-U1','T16-X1','T16-LAB2','Haematology','MGMHC',0),('T16-U2','T16-X2','T16-LAB3','Histopathology','MGMHC',0)," +
                      "('T16-U3','T16-X3','T16-LAB4','Biochemistry','PELMELIX',0),('T16-U4','T16-X4','T16-LAB5','Biochemistry','MGMHC',1);" +
-                     "insert into his_db.lab_report_whatsapp_sent_to_patients values ('T16-LAB9'),('T16-LAB9');");
+                     "insert into his_db.lab_report_whatsapp_sent_to_patients (Lab_No) values ('T16-LAB9'),('T16-LAB9');");
             var bills = Site.Get("api/License/Get_Bill_Details_for_Lab_Reports_Sending").Where(b => ((string)b["UHID"]).StartsWith("T16")).OrderBy(b => (string)b["UHID"]).ToArray();
             Assert.Equal(new[] { "T16-BE1", "T16-BE4" }, bills.Select(b => (string)b["EncounterNo"]));
             Assert.Equal(DateTime.Today.ToString("dd-MMMM-yyyy", System.Globalization.CultureInfo.InvariantCulture), (string)bills[0]["BillDate"]);

@@ -5,11 +5,11 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // LicenseController.4.cs: call-centre appointments, the international-registration and transplant SMS worklists,
+    // EVVOTEC/Controllers/LicenseController.4.cs: call-centre appointments, the international-registration and transplant SMS worklists,
     // interpreter and formulary lookups, the ward info app. Every seeded value starts with T16.
-    public class License4Tests
+    public class EvvotecLicense4Tests
     {
-        static JToken[] Mine(JToken list, string field) { return list.Where(r => ((string)r[field] ?? "").StartsWith("T16")).ToArray(); }
+        static JToken[] Mine(JToken list, string field, string prefix = "T16") { return list.Where(r => ((string)r[field] ?? "").StartsWith(prefix)).ToArray(); }
 
         [Fact]
         public void Call_centre_todays_appointments_and_whether_billed()
@@ -28,15 +28,15 @@ namespace EVVOTEC.Tests
             Assert.Equal(new[] { "", "10:41" }, doctor.Select(p => (string)p["BILL_TIME"]));
             Assert.Equal("09:15", (string)doctor[0]["AppointmentDateTime"]);
 
-            var all = Mine(Site.Get("api/License/Get_Patient_Details_Call_Center_All"), "UHID");
+            var all = Mine(Site.Get("api/License/Get_Patient_Details_Call_Center_All"), "UHID", "T16-C");
             Assert.Equal(new[] { "T16-C2", "T16-C1" }, all.Select(p => (string)p["UHID"]));
             Assert.Equal(DateTime.Today.ToString("dd/MM/yyyy"), (string)all[1]["AppointmentDate"]);
             Assert.Equal("11:05", (string)all[1]["BILL_TIME"]);
             Assert.Equal("T16 Dr B", (string)all[0]["DoctorName"]);
 
-            var unpaid = Mine(Site.Get("api/License/Get_Patient_Details_Call_Center_All_Not_Paid"), "UHID");
+            var unpaid = Mine(Site.Get("api/License/Get_Patient_Details_Call_Center_All_Not_Paid"), "UHID", "T16-C");
             Assert.Equal("T16-C2", (string)unpaid.Single()["UHID"]);
-            var paid = Mine(Site.Get("api/License/Get_Patient_Details_Call_Center_All_Paid"), "UHID");
+            var paid = Mine(Site.Get("api/License/Get_Patient_Details_Call_Center_All_Paid"), "UHID", "T16-C");
             Assert.Equal("11:05", (string)paid.Single()["BILL_TIME"]);
         }
 
@@ -82,7 +82,7 @@ namespace EVVOTEC.Tests
         {
             Site.Sql("delete from his_db.interpreter_list where `Employee Name` like 'T16%'; delete from his_db.drug_fomulary where `BRAND NAME` like 'T16%';" +
                      "insert into his_db.interpreter_list (`Employee Name`,Department,`Phone No`,Language,Type,Inactive) values ('T16 Ana','Nursing','801','Arabic','Internal',0),('T16 Ben','Billing','802','French','External',0),('T16 Cy','IT','803','Hindi','Internal',1);" +
-                     "insert into his_db.drug_fomulary values ('Tablet','T16 Paracip','Paracetamol','500 mg','Cipla','Analgesic'),('Syrup','T16 Azee','Azithromycin','200 mg','Cipla','Antibiotic');");
+                     "insert into his_db.drug_fomulary (CATEGORY,`BRAND NAME`,`GENERIC NAME`,STRENGTH,MANUFACTURER,`THERAPEUTIC CLASS`) values ('Tablet','T16 Paracip','Paracetamol','500 mg','Cipla','Analgesic'),('Syrup','T16 Azee','Azithromycin','200 mg','Cipla','Antibiotic');");
             var interpreters = Mine(Site.Get("api/License/Get_InterPreter_List"), "Employee_Name").OrderBy(i => (string)i["Employee_Name"]).ToArray();
             Assert.Equal(new[] { "T16 Ana", "T16 Ben" }, interpreters.Select(i => (string)i["Employee_Name"]));
             Assert.Equal(new[] { "Billing", "802", "French", "External" }, new[] { "Department", "ContactNo", "Language", "Type" }.Select(f => (string)interpreters[1][f]));
@@ -96,7 +96,7 @@ namespace EVVOTEC.Tests
         public void Ward_info_app_login_and_nurses_on_duty_update()
         {
             Site.Sql("delete from his_db.userdetails_wardinfo where Username like 'T16%'; delete from his_db.ward_info_nurses_name_updation where Location like 'T16%';" +
-                     "insert into his_db.userdetails_wardinfo values ('T16-E9','T16 Nila','T16nila','pw1','Nursing'),('T16-E8','T16 Mala','T16mala','pw8','ICU');" +
+                     "insert into his_db.userdetails_wardinfo (empno,empname,Username,Password,department) values ('T16-E9','T16 Nila','T16nila','pw1','Nursing'),('T16-E8','T16 Mala','T16mala','pw8','ICU');" +
                      "insert into his_db.ward_info_nurses_name_updation (Location,Morning_Nurse) values ('T16-L1','old'),('T16-L2','old');");
             var ok = Site.Post("api/License/LoginCheck_Ward_Info", new { UserName = "T16nila", Password = "pw1" });
             Assert.Equal(new[] { "1", "T16 Nila", "Nursing" }, new[] { "ReturnStatus", "EmpName", "Department" }.Select(f => (string)ok[f]));

@@ -5,9 +5,9 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // LicenseController.12.cs: the lab report WhatsApp lookup and the training attendance module (sign-in, sessions
+    // EVVOTEC/Controllers/LicenseController.12.cs: the lab report WhatsApp lookup and the training attendance module (sign-in, sessions
     // master, reports, login). Get_Student_Details reads SQL Server, which is not here. Every seeded value starts with T16.
-    public class License12Tests
+    public class EvvotecLicense12Tests
     {
         static string[] Field(JToken list, string field) { return list.Select(r => (string)r[field]).ToArray(); }
 
@@ -35,7 +35,7 @@ namespace EVVOTEC.Tests
         public void Training_attendance_sign_in()
         {
             Site.Sql("delete from helpdesk_it.assessment_details where Assessment_Name like 'T16%'; delete from helpdesk_it.training_assessment_details where EmpNo like 'T16%';" +
-                     "insert into helpdesk_it.assessment_details values ('T16 HIS Basics',curdate(),'10:00 AM','T16 Hall1'),('T16 Lab Module',curdate(),'02:00 PM','T16 Hall1'),('T16 Old',curdate() - interval 1 day,'09:00 AM','T16 Hall2'),('T16 Pharmacy',curdate(),'11:00 AM','T16 Hall3');");
+                     "insert into helpdesk_it.assessment_details (Assessment_Name,Assessment_Date,assessment_Time,Venue) values ('T16 HIS Basics',curdate(),'10:00 AM','T16 Hall1'),('T16 Lab Module',curdate(),'02:00 PM','T16 Hall1'),('T16 Old',curdate() - interval 1 day,'09:00 AM','T16 Hall2'),('T16 Pharmacy',curdate(),'11:00 AM','T16 Hall3');");
             Assert.Equal(new[] { "T16 Hall1", "T16 Hall3" }, Mine(Site.Post("api/License/Get_Current_Venue_Name_Details", new { }), "Venue"));
             var sessions = Site.Post("api/License/Get_Current_Session_Name_Details", new { Venue = "T16 Hall1" }).OrderBy(s => (string)s["Session_Name"]).ToArray();
             Assert.Equal(new[] { "T16 HIS Basics", "T16 Lab Module" }, sessions.Select(s => (string)s["Session_Name"]));
@@ -65,7 +65,7 @@ namespace EVVOTEC.Tests
         public void Training_attendance_reports()
         {
             Site.Sql("delete from helpdesk_it.training_assessment_details where EmpNo like 'T16%';" +
-                     "insert into helpdesk_it.training_assessment_details values ('T16-E1','T16 Anu','IT','T16 HIS','10:00','1994-06-01 10:30','Hall1','T16 Trainer'),('T16-E2','T16 Bala','Lab','T16 LAB','11:00','1994-06-02 11:30','Hall2',null)," +
+                     "insert into helpdesk_it.training_assessment_details (EmpNo,EmpName,Department,Session_Name,Session_Time,Submitted_Time,Hall,Trainer_Name) values ('T16-E1','T16 Anu','IT','T16 HIS','10:00','1994-06-01 10:30','Hall1','T16 Trainer'),('T16-E2','T16 Bala','Lab','T16 LAB','11:00','1994-06-02 11:30','Hall2',null)," +
                      "('T16-E3','T16 Cyrus','HR','T16 HIS','10:00','1994-07-01 10:00','Hall1',null);");
             var june = Site.Post("api/License/Get_Assessment_Details", new { FromDate = "1994-06-01", ToDate = "1994-06-30", Session_Name = "" }).OrderBy(r => (string)r["EmpNo"]).ToArray();
             Assert.Equal(new[] { "T16-E1", "T16-E2" }, june.Select(r => (string)r["EmpNo"]));

@@ -5,9 +5,9 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // LicenseController.9.cs: the doctors' leave dashboards (by role, OP/IP cover lists) and the OP acknowledgement.
+    // EVVOTEC/Controllers/LicenseController.9.cs: the doctors' leave dashboards (by role, OP/IP cover lists) and the OP acknowledgement.
     // Every seeded value starts with T16; the requisitions are registered in 1990, a year no other test uses.
-    public class License9Tests
+    public class EvvotecLicense9Tests
     {
         // two requisitions: the first covered in OP by T16-D1 and in IP by T16-D2, the second in IP by T16-D1
         static string[] Seed()

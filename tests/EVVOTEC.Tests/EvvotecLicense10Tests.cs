@@ -5,9 +5,9 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // LicenseController.10.cs: doctors' leave acknowledgements and approvals (with their mails), the leave form's
+    // EVVOTEC/Controllers/LicenseController.10.cs: doctors' leave acknowledgements and approvals (with their mails), the leave form's
     // login and pick-lists, and the WhatsApp reminder list. Every seeded value starts with T16.
-    public class License10Tests
+    public class EvvotecLicense10Tests
     {
         static string Requisition(string email)
         {
