@@ -41,7 +41,17 @@ CREATE TABLE IF NOT EXISTS userdetails_complaint (
   Score_Card_Quality VARCHAR(5),
   MOSC_Score_Card_Quality VARCHAR(5),
   WhatsApp_Sending_Module VARCHAR(5),
-  Dashboard VARCHAR(5)
+  Dashboard VARCHAR(5),
+  Dashboard_VALRALIN VARCHAR(5),
+  DoctorsHandingOver VARCHAR(5),
+  PROM VARCHAR(5),
+  IP_Review VARCHAR(5),
+  IP_Review_Admin VARCHAR(5),
+  OP_Review VARCHAR(5),
+  ER_Review VARCHAR(5),
+  Services_Ordered_Details VARCHAR(5),
+  Lab_Directory VARCHAR(5),
+  OPD_Tariff VARCHAR(5)
 );
 
 CREATE TABLE IF NOT EXISTS assessment_details (

@@ -12,7 +12,7 @@ CREATE TABLE IF NOT EXISTS `inpatient expenses` (
   phoneno VARCHAR(20),
   VisitID VARCHAR(50),
   sex VARCHAR(20),
-  doa DATETIME,
+  doa DATETIME DEFAULT CURRENT_TIMESTAMP,
   doctor VARCHAR(200),
   deptname VARCHAR(200),
   Payor VARCHAR(200),
@@ -25,7 +25,7 @@ CREATE TABLE IF NOT EXISTS `patient visit` (
   PatientName VARCHAR(200),
   `Visit Date` DATETIME,
   Careprovider VARCHAR(200),
-  Department VARCHAR(200),
+  Department VARCHAR(100),
   Locationame VARCHAR(100),
   `Patient Visit Type` VARCHAR(50),
   Age VARCHAR(20),
@@ -33,7 +33,10 @@ CREATE TABLE IF NOT EXISTS `patient visit` (
   DOB DATE,
   `Mobile Number` VARCHAR(20),
   Payor VARCHAR(200),
-  State VARCHAR(100)
+  State VARCHAR(100),
+  `Referral Type` VARCHAR(100),
+  `Referred By` VARCHAR(200),
+  Country VARCHAR(100)
 );
 
 CREATE TABLE IF NOT EXISTS `discharged patient list` (
