@@ -56,7 +56,8 @@ CREATE TABLE IF NOT EXISTS userdetails_complaint (
   Services_Ordered_Details VARCHAR(5),
   Lab_Directory VARCHAR(5),
   Lab_Reports VARCHAR(5),
-  OPD_Tariff VARCHAR(5)
+  OPD_Tariff VARCHAR(5),
+  MERP VARCHAR(5)
 );
 
 CREATE TABLE IF NOT EXISTS it_contact_details (
@@ -267,4 +268,22 @@ CREATE TABLE IF NOT EXISTS complaint_path (
   Path VARCHAR(500),
   Uploaded_By VARCHAR(100),
   Uploaded_Date DATETIME
+);
+
+CREATE TABLE IF NOT EXISTS assessment_details (
+  Assessment_Name VARCHAR(200),
+  Assessment_Date DATE,
+  assessment_Time VARCHAR(50),
+  Venue VARCHAR(100)
+);
+
+CREATE TABLE IF NOT EXISTS training_assessment_details (
+  EmpNo VARCHAR(50),
+  EmpName VARCHAR(200),
+  Department VARCHAR(100),
+  Session_Name VARCHAR(200),
+  Session_Time VARCHAR(50),
+  Submitted_Time DATETIME,
+  Hall VARCHAR(100),
+  Trainer_Name VARCHAR(200)
 );

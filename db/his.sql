@@ -85,3 +85,26 @@ CREATE TABLE IF NOT EXISTS `daily patient orders` (
   itemstatus VARCHAR(20),
   locname VARCHAR(50)
 );
+
+CREATE TABLE IF NOT EXISTS `discharged patient list` (
+  `Admission Date` DATETIME,
+  UHID VARCHAR(50),
+  EncounterNo VARCHAR(50),
+  `Patient Name` VARCHAR(200),
+  `ER to IP` VARCHAR(50),
+  `OP to IP` VARCHAR(50),
+  `Covid flag` VARCHAR(50),
+  `Admitting Ward type` VARCHAR(100),
+  `Bed/Room No` VARCHAR(50),
+  `Admitting Bed Category` VARCHAR(100),
+  `Chargeable bed category` VARCHAR(100),
+  `Admitting doctor` VARCHAR(200),
+  Department VARCHAR(200),
+  `Payor type` VARCHAR(100),
+  `Payor name` VARCHAR(200),
+  DischargeDate VARCHAR(50),
+  `Discharge bed category` VARCHAR(100),
+  `Discharge Ward type` VARCHAR(100),
+  `Discharge type` VARCHAR(100),
+  country VARCHAR(100)
+);

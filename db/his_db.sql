@@ -408,14 +408,16 @@ CREATE TABLE IF NOT EXISTS sample_collection_details (
   ENCOUNTER VARCHAR(50),
   `PATIENT NAME` VARCHAR(200),
   `DOCTOR NAME` VARCHAR(200),
-  DEPARTMENT VARCHAR(100),
+  DEPARTMENT VARCHAR(200),
   `SERVICE CODE` VARCHAR(50),
-  `SERVICE GROUPNAME` VARCHAR(100),
+  `SERVICE GROUPNAME` VARCHAR(200),
   `SERVICE NAME` VARCHAR(200),
   `CT TIME` DATETIME,
   `COLLECTED BY` VARCHAR(100),
   `IT TIME` DATETIME,
-  `IT COLLECTED BY` VARCHAR(100)
+  `IT COLLECTED BY` VARCHAR(100),
+  `PATIENT TYPE` VARCHAR(50),
+  LOCATION VARCHAR(100)
 );
 
 CREATE TABLE IF NOT EXISTS sample_collection_container_details (
@@ -1130,21 +1132,25 @@ CREATE TABLE IF NOT EXISTS doctors_leave_requisition (
   IP_Covered_By VARCHAR(200),
   IP_Covered_MGMID VARCHAR(50),
   Requisition_Type VARCHAR(100),
-  Reason TEXT,
+  Reason VARCHAR(500),
   Telephone_No VARCHAR(50),
   Mobile_No VARCHAR(50),
-  Email_ID VARCHAR(100),
+  Email_ID VARCHAR(200),
   Registered_By VARCHAR(200),
   Registered_Time DATETIME,
   Request_Doctor_Name VARCHAR(200),
-  Status VARCHAR(10),
+  Status VARCHAR(5),
   Registered_Empno VARCHAR(50),
   Head_EmpNo VARCHAR(50),
-  Head_MobileNo VARCHAR(50),
-  OP_Acknowledged_By VARCHAR(100),
-  IP_Acknowledged_By VARCHAR(100),
-  DMS_Acknowledged_By VARCHAR(100),
-  HR_Acknowledged_By VARCHAR(100)
+  Head_MobileNo VARCHAR(20),
+  OP_Acknowledged_By VARCHAR(200),
+  IP_Acknowledged_By VARCHAR(200),
+  DMS_Acknowledged_By VARCHAR(200),
+  HR_Acknowledged_By VARCHAR(200),
+  OP_Acknowledged_Time DATETIME,
+  IP_Acknowledged_Time DATETIME,
+  DMS_Acknowledged_Time DATETIME,
+  HR_Acknowledged_Time DATETIME
 );
 
 -- doctors' logins for the leave requisition
@@ -1153,12 +1159,13 @@ CREATE TABLE IF NOT EXISTS userdetails_doctor_leave_request (
   Password VARCHAR(100),
   empno VARCHAR(50),
   empname VARCHAR(200),
-  Department VARCHAR(200),
-  Mail_ID VARCHAR(100),
+  Department VARCHAR(100),
+  Mail_ID VARCHAR(200),
   adminpriority VARCHAR(5),
   Head_EmpNo VARCHAR(50),
   Head_MobileNo VARCHAR(50),
-  Blocked VARCHAR(5)
+  Blocked VARCHAR(5),
+  MobileNo VARCHAR(20)
 );
 
 -- the lab's test directory
@@ -1175,4 +1182,99 @@ CREATE TABLE IF NOT EXISTS lab_directory (
   AnalyteDescription TEXT,
   Altered_By VARCHAR(100),
   Altered_Time DATETIME
+);
+
+CREATE TABLE IF NOT EXISTS `new registration report` (
+  UHID VARCHAR(50),
+  `Patient Name` VARCHAR(200),
+  `Registered Date` DATETIME,
+  Country VARCHAR(100),
+  isSMSSent INT DEFAULT 0
+);
+
+CREATE TABLE IF NOT EXISTS `patient visit` (
+  UHID VARCHAR(50),
+  Careprovider VARCHAR(200)
+);
+
+CREATE TABLE IF NOT EXISTS `discharged patient list` (
+  UHID VARCHAR(50),
+  `Patient Name` VARCHAR(200),
+  `Admitting Ward type` VARCHAR(100),
+  `Bed/Room No` VARCHAR(50),
+  EncounterNo VARCHAR(50),
+  `Admitting doctor` VARCHAR(200),
+  `Admission Date` DATETIME,
+  Department VARCHAR(200),
+  isSMSSent INT DEFAULT 0
+);
+
+CREATE TABLE IF NOT EXISTS userdetails_wardinfo (
+  empno VARCHAR(50),
+  empname VARCHAR(200),
+  Username VARCHAR(100),
+  Password VARCHAR(100),
+  department VARCHAR(100)
+);
+
+CREATE TABLE IF NOT EXISTS ward_info_nurses_name_updation (
+  Location VARCHAR(100),
+  Morning_Nurse VARCHAR(200),
+  Evening_Nurse VARCHAR(200),
+  Night_Nurse VARCHAR(200),
+  Supervisor VARCHAR(200),
+  Incharge VARCHAR(200),
+  Secretary VARCHAR(200)
+);
+
+CREATE TABLE IF NOT EXISTS ward_information_new (
+  Encounter_No VARCHAR(50),
+  uhid VARCHAR(50),
+  patientname VARCHAR(200),
+  room VARCHAR(50),
+  ward VARCHAR(100),
+  doa VARCHAR(50),
+  doctor VARCHAR(200)
+);
+
+CREATE TABLE IF NOT EXISTS ward_information_reference_details (
+  uhid VARCHAR(50),
+  Encounter_No VARCHAR(50),
+  Reference_Details VARCHAR(500)
+);
+
+CREATE TABLE IF NOT EXISTS doctor_master (
+  Specialty VARCHAR(200),
+  MGMID VARCHAR(50),
+  Name VARCHAR(200),
+  Mobile VARCHAR(20),
+  `Active/Inactive` VARCHAR(20),
+  location_id VARCHAR(10)
+);
+
+CREATE TABLE IF NOT EXISTS language_details (
+  Language VARCHAR(100),
+  blocked INT DEFAULT 0
+);
+
+-- the cloud server's copy of the help desk users (LicenseController.11.cs)
+CREATE TABLE IF NOT EXISTS userdetails_complaint (
+  empno VARCHAR(50),
+  empname VARCHAR(200),
+  Username VARCHAR(100),
+  Password VARCHAR(100),
+  Blocked VARCHAR(5),
+  Department VARCHAR(100),
+  Lab_Reports VARCHAR(5)
+);
+
+CREATE TABLE IF NOT EXISTS finalized_bill_servicewise_details (
+  UHID VARCHAR(50),
+  ENCOUNTER VARCHAR(50),
+  `BILL DATE` VARCHAR(50),
+  `SERVICE CODE` VARCHAR(50)
+);
+
+CREATE TABLE IF NOT EXISTS lab_report_whatsapp_sent_to_patients (
+  Lab_No VARCHAR(50)
 );

@@ -1,42 +1,152 @@
--- qms: the queue and follow-up module's database (only what the code reads or writes)
+-- qms: the queue management system's database (only what the code reads or writes)
 CREATE DATABASE IF NOT EXISTS qms;
 USE qms;
 
+CREATE TABLE IF NOT EXISTS his_appointment_list (
+  UHID VARCHAR(50),
+  `APP DATE` DATE,
+  `SLOT TIME` VARCHAR(20),
+  `PATIENT NAME` VARCHAR(200),
+  AGE VARCHAR(20),
+  `CONSULTANT NAME` VARCHAR(200),
+  `DEPARTMENT NAME` VARCHAR(200),
+  `MOBILE NO` VARCHAR(20),
+  `APPIONTMENT STATUS` VARCHAR(50),
+  SNo INT,
+  `APP BOOKED BY USER NAME` VARCHAR(100),
+  `APP CANCELLED BY USER NAME` VARCHAR(100),
+  `APP CANCELLED DATE` VARCHAR(50),
+  `APP CANCELLED REASON` VARCHAR(200),
+  `PURPOSE` VARCHAR(200),
+  `REFERRED BY NAME` VARCHAR(200),
+  `REFERRED TYPE` VARCHAR(100),
+  `SATELLITE LOCATION NAME` VARCHAR(200),
+  `SEX` VARCHAR(20),
+  `TEMP ID` VARCHAR(50),
+  `encounter` VARCHAR(50)
+);
+
+CREATE TABLE IF NOT EXISTS his_appointment_list_call_center (
+  UHID VARCHAR(50),
+  `APP DATE` DATE,
+  `SLOT TIME` VARCHAR(20),
+  `PATIENT NAME` VARCHAR(200),
+  AGE VARCHAR(20),
+  `CONSULTANT NAME` VARCHAR(200),
+  `DEPARTMENT NAME` VARCHAR(200),
+  `MOBILE NO` VARCHAR(20),
+  `APPIONTMENT STATUS` VARCHAR(50)
+);
+
+CREATE TABLE IF NOT EXISTS his_revenue_daily_revenue_op_report (
+  UHID VARCHAR(50),
+  DOCTOR VARCHAR(200),
+  CURRENTDATE DATE,
+  `BILL TIME` VARCHAR(20),
+  APPOINTMENTTIME VARCHAR(20),
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  `ENCOUNTER NO` VARCHAR(50),
+  `PATIENT NAME` VARCHAR(200),
+  DEPARTMENT VARCHAR(200),
+  `BILL DATE` VARCHAR(50),
+  TOKENNO INT,
+  Time VARCHAR(50),
+  STATUS VARCHAR(10) DEFAULT '0',
+  Checkin_By VARCHAR(100),
+  Checkin_Time DATETIME,
+  Checkout_By VARCHAR(100),
+  Checkout_Time DATETIME,
+  OP_Folowup VARCHAR(10) DEFAULT '0'
+);
+
+CREATE TABLE IF NOT EXISTS his_revenue_daily_revenue_op_report_call_center (
+  UHID VARCHAR(50),
+  DOCTOR VARCHAR(200),
+  CURRENTDATE DATE,
+  `BILL TIME` VARCHAR(20)
+);
+
+CREATE TABLE IF NOT EXISTS his_appointment_list_for_varam_sms (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  `APP DATE` DATE,
+  `APP DATE1` VARCHAR(20),
+  `SLOT TIME` VARCHAR(20),
+  `PATIENT NAME` VARCHAR(200),
+  `CONSULTANT NAME` VARCHAR(200),
+  `MOBILE NO` VARCHAR(20),
+  `APPIONTMENT STATUS` VARCHAR(50),
+  WhatsApp_Status INT DEFAULT 0,
+  `DEPARTMENT NAME` VARCHAR(200),
+  STATUS VARCHAR(10) DEFAULT '0',
+  SMS_SENT_TIME DATETIME
+);
+
+-- ER follow-up entries: VISIT_DATE is dd-mm-yyyy text; the *_Value columns are filled by the billing side
 CREATE TABLE IF NOT EXISTS er_followup_data (
-  ENCOUNTERNO VARCHAR(50),
   id INT AUTO_INCREMENT PRIMARY KEY,
   UHID VARCHAR(50),
   `PATIENT NAME` VARCHAR(200),
-  VISIT_DATE VARCHAR(50),
+  ENCOUNTERNO VARCHAR(50),
+  VISIT_DATE VARCHAR(20),
   DOCTOR VARCHAR(200),
   DEPARTMENT VARCHAR(200),
+  MobileNo VARCHAR(20),
   AGE VARCHAR(20),
   SEX VARCHAR(20),
-  MobileNo VARCHAR(50),
-  `PAY TYPE` VARCHAR(100),
-  `REFERRED TYPE` VARCHAR(100),
+  State VARCHAR(100),
+  COUNTRY VARCHAR(100),
+  `PAY TYPE` VARCHAR(50),
   `REFERRED BY NAME` VARCHAR(200),
-  Country VARCHAR(100),
-  Cross_Referral_Details_1 VARCHAR(200),
-  Cross_Referral_Details_2 VARCHAR(200),
+  `REFERRED TYPE` VARCHAR(100),
+  Cross_Referral_Details_1 VARCHAR(500),
+  Cross_Referral_Details_2 VARCHAR(500),
   Admission_Details VARCHAR(50),
-  Admitted_Under VARCHAR(200),
   Admission_Date VARCHAR(50),
-  Admission_Remarks TEXT,
+  Admission_Remarks VARCHAR(500),
   Radiology_Details VARCHAR(50),
+  Radiology_Remarks VARCHAR(500),
   Lab_Details VARCHAR(50),
-  Procedure_Details VARCHAR(200),
+  Lab_Remarks VARCHAR(500),
+  Procedure_Details VARCHAR(50),
   Pharmacy_Details VARCHAR(50),
-  Upload_File_Path1 VARCHAR(300),
-  Upload_File_Path2 VARCHAR(300),
+  Upload_File_Path1 VARCHAR(500),
+  Upload_File_Path2 VARCHAR(500),
   Uploaded_By VARCHAR(100),
   Uploaded_Time DATETIME,
-  OP_Pharmacy_Value VARCHAR(50) DEFAULT '',
-  Bill_Value VARCHAR(50) DEFAULT '',
-  Radiology_Value VARCHAR(50) DEFAULT '',
-  Lab_Value VARCHAR(50) DEFAULT '',
-  Procedure_Value VARCHAR(50) DEFAULT ''
+  Radiology_Value VARCHAR(50),
+  Lab_Value VARCHAR(50),
+  Procedure_Value VARCHAR(50),
+  OP_Pharmacy_Value VARCHAR(50),
+  Admitted_Under VARCHAR(200),
+  Bill_Value VARCHAR(50) DEFAULT ''
 );
+
+DROP PROCEDURE IF EXISTS SP_Save_ER_Followup_Details;
+DELIMITER $$
+-- saves one ER follow-up entry (api/License/Save_ER_Followup_Data)
+CREATE PROCEDURE SP_Save_ER_Followup_Details(
+  IN UHID VARCHAR(50), IN PatientName VARCHAR(200), IN ENCOUNTERNO VARCHAR(50), IN VISIT_DATE VARCHAR(20),
+  IN Doctor_Name VARCHAR(200), IN Department VARCHAR(200), IN MobileNo VARCHAR(20),
+  IN Cross_Referral_Details_1 VARCHAR(500), IN Cross_Referral_Details_2 VARCHAR(500),
+  IN Admission_Details VARCHAR(50), IN Admission_Date VARCHAR(50), IN Admission_Remarks VARCHAR(500),
+  IN Radiology_Details VARCHAR(50), IN Lab VARCHAR(50), IN Procedure_Details VARCHAR(50), IN Pharmacy VARCHAR(50),
+  IN FileName VARCHAR(500), IN FileName2 VARCHAR(500), IN Uploaded_By VARCHAR(100),
+  IN Radiology_Remarks VARCHAR(500), IN Lab_Remarks VARCHAR(500), IN Pay_Type VARCHAR(50),
+  IN Referred_By_Name VARCHAR(200), IN Referred_Type VARCHAR(100), IN Age VARCHAR(20), IN Sex VARCHAR(20),
+  IN State VARCHAR(100), IN Country VARCHAR(100))
+BEGIN
+  INSERT INTO er_followup_data (UHID, `PATIENT NAME`, ENCOUNTERNO, VISIT_DATE, DOCTOR, DEPARTMENT, MobileNo,
+    Cross_Referral_Details_1, Cross_Referral_Details_2, Admission_Details, Admission_Date, Admission_Remarks,
+    Radiology_Details, Lab_Details, Procedure_Details, Pharmacy_Details, Upload_File_Path1, Upload_File_Path2,
+    Uploaded_By, Uploaded_Time, Radiology_Remarks, Lab_Remarks, `PAY TYPE`, `REFERRED BY NAME`, `REFERRED TYPE`,
+    AGE, SEX, State, COUNTRY)
+  VALUES (UHID, PatientName, ENCOUNTERNO, VISIT_DATE, Doctor_Name, Department, MobileNo,
+    Cross_Referral_Details_1, Cross_Referral_Details_2, Admission_Details, Admission_Date, Admission_Remarks,
+    Radiology_Details, Lab, Procedure_Details, Pharmacy, FileName, FileName2,
+    Uploaded_By, NOW(), Radiology_Remarks, Lab_Remarks, Pay_Type, Referred_By_Name, Referred_Type,
+    Age, Sex, State, Country);
+END$$
+DELIMITER ;
 
 -- today's OP visits in the doctors' queue
 CREATE TABLE IF NOT EXISTS patientdetails_qms (
@@ -58,61 +168,6 @@ CREATE TABLE IF NOT EXISTS patientdetails_qms (
   Checkin_Time DATETIME,
   Checkout_By VARCHAR(100),
   Checkout_Time DATETIME
-);
-
--- the HIS daily OP revenue report (one row per OP bill), the queue of the newer screens
-CREATE TABLE IF NOT EXISTS his_revenue_daily_revenue_op_report (
-  id INT AUTO_INCREMENT PRIMARY KEY,
-  UHID VARCHAR(50),
-  `ENCOUNTER NO` VARCHAR(50),
-  `PATIENT NAME` VARCHAR(200),
-  DOCTOR VARCHAR(200),
-  DEPARTMENT VARCHAR(200),
-  `BILL DATE` VARCHAR(50),
-  `BILL TIME` VARCHAR(50),
-  CURRENTDATE DATE,
-  TOKENNO INT,
-  APPOINTMENTTIME VARCHAR(50),
-  Time VARCHAR(50),
-  STATUS VARCHAR(10) DEFAULT '0',
-  Checkin_By VARCHAR(100),
-  Checkin_Time DATETIME,
-  Checkout_By VARCHAR(100),
-  Checkout_Time DATETIME,
-  OP_Folowup VARCHAR(10) DEFAULT '0'
-);
-
--- the HIS appointment list
-CREATE TABLE IF NOT EXISTS his_appointment_list (
-  SNo INT,
-  `AGE` VARCHAR(20),
-  `APP BOOKED BY USER NAME` VARCHAR(100),
-  `APP CANCELLED BY USER NAME` VARCHAR(100),
-  `APP CANCELLED DATE` VARCHAR(50),
-  `APP CANCELLED REASON` VARCHAR(200),
-  `APP DATE` DATE,
-  `APPIONTMENT STATUS` VARCHAR(50),
-  `CONSULTANT NAME` VARCHAR(200),
-  `DEPARTMENT NAME` VARCHAR(200),
-  `MOBILE NO` VARCHAR(50),
-  `PATIENT NAME` VARCHAR(200),
-  `PURPOSE` VARCHAR(200),
-  `REFERRED BY NAME` VARCHAR(200),
-  `REFERRED TYPE` VARCHAR(100),
-  `SATELLITE LOCATION NAME` VARCHAR(200),
-  `SEX` VARCHAR(20),
-  `SLOT TIME` VARCHAR(50),
-  `TEMP ID` VARCHAR(50),
-  `UHID` VARCHAR(50),
-  `encounter` VARCHAR(50)
-);
-
--- the call centre's copy of the appointment list
-CREATE TABLE IF NOT EXISTS his_appointment_list_call_center (
-  `APP DATE` DATE,
-  `SLOT TIME` VARCHAR(50),
-  `CONSULTANT NAME` VARCHAR(200),
-  UHID VARCHAR(50)
 );
 
 -- the appointment list loaded for the call centre's free-slot search
@@ -268,21 +323,6 @@ CREATE TABLE IF NOT EXISTS doctor_tv_mapping (
   Qualification VARCHAR(200),
   RoomNo VARCHAR(50),
   TV VARCHAR(50)
-);
-
--- tomorrow's Paediatrics/Gynaecology appointments for the Varam SMS reminder (APP DATE1: the date as shown)
-CREATE TABLE IF NOT EXISTS his_appointment_list_for_varam_sms (
-  id INT AUTO_INCREMENT PRIMARY KEY,
-  `APP DATE` DATE,
-  `APP DATE1` VARCHAR(50),
-  `SLOT TIME` VARCHAR(50),
-  `PATIENT NAME` VARCHAR(200),
-  `CONSULTANT NAME` VARCHAR(200),
-  `DEPARTMENT NAME` VARCHAR(200),
-  `MOBILE NO` VARCHAR(50),
-  `APPIONTMENT STATUS` VARCHAR(50),
-  STATUS VARCHAR(10) DEFAULT '0',
-  SMS_SENT_TIME DATETIME
 );
 
 -- today's appointments for the WhatsApp/SMS reminder
