@@ -1,437 +1,6 @@
--- his_db: stand-in for the hospital information system's reporting database (only what the code reads or writes)
+-- his_db: stand-in for the hospital information system's side database (only what the code reads or writes)
 CREATE DATABASE IF NOT EXISTS his_db;
 USE his_db;
-
-CREATE TABLE IF NOT EXISTS `new registration report` (
-  UHID VARCHAR(50),
-  `Patient Name` VARCHAR(200),
-  `Registered Date` DATETIME,
-  Country VARCHAR(100),
-  isSMSSent INT DEFAULT 0
-);
-
-CREATE TABLE IF NOT EXISTS `patient visit` (
-  UHID VARCHAR(50),
-  Careprovider VARCHAR(200)
-);
-
-CREATE TABLE IF NOT EXISTS `discharged patient list` (
-  UHID VARCHAR(50),
-  `Patient Name` VARCHAR(200),
-  `Admitting Ward type` VARCHAR(100),
-  `Bed/Room No` VARCHAR(50),
-  EncounterNo VARCHAR(50),
-  `Admitting doctor` VARCHAR(200),
-  `Admission Date` DATETIME,
-  Department VARCHAR(200),
-  isSMSSent INT DEFAULT 0
-);
-
-CREATE TABLE IF NOT EXISTS interpreter_list (
-  id INT AUTO_INCREMENT PRIMARY KEY,
-  `Employee Name` VARCHAR(200),
-  Department VARCHAR(100),
-  `Phone No` VARCHAR(20),
-  Language VARCHAR(100),
-  Type VARCHAR(50),
-  Remarks VARCHAR(500),
-  Registered_By VARCHAR(100),
-  Registered_Time DATETIME,
-  Inactive INT DEFAULT 0
-);
-
-CREATE TABLE IF NOT EXISTS drug_fomulary (
-  CATEGORY VARCHAR(100),
-  `BRAND NAME` VARCHAR(200),
-  `GENERIC NAME` VARCHAR(200),
-  STRENGTH VARCHAR(100),
-  MANUFACTURER VARCHAR(200),
-  `THERAPEUTIC CLASS` VARCHAR(200)
-);
-
-CREATE TABLE IF NOT EXISTS userdetails_wardinfo (
-  empno VARCHAR(50),
-  empname VARCHAR(200),
-  Username VARCHAR(100),
-  Password VARCHAR(100),
-  department VARCHAR(100)
-);
-
-CREATE TABLE IF NOT EXISTS ward_info_nurses_name_updation (
-  Location VARCHAR(100),
-  Morning_Nurse VARCHAR(200),
-  Evening_Nurse VARCHAR(200),
-  Night_Nurse VARCHAR(200),
-  Supervisor VARCHAR(200),
-  Incharge VARCHAR(200),
-  Secretary VARCHAR(200)
-);
-
-CREATE TABLE IF NOT EXISTS ward_information_new (
-  Encounter_No VARCHAR(50),
-  uhid VARCHAR(50),
-  patientname VARCHAR(200),
-  room VARCHAR(50),
-  ward VARCHAR(100),
-  doa VARCHAR(50),
-  doctor VARCHAR(200)
-);
-
-CREATE TABLE IF NOT EXISTS ward_information_reference_details (
-  uhid VARCHAR(50),
-  Encounter_No VARCHAR(50),
-  Reference_Details VARCHAR(500)
-);
-
-CREATE TABLE IF NOT EXISTS doctor_master (
-  Specialty VARCHAR(200),
-  MGMID VARCHAR(50),
-  Name VARCHAR(200),
-  Mobile VARCHAR(20),
-  `Active/Inactive` VARCHAR(20),
-  location_id VARCHAR(10)
-);
-
-CREATE TABLE IF NOT EXISTS language_details (
-  Language VARCHAR(100),
-  blocked INT DEFAULT 0
-);
-
--- filled from the HIS admissions by api/License/Get_InPatient_Details_for_Wifi with a positional insert of 23 values
-CREATE TABLE IF NOT EXISTS `discharged patient list_for_wifi_service` (
-  `Admission Date` VARCHAR(50),
-  UHID VARCHAR(50),
-  EncounterNo VARCHAR(50),
-  `Patient Name` VARCHAR(200),
-  `ER to IP` VARCHAR(50),
-  `OP to IP` VARCHAR(50),
-  `Covid flag` VARCHAR(50),
-  `Admitting Ward type` VARCHAR(100),
-  `Bed/Room No` VARCHAR(50),
-  `Admitting Bed Category` VARCHAR(100),
-  `Chargeable bed category` VARCHAR(100),
-  `Admitting doctor` VARCHAR(200),
-  Department VARCHAR(200),
-  `Payor type` VARCHAR(100),
-  `Payor name` VARCHAR(200),
-  DischargeDate VARCHAR(50),
-  `Discharge bed category` VARCHAR(100),
-  `Discharge Ward type` VARCHAR(100),
-  `Discharge type` VARCHAR(100),
-  country VARCHAR(100),
-  MobileNo VARCHAR(20),
-  isSMSSent VARCHAR(5),
-  SMS_Sent_Time VARCHAR(50)
-);
-
-CREATE TABLE IF NOT EXISTS doctors_leave_requisition (
-  id INT AUTO_INCREMENT PRIMARY KEY,
-  From_Date DATE,
-  To_Date DATE,
-  Requisition_Type VARCHAR(100),
-  Reason VARCHAR(500),
-  Request_Doctor_Name VARCHAR(200),
-  Registered_By VARCHAR(200),
-  Registered_Empno VARCHAR(50),
-  Registered_Time DATETIME,
-  Email_ID VARCHAR(200),
-  OP_Covered_By VARCHAR(200),
-  OP_Covered_MGMID VARCHAR(50),
-  IP_Covered_By VARCHAR(200),
-  IP_Covered_MGMID VARCHAR(50),
-  Head_EmpNo VARCHAR(50),
-  Head_MobileNo VARCHAR(20),
-  OP_Acknowledged_By VARCHAR(200),
-  OP_Acknowledged_Time DATETIME,
-  IP_Acknowledged_By VARCHAR(200),
-  IP_Acknowledged_Time DATETIME,
-  DMS_Acknowledged_By VARCHAR(200),
-  DMS_Acknowledged_Time DATETIME,
-  HR_Acknowledged_By VARCHAR(200),
-  HR_Acknowledged_Time DATETIME,
-  Status VARCHAR(5),
-  Telephone_No VARCHAR(50),
-  Mobile_No VARCHAR(50)
-);
-
-CREATE TABLE IF NOT EXISTS userdetails_doctor_leave_request (
-  empno VARCHAR(50),
-  empname VARCHAR(200),
-  Username VARCHAR(100),
-  Password VARCHAR(100),
-  Blocked VARCHAR(5),
-  Department VARCHAR(100),
-  Mail_ID VARCHAR(200),
-  adminpriority VARCHAR(5),
-  Head_EmpNo VARCHAR(50),
-  MobileNo VARCHAR(20),
-  Head_MobileNo VARCHAR(50)
-);
-
--- the cloud server's copy of the help desk users (LicenseController.11.cs)
-CREATE TABLE IF NOT EXISTS userdetails_complaint (
-  empno VARCHAR(50),
-  empname VARCHAR(200),
-  Username VARCHAR(100),
-  Password VARCHAR(100),
-  Blocked VARCHAR(5),
-  Department VARCHAR(100),
-  Lab_Reports VARCHAR(5)
-);
-
-CREATE TABLE IF NOT EXISTS finalized_bill_servicewise_details (
-  UHID VARCHAR(50),
-  ENCOUNTER VARCHAR(50),
-  `BILL DATE` VARCHAR(50),
-  `SERVICE CODE` VARCHAR(50)
-);
-
-CREATE TABLE IF NOT EXISTS lab_report_whatsapp_sent_to_patients (
-  Lab_No VARCHAR(50)
-);
-
-CREATE TABLE IF NOT EXISTS sample_collection_details (
-  UHID VARCHAR(50),
-  ENCOUNTER VARCHAR(50),
-  `PATIENT TYPE` VARCHAR(50),
-  `PATIENT NAME` VARCHAR(200),
-  `DOCTOR NAME` VARCHAR(200),
-  DEPARTMENT VARCHAR(200),
-  `SERVICE CODE` VARCHAR(50),
-  `SERVICE GROUPNAME` VARCHAR(200),
-  `SERVICE NAME` VARCHAR(200),
-  `CT TIME` DATETIME,
-  `COLLECTED BY` VARCHAR(100),
-  LOCATION VARCHAR(100),
-  `IT TIME` DATETIME,
-  `IT COLLECTED BY` VARCHAR(100)
-);
-
--- Quametro / Kranium service, tariff and pharmacy item mappings
-CREATE TABLE IF NOT EXISTS servicename_quametro (
-  `Lanratra HIS Service Name` VARCHAR(500),
-  `VALRALIN HIS Service Description` VARCHAR(500)
-);
-
-CREATE TABLE IF NOT EXISTS quametro_opd_tariff (
-  `Lanratra HIS Service Code` VARCHAR(50),
-  `Lanratra HIS Service Description` VARCHAR(500),
-  OPD VARCHAR(20)
-);
-
-CREATE TABLE IF NOT EXISTS quametro_ip_tariff (
-  `Lanratra HIS Service Code` VARCHAR(50),
-  `Lanratra HIS Service Description` VARCHAR(500),
-  EMERGENCY VARCHAR(20),
-  `DAYCARE GENERAL` VARCHAR(20),
-  `DAYCARE SINGLE` VARCHAR(20),
-  `DAYCARE TWIN` VARCHAR(20),
-  `GENERAL WARD` VARCHAR(20),
-  `TWIN SHARING` VARCHAR(20),
-  `SINGLE ROOM` VARCHAR(20),
-  ICU VARCHAR(20),
-  `DELUXE ROOM` VARCHAR(20),
-  SUITE VARCHAR(20),
-  `Group for VALRALIN HIS` VARCHAR(200),
-  `Report Main Group` VARCHAR(200),
-  `Report Sub Group` VARCHAR(200),
-  `Lanratra Billing Class Name` VARCHAR(200)
-);
-
-CREATE TABLE IF NOT EXISTS billing_prices_kranium (
-  Code VARCHAR(50),
-  Description VARCHAR(500),
-  `Effective From` VARCHAR(50),
-  `Expiry Date` VARCHAR(50),
-  RJ22STANDARD VARCHAR(20)
-);
-
-CREATE TABLE IF NOT EXISTS quametro_pharmacy_data (
-  `Item Name Quametro` VARCHAR(500),
-  `Item Code` VARCHAR(50),
-  `Item Name VALRALIN` VARCHAR(500),
-  `Item Code VALRALIN` VARCHAR(50)
-);
-
--- patient registration copies (Quametro, Vizag)
-CREATE TABLE IF NOT EXISTS quametro_db (
-  UHID VARCHAR(50),
-  Current_UHID VARCHAR(50),
-  OldUHID VARCHAR(50),
-  title VARCHAR(20),
-  firstname VARCHAR(100),
-  middlename VARCHAR(100),
-  LastName VARCHAR(100),
-  DateOfBirth VARCHAR(50),
-  gender VARCHAR(20),
-  CountryName VARCHAR(100),
-  address VARCHAR(500),
-  LCity VARCHAR(100),
-  State VARCHAR(100),
-  LPINCode VARCHAR(20),
-  Country VARCHAR(100),
-  MobileNo VARCHAR(50),
-  EMail VARCHAR(200)
-);
-
-CREATE TABLE IF NOT EXISTS vizag_patient_details (
-  EMR_CODE VARCHAR(50),
-  `Kranium UHID` VARCHAR(50),
-  FIRST_NAME VARCHAR(100),
-  MID_NAME VARCHAR(100),
-  LAST_NAME VARCHAR(100),
-  GENDER VARCHAR(20)
-);
-
--- medication chart review audits (MERP) and out-patient prescription audits (POPP)
-CREATE TABLE IF NOT EXISTS medication_chart_review_checklist (
-  id INT AUTO_INCREMENT PRIMARY KEY,
-  UHID VARCHAR(50),
-  Auditor_Name VARCHAR(200),
-  No_of_Medications VARCHAR(20),
-  Date_of_Audit DATE,
-  Location VARCHAR(200),
-  Drug_Name_Description VARCHAR(1000),
-  Prescribing_Error VARCHAR(500),
-  Transcription_Error VARCHAR(500),
-  Dispensing_Error VARCHAR(500),
-  Administration_Error VARCHAR(500),
-  Other_Administration_Error VARCHAR(500),
-  Did_the_error_reach_the_patient VARCHAR(100),
-  Outcome_of_the_Event VARCHAR(500),
-  Possible_Causes_Contributing_Factors VARCHAR(500),
-  Other_Possible_Causes_Contributing_Factors VARCHAR(500),
-  Interventions VARCHAR(500),
-  Other_Interventions VARCHAR(500),
-  Monitoring_Errors VARCHAR(500),
-  Created_By VARCHAR(200),
-  Created_Time DATETIME
-);
-
-CREATE TABLE IF NOT EXISTS pharmacy_out_patient_prescription_checklist (
-  id INT AUTO_INCREMENT PRIMARY KEY,
-  Auditor_By VARCHAR(200),
-  Location VARCHAR(200),
-  Patient_Name VARCHAR(200),
-  UHID VARCHAR(50),
-  Age VARCHAR(20),
-  Gender VARCHAR(20),
-  Body_Weight VARCHAR(20),
-  Date DATE,
-  Department VARCHAR(200),
-  Dignosis VARCHAR(500),
-  Brand_Name VARCHAR(50),
-  Generic_Name VARCHAR(50),
-  Capital_Letters VARCHAR(50),
-  Dose VARCHAR(50),
-  Dosage_Instruction VARCHAR(50),
-  Duration VARCHAR(50),
-  Time_of_Administration VARCHAR(50),
-  Doctor_Name VARCHAR(50),
-  Doctor_Sign VARCHAR(50),
-  Doctor_Registration_Number VARCHAR(50),
-  Created_By VARCHAR(200),
-  Created_Time DATETIME
-);
-
--- tumor board cases (RID given by the caller: max+1, first 1001), their uploads, discussions and T-encounters
-CREATE TABLE IF NOT EXISTS tumor_board_patient_details (
-  RID INT,
-  EncounterNo VARCHAR(50),
-  UHID VARCHAR(50),
-  Patient_Name VARCHAR(200),
-  Age VARCHAR(20),
-  Gender VARCHAR(20),
-  Primary_Consultant VARCHAR(200),
-  Tumor_Area VARCHAR(200),
-  RegisteredBy VARCHAR(200),
-  RegisteredDate DATETIME,
-  Status VARCHAR(5)
-);
-
-DELIMITER $$
-CREATE OR REPLACE PROCEDURE Insert_Tumor_Board_details(
-  IN RID INT, IN EncounterNo VARCHAR(50), IN UHID VARCHAR(50), IN Patient_Name VARCHAR(200), IN Primary_Consultant VARCHAR(200),
-  IN RegisteredBy VARCHAR(200), IN Age VARCHAR(20), IN Gender VARCHAR(20), IN Tumor_Area VARCHAR(200))
-BEGIN
-  INSERT INTO his_db.tumor_board_patient_details (RID, EncounterNo, UHID, Patient_Name, Age, Gender, Primary_Consultant, Tumor_Area,
-    RegisteredBy, RegisteredDate, Status)
-  VALUES (RID, EncounterNo, UHID, Patient_Name, Age, Gender, Primary_Consultant, Tumor_Area, RegisteredBy, NOW(), '0');
-END $$
-DELIMITER ;
-
-CREATE TABLE IF NOT EXISTS tumor_board_upload_details (
-  id INT AUTO_INCREMENT PRIMARY KEY,
-  Request_ID VARCHAR(20),
-  UHID VARCHAR(50),
-  Patient_Name VARCHAR(200),
-  Upload_VisitID VARCHAR(50),
-  Topic VARCHAR(500),
-  Date_of_Visit VARCHAR(50),
-  FilePath VARCHAR(500),
-  Original_Filename VARCHAR(500),
-  Uploaded_By VARCHAR(200),
-  Uplaoded_Date DATETIME
-);
-
-CREATE TABLE IF NOT EXISTS tumor_board_discussion_details (
-  id INT AUTO_INCREMENT PRIMARY KEY,
-  Request_ID VARCHAR(20),
-  T_ID INT,
-  Consultant_Initiating_treatment VARCHAR(200),
-  Date_of_discussion DATE,
-  Diagnosis TEXT,
-  TNM_Stage VARCHAR(100),
-  Plan_of_treatment TEXT,
-  RegisteredBy VARCHAR(100),
-  Registered_Date DATETIME
-);
-
-CREATE TABLE IF NOT EXISTS tumor_board_t_encounter_details (
-  id INT AUTO_INCREMENT PRIMARY KEY,
-  RID VARCHAR(20),
-  T_Encounter_ID INT,
-  Patient_Name VARCHAR(200),
-  Age VARCHAR(20),
-  Primary_Consultant VARCHAR(200),
-  OTP_Verified VARCHAR(5) DEFAULT '0'
-);
-
--- doctor-wise occupancy, admissions and discharges sheet (one column per day, July 2022)
-CREATE TABLE IF NOT EXISTS book1 (
-  DoctorName VARCHAR(200),
-  Department VARCHAR(200)
-);
-
-CREATE TABLE IF NOT EXISTS occupancy (
-  `Doctor Name` VARCHAR(200),
-  `01-07-2022` VARCHAR(20), `02-07-2022` VARCHAR(20), `03-07-2022` VARCHAR(20), `04-07-2022` VARCHAR(20),
-  `05-07-2022` VARCHAR(20), `06-07-2022` VARCHAR(20), `07-07-2022` VARCHAR(20), `08-07-2022` VARCHAR(20),
-  `09-07-2022` VARCHAR(20), `10-07-2022` VARCHAR(20), `11-07-2022` VARCHAR(20), `12-07-2022` VARCHAR(20),
-  `13-07-2022` VARCHAR(20), `14-07-2022` VARCHAR(20), `15-07-2022` VARCHAR(20), `16-07-2022` VARCHAR(20),
-  `17-07-2022` VARCHAR(20), `18-07-2022` VARCHAR(20), `19-07-2022` VARCHAR(20), `20-07-2022` VARCHAR(20),
-  `21-07-2022` VARCHAR(20), `22-07-2022` VARCHAR(20), `23-07-2022` VARCHAR(20), `24-07-2022` VARCHAR(20)
-);
-
-CREATE TABLE IF NOT EXISTS `ip admission` (
-  `Doctor Name` VARCHAR(200),
-  `01-07-2022` VARCHAR(20), `02-07-2022` VARCHAR(20), `03-07-2022` VARCHAR(20), `04-07-2022` VARCHAR(20),
-  `05-07-2022` VARCHAR(20), `06-07-2022` VARCHAR(20), `07-07-2022` VARCHAR(20), `08-07-2022` VARCHAR(20),
-  `09-07-2022` VARCHAR(20), `10-07-2022` VARCHAR(20), `11-07-2022` VARCHAR(20), `12-07-2022` VARCHAR(20),
-  `13-07-2022` VARCHAR(20), `14-07-2022` VARCHAR(20), `15-07-2022` VARCHAR(20), `16-07-2022` VARCHAR(20),
-  `17-07-2022` VARCHAR(20), `18-07-2022` VARCHAR(20), `19-07-2022` VARCHAR(20), `20-07-2022` VARCHAR(20),
-  `21-07-2022` VARCHAR(20), `22-07-2022` VARCHAR(20), `23-07-2022` VARCHAR(20), `24-07-2022` VARCHAR(20)
-);
-
-CREATE TABLE IF NOT EXISTS discharge (
-  `Doctor Name` VARCHAR(200),
-  `01-07-2022` VARCHAR(20), `02-07-2022` VARCHAR(20), `03-07-2022` VARCHAR(20), `04-07-2022` VARCHAR(20),
-  `05-07-2022` VARCHAR(20), `06-07-2022` VARCHAR(20), `07-07-2022` VARCHAR(20), `08-07-2022` VARCHAR(20),
-  `09-07-2022` VARCHAR(20), `10-07-2022` VARCHAR(20), `11-07-2022` VARCHAR(20), `12-07-2022` VARCHAR(20),
-  `13-07-2022` VARCHAR(20), `14-07-2022` VARCHAR(20), `15-07-2022` VARCHAR(20), `16-07-2022` VARCHAR(20),
-  `17-07-2022` VARCHAR(20), `18-07-2022` VARCHAR(20), `19-07-2022` VARCHAR(20), `20-07-2022` VARCHAR(20),
-  `21-07-2022` VARCHAR(20), `22-07-2022` VARCHAR(20), `23-07-2022` VARCHAR(20), `24-07-2022` VARCHAR(20)
-);
 
 -- PHC/MHC follow-up calls (1st and 2nd attempt)
 CREATE TABLE IF NOT EXISTS phc_followup_details (
@@ -638,6 +207,24 @@ CREATE TABLE IF NOT EXISTS insurance_tracking_details (
   STATUS VARCHAR(10)
 );
 
+CREATE TABLE IF NOT EXISTS vizag_patient_details (
+  EMR_CODE VARCHAR(50),
+  `Kranium UHID` VARCHAR(50),
+  FIRST_NAME VARCHAR(100),
+  MID_NAME VARCHAR(100),
+  LAST_NAME VARCHAR(100),
+  GENDER VARCHAR(20)
+);
+
+CREATE TABLE IF NOT EXISTS drug_fomulary (
+  `Brand Name` VARCHAR(200),
+  CATEGORY VARCHAR(100),
+  `GENERIC NAME` VARCHAR(200),
+  STRENGTH VARCHAR(100),
+  MANUFACTURER VARCHAR(200),
+  `THERAPEUTIC CLASS` VARCHAR(200)
+);
+
 -- vendor invoices, approved in three levels: Status '0' registered, '1' checked, '2' verified, '3' approved
 CREATE TABLE IF NOT EXISTS vendor_payment_details (
   id INT AUTO_INCREMENT PRIMARY KEY,
@@ -673,6 +260,21 @@ CREATE TABLE IF NOT EXISTS referral_automation_details (
   Location VARCHAR(100)
 );
 
+-- tumor board: a case (RID), its discussions (T_ID), the doctors attending each and their OTP sign-off
+CREATE TABLE IF NOT EXISTS tumor_board_patient_details (
+  RID INT,
+  EncounterNo VARCHAR(50),
+  UHID VARCHAR(50),
+  Patient_Name VARCHAR(200),
+  Age VARCHAR(20),
+  Gender VARCHAR(20),
+  Primary_Consultant VARCHAR(200),
+  RegisteredDate DATETIME,
+  Status VARCHAR(5),
+  Tumor_Area VARCHAR(200),
+  RegisteredBy VARCHAR(200)
+);
+
 CREATE TABLE IF NOT EXISTS tumor_board_attending_doctor_details (
   id INT AUTO_INCREMENT PRIMARY KEY,
   Request_ID VARCHAR(20),
@@ -689,6 +291,43 @@ CREATE TABLE IF NOT EXISTS tumor_board_attending_doctor_details (
   OTP_Verifified_By VARCHAR(100),
   OTP_Verified_Time DATETIME,
   Status VARCHAR(5) DEFAULT '0'
+);
+
+CREATE TABLE IF NOT EXISTS tumor_board_discussion_details (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  Request_ID VARCHAR(20),
+  T_ID INT,
+  Consultant_Initiating_treatment VARCHAR(200),
+  Date_of_discussion DATE,
+  Diagnosis TEXT,
+  TNM_Stage VARCHAR(100),
+  Plan_of_treatment TEXT,
+  RegisteredBy VARCHAR(100),
+  Registered_Date DATETIME
+);
+
+CREATE TABLE IF NOT EXISTS tumor_board_t_encounter_details (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  RID VARCHAR(20),
+  T_Encounter_ID INT,
+  Patient_Name VARCHAR(200),
+  Age VARCHAR(20),
+  Primary_Consultant VARCHAR(200),
+  OTP_Verified VARCHAR(5) DEFAULT '0'
+);
+
+CREATE TABLE IF NOT EXISTS tumor_board_upload_details (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  Request_ID VARCHAR(20),
+  Topic VARCHAR(500),
+  FilePath VARCHAR(500),
+  Original_Filename VARCHAR(500),
+  UHID VARCHAR(50),
+  Patient_Name VARCHAR(200),
+  Upload_VisitID VARCHAR(50),
+  Date_of_Visit VARCHAR(50),
+  Uploaded_By VARCHAR(200),
+  Uplaoded_Date DATETIME
 );
 
 CREATE TABLE IF NOT EXISTS tumor_area (
@@ -763,6 +402,23 @@ BEGIN
   SET T_Encounter_ID = T_ID;
 END $$
 DELIMITER ;
+
+CREATE TABLE IF NOT EXISTS sample_collection_details (
+  UHID VARCHAR(50),
+  ENCOUNTER VARCHAR(50),
+  `PATIENT NAME` VARCHAR(200),
+  `DOCTOR NAME` VARCHAR(200),
+  DEPARTMENT VARCHAR(200),
+  `SERVICE CODE` VARCHAR(50),
+  `SERVICE GROUPNAME` VARCHAR(200),
+  `SERVICE NAME` VARCHAR(200),
+  `CT TIME` DATETIME,
+  `COLLECTED BY` VARCHAR(100),
+  `IT TIME` DATETIME,
+  `IT COLLECTED BY` VARCHAR(100),
+  `PATIENT TYPE` VARCHAR(50),
+  LOCATION VARCHAR(100)
+);
 
 CREATE TABLE IF NOT EXISTS sample_collection_container_details (
   UHID VARCHAR(50),
@@ -1009,6 +665,154 @@ CREATE TABLE IF NOT EXISTS doctor_list_for_free_slot (
   Name VARCHAR(200)
 );
 
+-- self-pay balance SMS log (api/Ticket payable report)
+CREATE TABLE IF NOT EXISTS sms_sent_details_payable_report (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  UHID VARCHAR(50),
+  PatientName VARCHAR(200),
+  MobileNo VARCHAR(20),
+  Amount VARCHAR(20),
+  SMS_Sent_By VARCHAR(100),
+  SMS_Sent_Time DATETIME
+);
+
+-- cross-consultant references of in-patients
+CREATE TABLE IF NOT EXISTS cross_consultant_reference_details (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  UHID VARCHAR(50),
+  EncounterNo VARCHAR(50),
+  PatientName VARCHAR(200),
+  Patient_MobileNo VARCHAR(20),
+  Referred_Doctor_Name VARCHAR(200),
+  Referred_Doctor_MobileNo VARCHAR(20),
+  Registered_By VARCHAR(100),
+  Registered_Time DATETIME
+);
+
+-- interpreters; a new one is active (Inactive 0), as the list reads it
+CREATE TABLE IF NOT EXISTS interpreter_list (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  `Employee Name` VARCHAR(200),
+  Department VARCHAR(100),
+  `Phone No` VARCHAR(20),
+  Language VARCHAR(100),
+  Type VARCHAR(50),
+  Remarks VARCHAR(500),
+  Registered_By VARCHAR(100),
+  Registered_Time DATETIME,
+  Inactive INT DEFAULT 0
+);
+
+-- admitted patients for the WiFi SMS (Admission Date as dd-Month-yyyy, Time beside it); api/License/Get_InPatient_Details_for_Wifi
+-- fills the first 23 columns, the WiFi portal reads Time and Location and corrects MobileNo
+CREATE TABLE IF NOT EXISTS `discharged patient list_for_wifi_service` (
+  `Admission Date` VARCHAR(50),
+  UHID VARCHAR(50),
+  EncounterNo VARCHAR(50),
+  `Patient Name` VARCHAR(200),
+  `ER to IP` VARCHAR(50),
+  `OP to IP` VARCHAR(50),
+  `Covid flag` VARCHAR(50),
+  `Admitting Ward type` VARCHAR(100),
+  `Bed/Room No` VARCHAR(50),
+  `Admitting Bed Category` VARCHAR(100),
+  `Chargeable bed category` VARCHAR(100),
+  `Admitting doctor` VARCHAR(200),
+  Department VARCHAR(200),
+  `Payor type` VARCHAR(100),
+  `Payor name` VARCHAR(200),
+  DischargeDate VARCHAR(50),
+  `Discharge bed category` VARCHAR(100),
+  `Discharge Ward type` VARCHAR(100),
+  `Discharge type` VARCHAR(100),
+  country VARCHAR(100),
+  MobileNo VARCHAR(20),
+  isSMSSent VARCHAR(5),
+  SMS_Sent_Time VARCHAR(50),
+  Time VARCHAR(20),
+  Location VARCHAR(50),
+  Modified_By VARCHAR(100),
+  Modified_Time DATETIME
+);
+
+-- patients due for discharge (PROM module); dates as the HIS writes them: ENCDATE a date, PLANNED DISCHARGE DATE '14-July-2024'
+CREATE TABLE IF NOT EXISTS pending_discharge (
+  DATE VARCHAR(20),
+  UHID VARCHAR(50),
+  `ENCOUNTER NO` VARCHAR(50),
+  `PATIENT NAME` VARCHAR(200),
+  AGE VARCHAR(20),
+  SEX VARCHAR(20),
+  `MOBILE NO` VARCHAR(20),
+  ENCDATE DATETIME,
+  `PLANNED DISCHARGE DATE` VARCHAR(30),
+  STATUS VARCHAR(5),
+  Diagnosis VARCHAR(500),
+  POD VARCHAR(100),
+  Medicine_Order_Details TEXT,
+  Medicine_Order_Status VARCHAR(5)
+);
+
+CREATE TABLE IF NOT EXISTS list_of_forms (
+  Department VARCHAR(100),
+  Form_Name VARCHAR(200)
+);
+
+CREATE TABLE IF NOT EXISTS prom_details (
+  UHID VARCHAR(50), EncounterNo VARCHAR(50), Patient_Name VARCHAR(200), Age VARCHAR(20), DOA VARCHAR(20), DOD VARCHAR(20),
+  Diagnosis VARCHAR(500), POD VARCHAR(100), Form_Type VARCHAR(100),
+  Question1 VARCHAR(200), Question2 VARCHAR(200), Question3 VARCHAR(200), Question4 VARCHAR(200), Question5 VARCHAR(200),
+  Question6 VARCHAR(200), Question7 VARCHAR(200), Question8 VARCHAR(200), Question9 VARCHAR(200), Question10 VARCHAR(200),
+  Question11 VARCHAR(200), Question12 VARCHAR(200), Question13 VARCHAR(200), Question14 VARCHAR(200), Question15 VARCHAR(200),
+  Question16 VARCHAR(200),
+  Registered_Time DATETIME
+);
+
+-- IP review: discharged patients (`DOD - TIME` as '14-July-2024 10:30'), their review date (yyyy-mm-dd or 'No Review Date')
+-- and the call centre's two follow-up calls
+CREATE TABLE IF NOT EXISTS discharge_list_for_ip_review (
+  UHID VARCHAR(50), `ENCOUNTER NO` VARCHAR(50), `Patient Name` VARCHAR(200), DoctorName VARCHAR(200), WardName VARCHAR(100),
+  Department VARCHAR(100), `DOD - TIME` VARCHAR(30), `REVIEW DATE` VARCHAR(30), `MOBILE NO` VARCHAR(20), REMARKS VARCHAR(500),
+  `1st_Review_Remarks` VARCHAR(500), `2nd_Review_Remarks` VARCHAR(500), UPDATEDBY VARCHAR(100), UPDATEDTIME DATETIME,
+  Status VARCHAR(5), FINAL_STATUS VARCHAR(100), `ENTERED BY` VARCHAR(100), `ENTERED DATE` DATETIME,
+  Appointment_Date VARCHAR(30), Doctor VARCHAR(200), DepartmentName VARCHAR(100), SlotTime VARCHAR(30),
+  First_Review_Comments VARCHAR(500), Second_Review_Comments VARCHAR(500)
+);
+
+CREATE TABLE IF NOT EXISTS discharge_list_for_ip_review_valralin_quametro (
+  UHID VARCHAR(50), `ENCOUNTER NO` VARCHAR(50), `Patient Name` VARCHAR(200), DoctorName VARCHAR(200), WardName VARCHAR(100),
+  Department VARCHAR(100), `DOD - TIME` VARCHAR(30), `REVIEW DATE` VARCHAR(30), `MOBILE NO` VARCHAR(20),
+  `1st_Review_Remarks` VARCHAR(500), `2nd_Review_Remarks` VARCHAR(500), UPDATEDBY VARCHAR(100), UPDATEDTIME DATETIME,
+  Status VARCHAR(5), FINAL_STATUS VARCHAR(100), `ENTERED BY` VARCHAR(100), `ENTERED DATE` DATETIME,
+  Appointment_Date VARCHAR(30), Doctor VARCHAR(200), DepartmentName VARCHAR(100), SlotTime VARCHAR(30),
+  First_Review_Comments VARCHAR(500), Second_Review_Comments VARCHAR(500)
+);
+
+-- OP review: out-patients due for a follow-up; dates as text dd-mm-yyyy (some dd/mm/yyyy)
+CREATE TABLE IF NOT EXISTS op_next_review_date (
+  UHID VARCHAR(50), `ENCOUNTER NO` VARCHAR(50), `Patient Name` VARCHAR(200), `MOBILE NO` VARCHAR(20),
+  `Doctor Name` VARCHAR(200), Department VARCHAR(100), `Encounter Date` VARCHAR(30), `Followup Date` VARCHAR(30),
+  Status VARCHAR(5), `1st_Review_Remarks` VARCHAR(500), `2nd_Review_Remarks` VARCHAR(500), UPDATEDBY VARCHAR(100),
+  UPDATEDTIME DATETIME, FINAL_STATUS VARCHAR(100), `ENTERED BY` VARCHAR(100), `ENTERED DATE` DATETIME,
+  Appointment_Date VARCHAR(30), Doctor VARCHAR(200), DepartmentName VARCHAR(100), SlotTime VARCHAR(30),
+  First_Review_Comments VARCHAR(500), Second_Review_Comments VARCHAR(500)
+);
+
+-- ER review: ER visits (`ENCOUNTER DATE` as '14-July-2024'), the ER team's outcome and the call centre's follow-up
+CREATE TABLE IF NOT EXISTS er_next_review_date (
+  `ENCOUNTER DATE` VARCHAR(30), UHID VARCHAR(50), `ENCOUNTER NO` VARCHAR(50), `Patient Name` VARCHAR(200), AGE VARCHAR(20),
+  SEX VARCHAR(20), `Doctor Name` VARCHAR(200), Department VARCHAR(100), `VISIT TYPE BY PATIENT` VARCHAR(50),
+  `ENCOUNTER TYPE` VARCHAR(20), `PAY TYPE` VARCHAR(100), `REFERRED TYPE` VARCHAR(100), `REFERRED BY NAME` VARCHAR(200),
+  `CONTACT NUMBER` VARCHAR(20), `COUNTRY NAME` VARCHAR(100), OUTCOME VARCHAR(200), Diagnosis VARCHAR(500),
+  `STAFFS DETAILS` VARCHAR(500), `DAMA REASONS` VARCHAR(500), Review_Date VARCHAR(30), Remarks VARCHAR(500),
+  ER_Person_name VARCHAR(200), `MLC STATUS` VARCHAR(20), `CALLING DATE` VARCHAR(30), `CALLED BY` VARCHAR(100),
+  Called_Time_ER VARCHAR(30), `APPOINTMENT FIXED_STATUS` VARCHAR(10), Appointment_Date VARCHAR(30), Appointment_Time VARCHAR(30),
+  Doctor_Name_ER VARCHAR(200), Appointment_Date2 VARCHAR(30), Appointment_Date3 VARCHAR(30), Appointment_Time2 VARCHAR(30),
+  Appointment_Time3 VARCHAR(30), Doctor_Name2 VARCHAR(200), Doctor_Name3 VARCHAR(200), Updated_Time_ER DATETIME,
+  `1st Followup` VARCHAR(500), `Called Date` VARCHAR(30), `Calling Time` VARCHAR(30), Appointment_booked_Status_Agent VARCHAR(10),
+  Called_By_Aget VARCHAR(100), Final_Status VARCHAR(100), Status VARCHAR(5), Updated_Time_CT DATETIME
+);
+
 CREATE TABLE IF NOT EXISTS tumor_board_doctor_details_master_sign (
   DoctorID VARCHAR(50),
   Department VARCHAR(200),
@@ -1018,6 +822,30 @@ CREATE TABLE IF NOT EXISTS tumor_board_doctor_details_master_sign (
   Signature VARCHAR(255),
   Uploaded_By VARCHAR(100),
   Uploaded_Date DATETIME
+);
+
+CREATE TABLE IF NOT EXISTS medication_chart_review_checklist (
+  Outcome_of_the_Event VARCHAR(500),
+  Possible_Causes_Contributing_Factors VARCHAR(500),
+  Interventions VARCHAR(500),
+  Administration_Error VARCHAR(500),
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  UHID VARCHAR(50),
+  Auditor_Name VARCHAR(200),
+  No_of_Medications VARCHAR(20),
+  Date_of_Audit DATE,
+  Location VARCHAR(200),
+  Drug_Name_Description VARCHAR(1000),
+  Prescribing_Error VARCHAR(500),
+  Transcription_Error VARCHAR(500),
+  Dispensing_Error VARCHAR(500),
+  Other_Administration_Error VARCHAR(500),
+  Did_the_error_reach_the_patient VARCHAR(100),
+  Other_Possible_Causes_Contributing_Factors VARCHAR(500),
+  Other_Interventions VARCHAR(500),
+  Monitoring_Errors VARCHAR(500),
+  Created_By VARCHAR(200),
+  Created_Time DATETIME
 );
 
 CREATE TABLE IF NOT EXISTS ixrarex_patient_details (
@@ -1154,82 +982,190 @@ BEGIN
 END $$
 DELIMITER ;
 
--- patients due for discharge (PROM module); dates as the HIS writes them: ENCDATE a date, PLANNED DISCHARGE DATE '14-July-2024'
-CREATE TABLE IF NOT EXISTS pending_discharge (
-  DATE VARCHAR(20),
+-- Quametro / Kranium service, tariff and pharmacy item mappings
+CREATE TABLE IF NOT EXISTS servicename_quametro (
+  `Lanratra HIS Service Name` VARCHAR(500),
+  `VALRALIN HIS Service Description` VARCHAR(500)
+);
+
+CREATE TABLE IF NOT EXISTS quametro_opd_tariff (
+  `Lanratra HIS Service Code` VARCHAR(50),
+  `Lanratra HIS Service Description` VARCHAR(500),
+  OPD VARCHAR(20)
+);
+
+CREATE TABLE IF NOT EXISTS quametro_ip_tariff (
+  `Lanratra HIS Service Code` VARCHAR(50),
+  `Lanratra HIS Service Description` VARCHAR(500),
+  EMERGENCY VARCHAR(20),
+  `DAYCARE GENERAL` VARCHAR(20),
+  `DAYCARE SINGLE` VARCHAR(20),
+  `DAYCARE TWIN` VARCHAR(20),
+  `GENERAL WARD` VARCHAR(20),
+  `TWIN SHARING` VARCHAR(20),
+  `SINGLE ROOM` VARCHAR(20),
+  ICU VARCHAR(20),
+  `DELUXE ROOM` VARCHAR(20),
+  SUITE VARCHAR(20),
+  `Group for VALRALIN HIS` VARCHAR(200),
+  `Report Main Group` VARCHAR(200),
+  `Report Sub Group` VARCHAR(200),
+  `Lanratra Billing Class Name` VARCHAR(200)
+);
+
+CREATE TABLE IF NOT EXISTS billing_prices_kranium (
+  Code VARCHAR(50),
+  Description VARCHAR(500),
+  `Effective From` VARCHAR(50),
+  `Expiry Date` VARCHAR(50),
+  RJ22STANDARD VARCHAR(20)
+);
+
+CREATE TABLE IF NOT EXISTS quametro_pharmacy_data (
+  `Item Name Quametro` VARCHAR(500),
+  `Item Code` VARCHAR(50),
+  `Item Name VALRALIN` VARCHAR(500),
+  `Item Code VALRALIN` VARCHAR(50)
+);
+
+-- patient registration copies (Quametro, Vizag)
+CREATE TABLE IF NOT EXISTS quametro_db (
   UHID VARCHAR(50),
-  `ENCOUNTER NO` VARCHAR(50),
-  `PATIENT NAME` VARCHAR(200),
-  AGE VARCHAR(20),
-  SEX VARCHAR(20),
-  `MOBILE NO` VARCHAR(20),
-  ENCDATE DATETIME,
-  `PLANNED DISCHARGE DATE` VARCHAR(30),
-  STATUS VARCHAR(5),
-  Diagnosis VARCHAR(500),
-  POD VARCHAR(100),
-  Medicine_Order_Details TEXT,
-  Medicine_Order_Status VARCHAR(5)
+  Current_UHID VARCHAR(50),
+  OldUHID VARCHAR(50),
+  title VARCHAR(20),
+  firstname VARCHAR(100),
+  middlename VARCHAR(100),
+  LastName VARCHAR(100),
+  DateOfBirth VARCHAR(50),
+  gender VARCHAR(20),
+  CountryName VARCHAR(100),
+  address VARCHAR(500),
+  LCity VARCHAR(100),
+  State VARCHAR(100),
+  LPINCode VARCHAR(20),
+  Country VARCHAR(100),
+  MobileNo VARCHAR(50),
+  EMail VARCHAR(200)
 );
 
-CREATE TABLE IF NOT EXISTS list_of_forms (
+CREATE TABLE IF NOT EXISTS pharmacy_out_patient_prescription_checklist (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  Auditor_By VARCHAR(200),
+  Location VARCHAR(200),
+  Patient_Name VARCHAR(200),
+  UHID VARCHAR(50),
+  Age VARCHAR(20),
+  Gender VARCHAR(20),
+  Body_Weight VARCHAR(20),
+  Date DATE,
+  Department VARCHAR(200),
+  Dignosis VARCHAR(500),
+  Brand_Name VARCHAR(50),
+  Generic_Name VARCHAR(50),
+  Capital_Letters VARCHAR(50),
+  Dose VARCHAR(50),
+  Dosage_Instruction VARCHAR(50),
+  Duration VARCHAR(50),
+  Time_of_Administration VARCHAR(50),
+  Doctor_Name VARCHAR(50),
+  Doctor_Sign VARCHAR(50),
+  Doctor_Registration_Number VARCHAR(50),
+  Created_By VARCHAR(200),
+  Created_Time DATETIME
+);
+
+DELIMITER $$
+CREATE OR REPLACE PROCEDURE Insert_Tumor_Board_details(
+  IN RID INT, IN EncounterNo VARCHAR(50), IN UHID VARCHAR(50), IN Patient_Name VARCHAR(200), IN Primary_Consultant VARCHAR(200),
+  IN RegisteredBy VARCHAR(200), IN Age VARCHAR(20), IN Gender VARCHAR(20), IN Tumor_Area VARCHAR(200))
+BEGIN
+  INSERT INTO his_db.tumor_board_patient_details (RID, EncounterNo, UHID, Patient_Name, Age, Gender, Primary_Consultant, Tumor_Area,
+    RegisteredBy, RegisteredDate, Status)
+  VALUES (RID, EncounterNo, UHID, Patient_Name, Age, Gender, Primary_Consultant, Tumor_Area, RegisteredBy, NOW(), '0');
+END $$
+DELIMITER ;
+
+-- doctor-wise occupancy, admissions and discharges sheet (one column per day, July 2022)
+CREATE TABLE IF NOT EXISTS book1 (
+  DoctorName VARCHAR(200),
+  Department VARCHAR(200)
+);
+
+CREATE TABLE IF NOT EXISTS occupancy (
+  `Doctor Name` VARCHAR(200),
+  `01-07-2022` VARCHAR(20), `02-07-2022` VARCHAR(20), `03-07-2022` VARCHAR(20), `04-07-2022` VARCHAR(20),
+  `05-07-2022` VARCHAR(20), `06-07-2022` VARCHAR(20), `07-07-2022` VARCHAR(20), `08-07-2022` VARCHAR(20),
+  `09-07-2022` VARCHAR(20), `10-07-2022` VARCHAR(20), `11-07-2022` VARCHAR(20), `12-07-2022` VARCHAR(20),
+  `13-07-2022` VARCHAR(20), `14-07-2022` VARCHAR(20), `15-07-2022` VARCHAR(20), `16-07-2022` VARCHAR(20),
+  `17-07-2022` VARCHAR(20), `18-07-2022` VARCHAR(20), `19-07-2022` VARCHAR(20), `20-07-2022` VARCHAR(20),
+  `21-07-2022` VARCHAR(20), `22-07-2022` VARCHAR(20), `23-07-2022` VARCHAR(20), `24-07-2022` VARCHAR(20)
+);
+
+CREATE TABLE IF NOT EXISTS `ip admission` (
+  `Doctor Name` VARCHAR(200),
+  `01-07-2022` VARCHAR(20), `02-07-2022` VARCHAR(20), `03-07-2022` VARCHAR(20), `04-07-2022` VARCHAR(20),
+  `05-07-2022` VARCHAR(20), `06-07-2022` VARCHAR(20), `07-07-2022` VARCHAR(20), `08-07-2022` VARCHAR(20),
+  `09-07-2022` VARCHAR(20), `10-07-2022` VARCHAR(20), `11-07-2022` VARCHAR(20), `12-07-2022` VARCHAR(20),
+  `13-07-2022` VARCHAR(20), `14-07-2022` VARCHAR(20), `15-07-2022` VARCHAR(20), `16-07-2022` VARCHAR(20),
+  `17-07-2022` VARCHAR(20), `18-07-2022` VARCHAR(20), `19-07-2022` VARCHAR(20), `20-07-2022` VARCHAR(20),
+  `21-07-2022` VARCHAR(20), `22-07-2022` VARCHAR(20), `23-07-2022` VARCHAR(20), `24-07-2022` VARCHAR(20)
+);
+
+CREATE TABLE IF NOT EXISTS discharge (
+  `Doctor Name` VARCHAR(200),
+  `01-07-2022` VARCHAR(20), `02-07-2022` VARCHAR(20), `03-07-2022` VARCHAR(20), `04-07-2022` VARCHAR(20),
+  `05-07-2022` VARCHAR(20), `06-07-2022` VARCHAR(20), `07-07-2022` VARCHAR(20), `08-07-2022` VARCHAR(20),
+  `09-07-2022` VARCHAR(20), `10-07-2022` VARCHAR(20), `11-07-2022` VARCHAR(20), `12-07-2022` VARCHAR(20),
+  `13-07-2022` VARCHAR(20), `14-07-2022` VARCHAR(20), `15-07-2022` VARCHAR(20), `16-07-2022` VARCHAR(20),
+  `17-07-2022` VARCHAR(20), `18-07-2022` VARCHAR(20), `19-07-2022` VARCHAR(20), `20-07-2022` VARCHAR(20),
+  `21-07-2022` VARCHAR(20), `22-07-2022` VARCHAR(20), `23-07-2022` VARCHAR(20), `24-07-2022` VARCHAR(20)
+);
+
+-- doctors' leave requests and their acknowledgements
+CREATE TABLE IF NOT EXISTS doctors_leave_requisition (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  From_Date DATE,
+  To_Date DATE,
+  OP_Covered_By VARCHAR(200),
+  OP_Covered_MGMID VARCHAR(50),
+  IP_Covered_By VARCHAR(200),
+  IP_Covered_MGMID VARCHAR(50),
+  Requisition_Type VARCHAR(100),
+  Reason VARCHAR(500),
+  Telephone_No VARCHAR(50),
+  Mobile_No VARCHAR(50),
+  Email_ID VARCHAR(200),
+  Registered_By VARCHAR(200),
+  Registered_Time DATETIME,
+  Request_Doctor_Name VARCHAR(200),
+  Status VARCHAR(5),
+  Registered_Empno VARCHAR(50),
+  Head_EmpNo VARCHAR(50),
+  Head_MobileNo VARCHAR(20),
+  OP_Acknowledged_By VARCHAR(200),
+  IP_Acknowledged_By VARCHAR(200),
+  DMS_Acknowledged_By VARCHAR(200),
+  HR_Acknowledged_By VARCHAR(200),
+  OP_Acknowledged_Time DATETIME,
+  IP_Acknowledged_Time DATETIME,
+  DMS_Acknowledged_Time DATETIME,
+  HR_Acknowledged_Time DATETIME
+);
+
+-- doctors' logins for the leave requisition
+CREATE TABLE IF NOT EXISTS userdetails_doctor_leave_request (
+  Username VARCHAR(100),
+  Password VARCHAR(100),
+  empno VARCHAR(50),
+  empname VARCHAR(200),
   Department VARCHAR(100),
-  Form_Name VARCHAR(200)
-);
-
-CREATE TABLE IF NOT EXISTS prom_details (
-  UHID VARCHAR(50), EncounterNo VARCHAR(50), Patient_Name VARCHAR(200), Age VARCHAR(20), DOA VARCHAR(20), DOD VARCHAR(20),
-  Diagnosis VARCHAR(500), POD VARCHAR(100), Form_Type VARCHAR(100),
-  Question1 VARCHAR(200), Question2 VARCHAR(200), Question3 VARCHAR(200), Question4 VARCHAR(200), Question5 VARCHAR(200),
-  Question6 VARCHAR(200), Question7 VARCHAR(200), Question8 VARCHAR(200), Question9 VARCHAR(200), Question10 VARCHAR(200),
-  Question11 VARCHAR(200), Question12 VARCHAR(200), Question13 VARCHAR(200), Question14 VARCHAR(200), Question15 VARCHAR(200),
-  Question16 VARCHAR(200),
-  Registered_Time DATETIME
-);
-
--- IP review: discharged patients (`DOD - TIME` as '14-July-2024 10:30'), their review date (yyyy-mm-dd or 'No Review Date')
--- and the call centre's two follow-up calls
-CREATE TABLE IF NOT EXISTS discharge_list_for_ip_review (
-  UHID VARCHAR(50), `ENCOUNTER NO` VARCHAR(50), `Patient Name` VARCHAR(200), DoctorName VARCHAR(200), WardName VARCHAR(100),
-  Department VARCHAR(100), `DOD - TIME` VARCHAR(30), `REVIEW DATE` VARCHAR(30), `MOBILE NO` VARCHAR(20), REMARKS VARCHAR(500),
-  `1st_Review_Remarks` VARCHAR(500), `2nd_Review_Remarks` VARCHAR(500), UPDATEDBY VARCHAR(100), UPDATEDTIME DATETIME,
-  Status VARCHAR(5), FINAL_STATUS VARCHAR(100), `ENTERED BY` VARCHAR(100), `ENTERED DATE` DATETIME,
-  Appointment_Date VARCHAR(30), Doctor VARCHAR(200), DepartmentName VARCHAR(100), SlotTime VARCHAR(30),
-  First_Review_Comments VARCHAR(500), Second_Review_Comments VARCHAR(500)
-);
-
-CREATE TABLE IF NOT EXISTS discharge_list_for_ip_review_valralin_quametro (
-  UHID VARCHAR(50), `ENCOUNTER NO` VARCHAR(50), `Patient Name` VARCHAR(200), DoctorName VARCHAR(200), WardName VARCHAR(100),
-  Department VARCHAR(100), `DOD - TIME` VARCHAR(30), `REVIEW DATE` VARCHAR(30), `MOBILE NO` VARCHAR(20),
-  `1st_Review_Remarks` VARCHAR(500), `2nd_Review_Remarks` VARCHAR(500), UPDATEDBY VARCHAR(100), UPDATEDTIME DATETIME,
-  Status VARCHAR(5), FINAL_STATUS VARCHAR(100), `ENTERED BY` VARCHAR(100), `ENTERED DATE` DATETIME,
-  Appointment_Date VARCHAR(30), Doctor VARCHAR(200), DepartmentName VARCHAR(100), SlotTime VARCHAR(30),
-  First_Review_Comments VARCHAR(500), Second_Review_Comments VARCHAR(500)
-);
-
--- OP review: out-patients due for a follow-up; dates as text dd-mm-yyyy (some dd/mm/yyyy)
-CREATE TABLE IF NOT EXISTS op_next_review_date (
-  UHID VARCHAR(50), `ENCOUNTER NO` VARCHAR(50), `Patient Name` VARCHAR(200), `MOBILE NO` VARCHAR(20),
-  `Doctor Name` VARCHAR(200), Department VARCHAR(100), `Encounter Date` VARCHAR(30), `Followup Date` VARCHAR(30),
-  Status VARCHAR(5), `1st_Review_Remarks` VARCHAR(500), `2nd_Review_Remarks` VARCHAR(500), UPDATEDBY VARCHAR(100),
-  UPDATEDTIME DATETIME, FINAL_STATUS VARCHAR(100), `ENTERED BY` VARCHAR(100), `ENTERED DATE` DATETIME,
-  Appointment_Date VARCHAR(30), Doctor VARCHAR(200), DepartmentName VARCHAR(100), SlotTime VARCHAR(30),
-  First_Review_Comments VARCHAR(500), Second_Review_Comments VARCHAR(500)
-);
-
--- ER review: ER visits (`ENCOUNTER DATE` as '14-July-2024'), the ER team's outcome and the call centre's follow-up
-CREATE TABLE IF NOT EXISTS er_next_review_date (
-  `ENCOUNTER DATE` VARCHAR(30), UHID VARCHAR(50), `ENCOUNTER NO` VARCHAR(50), `Patient Name` VARCHAR(200), AGE VARCHAR(20),
-  SEX VARCHAR(20), `Doctor Name` VARCHAR(200), Department VARCHAR(100), `VISIT TYPE BY PATIENT` VARCHAR(50),
-  `ENCOUNTER TYPE` VARCHAR(20), `PAY TYPE` VARCHAR(100), `REFERRED TYPE` VARCHAR(100), `REFERRED BY NAME` VARCHAR(200),
-  `CONTACT NUMBER` VARCHAR(20), `COUNTRY NAME` VARCHAR(100), OUTCOME VARCHAR(200), Diagnosis VARCHAR(500),
-  `STAFFS DETAILS` VARCHAR(500), `DAMA REASONS` VARCHAR(500), Review_Date VARCHAR(30), Remarks VARCHAR(500),
-  ER_Person_name VARCHAR(200), `MLC STATUS` VARCHAR(20), `CALLING DATE` VARCHAR(30), `CALLED BY` VARCHAR(100),
-  Called_Time_ER VARCHAR(30), `APPOINTMENT FIXED_STATUS` VARCHAR(10), Appointment_Date VARCHAR(30), Appointment_Time VARCHAR(30),
-  Doctor_Name_ER VARCHAR(200), Appointment_Date2 VARCHAR(30), Appointment_Date3 VARCHAR(30), Appointment_Time2 VARCHAR(30),
-  Appointment_Time3 VARCHAR(30), Doctor_Name2 VARCHAR(200), Doctor_Name3 VARCHAR(200), Updated_Time_ER DATETIME,
-  `1st Followup` VARCHAR(500), `Called Date` VARCHAR(30), `Calling Time` VARCHAR(30), Appointment_booked_Status_Agent VARCHAR(10),
-  Called_By_Aget VARCHAR(100), Final_Status VARCHAR(100), Status VARCHAR(5), Updated_Time_CT DATETIME
+  Mail_ID VARCHAR(200),
+  adminpriority VARCHAR(5),
+  Head_EmpNo VARCHAR(50),
+  Head_MobileNo VARCHAR(50),
+  Blocked VARCHAR(5),
+  MobileNo VARCHAR(20)
 );
 
 -- the lab's test directory
@@ -1246,4 +1182,99 @@ CREATE TABLE IF NOT EXISTS lab_directory (
   AnalyteDescription TEXT,
   Altered_By VARCHAR(100),
   Altered_Time DATETIME
+);
+
+CREATE TABLE IF NOT EXISTS `new registration report` (
+  UHID VARCHAR(50),
+  `Patient Name` VARCHAR(200),
+  `Registered Date` DATETIME,
+  Country VARCHAR(100),
+  isSMSSent INT DEFAULT 0
+);
+
+CREATE TABLE IF NOT EXISTS `patient visit` (
+  UHID VARCHAR(50),
+  Careprovider VARCHAR(200)
+);
+
+CREATE TABLE IF NOT EXISTS `discharged patient list` (
+  UHID VARCHAR(50),
+  `Patient Name` VARCHAR(200),
+  `Admitting Ward type` VARCHAR(100),
+  `Bed/Room No` VARCHAR(50),
+  EncounterNo VARCHAR(50),
+  `Admitting doctor` VARCHAR(200),
+  `Admission Date` DATETIME,
+  Department VARCHAR(200),
+  isSMSSent INT DEFAULT 0
+);
+
+CREATE TABLE IF NOT EXISTS userdetails_wardinfo (
+  empno VARCHAR(50),
+  empname VARCHAR(200),
+  Username VARCHAR(100),
+  Password VARCHAR(100),
+  department VARCHAR(100)
+);
+
+CREATE TABLE IF NOT EXISTS ward_info_nurses_name_updation (
+  Location VARCHAR(100),
+  Morning_Nurse VARCHAR(200),
+  Evening_Nurse VARCHAR(200),
+  Night_Nurse VARCHAR(200),
+  Supervisor VARCHAR(200),
+  Incharge VARCHAR(200),
+  Secretary VARCHAR(200)
+);
+
+CREATE TABLE IF NOT EXISTS ward_information_new (
+  Encounter_No VARCHAR(50),
+  uhid VARCHAR(50),
+  patientname VARCHAR(200),
+  room VARCHAR(50),
+  ward VARCHAR(100),
+  doa VARCHAR(50),
+  doctor VARCHAR(200)
+);
+
+CREATE TABLE IF NOT EXISTS ward_information_reference_details (
+  uhid VARCHAR(50),
+  Encounter_No VARCHAR(50),
+  Reference_Details VARCHAR(500)
+);
+
+CREATE TABLE IF NOT EXISTS doctor_master (
+  Specialty VARCHAR(200),
+  MGMID VARCHAR(50),
+  Name VARCHAR(200),
+  Mobile VARCHAR(20),
+  `Active/Inactive` VARCHAR(20),
+  location_id VARCHAR(10)
+);
+
+CREATE TABLE IF NOT EXISTS language_details (
+  Language VARCHAR(100),
+  blocked INT DEFAULT 0
+);
+
+-- the cloud server's copy of the help desk users (LicenseController.11.cs)
+CREATE TABLE IF NOT EXISTS userdetails_complaint (
+  empno VARCHAR(50),
+  empname VARCHAR(200),
+  Username VARCHAR(100),
+  Password VARCHAR(100),
+  Blocked VARCHAR(5),
+  Department VARCHAR(100),
+  Lab_Reports VARCHAR(5)
+);
+
+CREATE TABLE IF NOT EXISTS finalized_bill_servicewise_details (
+  UHID VARCHAR(50),
+  ENCOUNTER VARCHAR(50),
+  `BILL DATE` VARCHAR(50),
+  `SERVICE CODE` VARCHAR(50)
+);
+
+CREATE TABLE IF NOT EXISTS lab_report_whatsapp_sent_to_patients (
+  Lab_No VARCHAR(50)
 );
