@@ -1,126 +1,105 @@
-using System;
-using System.IO;
+using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/License routes of VALRALIN_API's LicenseController: the licence register's login and pick lists, adding a
-    // licence with its documents, the licence list with days to expiry, more documents and the template routes.
-    // Values start with T15.
+    // api/License routes of VALRALIN_API/Controllers/LicenseController.2.cs: antibiotic tracking audit, on-call rota upload,
+    // OP refund acknowledgement, management dashboard login and the VALRALIN visit and cath-lab counts. Seeded values start
+    // with T19R; the counts use days (2032-05-01..10) that no other test uses.
     public class ValralinLicenseTests
     {
-        static void Licence(string name, string department, string location, string endDate)
-        {
-            Site.Sql("insert into license.licensedetails (Type,ResponsiblePerson1,ResponsiblePerson2,LicenceName,Department,StartDate,EndDate,AlertDays,AlertDate,LicenseNo,RegisterBy,RegisterDate,IssuingAuthority,Category,Location) " +
-                     "values ('Fire','T15 Anu','T15 Babu',@p0,@p1,'2025-04-01',@p2,'15',@p2,'F-1','T15 Reg','2025-04-02 10:00:00','T15 Fire Dept','Safety',@p3)", name, department, endDate, location);
-        }
-
         [Fact]
-        public void Licence_register_login_and_staff_list()
+        public void Antibiotic_tracking_audit()
         {
-            Site.Sql("delete from license.userdetails_license where empno like 'T15%';" +
-                     "insert into license.userdetails_license (empno,empname,Username,Password,Blocked,department,adminpriority) values " +
-                     "('T15-V1','T15 Anu','t15v1','pw','0','T15 Stores','1'),('T15-V2','T15 Babu','t15v2','pw','1','T15 Stores','0'),('T15-V3','T15 Chitra','t15v3','pw','0','T15 Lab','0');");
-            var ok = Site.Post("api/License/LoginCheck", new { UserName = "t15v1", Password = "pw" });
-            Assert.Equal(new[] { "1", "T15 Anu", "1" }, new[] { (string)ok["ReturnStatus"], (string)ok["EmpName"], (string)ok["AdminPriority"] });
-            Assert.Equal("Invalid Login", (string)Site.Post("api/License/LoginCheck", new { UserName = "t15v2", Password = "pw" })["ReturnMessage"]);
-            Assert.Equal(0, (int)Site.Post("api/License/LoginCheck", new { UserName = "t15v3", Password = "bad" })["ReturnStatus"]);
-
-            var staff = Site.Post("api/License/GetUserNameDetails", new { Dept = "T15 Stores" }).OrderBy(s => (string)s["UserName"]).ToList();
-            Assert.Equal(new[] { "T15-V1:T15-V1 - T15 Anu", "T15-V2:T15-V2 - T15 Babu" }, staff.Select(s => (string)s["UserName"] + ":" + (string)s["EmpName"]));
-        }
-
-        [Fact]
-        public void Licence_masters()
-        {
-            Site.Sql("delete from license.license_to_department_addition where department like 'T15%'; delete from license.issuingauthority_license where IssuingAuthority like 'T15%';" +
-                     "delete from license.category_license where Category like 'T15%'; delete from license.department_license where department like 'T15%';" +
-                     "insert into license.license_to_department_addition values ('T15 Stores','0'),('T15 Lab','0'),('T15 Old','1');" +
-                     "insert into license.issuingauthority_license values ('T15 Fire Dept','0'),('T15 Drugs Control','0'),('T15 Gone','1');" +
-                     "insert into license.category_license values ('T15 Statutory','0'),('T15 Gone','1');" +
-                     "insert into license.department_license values ('T15 Pharmacy','0'),('T15 IT','0'),('T15 Gone','1');");
-            Func<string, string, string[]> values = (route, field) => Site.Get("api/License/" + route).Select(d => (string)d[field]).Where(v => v.StartsWith("T15")).ToArray();
-            Assert.Equal(new[] { "T15 Lab", "T15 Stores" }, values("GetDepartmentDetailsforLicenseAddition", "Department"));
-            Assert.Equal(new[] { "T15 Drugs Control", "T15 Fire Dept" }, values("GetIssuingAuthority", "IssuingAuthority"));
-            Assert.Equal(new[] { "T15 Statutory" }, values("GetCategoryDetails", "Category"));
-            Assert.Equal(new[] { "T15 IT", "T15 Pharmacy" }, Site.Get("api/License").Select(d => (string)d["Department"]).Where(v => v.StartsWith("T15")));
-        }
-
-        [Fact]
-        public void Add_a_licence_with_its_document()
-        {
-            Site.Sql("delete from license.licensedetails where LicenceName like 'T15%'; delete from license.licensepath where LicenseName like 'T15%';");
-            string temp = Path.Combine(MainPortalLicenseTests.Top(), "src", "temp", "T15-EMP");
-            try
+            Site.Sql("delete from his_db.antibiotic_tracking_data_collection where UHID like 'T19R%'");
+            foreach (var n in new[] { "1", "2" })
             {
-                var files = MainPortalLicenseTests.Send("api/License/import_temporarily", null, new[] { "T15-a.pdf", "T15-b.pdf" }, "EmpNo: T15-EMP");
-                Assert.Equal(new[] { "T15-EMP/T15-a.pdf", "T15-EMP/T15-b.pdf" }, files.Select(f => (string)f["TempPath"]));
-                Assert.Equal(new[] { "T15-a.pdf", "T15-EMP" }, new[] { (string)files[0]["TempPath_FileName"], (string)files[0]["UserName"] });
-                Assert.Equal("T15 T15-b.pdf", File.ReadAllText(Path.Combine(temp, "T15-b.pdf")));
+                var saved = Site.Post("api/License/Add_Antibiotic_Tracking_Data_Collection", new { UHID = "T19R-P" + n, Age = "5" + n, Sex = "F", Location = "ICU", Consultant_Name = "Dr R", High_End_antibiotic_Form = "Yes",
+                    Form_Compliance = "Yes", Dignosis = "sepsis", Culture_Sent = "Yes", Date_of_Culture = "2031-06-01", Specimen = "blood", Others_Pls = "", Organisms = "E. coli", Treatment = "empirical",
+                    Date_of_starting_Antibiotic = "2031-06-01", Antibiotic_Allergy = "No", If_Yes = "", Name_of_Antibiotic_Dose_Frequency = "Meropenem 1g TDS", ID_Involved = "Yes",
+                    Compile_with_Policy = n == "1" ? "Yes" : "No", Action = "de-escalate", Date_on_which_action_taken = "2031-06-03", Uploaded_By = "T19R auditor" });
+                Assert.Equal("T19R-P" + n, (string)saved["UHID"]);
             }
-            finally { if (Directory.Exists(temp)) Directory.Delete(temp, true); }
-
-            var res = Site.Post("api/License/SaveLicenseDetails", new { Type = "Fire", Responsible1 = "T15 Anu", Responsible2 = "T15 Babu", LicenceName = "T15 Fire NOC", Department = "T15 Stores", StartDate = "2026-04-01",
-                EndDate = "2027-03-31", AlertDays = "30", AlertDate = "2027-03-01", LicenceNo = "NOC-9", LicencePath = "T15-a.pdf", RegisterBy = "T15 Anu", IssuingAuthority = "T15 Fire Dept", Category = "Safety", Location = "VALRALIN" });
-            Assert.Equal(new[] { "1", "License Details Added Successfully!" }, new[] { (string)res["ReturnStatus"], (string)res["ReturnMessage"] });
-            var row = Site.Query("select Type,ResponsiblePerson2,Department,EndDate,AlertDate,LicenseNo,RegisterBy,IssuingAuthority,Location,IsRenewalApplied from license.licensedetails where Sno=@p0", (string)res["LicenceId"]).Rows[0];
-            Assert.Equal(new object[] { "Fire", "T15 Babu", "T15 Stores", "2027-03-31", "2027-03-01", "NOC-9", "T15 Anu", "T15 Fire Dept", "VALRALIN", "0" }, row.ItemArray);
-            Assert.Equal("T15-a.pdf:0:T15 Fire NOC", Site.Query("select concat(Path,':',isRenewal,':',LicenseName) from license.licensepath where LicenseID=@p0", (string)res["LicenceId"]).Rows[0][0]);
+            var audits = Site.Post("api/License/Get_Antibiotic_tracking_data_collection_Details", new { From_Date = Site.Today, To_Date = Site.Today }).Where(a => ((string)a["UHID"]).StartsWith("T19R")).OrderBy(a => (string)a["UHID"]).ToList();
+            Assert.Equal(new[] { "T19R-P1 51 ICU sepsis E. coli Meropenem 1g TDS Yes 2031-06-03", "T19R-P2 52 ICU sepsis E. coli Meropenem 1g TDS No 2031-06-03" }, audits.Select(a => a["UHID"] + " " + a["Age"] + " " +
+                a["Location"] + " " + a["Dignosis"] + " " + a["Organisms"] + " " + a["Name_of_Antibiotic_Dose_Frequency"] + " " + a["Compile_with_Policy"] + " " + a["Date_on_which_action_taken"]));
+            Assert.Equal(2, Site.Query("select * from his_db.antibiotic_tracking_data_collection where UHID like 'T19R%' and Created_By='T19R auditor'").Rows.Count);
+            Assert.Empty(Site.Post("api/License/Get_Antibiotic_tracking_data_collection_Details", new { From_Date = "2001-01-01", To_Date = "2001-01-02" }));
         }
 
         [Fact]
-        public void Licence_list_with_days_to_expiry()
+        public void Upload_a_department_monthly_on_call_rota()
         {
-            Site.Sql("delete from license.licensedetails where LicenceName like 'T15%';");
-            Licence("T15 Fire NOC", "T15 Stores", "VALRALIN", DateTime.Today.AddDays(40).ToString("yyyy-MM-dd"));
-            Licence("T15 Pollution", "T15 Lab", "VALRALIN", "-");
-            Licence("T15 Lift", "T15 Stores", "PELMELIX", DateTime.Today.AddDays(-5).ToString("yyyy-MM-dd"));
-            Site.Sql("update license.licensedetails set LastModifiedBy='T15 Babu',LastModifiedDate='2025-05-06 15:30:00',IsRenewalApplied='1' where LicenceName='T15 Lift'");
+            Site.Sql("delete from rota.rotadetails where Department like 'T19R%'");
+            var month = new[] {
+                new { Department = "T19R Cardiology", RotaDate = "2031-06-01", RotaDay = "Sunday", First_on_Call = "Dr A", Second_on_Call = "Dr B", Third_on_Call = "Dr C", Month_of_Rota = "June-2031" },
+                new { Department = "T19R Cardiology", RotaDate = "2031-06-02", RotaDay = "Monday", First_on_Call = "Dr B", Second_on_Call = "Dr C", Third_on_Call = "Dr A", Month_of_Rota = "June-2031" } };
+            Assert.Equal("1", (string)Site.Post("api/License/Add_Doctors_Duty_Roaster", month)["Status"]);
+            var rows = Site.Query("select RotaDate,Day,1st_on_Call,2nd_on_Call,3rd_on_Call from rota.rotadetails where Department='T19R Cardiology' and Month_of_Rota='June-2031' order by RotaDate").Rows.Cast<System.Data.DataRow>();
+            Assert.Equal(new[] { "Sunday Dr A Dr B Dr C", "Monday Dr B Dr C Dr A" }, rows.Select(r => r[1] + " " + r[2] + " " + r[3] + " " + r[4]));
+            // a month already stored for the department is refused
+            Assert.Equal("-1", (string)Site.Post("api/License/Add_Doctors_Duty_Roaster", month)["Status"]);
+            Assert.Equal(2, Site.Query("select * from rota.rotadetails where Department='T19R Cardiology'").Rows.Count);
+            Assert.Null((string)Site.Post("api/License/Add_Doctors_Duty_Roaster", new object[0])["Status"]);
+        }
 
-            var stores = Site.Post("api/License/GetLicenseDetails", new { AdminPriority = "1", Department = "T15 Stores" }).OrderBy(l => (string)l["LicenceName"]).ToList();
-            Assert.Equal(new[] { "T15 Fire NOC", "T15 Lift" }, stores.Select(l => (string)l["LicenceName"]));
-            Assert.Equal(new[] { "Fire", "T15 Anu", "T15 Babu", "01/04/2025", DateTime.Today.AddDays(40).ToString("dd/MM/yyyy"), "15", "F-1", "T15 Reg", "02/04/2025", "T15 Fire Dept", "Safety", "", "40", "0" },
-                new[] { "Type", "Responsible1", "Responsible2", "StartDate", "EndDate", "AlertDays", "LicenceNo", "RegisterBy", "RegisterDate", "IssuingAuthority", "Category", "LastModifiedDate", "DueDate", "IsRenewalApplied" }.Select(f => (string)stores[0][f]));
-            Assert.Equal(new[] { "-5", "T15 Babu", "06/05/2025 03:30 PM", "1" }, new[] { "DueDate", "LastModifiedBy", "LastModifiedDate", "IsRenewalApplied" }.Select(f => (string)stores[1][f]));
-
-            Assert.Equal(new[] { "T15 Lift" }, Site.Post("api/License/GetLicenseDetails", new { AdminPriority = "1", Department = "PELMELIX" }).Select(l => (string)l["LicenceName"]).Where(n => n.StartsWith("T15")));
-            var all = Site.Post("api/License/GetLicenseDetails", new { AdminPriority = "0" }).Where(l => ((string)l["LicenceName"]).StartsWith("T15")).OrderBy(l => (string)l["LicenceName"]).ToList();
-            Assert.Equal(new[] { "T15 Fire NOC", "T15 Lift", "T15 Pollution" }, all.Select(l => (string)l["LicenceName"]));
-            Assert.Equal(new[] { "-", "-", "0" }, new[] { "EndDate", "AlertDate", "DueDate" }.Select(f => (string)all[2][f]));
+        static Dictionary<string, string> RefundLine(string uhid, string encounter, string amount)
+        {
+            return new Dictionary<string, string> { ["UHID"] = uhid, ["BILL DATE"] = "01/06/2031", ["ENCOUNTER NO"] = encounter, ["PATIENT NAME"] = "Anu", ["BILLING TYPE"] = "OP",
+                ["BILL AMOUNT"] = amount, ["CREDIT NOTE AMOUNT"] = amount, ["PAYMENT TYPE"] = "Cash", ["CREDIT NOTE REMARKS"] = "cancelled", ["ITEM CODE"] = "X1", ["ITEM NAME"] = "Xray", ["ITEM AMOUNT"] = amount };
         }
 
         [Fact]
-        public void More_licence_documents_and_their_list()
+        public void OP_refund_acknowledgement()
         {
-            Site.Sql("delete from license.licensepath where LicenseName like 'T15%';");
-            string folder = Path.Combine(MainPortalLicenseTests.Top(), "src", "LicenseUpload");
-            try
+            Site.Sql("delete from his_db.op_refund_acknowledment_details where UHID like 'T19R%'");
+            foreach (var p in new[] { "1", "2" })
+                Site.Post("api/License/Add_OP_Refund_Acknowledment_Details", new { EncounterNo = "T19R-E" + p, UHID = "T19R-P" + p, Patient_Name = "Pat " + p, BillDate = "01/06/2031", Bill_Type = "OP",
+                    Bill_Amount = "500", Credit_Note_Amount = "500", Credit_Note_Remarks = "cancelled", Acknowledgement_Received_By = "T19R cashier" });
+            var acks = Site.Post("api/License/Get_OP_Refund_Acknowledment_Details", new { From_Date = Site.Today, To_Date = Site.Today }).Where(a => ((string)a["UHID"]).StartsWith("T19R")).OrderBy(a => (string)a["UHID"]);
+            Assert.Equal(new[] { "T19R-E1 Pat 1 01/06/2031 OP 500 500 cancelled T19R cashier", "T19R-E2 Pat 2 01/06/2031 OP 500 500 cancelled T19R cashier" }, acks.Select(a => a["EncounterNo"] + " " + a["Patient_Name"] + " " +
+                a["BillDate"] + " " + a["Bill_Type"] + " " + a["Bill_Amount"] + " " + a["Credit_Note_Amount"] + " " + a["Credit_Note_Remarks"] + " " + a["Acknowledgement_Received_By"]));
+
+            // the HIS refund lines come back with the count of acknowledgements of their patient
+            var lines = Site.Post("api/License/Get_OP_Refund_Details", new[] { RefundLine("T19R-P1", "T19R-E1", "500"), RefundLine("T19R-P3", "T19R-E3", "250") });
+            Assert.Equal(new[] { "T19R-P1 T19R-E1 01/06/2031 500 Xray 1", "T19R-P3 T19R-E3 01/06/2031 250 Xray 0" }, lines.Select(l => l["UHID"] + " " + l["ENCOUNTER NO"] + " " + l["BillDate"] + " " +
+                l["CREDIT NOTE AMOUNT"] + " " + l["ITEM NAME"] + " " + l["RecordCount"]));
+        }
+
+        [Fact]
+        public void Management_dashboard_login_and_password()
+        {
+            Site.Sql("delete from helpdesk_it.userdetails_complaint where Username like 'T19R%';" +
+                     "insert into helpdesk_it.userdetails_complaint (Username,Password,empname,Department,Blocked,empno,Dashboard) values " +
+                     "('T19R-ceo','pw1','Ravi','Management','0','T19R-E1','1'),('T19R-gone','pw1','Gone','Management','1','T19R-E2','1'),('T19R-none','pw1','None','Management','0','T19R-E3','0')");
+            var ok = Site.Post("api/License/LoginCheck_for_Dashboard", new { UserName = "T19R-ceo", Password = "pw1" });
+            Assert.Equal((1, "Ravi", "Management", "1"), ((int)ok["ReturnStatus"], (string)ok["EmpName"], (string)ok["Department"], (string)ok["AdminPriority"]));
+            foreach (var bad in new[] { new { UserName = "T19R-ceo", Password = "pw9" }, new { UserName = "T19R-gone", Password = "pw1" }, new { UserName = "T19R-none", Password = "pw1" } })
             {
-                Assert.Empty(MainPortalLicenseTests.Send("api/License/import", null, new[] { "T15-noc1.pdf", "T15-noc2.pdf" }, "LicenseId: 915", "Department: T15 Stores", "LicenseName: T15 Fire NOC", "LicensePath: x"));
-                Assert.Equal("T15 T15-noc2.pdf", File.ReadAllText(Path.Combine(folder, "T15-noc2.pdf")));
+                var no = Site.Post("api/License/LoginCheck_for_Dashboard", bad);
+                Assert.Equal((0, "Invalid Login"), ((int)no["ReturnStatus"], (string)no["ReturnMessage"]));
             }
-            finally { foreach (var f in new[] { "T15-noc1.pdf", "T15-noc2.pdf" }) File.Delete(Path.Combine(folder, f)); }
-            Site.Sql("insert into license.licensepath values ('915','T15 Stores','T15 Fire NOC','T15-renewal.pdf','1'),('916','T15 Lab','T15 Pollution','T15-p.pdf','0')");
+            Assert.Equal("Ravi", (string)Site.Post("api/License/Get_User_Name_Dashboard_Details", new { UserName = "T19R-E1" })["EmpName"]);
 
-            var docs = Site.Post("api/License/DownloadUploadedFiles", new { LicenceName = "T15 Fire NOC" }).OrderBy(d => (string)d["LicencePath"]).ToList();
-            Assert.Equal(new[] { "T15-noc1.pdf", "T15-noc2.pdf" }, docs.Select(d => (string)d["LicencePath"]));
-            Assert.Equal(new[] { "915", "T15 Stores", "T15 Fire NOC" }, new[] { "LicenceId", "Department", "LicenceName" }.Select(f => (string)docs[0][f]));
+            var changed = Site.Post("api/License/ChangePasswordDetails_for_Dashboard_details", new { UserName = "T19R-ceo", NewPassword = "pw2" });
+            Assert.Equal((1, "Password Changed Successfully"), ((int)changed["ReturnStatus"], (string)changed["ReturnMessage"]));
+            Assert.Equal(1, (int)Site.Post("api/License/LoginCheck_for_Dashboard", new { UserName = "T19R-ceo", Password = "pw2" })["ReturnStatus"]);
         }
 
         [Fact]
-        public void Template_routes()
+        public void VALRALIN_visit_and_cath_lab_counts_against_previous_period()
         {
-            Assert.Equal("value", (string)Site.Get("api/License/915"));
-            using (var client = new HttpClient())
-                foreach (var method in new[] { HttpMethod.Post, HttpMethod.Put, HttpMethod.Delete })
-                {
-                    var request = new HttpRequestMessage(method, Site.BaseAddress + (method == HttpMethod.Post ? "api/License" : "api/License/915"));
-                    request.Headers.Add("AppApiKey", Site.ApiKeyHeader);
-                    if (method != HttpMethod.Delete) request.Content = new StringContent("\"T15\"", System.Text.Encoding.UTF8, "application/json");
-                    Assert.Equal(204, (int)client.SendAsync(request).Result.StatusCode);
-                }
+            Site.Sql("delete from his.`patient visit` where UHID like 'T19R%'; delete from his.`daily patient orders` where OrderDate between '2032-05-01' and '2032-05-11';" +
+                     "insert into his.`patient visit` (UHID,`Visit Date`,`Patient Visit Type`,Locationame) values ('T19R-1','2032-05-06 09:00','Outpatient','VALRALIN'),('T19R-2','2032-05-07 23:30','Outpatient','VALRALIN')," +
+                     "('T19R-3','2032-05-06 10:00','Emergency','VALRALIN'),('T19R-4','2032-05-07 10:00','Services','VALRALIN'),('T19R-5','2032-05-07 10:00','Inpatient','VALRALIN')," +
+                     "('T19R-6','2032-05-07 10:00','Outpatient','PELMELIX'),('T19R-7','2032-05-02 10:00','Outpatient','VALRALIN'),('T19R-8','2032-05-03 10:00','Services','VALRALIN'),('T19R-9','2032-05-03 10:00','Services','VALRALIN');" +
+                     "insert into his.`daily patient orders` (OrderDate,itemstatus,locname) values ('2032-05-06 08:00','BILLED','VALRALIN'),('2032-05-07 08:00','BILLED','VALRALIN'),('2032-05-07 09:00','ORDERED','VALRALIN'),('2032-05-07 09:00','BILLED','PELMELIX')");
+            var q = new { From_Date = "2032-05-06", To_Date = "2032-05-07", From_Date_Pre = "2032-05-01", To_Date_Pre = "2032-05-03" };
+            var v = Site.Post("api/License/Get_Patient_Visit_Details", q);
+            Assert.Equal(new[] { 4, 3, 1, 1, 0, 1, 2, 1, 1, 1, 2, -1 }, new[] { "Total_Encounter_No", "Total_Encounter_No_Pre", "Total_Encounter_No_Variance", "Total_Emergency_Visits", "Total_Emergency_Visits_Pre",
+                "Total_Emergency_Visits_Variance", "Total_OP_Visits", "Total_OP_Visits_Pre", "Total_OP_Visits_Variance", "Total_Services_Visits", "Total_Services_Visits_Pre", "Total_Services_Visits_Variance" }.Select(f => (int)v[f]));
+            Assert.Equal(2, (int)Site.Post("api/License/Get_Cath_Lab_Details", q)["Total_Cath_Lab"]);
         }
     }
 }

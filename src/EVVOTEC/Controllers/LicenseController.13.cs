@@ -148,7 +148,7 @@ namespace EVVOTEC.Controllers
                  sqlcon.Close();
                  q.Lab_Module_Count = Convert.ToInt32(val);
 
-                 cmd = new MySqlCommand(@"Select count(*) from helpdesk_it.training_assessment_details where Session_Name not IN ('" + "LAB MODULE" + "','" + "IP Precription - pharmacy" + "','" + "INTERNAL MODULES" + "','" + "Charm Video Consultation" + "','" + "NURSING INDENT ACK" + "','" + "HIS TRAINING" + "') and Date(Submitted_Time) between @FromDate and @ToDate", sqlcon);
+                 cmd = new MySqlCommand(@"Select count(*) from helpdesk_it.training_assessment_details where Session_Name not IN ('" + "LAB MODULE" + "','" + "IP Precription - pharmacy" + "','" + "INTERNAL MODULES" + "','" + "Charm Video Consultation" + "','" + "NURSING INDENT ACK" + "','" + "NURSING HIS TRAINING" + "','" + "HIS TRAINING" + "') and Date(Submitted_Time) between @FromDate and @ToDate", sqlcon);
                  cmd.CommandType = CommandType.Text;
                  cmd.Parameters.AddWithValue("@FromDate", q.FromDate);
                  cmd.Parameters.AddWithValue("@ToDate", q.ToDate);
@@ -447,7 +447,7 @@ namespace EVVOTEC.Controllers
                     obj.Admission_Done = o1.ToString();
                     con1.Close();
 
-                    cmd1 = new MySqlCommand(@"SELECT Count(*) FROM qms.er_followup_data where Doctor=@Doctor and Radiology_Value!='' and  DATE_FORMAT(STR_TO_DATE(`VISIT_DATE`,'%d-%m-%Y'),'%Y-%m-%d') between @FromDate and @ToDate ", con1);
+                    cmd1 = new MySqlCommand(@"SELECT Count(*) FROM qms.er_followup_data where Doctor=@Doctor and (Radiology_Details = 'Yes' or Radiology_Details = 'Completed') and  DATE_FORMAT(STR_TO_DATE(`VISIT_DATE`,'%d-%m-%Y'),'%Y-%m-%d') between @FromDate and @ToDate ", con1);
                     cmd1.CommandType = CommandType.Text;
                     cmd1.Parameters.AddWithValue("@Doctor", ds.Rows[i]["Careprovider"].ToString());
                     cmd1.Parameters.AddWithValue("@FromDate", q.FromDate);
