@@ -120,8 +120,8 @@ namespace EVVOTEC.Tests
         public void Doctor_checks_in_the_next_patient()
         {
             Site.Sql("delete from qms.patientdetails_qms where DoctorName like 'T15%';" +
-                     "insert into qms.patientdetails_qms (UHID,DoctorName,EncounterNo,Status,Date_of_Appointment) values ('T15-Q1','T15 Dr Ravi','T15-QE1','1',CURDATE()),('T15-Q2','T15 Dr Ravi','T15-QE2','0',CURDATE())," +
-                     "('T15-Q3','T15 Dr Ravi','T15-QE3','1',CURDATE() - INTERVAL 1 DAY),('T15-Q4','T15 Dr Sita','T15-QE4','1',CURDATE());");
+                     "insert into qms.patientdetails_qms (UHID,DoctorName,EncounterNo,Status,Date_of_Appointment,Checkin_Time) values ('T15-Q1','T15 Dr Ravi','T15-QE1','1',CURDATE(),NOW()),('T15-Q2','T15 Dr Ravi','T15-QE2','0',CURDATE(),null)," +
+                     "('T15-Q3','T15 Dr Ravi','T15-QE3','1',CURDATE() - INTERVAL 1 DAY,NOW() - INTERVAL 1 DAY),('T15-Q4','T15 Dr Sita','T15-QE4','1',CURDATE(),NOW());");
             Assert.Equal(1, (int)Site.Post("api/License/CheckinProcess", new { UserName = "T15 Desk", DoctorName = "T15 Dr Ravi", EncounterNo = "T15-QE2" })["ReturnStatus"]);
             var rows = Site.Query("select Status,Checkout_By,Checkin_By,Checkin_Time is not null from qms.patientdetails_qms where DoctorName like 'T15%' order by UHID").Rows;
             Assert.Equal(new object[] { "2", "T15 Desk" }, new[] { rows[0][0], rows[0][1] });

@@ -68,7 +68,7 @@ namespace EVVOTEC.Tests
         public void Review_refund_requests()
         {
             Site.Sql("delete from refund.patient_details where UHID like 'T15%'; delete from his.`patient visit` where UHID like 'T15%';" +
-                     "insert into his.`patient visit` (UHID,`Visit ID`,`Mobile number`) values ('T15-U1','T15-VE2','9000000015');");
+                     "insert into his.`patient visit` (UHID,`Visit ID`,`Visit Date`,`Mobile number`) values ('T15-U1','T15-VE2','2004-03-10 09:00:00','9000000015');");
             Request("T15-VE1", "0");
             Request("T15-VE2", "2");
             Site.Sql("update refund.patient_details set Billing_Team_Approved_By='T15 Billing',Billing_Team_Approved_Time='2004-03-13 10:15:00',Accounts_Team_Approved_By='T15 Accounts',Accounts_Team_Approved_Time='2004-03-14 16:45:00' where EncounterNo='T15-VE2'");
