@@ -27,7 +27,16 @@ CREATE TABLE IF NOT EXISTS userdetails_complaint (
   QMS VARCHAR(5),
   Pharmacy_Item_Finding VARCHAR(5),
   Payable_Report_Intimation VARCHAR(5),
-  Cross_Consultant_Reference VARCHAR(5)
+  Cross_Consultant_Reference VARCHAR(5),
+  Incident VARCHAR(5),
+  Incident_Priority VARCHAR(5),
+  Designation VARCHAR(100),
+  NPS VARCHAR(5),
+  adminpriority VARCHAR(5),
+  Sofa VARCHAR(5),
+  Reckoner VARCHAR(5),
+  Finacial_Counselling VARCHAR(5),
+  Interpreter_List VARCHAR(5)
 );
 
 CREATE TABLE IF NOT EXISTS it_contact_details (
@@ -44,7 +53,13 @@ CREATE TABLE IF NOT EXISTS userdetails_complaint_valralin (
   Username VARCHAR(100),
   Password VARCHAR(100),
   Feedback VARCHAR(5),
-  Blocked VARCHAR(5)
+  Blocked VARCHAR(5),
+  Department VARCHAR(100),
+  Designation VARCHAR(100),
+  MobileNo VARCHAR(20),
+  adminpriority VARCHAR(5),
+  Incident VARCHAR(5),
+  Incident_Priority VARCHAR(5)
 );
 
 -- registered internet domains

@@ -612,3 +612,39 @@ CREATE TABLE IF NOT EXISTS bed_eligible_details (
 CREATE TABLE IF NOT EXISTS doctor_list_for_free_slot (
   Department VARCHAR(200)
 );
+
+-- nurses on duty per ward location (ward display)
+CREATE TABLE IF NOT EXISTS ward_info_nurses_name_updation (
+  Location VARCHAR(200),
+  Morning_Nurse VARCHAR(200),
+  Evening_Nurse VARCHAR(200),
+  Night_Nurse VARCHAR(200),
+  Supervisor VARCHAR(200),
+  Incharge VARCHAR(200),
+  Secretary VARCHAR(200)
+);
+
+-- staff grooming audits (NPS)
+CREATE TABLE IF NOT EXISTS nps_grooming_details (
+  empno VARCHAR(50),
+  empname VARCHAR(200),
+  Department VARCHAR(100),
+  Uniform VARCHAR(20),
+  Shave VARCHAR(20),
+  Hair VARCHAR(20),
+  Face VARCHAR(20),
+  Accessories VARCHAR(20),
+  Shoes VARCHAR(20),
+  Nails VARCHAR(20),
+  IDCard VARCHAR(20),
+  Remarks VARCHAR(500),
+  Total VARCHAR(20),
+  Entered_By VARCHAR(100),
+  Entered_Time DATETIME
+);
+
+-- doctors by specialty (IP cost estimate)
+CREATE TABLE IF NOT EXISTS doctor_master (
+  Name VARCHAR(200),
+  Specialty VARCHAR(200)
+);

@@ -267,7 +267,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 MySqlConnection conn1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=sofa"));
-                MySqlCommand cmd = new MySqlCommand("Update userdetails_sofa set Password=@Password where username=@Username", conn1);
+                MySqlCommand cmd = new MySqlCommand("Update helpdesk_it.userdetails_complaint set Password=@Password where username=@Username", conn1);
                 cmd.Parameters.AddWithValue("@Password", lic.NewPassword);
                 cmd.Parameters.AddWithValue("@Username", lic.UserName);
                 cmd.CommandType = CommandType.Text;

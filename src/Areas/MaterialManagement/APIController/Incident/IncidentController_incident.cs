@@ -849,8 +849,9 @@ namespace OnlineModel
 
 
 
-                        cmd = new MySqlCommand("Select Status from incident_assigned_to_department_details where Department=@Department", conn);
+                        cmd = new MySqlCommand("Select Status from incident_assigned_to_department_details where Department=@Department and  Incident_ID = @id", conn);
                         cmd.Parameters.AddWithValue("@Department", q.Department);
+                        cmd.Parameters.AddWithValue("@id", dtt.Rows[i]["id"].ToString());
 
                         conn.Open();
 
