@@ -36,7 +36,30 @@ CREATE TABLE IF NOT EXISTS userdetails_complaint (
   Sofa VARCHAR(5),
   Reckoner VARCHAR(5),
   Finacial_Counselling VARCHAR(5),
-  Interpreter_List VARCHAR(5)
+  Interpreter_List VARCHAR(5),
+  Dashboard_VALRALIN VARCHAR(5),
+  DoctorsHandingOver VARCHAR(5),
+  PROM VARCHAR(5),
+  IP_Review VARCHAR(5),
+  IP_Review_Admin VARCHAR(5),
+  OP_Review VARCHAR(5),
+  ER_Review VARCHAR(5),
+  Score_Card_Quality VARCHAR(5),
+  MOSC_Score_Card_Quality VARCHAR(5),
+  WhatsApp_Sending_Module VARCHAR(5),
+  Dashboard VARCHAR(5),
+  domain_name VARCHAR(200),
+  Hall_Booking VARCHAR(5),
+  HallBooking_Priority VARCHAR(5),
+  hall_booking_PELMELIX VARCHAR(5),
+  HallBooking_Priority_PELMELIX VARCHAR(5),
+  Training_Returns VARCHAR(5),
+  Online_Rota VARCHAR(5),
+  Vehicle_Booking VARCHAR(5),
+  Services_Ordered_Details VARCHAR(5),
+  Lab_Directory VARCHAR(5),
+  Lab_Reports VARCHAR(5),
+  OPD_Tariff VARCHAR(5)
 );
 
 CREATE TABLE IF NOT EXISTS it_contact_details (
@@ -69,4 +92,12 @@ CREATE TABLE IF NOT EXISTS domain_details (
   Date VARCHAR(20),
   Registrar VARCHAR(200),
   Status VARCHAR(50)
+);
+
+CREATE TABLE IF NOT EXISTS complaint_path (
+  Complaint_ID VARCHAR(50),
+  Original_Filename VARCHAR(255),
+  Path VARCHAR(500),
+  Uploaded_By VARCHAR(100),
+  Uploaded_Date DATETIME
 );

@@ -11,11 +11,32 @@ CREATE TABLE IF NOT EXISTS `inpatient expenses` (
   locname VARCHAR(50),
   VisitID VARCHAR(50),
   sex VARCHAR(20),
-  doa DATETIME,
+  doa DATETIME DEFAULT CURRENT_TIMESTAMP,
   doctor VARCHAR(200),
   deptname VARCHAR(200),
   Payor VARCHAR(200),
-  phoneno VARCHAR(20)
+  phoneno VARCHAR(20),
+  Country VARCHAR(100)
+);
+
+CREATE TABLE IF NOT EXISTS `patient visit` (
+  `Visit ID` VARCHAR(50),
+  UHID VARCHAR(50),
+  PatientName VARCHAR(200),
+  Age VARCHAR(20),
+  Gender VARCHAR(20),
+  `Visit Date` DATETIME,
+  `Mobile number` VARCHAR(20),
+  Careprovider VARCHAR(200),
+  Department VARCHAR(100),
+  `Patient Visit Type` VARCHAR(50),
+  Payor VARCHAR(200),
+  `Referral Type` VARCHAR(100),
+  `Referred By` VARCHAR(200),
+  State VARCHAR(100),
+  Country VARCHAR(100),
+  DOB DATE,
+  Locationame VARCHAR(100)
 );
 
 CREATE TABLE IF NOT EXISTS `new registration report` (
@@ -23,7 +44,13 @@ CREATE TABLE IF NOT EXISTS `new registration report` (
   Address VARCHAR(500),
   District VARCHAR(100),
   State VARCHAR(100),
-  Country VARCHAR(100)
+  Country VARCHAR(100),
+  `Mobile No` VARCHAR(50),
+  `Patient Name` VARCHAR(200),
+  DOB VARCHAR(50),
+  Gender VARCHAR(20),
+  Pincode VARCHAR(20),
+  Email VARCHAR(200)
 );
 
 CREATE TABLE IF NOT EXISTS `doctor masters` (
@@ -36,7 +63,7 @@ CREATE TABLE IF NOT EXISTS `doctor masters` (
   MGMID VARCHAR(50),
   Gender VARCHAR(20),
   Qualification VARCHAR(200),
-  Mobile VARCHAR(50),
+  Mobile VARCHAR(20),
   Email VARCHAR(100),
   JobType VARCHAR(50),
   JobTypeName VARCHAR(100),
@@ -48,8 +75,8 @@ CREATE TABLE IF NOT EXISTS `doctor masters` (
   `Active/Inactive` VARCHAR(20)
 );
 
-CREATE TABLE IF NOT EXISTS `patient visit` (
-  UHID VARCHAR(50),
-  `Visit ID` VARCHAR(50),
-  `Visit Date` DATETIME
+CREATE TABLE IF NOT EXISTS `daily patient orders` (
+  OrderDate DATETIME,
+  itemstatus VARCHAR(20),
+  locname VARCHAR(50)
 );
