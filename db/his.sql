@@ -9,56 +9,80 @@ CREATE TABLE IF NOT EXISTS `inpatient expenses` (
   ward VARCHAR(100),
   room VARCHAR(50),
   locname VARCHAR(50),
+  phoneno VARCHAR(20),
   VisitID VARCHAR(50),
   sex VARCHAR(20),
   doa DATETIME DEFAULT CURRENT_TIMESTAMP,
   doctor VARCHAR(200),
   deptname VARCHAR(200),
   Payor VARCHAR(200),
-  phoneno VARCHAR(20),
   Country VARCHAR(100)
 );
 
 CREATE TABLE IF NOT EXISTS `patient visit` (
-  `Visit ID` VARCHAR(50),
   UHID VARCHAR(50),
+  `Visit ID` VARCHAR(50),
   PatientName VARCHAR(200),
-  Age VARCHAR(20),
-  Gender VARCHAR(20),
   `Visit Date` DATETIME,
-  `Mobile number` VARCHAR(20),
   Careprovider VARCHAR(200),
   Department VARCHAR(100),
+  Locationame VARCHAR(100),
   `Patient Visit Type` VARCHAR(50),
+  Age VARCHAR(20),
+  Gender VARCHAR(20),
+  DOB DATE,
+  `Mobile Number` VARCHAR(20),
   Payor VARCHAR(200),
+  State VARCHAR(100),
   `Referral Type` VARCHAR(100),
   `Referred By` VARCHAR(200),
-  State VARCHAR(100),
-  Country VARCHAR(100),
-  DOB DATE,
-  Locationame VARCHAR(100)
+  Country VARCHAR(100)
+);
+
+CREATE TABLE IF NOT EXISTS `discharged patient list` (
+  `Admission Date` DATETIME,
+  UHID VARCHAR(50),
+  EncounterNo VARCHAR(50),
+  `Patient Name` VARCHAR(200),
+  `ER to IP` VARCHAR(50),
+  `OP to IP` VARCHAR(50),
+  `Covid flag` VARCHAR(50),
+  `Admitting Ward type` VARCHAR(100),
+  `Bed/Room No` VARCHAR(50),
+  `Admitting Bed Category` VARCHAR(100),
+  `Chargeable bed category` VARCHAR(100),
+  `Admitting doctor` VARCHAR(200),
+  Department VARCHAR(200),
+  `Payor type` VARCHAR(100),
+  `Payor name` VARCHAR(200),
+  DischargeDate VARCHAR(50),
+  `Discharge bed category` VARCHAR(100),
+  `Discharge Ward type` VARCHAR(100),
+  `Discharge type` VARCHAR(100),
+  country VARCHAR(100)
 );
 
 CREATE TABLE IF NOT EXISTS `new registration report` (
   UHID VARCHAR(50),
-  Address VARCHAR(500),
-  District VARCHAR(100),
-  State VARCHAR(100),
-  Country VARCHAR(100),
-  `Mobile No` VARCHAR(50),
   `Patient Name` VARCHAR(200),
   DOB VARCHAR(50),
   Gender VARCHAR(20),
+  Address VARCHAR(500),
+  District VARCHAR(100),
+  State VARCHAR(100),
   Pincode VARCHAR(20),
+  Country VARCHAR(100),
+  `Mobile No` VARCHAR(50),
   Email VARCHAR(200)
 );
 
 CREATE TABLE IF NOT EXISTS `doctor masters` (
   DoctorID VARCHAR(50),
   Name VARCHAR(200),
-  Designation VARCHAR(200),
-  departmentname VARCHAR(200),
+  DepartmentName VARCHAR(200),
   Locationame VARCHAR(100),
+  `Active/Inactive` VARCHAR(20),
+  Designation VARCHAR(200),
   UHID VARCHAR(50),
   MGMID VARCHAR(50),
   Gender VARCHAR(20),
@@ -71,8 +95,7 @@ CREATE TABLE IF NOT EXISTS `doctor masters` (
   JoinDate VARCHAR(50),
   ContractStart VARCHAR(50),
   DepartmentNo VARCHAR(50),
-  Specialty VARCHAR(200),
-  `Active/Inactive` VARCHAR(20)
+  Specialty VARCHAR(200)
 );
 
 CREATE TABLE IF NOT EXISTS `daily patient orders` (

@@ -165,7 +165,8 @@ CREATE TABLE IF NOT EXISTS rca_details (
 
 CREATE TABLE IF NOT EXISTS mail_list (
   SubDepartment VARCHAR(100),
-  Mail_ID VARCHAR(200)
+  Mail_ID VARCHAR(200),
+  Department VARCHAR(100)
 );
 
 -- attachments of an incident (paths only)
@@ -178,7 +179,6 @@ CREATE TABLE IF NOT EXISTS incidentpath (
 );
 
 DELIMITER $$
-
 -- a new incident (form 1): Status 0, submitted now
 CREATE OR REPLACE PROCEDURE Insert_Incident_Details(
   IN Date_of_Incident DATE, IN Incident_Time VARCHAR(20), IN Date_of_Reporting DATE, IN Time_of_Reporting VARCHAR(20),
@@ -197,7 +197,9 @@ BEGIN
     General_Categories, Types_of_Incidents, Category_of_the_Incidents, Priority_Incident_Raised_Department,
     Incident_Raised_File_Path, Form1_Submitted_By, Person_Involved_Name, NOW(), '0');
 END $$
+DELIMITER ;
 
+DELIMITER $$
 -- a department's form 2 for an incident
 CREATE OR REPLACE PROCEDURE Insert_incident_details_Assigned_Department(
   IN Incident_ID INT, IN Action_Taken_Corrective_Action TEXT, IN Responsibility_Corrective_Action VARCHAR(200),
@@ -214,7 +216,9 @@ BEGIN
     Responsibility_Preventive_Action, Target_Date_Preventive_Action, Completion_Date_Preventive_Action, Attach_Evidence,
     Form2_Submitted_By);
 END $$
+DELIMITER ;
 
+DELIMITER $$
 -- the five whys of an incident
 CREATE OR REPLACE PROCEDURE Insert_RCA_Column(
   IN Incident_ID INT, IN RCA_01 VARCHAR(500), IN RCA_02 VARCHAR(500), IN RCA_03 VARCHAR(500), IN RCA_04 VARCHAR(500),
@@ -223,5 +227,4 @@ BEGIN
   INSERT INTO rca_details (Incident_ID, RCA_01, RCA_02, RCA_03, RCA_04, RCA_05, Submitted_By)
   VALUES (Incident_ID, RCA_01, RCA_02, RCA_03, RCA_04, RCA_05, Submitted_By);
 END $$
-
 DELIMITER ;
