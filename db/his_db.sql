@@ -1178,7 +1178,11 @@ CREATE TABLE IF NOT EXISTS `discharged patient list_for_wifi_service` (
   country VARCHAR(100),
   MobileNo VARCHAR(20),
   isSMSSent VARCHAR(5),
-  SMS_Sent_Time VARCHAR(50)
+  SMS_Sent_Time VARCHAR(50),
+  Time VARCHAR(20),
+  Location VARCHAR(50),
+  Modified_By VARCHAR(100),
+  Modified_Time DATETIME
 );
 
 CREATE TABLE IF NOT EXISTS `new registration report` (
@@ -1268,4 +1272,28 @@ CREATE TABLE IF NOT EXISTS finalized_bill_servicewise_details (
 
 CREATE TABLE IF NOT EXISTS lab_report_whatsapp_sent_to_patients (
   Lab_No VARCHAR(50)
+);
+
+-- self-pay balance SMS log (api/Ticket payable report)
+CREATE TABLE IF NOT EXISTS sms_sent_details_payable_report (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  UHID VARCHAR(50),
+  PatientName VARCHAR(200),
+  MobileNo VARCHAR(20),
+  Amount VARCHAR(20),
+  SMS_Sent_By VARCHAR(100),
+  SMS_Sent_Time DATETIME
+);
+
+-- cross-consultant references of in-patients
+CREATE TABLE IF NOT EXISTS cross_consultant_reference_details (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  UHID VARCHAR(50),
+  EncounterNo VARCHAR(50),
+  PatientName VARCHAR(200),
+  Patient_MobileNo VARCHAR(20),
+  Referred_Doctor_Name VARCHAR(200),
+  Referred_Doctor_MobileNo VARCHAR(20),
+  Registered_By VARCHAR(100),
+  Registered_Time DATETIME
 );
