@@ -28,15 +28,12 @@ CREATE TABLE IF NOT EXISTS userdetails_complaint (
   Pharmacy_Item_Finding VARCHAR(5),
   Payable_Report_Intimation VARCHAR(5),
   Cross_Consultant_Reference VARCHAR(5),
-  Incident VARCHAR(5),
-  Incident_Priority VARCHAR(5),
-  Designation VARCHAR(100),
-  NPS VARCHAR(5),
   adminpriority VARCHAR(5),
-  Sofa VARCHAR(5),
-  Reckoner VARCHAR(5),
-  Finacial_Counselling VARCHAR(5),
-  Interpreter_List VARCHAR(5),
+  Daily_Collection VARCHAR(5),
+  Patient_Arrival_Time VARCHAR(5),
+  LessonLearnt VARCHAR(5),
+  wifisms VARCHAR(5),
+  Doctor_HR VARCHAR(5),
   Dashboard_VALRALIN VARCHAR(5),
   DoctorsHandingOver VARCHAR(5),
   PROM VARCHAR(5),
@@ -61,11 +58,14 @@ CREATE TABLE IF NOT EXISTS userdetails_complaint (
   Lab_Reports VARCHAR(5),
   OPD_Tariff VARCHAR(5),
   MERP VARCHAR(5),
-  Daily_Collection VARCHAR(5),
-  Patient_Arrival_Time VARCHAR(5),
-  LessonLearnt VARCHAR(5),
-  wifisms VARCHAR(5),
-  Doctor_HR VARCHAR(5)
+  Incident VARCHAR(5),
+  Incident_Priority VARCHAR(5),
+  Designation VARCHAR(100),
+  NPS VARCHAR(5),
+  Sofa VARCHAR(5),
+  Reckoner VARCHAR(5),
+  Finacial_Counselling VARCHAR(5),
+  Interpreter_List VARCHAR(5)
 );
 
 CREATE TABLE IF NOT EXISTS it_contact_details (
@@ -84,9 +84,9 @@ CREATE TABLE IF NOT EXISTS userdetails_complaint_valralin (
   Feedback VARCHAR(5),
   Blocked VARCHAR(5),
   Department VARCHAR(100),
+  adminpriority VARCHAR(5),
   Designation VARCHAR(100),
   MobileNo VARCHAR(20),
-  adminpriority VARCHAR(5),
   Incident VARCHAR(5),
   Incident_Priority VARCHAR(5)
 );
@@ -98,32 +98,6 @@ CREATE TABLE IF NOT EXISTS domain_details (
   Date VARCHAR(20),
   Registrar VARCHAR(200),
   Status VARCHAR(50)
-);
-
-CREATE TABLE IF NOT EXISTS complaint_path (
-  Complaint_ID VARCHAR(50),
-  Original_Filename VARCHAR(255),
-  Path VARCHAR(500),
-  Uploaded_By VARCHAR(100),
-  Uploaded_Date DATETIME
-);
-
-CREATE TABLE IF NOT EXISTS assessment_details (
-  Assessment_Name VARCHAR(200),
-  Assessment_Date DATE,
-  assessment_Time VARCHAR(50),
-  Venue VARCHAR(100)
-);
-
-CREATE TABLE IF NOT EXISTS training_assessment_details (
-  EmpNo VARCHAR(50),
-  EmpName VARCHAR(200),
-  Department VARCHAR(100),
-  Session_Name VARCHAR(200),
-  Session_Time VARCHAR(50),
-  Submitted_Time DATETIME,
-  Hall VARCHAR(100),
-  Trainer_Name VARCHAR(200)
 );
 
 -- the help desk tickets (api/Ticket): pick-lists, one row per ticket and a copy of it each time it is reassigned.
@@ -299,3 +273,29 @@ BEGIN
   WHERE c.OrderNo = Order_No;
 END $$
 DELIMITER ;
+
+CREATE TABLE IF NOT EXISTS complaint_path (
+  Complaint_ID VARCHAR(50),
+  Original_Filename VARCHAR(255),
+  Path VARCHAR(500),
+  Uploaded_By VARCHAR(100),
+  Uploaded_Date DATETIME
+);
+
+CREATE TABLE IF NOT EXISTS assessment_details (
+  Assessment_Name VARCHAR(200),
+  Assessment_Date DATE,
+  assessment_Time VARCHAR(50),
+  Venue VARCHAR(100)
+);
+
+CREATE TABLE IF NOT EXISTS training_assessment_details (
+  EmpNo VARCHAR(50),
+  EmpName VARCHAR(200),
+  Department VARCHAR(100),
+  Session_Name VARCHAR(200),
+  Session_Time VARCHAR(50),
+  Submitted_Time DATETIME,
+  Hall VARCHAR(100),
+  Trainer_Name VARCHAR(200)
+);

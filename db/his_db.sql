@@ -665,44 +665,74 @@ CREATE TABLE IF NOT EXISTS doctor_list_for_free_slot (
   Name VARCHAR(200)
 );
 
--- nurses on duty per ward location (ward display)
-CREATE TABLE IF NOT EXISTS ward_info_nurses_name_updation (
-  Location VARCHAR(200),
-  Morning_Nurse VARCHAR(200),
-  Evening_Nurse VARCHAR(200),
-  Night_Nurse VARCHAR(200),
-  Supervisor VARCHAR(200),
-  Incharge VARCHAR(200),
-  Secretary VARCHAR(200)
+-- self-pay balance SMS log (api/Ticket payable report)
+CREATE TABLE IF NOT EXISTS sms_sent_details_payable_report (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  UHID VARCHAR(50),
+  PatientName VARCHAR(200),
+  MobileNo VARCHAR(20),
+  Amount VARCHAR(20),
+  SMS_Sent_By VARCHAR(100),
+  SMS_Sent_Time DATETIME
 );
 
--- staff grooming audits (NPS)
-CREATE TABLE IF NOT EXISTS nps_grooming_details (
-  empno VARCHAR(50),
-  empname VARCHAR(200),
+-- cross-consultant references of in-patients
+CREATE TABLE IF NOT EXISTS cross_consultant_reference_details (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  UHID VARCHAR(50),
+  EncounterNo VARCHAR(50),
+  PatientName VARCHAR(200),
+  Patient_MobileNo VARCHAR(20),
+  Referred_Doctor_Name VARCHAR(200),
+  Referred_Doctor_MobileNo VARCHAR(20),
+  Registered_By VARCHAR(100),
+  Registered_Time DATETIME
+);
+
+-- interpreters; a new one is active (Inactive 0), as the list reads it
+CREATE TABLE IF NOT EXISTS interpreter_list (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  `Employee Name` VARCHAR(200),
   Department VARCHAR(100),
-  Uniform VARCHAR(20),
-  Shave VARCHAR(20),
-  Hair VARCHAR(20),
-  Face VARCHAR(20),
-  Accessories VARCHAR(20),
-  Shoes VARCHAR(20),
-  Nails VARCHAR(20),
-  IDCard VARCHAR(20),
+  `Phone No` VARCHAR(20),
+  Language VARCHAR(100),
+  Type VARCHAR(50),
   Remarks VARCHAR(500),
-  Total VARCHAR(20),
-  Entered_By VARCHAR(100),
-  Entered_Time DATETIME
+  Registered_By VARCHAR(100),
+  Registered_Time DATETIME,
+  Inactive INT DEFAULT 0
 );
 
--- doctors by specialty (IP cost estimate)
-CREATE TABLE IF NOT EXISTS doctor_master (
-  Name VARCHAR(200),
-  Specialty VARCHAR(200),
-  MGMID VARCHAR(50),
-  Mobile VARCHAR(20),
-  `Active/Inactive` VARCHAR(20),
-  location_id VARCHAR(10)
+-- admitted patients for the WiFi SMS (Admission Date as dd-Month-yyyy, Time beside it); api/License/Get_InPatient_Details_for_Wifi
+-- fills the first 23 columns, the WiFi portal reads Time and Location and corrects MobileNo
+CREATE TABLE IF NOT EXISTS `discharged patient list_for_wifi_service` (
+  `Admission Date` VARCHAR(50),
+  UHID VARCHAR(50),
+  EncounterNo VARCHAR(50),
+  `Patient Name` VARCHAR(200),
+  `ER to IP` VARCHAR(50),
+  `OP to IP` VARCHAR(50),
+  `Covid flag` VARCHAR(50),
+  `Admitting Ward type` VARCHAR(100),
+  `Bed/Room No` VARCHAR(50),
+  `Admitting Bed Category` VARCHAR(100),
+  `Chargeable bed category` VARCHAR(100),
+  `Admitting doctor` VARCHAR(200),
+  Department VARCHAR(200),
+  `Payor type` VARCHAR(100),
+  `Payor name` VARCHAR(200),
+  DischargeDate VARCHAR(50),
+  `Discharge bed category` VARCHAR(100),
+  `Discharge Ward type` VARCHAR(100),
+  `Discharge type` VARCHAR(100),
+  country VARCHAR(100),
+  MobileNo VARCHAR(20),
+  isSMSSent VARCHAR(5),
+  SMS_Sent_Time VARCHAR(50),
+  Time VARCHAR(20),
+  Location VARCHAR(50),
+  Modified_By VARCHAR(100),
+  Modified_Time DATETIME
 );
 
 -- patients due for discharge (PROM module); dates as the HIS writes them: ENCDATE a date, PLANNED DISCHARGE DATE '14-July-2024'
@@ -1154,37 +1184,6 @@ CREATE TABLE IF NOT EXISTS lab_directory (
   Altered_Time DATETIME
 );
 
--- discharged inpatients (Admission Date as dd-MMM-yyyy)
-CREATE TABLE IF NOT EXISTS `discharged patient list_for_wifi_service` (
-  UHID VARCHAR(50),
-  `Admission Date` VARCHAR(50),
-  EncounterNo VARCHAR(50),
-  `Patient Name` VARCHAR(200),
-  `ER to IP` VARCHAR(50),
-  `OP to IP` VARCHAR(50),
-  `Covid flag` VARCHAR(50),
-  `Admitting Ward type` VARCHAR(100),
-  `Bed/Room No` VARCHAR(50),
-  `Admitting Bed Category` VARCHAR(100),
-  `Chargeable bed category` VARCHAR(100),
-  `Admitting doctor` VARCHAR(200),
-  Department VARCHAR(200),
-  `Payor type` VARCHAR(100),
-  `Payor name` VARCHAR(200),
-  DischargeDate VARCHAR(50),
-  `Discharge bed category` VARCHAR(100),
-  `Discharge Ward type` VARCHAR(100),
-  `Discharge type` VARCHAR(100),
-  country VARCHAR(100),
-  MobileNo VARCHAR(20),
-  isSMSSent VARCHAR(5),
-  SMS_Sent_Time VARCHAR(50),
-  Time VARCHAR(20),
-  Location VARCHAR(50),
-  Modified_By VARCHAR(100),
-  Modified_Time DATETIME
-);
-
 CREATE TABLE IF NOT EXISTS `new registration report` (
   UHID VARCHAR(50),
   `Patient Name` VARCHAR(200),
@@ -1210,25 +1209,22 @@ CREATE TABLE IF NOT EXISTS `discharged patient list` (
   isSMSSent INT DEFAULT 0
 );
 
-CREATE TABLE IF NOT EXISTS interpreter_list (
-  id INT AUTO_INCREMENT PRIMARY KEY,
-  `Employee Name` VARCHAR(200),
-  Department VARCHAR(100),
-  `Phone No` VARCHAR(20),
-  Language VARCHAR(100),
-  Type VARCHAR(50),
-  Remarks VARCHAR(500),
-  Registered_By VARCHAR(100),
-  Registered_Time DATETIME,
-  Inactive INT DEFAULT 0
-);
-
 CREATE TABLE IF NOT EXISTS userdetails_wardinfo (
   empno VARCHAR(50),
   empname VARCHAR(200),
   Username VARCHAR(100),
   Password VARCHAR(100),
   department VARCHAR(100)
+);
+
+CREATE TABLE IF NOT EXISTS ward_info_nurses_name_updation (
+  Location VARCHAR(100),
+  Morning_Nurse VARCHAR(200),
+  Evening_Nurse VARCHAR(200),
+  Night_Nurse VARCHAR(200),
+  Supervisor VARCHAR(200),
+  Incharge VARCHAR(200),
+  Secretary VARCHAR(200)
 );
 
 CREATE TABLE IF NOT EXISTS ward_information_new (
@@ -1245,6 +1241,15 @@ CREATE TABLE IF NOT EXISTS ward_information_reference_details (
   uhid VARCHAR(50),
   Encounter_No VARCHAR(50),
   Reference_Details VARCHAR(500)
+);
+
+CREATE TABLE IF NOT EXISTS doctor_master (
+  Specialty VARCHAR(200),
+  MGMID VARCHAR(50),
+  Name VARCHAR(200),
+  Mobile VARCHAR(20),
+  `Active/Inactive` VARCHAR(20),
+  location_id VARCHAR(10)
 );
 
 CREATE TABLE IF NOT EXISTS language_details (
@@ -1274,26 +1279,21 @@ CREATE TABLE IF NOT EXISTS lab_report_whatsapp_sent_to_patients (
   Lab_No VARCHAR(50)
 );
 
--- self-pay balance SMS log (api/Ticket payable report)
-CREATE TABLE IF NOT EXISTS sms_sent_details_payable_report (
-  id INT AUTO_INCREMENT PRIMARY KEY,
-  UHID VARCHAR(50),
-  PatientName VARCHAR(200),
-  MobileNo VARCHAR(20),
-  Amount VARCHAR(20),
-  SMS_Sent_By VARCHAR(100),
-  SMS_Sent_Time DATETIME
-);
-
--- cross-consultant references of in-patients
-CREATE TABLE IF NOT EXISTS cross_consultant_reference_details (
-  id INT AUTO_INCREMENT PRIMARY KEY,
-  UHID VARCHAR(50),
-  EncounterNo VARCHAR(50),
-  PatientName VARCHAR(200),
-  Patient_MobileNo VARCHAR(20),
-  Referred_Doctor_Name VARCHAR(200),
-  Referred_Doctor_MobileNo VARCHAR(20),
-  Registered_By VARCHAR(100),
-  Registered_Time DATETIME
+-- staff grooming audits (NPS)
+CREATE TABLE IF NOT EXISTS nps_grooming_details (
+  empno VARCHAR(50),
+  empname VARCHAR(200),
+  Department VARCHAR(100),
+  Uniform VARCHAR(20),
+  Shave VARCHAR(20),
+  Hair VARCHAR(20),
+  Face VARCHAR(20),
+  Accessories VARCHAR(20),
+  Shoes VARCHAR(20),
+  Nails VARCHAR(20),
+  IDCard VARCHAR(20),
+  Remarks VARCHAR(500),
+  Total VARCHAR(20),
+  Entered_By VARCHAR(100),
+  Entered_Time DATETIME
 );

@@ -164,9 +164,9 @@ CREATE TABLE IF NOT EXISTS rca_details (
 );
 
 CREATE TABLE IF NOT EXISTS mail_list (
+  Department VARCHAR(100),
   SubDepartment VARCHAR(100),
-  Mail_ID VARCHAR(200),
-  Department VARCHAR(100)
+  Mail_ID VARCHAR(200)
 );
 
 -- attachments of an incident (paths only)
