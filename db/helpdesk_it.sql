@@ -60,7 +60,15 @@ CREATE TABLE IF NOT EXISTS userdetails_complaint (
   Lab_Directory VARCHAR(5),
   Lab_Reports VARCHAR(5),
   OPD_Tariff VARCHAR(5),
-  MERP VARCHAR(5)
+  MERP VARCHAR(5),
+  Incident VARCHAR(5),
+  Incident_Priority VARCHAR(5),
+  Designation VARCHAR(100),
+  NPS VARCHAR(5),
+  Sofa VARCHAR(5),
+  Reckoner VARCHAR(5),
+  Finacial_Counselling VARCHAR(5),
+  Interpreter_List VARCHAR(5)
 );
 
 CREATE TABLE IF NOT EXISTS it_contact_details (
@@ -79,7 +87,11 @@ CREATE TABLE IF NOT EXISTS userdetails_complaint_valralin (
   Feedback VARCHAR(5),
   Blocked VARCHAR(5),
   Department VARCHAR(100),
-  adminpriority VARCHAR(5)
+  adminpriority VARCHAR(5),
+  Designation VARCHAR(100),
+  MobileNo VARCHAR(20),
+  Incident VARCHAR(5),
+  Incident_Priority VARCHAR(5)
 );
 
 -- registered internet domains

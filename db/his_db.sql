@@ -1343,3 +1343,22 @@ CREATE TABLE IF NOT EXISTS finalized_bill_servicewise_details (
 CREATE TABLE IF NOT EXISTS lab_report_whatsapp_sent_to_patients (
   Lab_No VARCHAR(50)
 );
+
+-- staff grooming audits (NPS)
+CREATE TABLE IF NOT EXISTS nps_grooming_details (
+  empno VARCHAR(50),
+  empname VARCHAR(200),
+  Department VARCHAR(100),
+  Uniform VARCHAR(20),
+  Shave VARCHAR(20),
+  Hair VARCHAR(20),
+  Face VARCHAR(20),
+  Accessories VARCHAR(20),
+  Shoes VARCHAR(20),
+  Nails VARCHAR(20),
+  IDCard VARCHAR(20),
+  Remarks VARCHAR(500),
+  Total VARCHAR(20),
+  Entered_By VARCHAR(100),
+  Entered_Time DATETIME
+);
