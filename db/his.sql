@@ -25,14 +25,16 @@ CREATE TABLE IF NOT EXISTS `inpatient expenses` (
 
 CREATE TABLE IF NOT EXISTS `new registration report` (
   UHID VARCHAR(50),
+  `Patient Name` VARCHAR(200),
+  Gender VARCHAR(20),
   Address VARCHAR(500),
+  Landmark VARCHAR(200),
+  `City/Town` VARCHAR(100),
   District VARCHAR(100),
   State VARCHAR(100),
   Country VARCHAR(100),
   `Mobile No` VARCHAR(50),
-  `Patient Name` VARCHAR(200),
   DOB VARCHAR(50),
-  Gender VARCHAR(20),
   Pincode VARCHAR(20),
   Email VARCHAR(200)
 );
@@ -64,10 +66,10 @@ CREATE TABLE IF NOT EXISTS `patient visit` (
   UHID VARCHAR(50),
   `Visit ID` VARCHAR(50),
   `Visit Date` DATETIME,
+  `Mobile number` VARCHAR(20),
   PatientName VARCHAR(200),
   Age VARCHAR(20),
   Gender VARCHAR(20),
-  `Mobile number` VARCHAR(20),
   Careprovider VARCHAR(200),
   Department VARCHAR(100),
   `Patient Visit Type` VARCHAR(50),

@@ -661,8 +661,113 @@ CREATE TABLE IF NOT EXISTS bed_eligible_details (
 );
 
 CREATE TABLE IF NOT EXISTS doctor_list_for_free_slot (
+  SNO INT,
+  NAME VARCHAR(200),
+  Department VARCHAR(200)
+);
+
+-- today's admissions (DATE as dd-MMM-yyyy) with the patient's arrival time entered at reception
+CREATE TABLE IF NOT EXISTS admission_list (
+  `DATE` VARCHAR(50),
+  `TIME` VARCHAR(20),
+  UHID VARCHAR(50),
+  PATIENTNAME VARCHAR(200),
+  `ENCOUNTER NO` VARCHAR(50),
+  AGE VARCHAR(20),
+  SEX VARCHAR(20),
+  `CONSULTANT NAME` VARCHAR(200),
+  DEPARTMENT VARCHAR(200),
+  `WARD / ROOM / BED` VARCHAR(200),
+  Patient_Arraival_Time VARCHAR(50),
+  Entered_By VARCHAR(100),
+  Entered_Time DATETIME
+);
+
+-- admissions as loaded for the wifi service (Admission Date as dd-MMM-yyyy)
+CREATE TABLE IF NOT EXISTS `discharged patient list_for_wifi_service` (
+  UHID VARCHAR(50),
+  `Admission Date` VARCHAR(50),
+  EncounterNo VARCHAR(50),
+  `Patient Name` VARCHAR(200),
+  `ER to IP` VARCHAR(50),
+  `OP to IP` VARCHAR(50),
+  `Covid flag` VARCHAR(50),
+  `Admitting Ward type` VARCHAR(100),
+  `Bed/Room No` VARCHAR(50),
+  `Admitting Bed Category` VARCHAR(100),
+  `Chargeable bed category` VARCHAR(100),
+  `Admitting doctor` VARCHAR(200),
   Department VARCHAR(200),
-  Name VARCHAR(200)
+  `Payor type` VARCHAR(100),
+  `Payor name` VARCHAR(200),
+  DischargeDate VARCHAR(50),
+  `Discharge bed category` VARCHAR(100),
+  `Discharge Ward type` VARCHAR(100),
+  `Discharge type` VARCHAR(100),
+  country VARCHAR(100),
+  MobileNo VARCHAR(20),
+  isSMSSent VARCHAR(5),
+  SMS_Sent_Time VARCHAR(50),
+  Time VARCHAR(20),
+  Location VARCHAR(50),
+  Modified_By VARCHAR(100),
+  Modified_Time DATETIME
+);
+
+-- the HIS patient registrations (pharmacy token desk)
+CREATE TABLE IF NOT EXISTS `new registration report` (
+  UHID VARCHAR(50),
+  `Patient Name` VARCHAR(200),
+  `Mobile No` VARCHAR(20),
+  `Registered Date` DATETIME,
+  Country VARCHAR(100),
+  isSMSSent INT DEFAULT 0
+);
+
+-- ward pharmacy orders not yet issued (ORDER DATE as dd-MMM-yyyy HH:mm) and the wards to choose from
+CREATE TABLE IF NOT EXISTS pharmacy_pending (
+  UHID VARCHAR(50),
+  `ENCOUNTER NO` VARCHAR(50),
+  `PATIENT NAME` VARCHAR(200),
+  AGE VARCHAR(20),
+  SEX VARCHAR(20),
+  PRIORITY VARCHAR(50),
+  `ORDER NO` VARCHAR(50),
+  PAYER VARCHAR(200),
+  `ORDER DATE` VARCHAR(50),
+  `ORDER QTY` VARCHAR(20),
+  `ITEM NAME` VARCHAR(300),
+  `ORDER BY` VARCHAR(200),
+  `WARD NAME` VARCHAR(200),
+  `CONSULTANT NAME` VARCHAR(200)
+);
+
+CREATE TABLE IF NOT EXISTS department_list_pharmacy_pending (
+  Department VARCHAR(200)
+);
+
+-- doctors' weekly OP hours (e.g. 09:00-13:00), minutes per patient and break, per weekday
+CREATE TABLE IF NOT EXISTS doctor_consulting_schedule_report (
+  `DOCTOR NAME` VARCHAR(200),
+  DEPARTMENT VARCHAR(200),
+  MONDAY VARCHAR(100),
+  MON_TIMEPERPATIENT VARCHAR(20),
+  MON_BREAK_1 VARCHAR(100),
+  TUESDAY VARCHAR(100),
+  TUE_TIMEPERPATIENT VARCHAR(20),
+  TUE_BREAK_1 VARCHAR(100),
+  WEDNESDAY VARCHAR(100),
+  WED_TIMEPERPATIENT VARCHAR(20),
+  WED_BREAK_1 VARCHAR(100),
+  THURSDAY VARCHAR(100),
+  THU_TIMEPERPATIENT VARCHAR(20),
+  THU_BREAK_1 VARCHAR(100),
+  FRIDAY VARCHAR(100),
+  FRI_TIMEPERPATIENT VARCHAR(20),
+  FRI_BREAK_1 VARCHAR(100),
+  SATURDAY VARCHAR(100),
+  SAT_TIMEPERPATIENT VARCHAR(20),
+  SAT_BREAK_1 VARCHAR(100)
 );
 
 -- self-pay balance SMS log (api/Ticket payable report)
@@ -701,38 +806,6 @@ CREATE TABLE IF NOT EXISTS interpreter_list (
   Registered_By VARCHAR(100),
   Registered_Time DATETIME,
   Inactive INT DEFAULT 0
-);
-
--- admitted patients for the WiFi SMS (Admission Date as dd-Month-yyyy, Time beside it); api/License/Get_InPatient_Details_for_Wifi
--- fills the first 23 columns, the WiFi portal reads Time and Location and corrects MobileNo
-CREATE TABLE IF NOT EXISTS `discharged patient list_for_wifi_service` (
-  `Admission Date` VARCHAR(50),
-  UHID VARCHAR(50),
-  EncounterNo VARCHAR(50),
-  `Patient Name` VARCHAR(200),
-  `ER to IP` VARCHAR(50),
-  `OP to IP` VARCHAR(50),
-  `Covid flag` VARCHAR(50),
-  `Admitting Ward type` VARCHAR(100),
-  `Bed/Room No` VARCHAR(50),
-  `Admitting Bed Category` VARCHAR(100),
-  `Chargeable bed category` VARCHAR(100),
-  `Admitting doctor` VARCHAR(200),
-  Department VARCHAR(200),
-  `Payor type` VARCHAR(100),
-  `Payor name` VARCHAR(200),
-  DischargeDate VARCHAR(50),
-  `Discharge bed category` VARCHAR(100),
-  `Discharge Ward type` VARCHAR(100),
-  `Discharge type` VARCHAR(100),
-  country VARCHAR(100),
-  MobileNo VARCHAR(20),
-  isSMSSent VARCHAR(5),
-  SMS_Sent_Time VARCHAR(50),
-  Time VARCHAR(20),
-  Location VARCHAR(50),
-  Modified_By VARCHAR(100),
-  Modified_Time DATETIME
 );
 
 -- patients due for discharge (PROM module); dates as the HIS writes them: ENCDATE a date, PLANNED DISCHARGE DATE '14-July-2024'
@@ -1182,14 +1255,6 @@ CREATE TABLE IF NOT EXISTS lab_directory (
   AnalyteDescription TEXT,
   Altered_By VARCHAR(100),
   Altered_Time DATETIME
-);
-
-CREATE TABLE IF NOT EXISTS `new registration report` (
-  UHID VARCHAR(50),
-  `Patient Name` VARCHAR(200),
-  `Registered Date` DATETIME,
-  Country VARCHAR(100),
-  isSMSSent INT DEFAULT 0
 );
 
 CREATE TABLE IF NOT EXISTS `patient visit` (

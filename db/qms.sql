@@ -1,152 +1,6 @@
--- qms: the queue management system's database (only what the code reads or writes)
+-- qms: the OP queue (QMS), appointment and OP follow-up module's database (only what the code reads or writes)
 CREATE DATABASE IF NOT EXISTS qms;
 USE qms;
-
-CREATE TABLE IF NOT EXISTS his_appointment_list (
-  UHID VARCHAR(50),
-  `APP DATE` DATE,
-  `SLOT TIME` VARCHAR(20),
-  `PATIENT NAME` VARCHAR(200),
-  AGE VARCHAR(20),
-  `CONSULTANT NAME` VARCHAR(200),
-  `DEPARTMENT NAME` VARCHAR(200),
-  `MOBILE NO` VARCHAR(20),
-  `APPIONTMENT STATUS` VARCHAR(50),
-  SNo INT,
-  `APP BOOKED BY USER NAME` VARCHAR(100),
-  `APP CANCELLED BY USER NAME` VARCHAR(100),
-  `APP CANCELLED DATE` VARCHAR(50),
-  `APP CANCELLED REASON` VARCHAR(200),
-  `PURPOSE` VARCHAR(200),
-  `REFERRED BY NAME` VARCHAR(200),
-  `REFERRED TYPE` VARCHAR(100),
-  `SATELLITE LOCATION NAME` VARCHAR(200),
-  `SEX` VARCHAR(20),
-  `TEMP ID` VARCHAR(50),
-  `encounter` VARCHAR(50)
-);
-
-CREATE TABLE IF NOT EXISTS his_appointment_list_call_center (
-  UHID VARCHAR(50),
-  `APP DATE` DATE,
-  `SLOT TIME` VARCHAR(20),
-  `PATIENT NAME` VARCHAR(200),
-  AGE VARCHAR(20),
-  `CONSULTANT NAME` VARCHAR(200),
-  `DEPARTMENT NAME` VARCHAR(200),
-  `MOBILE NO` VARCHAR(20),
-  `APPIONTMENT STATUS` VARCHAR(50)
-);
-
-CREATE TABLE IF NOT EXISTS his_revenue_daily_revenue_op_report (
-  UHID VARCHAR(50),
-  DOCTOR VARCHAR(200),
-  CURRENTDATE DATE,
-  `BILL TIME` VARCHAR(20),
-  APPOINTMENTTIME VARCHAR(20),
-  id INT AUTO_INCREMENT PRIMARY KEY,
-  `ENCOUNTER NO` VARCHAR(50),
-  `PATIENT NAME` VARCHAR(200),
-  DEPARTMENT VARCHAR(200),
-  `BILL DATE` VARCHAR(50),
-  TOKENNO INT,
-  Time VARCHAR(50),
-  STATUS VARCHAR(10) DEFAULT '0',
-  Checkin_By VARCHAR(100),
-  Checkin_Time DATETIME,
-  Checkout_By VARCHAR(100),
-  Checkout_Time DATETIME,
-  OP_Folowup VARCHAR(10) DEFAULT '0'
-);
-
-CREATE TABLE IF NOT EXISTS his_revenue_daily_revenue_op_report_call_center (
-  UHID VARCHAR(50),
-  DOCTOR VARCHAR(200),
-  CURRENTDATE DATE,
-  `BILL TIME` VARCHAR(20)
-);
-
-CREATE TABLE IF NOT EXISTS his_appointment_list_for_varam_sms (
-  id INT AUTO_INCREMENT PRIMARY KEY,
-  `APP DATE` DATE,
-  `APP DATE1` VARCHAR(20),
-  `SLOT TIME` VARCHAR(20),
-  `PATIENT NAME` VARCHAR(200),
-  `CONSULTANT NAME` VARCHAR(200),
-  `MOBILE NO` VARCHAR(20),
-  `APPIONTMENT STATUS` VARCHAR(50),
-  WhatsApp_Status INT DEFAULT 0,
-  `DEPARTMENT NAME` VARCHAR(200),
-  STATUS VARCHAR(10) DEFAULT '0',
-  SMS_SENT_TIME DATETIME
-);
-
--- ER follow-up entries: VISIT_DATE is dd-mm-yyyy text; the *_Value columns are filled by the billing side
-CREATE TABLE IF NOT EXISTS er_followup_data (
-  id INT AUTO_INCREMENT PRIMARY KEY,
-  UHID VARCHAR(50),
-  `PATIENT NAME` VARCHAR(200),
-  ENCOUNTERNO VARCHAR(50),
-  VISIT_DATE VARCHAR(20),
-  DOCTOR VARCHAR(200),
-  DEPARTMENT VARCHAR(200),
-  MobileNo VARCHAR(20),
-  AGE VARCHAR(20),
-  SEX VARCHAR(20),
-  State VARCHAR(100),
-  COUNTRY VARCHAR(100),
-  `PAY TYPE` VARCHAR(50),
-  `REFERRED BY NAME` VARCHAR(200),
-  `REFERRED TYPE` VARCHAR(100),
-  Cross_Referral_Details_1 VARCHAR(500),
-  Cross_Referral_Details_2 VARCHAR(500),
-  Admission_Details VARCHAR(50),
-  Admission_Date VARCHAR(50),
-  Admission_Remarks VARCHAR(500),
-  Radiology_Details VARCHAR(50),
-  Radiology_Remarks VARCHAR(500),
-  Lab_Details VARCHAR(50),
-  Lab_Remarks VARCHAR(500),
-  Procedure_Details VARCHAR(50),
-  Pharmacy_Details VARCHAR(50),
-  Upload_File_Path1 VARCHAR(500),
-  Upload_File_Path2 VARCHAR(500),
-  Uploaded_By VARCHAR(100),
-  Uploaded_Time DATETIME,
-  Radiology_Value VARCHAR(50),
-  Lab_Value VARCHAR(50),
-  Procedure_Value VARCHAR(50),
-  OP_Pharmacy_Value VARCHAR(50),
-  Admitted_Under VARCHAR(200),
-  Bill_Value VARCHAR(50) DEFAULT ''
-);
-
-DROP PROCEDURE IF EXISTS SP_Save_ER_Followup_Details;
-DELIMITER $$
--- saves one ER follow-up entry (api/License/Save_ER_Followup_Data)
-CREATE PROCEDURE SP_Save_ER_Followup_Details(
-  IN UHID VARCHAR(50), IN PatientName VARCHAR(200), IN ENCOUNTERNO VARCHAR(50), IN VISIT_DATE VARCHAR(20),
-  IN Doctor_Name VARCHAR(200), IN Department VARCHAR(200), IN MobileNo VARCHAR(20),
-  IN Cross_Referral_Details_1 VARCHAR(500), IN Cross_Referral_Details_2 VARCHAR(500),
-  IN Admission_Details VARCHAR(50), IN Admission_Date VARCHAR(50), IN Admission_Remarks VARCHAR(500),
-  IN Radiology_Details VARCHAR(50), IN Lab VARCHAR(50), IN Procedure_Details VARCHAR(50), IN Pharmacy VARCHAR(50),
-  IN FileName VARCHAR(500), IN FileName2 VARCHAR(500), IN Uploaded_By VARCHAR(100),
-  IN Radiology_Remarks VARCHAR(500), IN Lab_Remarks VARCHAR(500), IN Pay_Type VARCHAR(50),
-  IN Referred_By_Name VARCHAR(200), IN Referred_Type VARCHAR(100), IN Age VARCHAR(20), IN Sex VARCHAR(20),
-  IN State VARCHAR(100), IN Country VARCHAR(100))
-BEGIN
-  INSERT INTO er_followup_data (UHID, `PATIENT NAME`, ENCOUNTERNO, VISIT_DATE, DOCTOR, DEPARTMENT, MobileNo,
-    Cross_Referral_Details_1, Cross_Referral_Details_2, Admission_Details, Admission_Date, Admission_Remarks,
-    Radiology_Details, Lab_Details, Procedure_Details, Pharmacy_Details, Upload_File_Path1, Upload_File_Path2,
-    Uploaded_By, Uploaded_Time, Radiology_Remarks, Lab_Remarks, `PAY TYPE`, `REFERRED BY NAME`, `REFERRED TYPE`,
-    AGE, SEX, State, COUNTRY)
-  VALUES (UHID, PatientName, ENCOUNTERNO, VISIT_DATE, Doctor_Name, Department, MobileNo,
-    Cross_Referral_Details_1, Cross_Referral_Details_2, Admission_Details, Admission_Date, Admission_Remarks,
-    Radiology_Details, Lab, Procedure_Details, Pharmacy, FileName, FileName2,
-    Uploaded_By, NOW(), Radiology_Remarks, Lab_Remarks, Pay_Type, Referred_By_Name, Referred_Type,
-    Age, Sex, State, Country);
-END$$
-DELIMITER ;
 
 -- today's OP visits in the doctors' queue
 CREATE TABLE IF NOT EXISTS patientdetails_qms (
@@ -165,9 +19,70 @@ CREATE TABLE IF NOT EXISTS patientdetails_qms (
   BillingTime VARCHAR(50),
   TokenNo INT,
   Time VARCHAR(50),
+  Checkin_By VARCHAR(100),
   Checkin_Time DATETIME,
   Checkout_By VARCHAR(100),
   Checkout_Time DATETIME
+);
+
+-- the HIS daily OP revenue report (one row per OP bill), the queue of the newer screens
+CREATE TABLE IF NOT EXISTS his_revenue_daily_revenue_op_report (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  UHID VARCHAR(50),
+  `ENCOUNTER NO` VARCHAR(50),
+  `PATIENT NAME` VARCHAR(200),
+  DOCTOR VARCHAR(200),
+  DEPARTMENT VARCHAR(200),
+  `BILL DATE` VARCHAR(50),
+  `BILL TIME` VARCHAR(20),
+  CURRENTDATE DATE,
+  TOKENNO INT,
+  APPOINTMENTTIME VARCHAR(20),
+  Time VARCHAR(50),
+  STATUS VARCHAR(10) DEFAULT '0',
+  Checkin_By VARCHAR(100),
+  Checkin_Time DATETIME,
+  Checkout_By VARCHAR(100),
+  Checkout_Time DATETIME,
+  OP_Folowup VARCHAR(10) DEFAULT '0'
+);
+
+-- the HIS appointment list
+CREATE TABLE IF NOT EXISTS his_appointment_list (
+  SNo INT,
+  `AGE` VARCHAR(20),
+  `APP BOOKED BY USER NAME` VARCHAR(100),
+  `APP CANCELLED BY USER NAME` VARCHAR(100),
+  `APP CANCELLED DATE` VARCHAR(50),
+  `APP CANCELLED REASON` VARCHAR(200),
+  `APP DATE` DATE,
+  `APPIONTMENT STATUS` VARCHAR(50),
+  `CONSULTANT NAME` VARCHAR(200),
+  `DEPARTMENT NAME` VARCHAR(200),
+  `MOBILE NO` VARCHAR(20),
+  `PATIENT NAME` VARCHAR(200),
+  `PURPOSE` VARCHAR(200),
+  `REFERRED BY NAME` VARCHAR(200),
+  `REFERRED TYPE` VARCHAR(100),
+  `SATELLITE LOCATION NAME` VARCHAR(200),
+  `SEX` VARCHAR(20),
+  `SLOT TIME` VARCHAR(20),
+  `TEMP ID` VARCHAR(50),
+  `UHID` VARCHAR(50),
+  `encounter` VARCHAR(50)
+);
+
+-- the call centre's copy of the appointment list
+CREATE TABLE IF NOT EXISTS his_appointment_list_call_center (
+  `APP DATE` DATE,
+  `SLOT TIME` VARCHAR(20),
+  `CONSULTANT NAME` VARCHAR(200),
+  UHID VARCHAR(50),
+  `PATIENT NAME` VARCHAR(200),
+  AGE VARCHAR(20),
+  `DEPARTMENT NAME` VARCHAR(200),
+  `MOBILE NO` VARCHAR(20),
+  `APPIONTMENT STATUS` VARCHAR(50)
 );
 
 -- the appointment list loaded for the call centre's free-slot search
@@ -269,6 +184,82 @@ CREATE TABLE IF NOT EXISTS doctors_op_followup_files_uploaded_files_details (
   File_Name VARCHAR(300)
 );
 
+-- HIS OP visits as loaded for the OP follow-up screens (DATE - TIME as dd-MMM-yyyy HH:mm), with the PHC follow-up
+-- entered against each encounter ('Yes' advised, 'Completed' once the HIS bill or admission is found)
+CREATE TABLE IF NOT EXISTS phc_patient_visit_for_opd_followup (
+  `ENCOUNTER NO` VARCHAR(50),
+  `DATE - TIME` VARCHAR(50),
+  UHID VARCHAR(50),
+  `PATIENT NAME` VARCHAR(200),
+  DOCTOR VARCHAR(200),
+  DEPARTMENT VARCHAR(200),
+  Country VARCHAR(100),
+  PHC_Folowup VARCHAR(10) DEFAULT '0',
+  Cross_Referral_Details_1 VARCHAR(200),
+  Cross_Referral_Details_2 VARCHAR(200),
+  Admission_Details VARCHAR(50),
+  Admission_Date VARCHAR(50),
+  Admission_Remarks TEXT,
+  Radiology_Details VARCHAR(50),
+  Radiology_Remarks TEXT,
+  Lab_Details VARCHAR(50),
+  Lab_Remarks TEXT,
+  Procedure_Details VARCHAR(200),
+  Pharmacy_Details VARCHAR(50),
+  Upload_File_Path1 VARCHAR(300),
+  Upload_File_Path2 VARCHAR(300),
+  Uploaded_By VARCHAR(100),
+  Uploaded_Time DATETIME,
+  `VISIT TYPE BY DEPARTMENT` VARCHAR(100)
+);
+
+-- the daily OP revenue report with the PHC follow-up entered against each encounter
+CREATE TABLE IF NOT EXISTS daily_revenue_op_report (
+  UHID VARCHAR(50),
+  DEPARTMENT VARCHAR(200),
+  `ENCOUNTER NO` VARCHAR(50),
+  PHC_Folowup VARCHAR(10) DEFAULT '0',
+  Radiology_Details VARCHAR(50),
+  Lab_Details VARCHAR(50),
+  `PATIENT NAME` VARCHAR(200),
+  DOCTOR VARCHAR(200),
+  `BILL DATE` VARCHAR(50),
+  `NET BILL AMOUNT` DECIMAL(12,2),
+  Cross_Referral_Details_1 VARCHAR(200),
+  CR1_Consultation_Date VARCHAR(50),
+  CR1_Remaks TEXT,
+  Cross_Referral_Details_2 VARCHAR(200),
+  CR2_Consultation_Date VARCHAR(50),
+  CR2_Remarks TEXT,
+  Cross_Referral_Details_3 VARCHAR(200),
+  CR3_Consultation_Date VARCHAR(50),
+  CR3_Remarks TEXT,
+  Cross_Referral_Details_4 VARCHAR(200),
+  CR4_Consultation_Date VARCHAR(50),
+  CR4_Remarks TEXT,
+  Admission_Details VARCHAR(50),
+  Admission_Date VARCHAR(50),
+  Admission_Remarks TEXT,
+  Radiology_Date VARCHAR(50),
+  Radiology_Remarks TEXT,
+  Lab_Date VARCHAR(50),
+  Lab_Remarks TEXT,
+  Procedure_Details VARCHAR(200),
+  Procedure_Date VARCHAR(50),
+  Procedure_Remarks TEXT,
+  Pharmacy_Details VARCHAR(50),
+  Upload_File_Path1 VARCHAR(300),
+  Upload_File_Path2 VARCHAR(300),
+  Uploaded_By VARCHAR(100),
+  Uploaded_Time DATETIME
+);
+
+-- OP tariff per service code (a doctor's consultation fee under the doctor's id)
+CREATE TABLE IF NOT EXISTS tariff_master (
+  Code VARCHAR(50),
+  OP VARCHAR(50)
+);
+
 -- OP follow-up dashboard: per doctor of the OP revenue report between FromDate and ToDate (of one department, or of
 -- all when DEPARTMENT is null): patients, service visits, follow-up entries, and advised (anything but '' / 'No')
 -- against completed ('Completed') admissions, radiology, lab, procedures and pharmacy
@@ -310,12 +301,141 @@ BEGIN
 END$$
 DELIMITER ;
 
--- HIS OP visits as loaded for the OP follow-up screens
-CREATE TABLE IF NOT EXISTS phc_patient_visit_for_opd_followup (
-  `ENCOUNTER NO` VARCHAR(50),
-  `VISIT TYPE BY DEPARTMENT` VARCHAR(100),
-  `DATE - TIME` VARCHAR(50)
+-- PHC dashboard: per doctor of the PHC follow-up visits between FromDate and ToDate: patients, follow-up entries, and
+-- advised ('Yes' or 'Completed') against completed admissions, radiology, lab, procedures and pharmacy
+DROP PROCEDURE IF EXISTS Get_Dash_Board_Data_PHC;
+
+-- PHC follow-up entry: stores the advice and file names against the encounter's visit and marks it followed up
+DROP PROCEDURE IF EXISTS SP_Save_File_Path_for_Uploads_OPD_New_Changes;
+
+DELIMITER $$
+CREATE PROCEDURE Get_Dash_Board_Data_PHC(IN FromDate DATE, IN ToDate DATE)
+BEGIN
+  SELECT v.DOCTOR AS Doctor, v.DEPARTMENT AS Department,
+    COUNT(DISTINCT v.UHID) AS Total_Patient_Count,
+    COUNT(CASE WHEN v.PHC_Folowup = '1' THEN 1 END) AS Entry_count,
+    COUNT(CASE WHEN v.Admission_Details IN ('Yes', 'Completed') THEN 1 END) AS Admission_Count,
+    COUNT(CASE WHEN v.Admission_Details = 'Completed' THEN 1 END) AS Admission_Done_Count,
+    COUNT(CASE WHEN v.Radiology_Details IN ('Yes', 'Completed') THEN 1 END) AS Radiology_Count,
+    COUNT(CASE WHEN v.Radiology_Details = 'Completed' THEN 1 END) AS Radiology_Done_Count,
+    COUNT(CASE WHEN v.Lab_Details IN ('Yes', 'Completed') THEN 1 END) AS Lab_Count,
+    COUNT(CASE WHEN v.Lab_Details = 'Completed' THEN 1 END) AS Lab_Done_Count,
+    COUNT(CASE WHEN v.Procedure_Details IN ('Yes', 'Completed') THEN 1 END) AS Procedure_Count,
+    COUNT(CASE WHEN v.Procedure_Details = 'Completed' THEN 1 END) AS Procedure_Done_Count,
+    COUNT(CASE WHEN v.Pharmacy_Details IN ('Yes', 'Completed') THEN 1 END) AS Pharmacy_Count,
+    COUNT(CASE WHEN v.Pharmacy_Details = 'Completed' THEN 1 END) AS Pharmacy_Done_Count
+  FROM phc_patient_visit_for_opd_followup v
+  WHERE DATE(STR_TO_DATE(v.`DATE - TIME`, '%d-%M-%Y')) BETWEEN FromDate AND ToDate AND v.DOCTOR != ''
+  GROUP BY v.DEPARTMENT, v.DOCTOR
+  ORDER BY v.DEPARTMENT, v.DOCTOR;
+END$$
+DELIMITER ;
+
+DELIMITER $$
+CREATE PROCEDURE SP_Save_File_Path_for_Uploads_OPD_New_Changes(IN Cross_Referral_Details_1 VARCHAR(200),
+  IN Cross_Referral_Details_2 VARCHAR(200), IN Admission_Details VARCHAR(50), IN Admission_Date VARCHAR(50),
+  IN Admission_Remarks TEXT, IN Radiology_Details VARCHAR(50), IN Lab VARCHAR(50), IN Procedure_Details VARCHAR(200),
+  IN Pharmacy VARCHAR(50), IN FileName VARCHAR(300), IN FileName2 VARCHAR(300), IN Uploaded_By VARCHAR(100),
+  IN Radiology_Remarks TEXT, IN Lab_Remarks TEXT, IN EncounterNo VARCHAR(50))
+BEGIN
+  UPDATE phc_patient_visit_for_opd_followup v SET v.Cross_Referral_Details_1 = Cross_Referral_Details_1,
+    v.Cross_Referral_Details_2 = Cross_Referral_Details_2, v.Admission_Details = Admission_Details,
+    v.Admission_Date = Admission_Date, v.Admission_Remarks = Admission_Remarks, v.Radiology_Details = Radiology_Details,
+    v.Radiology_Remarks = Radiology_Remarks, v.Lab_Details = Lab, v.Lab_Remarks = Lab_Remarks,
+    v.Procedure_Details = Procedure_Details, v.Pharmacy_Details = Pharmacy, v.Upload_File_Path1 = FileName,
+    v.Upload_File_Path2 = FileName2, v.Uploaded_By = Uploaded_By, v.Uploaded_Time = NOW(), v.PHC_Folowup = '1'
+  WHERE v.`ENCOUNTER NO` = EncounterNo;
+END$$
+DELIMITER ;
+
+CREATE TABLE IF NOT EXISTS his_revenue_daily_revenue_op_report_call_center (
+  UHID VARCHAR(50),
+  DOCTOR VARCHAR(200),
+  CURRENTDATE DATE,
+  `BILL TIME` VARCHAR(20)
 );
+
+CREATE TABLE IF NOT EXISTS his_appointment_list_for_varam_sms (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  `APP DATE` DATE,
+  `APP DATE1` VARCHAR(20),
+  `SLOT TIME` VARCHAR(20),
+  `PATIENT NAME` VARCHAR(200),
+  `CONSULTANT NAME` VARCHAR(200),
+  `MOBILE NO` VARCHAR(20),
+  `APPIONTMENT STATUS` VARCHAR(50),
+  WhatsApp_Status INT DEFAULT 0,
+  `DEPARTMENT NAME` VARCHAR(200),
+  STATUS VARCHAR(10) DEFAULT '0',
+  SMS_SENT_TIME DATETIME
+);
+
+-- ER follow-up entries: VISIT_DATE is dd-mm-yyyy text; the *_Value columns are filled by the billing side
+CREATE TABLE IF NOT EXISTS er_followup_data (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  UHID VARCHAR(50),
+  `PATIENT NAME` VARCHAR(200),
+  ENCOUNTERNO VARCHAR(50),
+  VISIT_DATE VARCHAR(20),
+  DOCTOR VARCHAR(200),
+  DEPARTMENT VARCHAR(200),
+  MobileNo VARCHAR(20),
+  AGE VARCHAR(20),
+  SEX VARCHAR(20),
+  State VARCHAR(100),
+  COUNTRY VARCHAR(100),
+  `PAY TYPE` VARCHAR(50),
+  `REFERRED BY NAME` VARCHAR(200),
+  `REFERRED TYPE` VARCHAR(100),
+  Cross_Referral_Details_1 VARCHAR(500),
+  Cross_Referral_Details_2 VARCHAR(500),
+  Admission_Details VARCHAR(50),
+  Admission_Date VARCHAR(50),
+  Admission_Remarks VARCHAR(500),
+  Radiology_Details VARCHAR(50),
+  Radiology_Remarks VARCHAR(500),
+  Lab_Details VARCHAR(50),
+  Lab_Remarks VARCHAR(500),
+  Procedure_Details VARCHAR(50),
+  Pharmacy_Details VARCHAR(50),
+  Upload_File_Path1 VARCHAR(500),
+  Upload_File_Path2 VARCHAR(500),
+  Uploaded_By VARCHAR(100),
+  Uploaded_Time DATETIME,
+  Radiology_Value VARCHAR(50),
+  Lab_Value VARCHAR(50),
+  Procedure_Value VARCHAR(50),
+  OP_Pharmacy_Value VARCHAR(50),
+  Admitted_Under VARCHAR(200),
+  Bill_Value VARCHAR(50) DEFAULT ''
+);
+
+DROP PROCEDURE IF EXISTS SP_Save_ER_Followup_Details;
+DELIMITER $$
+-- saves one ER follow-up entry (api/License/Save_ER_Followup_Data)
+CREATE PROCEDURE SP_Save_ER_Followup_Details(
+  IN UHID VARCHAR(50), IN PatientName VARCHAR(200), IN ENCOUNTERNO VARCHAR(50), IN VISIT_DATE VARCHAR(20),
+  IN Doctor_Name VARCHAR(200), IN Department VARCHAR(200), IN MobileNo VARCHAR(20),
+  IN Cross_Referral_Details_1 VARCHAR(500), IN Cross_Referral_Details_2 VARCHAR(500),
+  IN Admission_Details VARCHAR(50), IN Admission_Date VARCHAR(50), IN Admission_Remarks VARCHAR(500),
+  IN Radiology_Details VARCHAR(50), IN Lab VARCHAR(50), IN Procedure_Details VARCHAR(50), IN Pharmacy VARCHAR(50),
+  IN FileName VARCHAR(500), IN FileName2 VARCHAR(500), IN Uploaded_By VARCHAR(100),
+  IN Radiology_Remarks VARCHAR(500), IN Lab_Remarks VARCHAR(500), IN Pay_Type VARCHAR(50),
+  IN Referred_By_Name VARCHAR(200), IN Referred_Type VARCHAR(100), IN Age VARCHAR(20), IN Sex VARCHAR(20),
+  IN State VARCHAR(100), IN Country VARCHAR(100))
+BEGIN
+  INSERT INTO er_followup_data (UHID, `PATIENT NAME`, ENCOUNTERNO, VISIT_DATE, DOCTOR, DEPARTMENT, MobileNo,
+    Cross_Referral_Details_1, Cross_Referral_Details_2, Admission_Details, Admission_Date, Admission_Remarks,
+    Radiology_Details, Lab_Details, Procedure_Details, Pharmacy_Details, Upload_File_Path1, Upload_File_Path2,
+    Uploaded_By, Uploaded_Time, Radiology_Remarks, Lab_Remarks, `PAY TYPE`, `REFERRED BY NAME`, `REFERRED TYPE`,
+    AGE, SEX, State, COUNTRY)
+  VALUES (UHID, PatientName, ENCOUNTERNO, VISIT_DATE, Doctor_Name, Department, MobileNo,
+    Cross_Referral_Details_1, Cross_Referral_Details_2, Admission_Details, Admission_Date, Admission_Remarks,
+    Radiology_Details, Lab, Procedure_Details, Pharmacy, FileName, FileName2,
+    Uploaded_By, NOW(), Radiology_Remarks, Lab_Remarks, Pay_Type, Referred_By_Name, Referred_Type,
+    Age, Sex, State, Country);
+END$$
+DELIMITER ;
 
 -- which TV and room shows each doctor's queue
 CREATE TABLE IF NOT EXISTS doctor_tv_mapping (
@@ -351,47 +471,6 @@ CREATE TABLE IF NOT EXISTS qms_call_center (
 -- patients who came for their OP visit (call centre)
 CREATE TABLE IF NOT EXISTS outpatient_visit_details_for_call_center (
   UHID VARCHAR(50)
-);
-
--- the daily OP revenue report with the PHC follow-up entered against each encounter
-CREATE TABLE IF NOT EXISTS daily_revenue_op_report (
-  UHID VARCHAR(50),
-  `PATIENT NAME` VARCHAR(200),
-  DOCTOR VARCHAR(200),
-  DEPARTMENT VARCHAR(200),
-  `ENCOUNTER NO` VARCHAR(50),
-  `BILL DATE` VARCHAR(50),
-  `NET BILL AMOUNT` DECIMAL(12,2),
-  PHC_Folowup VARCHAR(10) DEFAULT '0',
-  Cross_Referral_Details_1 VARCHAR(200),
-  CR1_Consultation_Date VARCHAR(50),
-  CR1_Remaks TEXT,
-  Cross_Referral_Details_2 VARCHAR(200),
-  CR2_Consultation_Date VARCHAR(50),
-  CR2_Remarks TEXT,
-  Cross_Referral_Details_3 VARCHAR(200),
-  CR3_Consultation_Date VARCHAR(50),
-  CR3_Remarks TEXT,
-  Cross_Referral_Details_4 VARCHAR(200),
-  CR4_Consultation_Date VARCHAR(50),
-  CR4_Remarks TEXT,
-  Admission_Details VARCHAR(50),
-  Admission_Date VARCHAR(50),
-  Admission_Remarks TEXT,
-  Radiology_Details VARCHAR(50),
-  Radiology_Date VARCHAR(50),
-  Radiology_Remarks TEXT,
-  Lab_Details VARCHAR(50),
-  Lab_Date VARCHAR(50),
-  Lab_Remarks TEXT,
-  Procedure_Details VARCHAR(200),
-  Procedure_Date VARCHAR(50),
-  Procedure_Remarks TEXT,
-  Pharmacy_Details VARCHAR(50),
-  Upload_File_Path1 VARCHAR(300),
-  Upload_File_Path2 VARCHAR(300),
-  Uploaded_By VARCHAR(100),
-  Uploaded_Time DATETIME
 );
 
 -- OP follow-up entries (VISIT_DATE as dd-MM-yyyy HH:mm; *_Value: the amount billed once the advice was followed)

@@ -10,16 +10,18 @@ CREATE TABLE IF NOT EXISTS `patient visit` (
   `Referral Type` VARCHAR(100)
 );
 
--- bills of the last days (BILL DATE as dd-Month-yyyy) that close the OP follow-up advice
+-- HIS radiology, lab and OP pharmacy bills (BILL DATE as dd-MMM-yyyy) and dialysis sessions, as loaded for the
+-- follow-up auto-completion
 CREATE TABLE IF NOT EXISTS radiology_investigations (
-  UHID VARCHAR(50),
-  `BILL DATE` VARCHAR(50)
+  `Encounter No` VARCHAR(50),
+  `BILL DATE` VARCHAR(50),
+  UHID VARCHAR(50)
 );
 
 CREATE TABLE IF NOT EXISTS lab_investigations (
   UHID VARCHAR(50),
-  `BILL DATE` VARCHAR(50),
-  `Encounter No` VARCHAR(50)
+  `Encounter No` VARCHAR(50),
+  `BILL DATE` VARCHAR(50)
 );
 
 CREATE TABLE IF NOT EXISTS pharmacy_daily_sales_for_op_followup (
