@@ -3,6 +3,7 @@
 # Installs nothing. Scratch files go to $EVVOTEC_RUN (default: .run in the checkout).
 set -eu
 top=$(cd "$(dirname "$0")/.." && pwd)
+cd "$top"   # the upload folders of Web.config are relative to the checkout
 run=${EVVOTEC_RUN:-$top/.run}
 mkdir -p "$run"
 dotnet build "$top/src/EVVOTEC.csproj" -nologo -v quiet
