@@ -9,8 +9,6 @@ namespace EVVOTEC.Tests
     // Every seeded value starts with T14E.
     public class License14ApiEvvotecTests
     {
-        static string[] Fields(JToken row, params string[] names) { return names.Select(n => (string)row[n]).ToArray(); }
-
         [Fact]
         public void Services_ordered_report_login_and_user_name()
         {
@@ -18,9 +16,9 @@ namespace EVVOTEC.Tests
                      "insert into helpdesk_it.userdetails_complaint (Username,Password,empname,empno,Department,Blocked,Services_Ordered_Details) values " +
                      "('T14E-U1','pw1','T14E Uma','T14E-101','Billing','0','1'),('T14E-U2','pw2','T14E Vel','T14E-102','Billing','0','0'),('T14E-U3','pw3','T14E Wasim','T14E-103','Billing','1','1')");
             var ok = Site.Post("api/License/LoginCheck_Services_Ordered_Details", new { UserName = "T14E-U1", Password = "pw1" });
-            Assert.Equal(new[] { "1", "T14E Uma", "Billing" }, Fields(ok, "ReturnStatus", "EmpName", "Department"));
+            Assert.Equal(new[] { "1", "T14E Uma", "Billing" }, Site.Fields(ok, "ReturnStatus", "EmpName", "Department"));
             foreach (var bad in new[] { new { UserName = "T14E-U1", Password = "pw9" }, new { UserName = "T14E-U2", Password = "pw2" }, new { UserName = "T14E-U3", Password = "pw3" } })
-                Assert.Equal(new[] { "0", "Invalid Login" }, Fields(Site.Post("api/License/LoginCheck_Services_Ordered_Details", bad), "ReturnStatus", "ReturnMessage"));
+                Assert.Equal(new[] { "0", "Invalid Login" }, Site.Fields(Site.Post("api/License/LoginCheck_Services_Ordered_Details", bad), "ReturnStatus", "ReturnMessage"));
 
             // the name is looked up by employee number, for users with the right who are not blocked
             Assert.Equal("T14E Uma", (string)Site.Post("api/License/Get_User_Name_for_Service_Ordered_Details", new { UserName = "T14E-101" })["EmpName"]);
@@ -46,9 +44,9 @@ namespace EVVOTEC.Tests
             var lines = Site.Post("api/License/Get_Item_Wise_Details", new { Service_Name = "T14E CBC" }).OrderBy(l => (string)l["UHID"]).ToList();
             Assert.Equal(new[] { "T14E-1", "T14E-2" }, lines.Select(l => (string)l["UHID"]));
             Assert.Equal(new[] { "E1", "Anu", "IP", "LABORATORY", "1", "300", "300", "CREDIT", "B1", "01-Jan-1995", "Dr A", "W1", "Suite", "ACME", "Pkg", "5000", "Main" },
-                Fields(lines[0], "EncounterNo", "PatientName", "Patient_Type", "Service_Group_Name", "Service_Qty", "Service_UnitPrice", "Service_Amount", "Bill_Type", "BillNo", "BILL_DATE", "DoctorName", "Ward", "Bed_Type", "Company", "Package_Name", "Package_Value", "SATELLITE_LOCATION_NAME"));
+                Site.Fields(lines[0], "EncounterNo", "PatientName", "Patient_Type", "Service_Group_Name", "Service_Qty", "Service_UnitPrice", "Service_Amount", "Bill_Type", "BillNo", "BILL_DATE", "DoctorName", "Ward", "Bed_Type", "Company", "Package_Name", "Package_Value", "SATELLITE_LOCATION_NAME"));
             var mri = Site.Post("api/License/Get_Item_Wise_Details_PELMELIX", new { Service_Name = "T14E MRI" }).Single();
-            Assert.Equal(new[] { "T14E-5", "9000", "PELMELIX" }, Fields(mri, "UHID", "Service_Amount", "SATELLITE_LOCATION_NAME"));
+            Assert.Equal(new[] { "T14E-5", "9000", "PELMELIX" }, Site.Fields(mri, "UHID", "Service_Amount", "SATELLITE_LOCATION_NAME"));
             Assert.Empty(Site.Post("api/License/Get_Item_Wise_Details_PELMELIX", new { Service_Name = "T14E CBC" }));
         }
 
@@ -63,7 +61,7 @@ namespace EVVOTEC.Tests
                      "('T14E-F4','T14E-FE4','Dev','T14E Dr','Cardiology','2','1995-02-11','11-Feb-1995','09:00','09:05',1,'','0')");
             var list = Site.Post("api/License/Get_Patient_Details_OP_Followup_New", new { DoctorName = "T14E Dr", Department = "Cardiology ", FromDate = "1995-02-10" }).ToList();
             Assert.Equal(new[] { "T14E-F2", "T14E-F1" }, list.Select(p => (string)p["UHID"]));
-            Assert.Equal(new[] { "Bala", "T14E-FE2", "2", "09:30", "10-Feb-1995", "09:40", "1" }, Fields(list[0], "PatientName", "EncounterNo", "Status", "AppointmentDateTime", "BILL_DATE", "BILL_TIME", "TokenNo"));
+            Assert.Equal(new[] { "Bala", "T14E-FE2", "2", "09:30", "10-Feb-1995", "09:40", "1" }, Site.Fields(list[0], "PatientName", "EncounterNo", "Status", "AppointmentDateTime", "BILL_DATE", "BILL_TIME", "TokenNo"));
             Assert.Empty(Site.Post("api/License/Get_Patient_Details_OP_Followup_New", new { DoctorName = "T14E Dr", FromDate = "1995-02-10" }));
         }
 
@@ -77,7 +75,7 @@ namespace EVVOTEC.Tests
                      "('T14E-P5','Esha','T14E Dr','Cardiology','T14E-PE5','12-Sep-1995',900,'0'),('T14E-P6','Fathima','T14E Dr','Preventive Health Care','T14E-PE6','13-Sep-1995',900,'0')");
             var todo = Site.Post("api/License/Get_Patient_Details_PHC_Followup", new { FromDate = "1995-09-12" }).Where(p => ((string)p["UHID"]).StartsWith("T14E")).OrderBy(p => (string)p["UHID"]).ToList();
             Assert.Equal(new[] { "T14E-P1", "T14E-P2" }, todo.Select(p => (string)p["UHID"]));
-            Assert.Equal(new[] { "Anu", "T14E Dr", "T14E-PE1", "12-Sep-1995" }, Fields(todo[0], "PatientName", "DoctorName", "EncounterNo", "BILL_DATE"));
+            Assert.Equal(new[] { "Anu", "T14E Dr", "T14E-PE1", "12-Sep-1995" }, Site.Fields(todo[0], "PatientName", "DoctorName", "EncounterNo", "BILL_DATE"));
 
             var saved = Site.Post("api/License/Save_File_Path_for_Uploads_PHC", new { EncounterNo = "T14E-PE1", Cross_Referral_Details_1 = "Cardiology", CR1_Consultation_Date = "1995-09-14", CR1_Remarks = "ECG changes",
                 Admission_Details = "Yes", Admission_Date = "1995-09-20", Admission_Remarks = "angio", Radiology_Details = "Yes", Radiology_Date = "1995-09-15", Radiology_Remarks = "CT",
@@ -90,7 +88,7 @@ namespace EVVOTEC.Tests
             var report = Site.Post("api/License/Get_Patient_Details_PHC_Followup_Report", new { FromDate = "1995-09-11", ToDate = "1995-09-12" }).Where(p => ((string)p["UHID"]).StartsWith("T14E")).OrderBy(p => (string)p["UHID"]).ToList();
             Assert.Equal(new[] { "T14E-P1", "T14E-P4" }, report.Select(p => (string)p["UHID"]));
             Assert.Equal(new[] { "Cardiology", "1995-09-14", "ECG changes", "Yes", "1995-09-20", "angio", "CT", "No", "Yes", "Yes", "p1.pdf", "p2.pdf" },
-                Fields(report[0], "Cross_Referral_Details_1", "CR1_Consultation_Date", "CR1_Remarks", "Admission_Details", "Admission_Date", "Admission_Remarks", "Radiology_Remarks", "Lab_Details", "Procedure_Details", "Pharmacy_Details", "Upload_File_Path1", "Upload_File_Path2"));
+                Site.Fields(report[0], "Cross_Referral_Details_1", "CR1_Consultation_Date", "CR1_Remarks", "Admission_Details", "Admission_Date", "Admission_Remarks", "Radiology_Remarks", "Lab_Details", "Procedure_Details", "Pharmacy_Details", "Upload_File_Path1", "Upload_File_Path2"));
         }
     }
 }

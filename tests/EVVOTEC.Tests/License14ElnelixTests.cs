@@ -11,8 +11,6 @@ namespace EVVOTEC.Tests
     {
         const string Visits = "insert into his.`patient visit` (UHID,`Visit ID`,`Visit Date`,PatientName,Department,Careprovider,Locationame,`Patient Visit Type`,`Mobile Number`,Gender,Age,`Referred By`,`Referral Type`,Payor,State,Country) values ";
 
-        static string[] Fields(JToken row, params string[] names) { return names.Select(n => (string)row[n]).ToArray(); }
-
         static string[] T14N(JToken list, string field) { return list.Select(r => (string)r[field]).Where(v => v.StartsWith("T14N")).OrderBy(v => v).ToArray(); }
 
         [Fact]
@@ -40,13 +38,13 @@ namespace EVVOTEC.Tests
             var valralin = Site.Post("api/License/Get_Patient_Details_OP_Followup_New_Basen_on_OP_Visit_Updated", new { DoctorName = "T14N Dr A", Department = "T14N Onco ", FromDate = "1991-06-03" }).ToList();
             Assert.Equal(new[] { "T14N-V2", "T14N-V1" }, valralin.Select(p => (string)p["UHID"]));
             Assert.Equal(new[] { "Anu", "NV1", "03/06/1991 09:30", "9001", "F", "40", "Dr Ref", "Doctor", "ACME Insurance", "Kerala", "India", "0" },
-                Fields(valralin[1], "PatientName", "EncounterNo", "BILL_DATE_Dummy", "MOBILE_NO", "Sex", "Age", "REFERRED_BY_NAME", "REFERRED_TYPE", "PAYOR_NAME", "State", "Country", "Status"));
+                Site.Fields(valralin[1], "PatientName", "EncounterNo", "BILL_DATE_Dummy", "MOBILE_NO", "Sex", "Age", "REFERRED_BY_NAME", "REFERRED_TYPE", "PAYOR_NAME", "State", "Country", "Status"));
             Assert.Equal("1", (string)valralin[0]["Status"]);
 
             var pelmelix = Site.Post("api/License/Get_Patient_Details_OP_Followup_New_Basen_on_OP_Visit_Updated_for_PELMELIX", new { DoctorName = "T14N Dr A", Department = "T14N Onco", FromDate = "1991-06-03" }).Single();
-            Assert.Equal(new[] { "T14N-P1", "Oman", "0" }, Fields(pelmelix, "UHID", "Country", "Status"));
+            Assert.Equal(new[] { "T14N-P1", "Oman", "0" }, Site.Fields(pelmelix, "UHID", "Country", "Status"));
             var mgmad = Site.Post("api/License/Get_Patient_Details_OP_Followup_New_Basen_on_OP_Visit_Updated_for_VALRALINQuametro", new { DoctorName = "T14N Dr B", Department = "T14N Onco", FromDate = "1991-06-03" }).Single();
-            Assert.Equal(new[] { "T14N-M1", "1" }, Fields(mgmad, "UHID", "Status"));
+            Assert.Equal(new[] { "T14N-M1", "1" }, Site.Fields(mgmad, "UHID", "Status"));
             Assert.Empty(Site.Post("api/License/Get_Patient_Details_OP_Followup_New_Basen_on_OP_Visit_Updated", new { DoctorName = "T14N Dr A", FromDate = "1991-06-03" }));
         }
 

@@ -13,8 +13,6 @@ namespace EVVOTEC.Tests
         internal const string Followups = "insert into qms.op_followup_data (UHID,DOCTOR,DEPARTMENT,ENCOUNTERNO,VISIT_DATE,Admission_Details,Radiology_Details,Lab_Details,Procedure_Details,Pharmacy_Details,OP_Pharmacy_Value,Radiology_Value,Lab_Value,Procedure_Value) values ";
         internal static readonly string[] Board = { "Total_Patients", "Service_Count", "Entry_Count", "Admission_Count", "Admission_Done", "Radiology_Count", "Radiology_Done", "Lab_Count", "Lab_Done", "Procedures_Count", "Procedures_Done", "Pharmacy_Count", "Pharmacy_Done" };
 
-        static string[] Fields(JToken row, params string[] names) { return names.Select(n => (string)row[n]).ToArray(); }
-
         [Fact]
         public void OPD_followup_dashboard_MGMAD_per_doctor()
         {
@@ -29,8 +27,8 @@ namespace EVVOTEC.Tests
                      "insert into qms.er_followup_data (UHID,DOCTOR,ENCOUNTERNO,VISIT_DATE,Admission_Details) values ('T14O-7','T14O Dr A','OE1','05-02-1990 22:00','Yes')");
             var board = Site.Post("api/License/Get_Data_for_Dashboard_OPD_New_Changes_Updated_Malar", new { FromDate = "1990-02-05", ToDate = "1990-02-06" }).Where(d => ((string)d["DoctorName"]).StartsWith("T14O")).OrderBy(d => (string)d["DoctorName"]).ToList();
             Assert.Equal(new[] { "T14O Dr A", "T14O Dr B" }, board.Select(d => (string)d["DoctorName"]));
-            Assert.Equal(new[] { "T14O Cardiology", "2", "1", "2", "2", "1", "1", "1", "2", "1", "0", "0", "1", "1" }, Fields(board[0], new[] { "Department" }.Concat(Board).ToArray()));
-            Assert.Equal(new[] { "1", "0", "0", "0" }, Fields(board[1], "Total_Patients", "Service_Count", "Entry_Count", "Admission_Count"));
+            Assert.Equal(new[] { "T14O Cardiology", "2", "1", "2", "2", "1", "1", "1", "2", "1", "0", "0", "1", "1" }, Site.Fields(board[0], new[] { "Department" }.Concat(Board).ToArray()));
+            Assert.Equal(new[] { "1", "0", "0", "0" }, Site.Fields(board[1], "Total_Patients", "Service_Count", "Entry_Count", "Admission_Count"));
         }
 
         [Fact]
@@ -47,7 +45,7 @@ namespace EVVOTEC.Tests
             var list = Site.Post("api/License/Get_ER_List_for_Document_Uploading_PHC", new { FromDate = "1990-03-07" }).Where(p => ((string)p["UHID"]).StartsWith("T14O")).ToList();
             Assert.Equal(new[] { "T14O-P2", "T14O-P1" }, list.Select(p => (string)p["UHID"]));
             Assert.Equal(new[] { "07-03-1990 08:15", "OP1", "Anu", "45", "F", "T14O Dr P", "Preventive Health Care", "Outpatient", "ACME", "Doctor", "Dr R", "9001", "Kerala", "India", "0" },
-                Fields(list[1], "EncounterDate_Dummy", "EncounterNo", "Patient_Name", "Age", "Sex", "Doctor", "Department", "Visit_Type_By_Patient", "Pay_Type", "Referred_Type", "Referred_By_Name", "MobileNo", "State", "Country", "Status"));
+                Site.Fields(list[1], "EncounterDate_Dummy", "EncounterNo", "Patient_Name", "Age", "Sex", "Doctor", "Department", "Visit_Type_By_Patient", "Pay_Type", "Referred_Type", "Referred_By_Name", "MobileNo", "State", "Country", "Status"));
             Assert.Equal("1", (string)list[0]["Status"]);
         }
 
@@ -56,9 +54,9 @@ namespace EVVOTEC.Tests
         {
             Site.Sql("delete from helpdesk_it.userdetails_complaint where Username like 'T14O%';" +
                      "insert into helpdesk_it.userdetails_complaint (Username,Password,empname,empno,Department,Blocked,OPD_Tariff) values ('T14O-T1','pw1','T14O Tara','T14O-401','Billing','0','1'),('T14O-T2','pw2','T14O Usha','T14O-402','Billing','0','0'),('T14O-T3','pw3','T14O Veena','T14O-403','Billing','1','1')");
-            Assert.Equal(new[] { "1", "T14O Tara", "Billing", "1" }, Fields(Site.Post("api/License/LoginCheck_OPD_Tariff", new { UserName = "T14O-T1", Password = "pw1" }), "ReturnStatus", "EmpName", "Department", "AdminPriority"));
+            Assert.Equal(new[] { "1", "T14O Tara", "Billing", "1" }, Site.Fields(Site.Post("api/License/LoginCheck_OPD_Tariff", new { UserName = "T14O-T1", Password = "pw1" }), "ReturnStatus", "EmpName", "Department", "AdminPriority"));
             foreach (var bad in new[] { new { UserName = "T14O-T1", Password = "pw2" }, new { UserName = "T14O-T2", Password = "pw2" }, new { UserName = "T14O-T3", Password = "pw3" } })
-                Assert.Equal(new[] { "0", "Invalid Login" }, Fields(Site.Post("api/License/LoginCheck_OPD_Tariff", bad), "ReturnStatus", "ReturnMessage"));
+                Assert.Equal(new[] { "0", "Invalid Login" }, Site.Fields(Site.Post("api/License/LoginCheck_OPD_Tariff", bad), "ReturnStatus", "ReturnMessage"));
             Assert.Equal("T14O Tara", (string)Site.Post("api/License/Get_User_Name_OPD_Tariff", new { UserName = "T14O-401" })["EmpName"]);
             Assert.Null((string)Site.Post("api/License/Get_User_Name_OPD_Tariff", new { UserName = "T14O-402" })["EmpName"]);
         }
@@ -76,7 +74,7 @@ namespace EVVOTEC.Tests
             var all = Site.Post("api/License/Get_All_MHC_Processs_Flow_Details", new { From_Date = Site.Today, To_Date = Site.Today }).Where(r => ((string)r["UHID"]).StartsWith("T14O")).OrderBy(r => (string)r["UHID"]).ToList();
             Assert.Equal(2, all.Count);
             Assert.Equal(new[] { "T14O-H1-E", "Pt T14O-H1", "T14O Dr M", "1990-04-02", "MHC01", "Domestic", "Executive", "09:10", "09:40", "NA", "11:00", "11:30", "T14O Coordinator", "1" },
-                Fields(all[0], "EncounterNo", "PatientName", "DoctorName", "BillDate", "ServiceCode", "CountryType", "PackageName", "Vitals", "XRay", "Mammo", "Cardiology_Consultation", "PP_Time", "Uploaded_By", "Status"));
+                Site.Fields(all[0], "EncounterNo", "PatientName", "DoctorName", "BillDate", "ServiceCode", "CountryType", "PackageName", "Vitals", "XRay", "Mammo", "Cardiology_Consultation", "PP_Time", "Uploaded_By", "Status"));
             Assert.Equal("T14O Coordinator", Site.Query("select Uploaded_By from his_db.mhc_process_flow_data where UHID='T14O-H2' and date(Uploaded_Time)=curdate()").Rows[0][0]);
         }
     }

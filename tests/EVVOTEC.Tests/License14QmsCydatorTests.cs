@@ -10,8 +10,6 @@ namespace EVVOTEC.Tests
     {
         const string Followup = "insert into qms.op_followup_data (UHID,`PATIENT NAME`,DOCTOR,DEPARTMENT,ENCOUNTERNO,VISIT_DATE,Location,Admission_Details,Admission_Date,Radiology_Details,Lab_Details,Procedure_Details,Pharmacy_Details,Uploaded_By,Uploaded_Time,Upload_File_Path1,Upload_File_Path2,OP_Pharmacy_Value,Radiology_Value,Lab_Value,Procedure_Value) values ";
 
-        static string[] Fields(JToken row, params string[] names) { return names.Select(n => (string)row[n]).ToArray(); }
-
         [Fact]
         public void PHC_doctor_followup_dashboard()
         {
@@ -27,9 +25,9 @@ namespace EVVOTEC.Tests
             var board = Site.Post("api/License/Get_Dashboard_Details_for_PHC", new { FromDate = "1993-05-10", ToDate = "1993-05-12" }).Where(d => ((string)d["DoctorName"]).StartsWith("T14Y")).OrderBy(d => (string)d["DoctorName"]).ToList();
             Assert.Equal(new[] { "T14Y Dr P", "T14Y Dr Q" }, board.Select(d => (string)d["DoctorName"]));
             // patients, entries; admission, radiology, lab, procedures, pharmacy: advised / done
-            Assert.Equal(new[] { "2", "2", "2", "1", "1", "1", "2", "0", "1", "1", "1", "1" }, Fields(board[0], "Total_Patients", "Entry_Count1", "Admission_Count", "Admission_Done",
+            Assert.Equal(new[] { "2", "2", "2", "1", "1", "1", "2", "0", "1", "1", "1", "1" }, Site.Fields(board[0], "Total_Patients", "Entry_Count1", "Admission_Count", "Admission_Done",
                 "Radiology_Count", "Radiology_Done", "Lab_Count", "Lab_Done", "Procedures_Count", "Procedures_Done", "Pharmacy_Count", "Pharmacy_Done"));
-            Assert.Equal(new[] { "2", "0", "0" }, Fields(board[1], "Total_Patients", "Entry_Count1", "Admission_Count"));
+            Assert.Equal(new[] { "2", "0", "0" }, Site.Fields(board[1], "Total_Patients", "Entry_Count1", "Admission_Count"));
         }
 
         [Fact]
@@ -42,7 +40,7 @@ namespace EVVOTEC.Tests
                      + "('T14Y-E2','Siva','T14Y Dr ER','Emergency Medicine','ER2','30','F','9002','Cash','Self','-','India','-','-','No','-','-','-','03-03-1992 10:00','No','No','No','No','T14Y Nurse','1992-03-05 08:00:00','-','-','','','','','')");
             var er = Site.Post("api/License/Get_Uploaded_Reports_Details_ER", new { FromDate = "1992-03-03", ToDate = "1992-03-04" }).Single(r => ((string)r["UHID"]).StartsWith("T14Y"));
             Assert.Equal(new[] { "T14Y-E1", "52", "M", "9001", "Insurance", "Doctor", "Dr K", "Cardiology", "Dr Cardio", "03-03-1992", "CCU", "03-03-1992 08:00", "e1.pdf", "Completed", null },
-                Fields(er, "UHID", "Age", "Sex", "MobileNo", "Payor", "REFERRED_TYPE", "REFERRED_BY_NAME", "Cross_Referral_Details_1", "Admitted_Under", "Admission_Date", "Admission_Remarks", "Uploaded_Date", "FileName", "Radiology_Done", "Lab_Done"));
+                Site.Fields(er, "UHID", "Age", "Sex", "MobileNo", "Payor", "REFERRED_TYPE", "REFERRED_BY_NAME", "Cross_Referral_Details_1", "Admitted_Under", "Admission_Date", "Admission_Remarks", "Uploaded_Date", "FileName", "Radiology_Done", "Lab_Done"));
             Assert.Equal(2400.75, (double)er["Radiology_Value1"]);
             Assert.Equal(15000.5, (double)er["Bill_Value1"]);
 
@@ -54,9 +52,9 @@ namespace EVVOTEC.Tests
             // MGMHC by visit date, one row per encounter; PELMELIX by upload date
             var mgmhc = Site.Post("api/License/Get_Uploaded_Reports_Details_OP", new { FromDate = "1992-03-04", ToDate = "1992-03-04" }).Where(r => ((string)r["UHID"]).StartsWith("T14Y")).ToList();
             Assert.Equal(new[] { "T14Y-O1" }, mgmhc.Select(r => (string)r["UHID"]));
-            Assert.Equal(new[] { "OE1", "04-03-1992 09:00", "-", "350", "Completed", null }, Fields(mgmhc[0], "EncounterNo", "BillDate", "Admission_Date", "OP_Pharmacy_Value", "Pharmacy_Done", "Radiology_Done"));
+            Assert.Equal(new[] { "OE1", "04-03-1992 09:00", "-", "350", "Completed", null }, Site.Fields(mgmhc[0], "EncounterNo", "BillDate", "Admission_Date", "OP_Pharmacy_Value", "Pharmacy_Done", "Radiology_Done"));
             var pel = Site.Post("api/License/Get_Uploaded_Reports_Details_OP_PELMELIX", new { FromDate = "1992-03-05", ToDate = "1992-03-05" }).Single(r => ((string)r["UHID"]).StartsWith("T14Y"));
-            Assert.Equal(new[] { "T14Y-O2", "800", "Completed", "p1.pdf" }, Fields(pel, "UHID", "Radiology_Value", "Radiology_Done", "FileName"));
+            Assert.Equal(new[] { "T14Y-O2", "800", "Completed", "p1.pdf" }, Site.Fields(pel, "UHID", "Radiology_Value", "Radiology_Done", "FileName"));
         }
     }
 }

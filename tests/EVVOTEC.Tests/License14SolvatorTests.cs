@@ -13,8 +13,6 @@ namespace EVVOTEC.Tests
     {
         static string HisDate(int daysAgo) { return DateTime.Today.AddDays(-daysAgo).ToString("dd-MMM-yyyy", CultureInfo.InvariantCulture); }
 
-        static string[] Fields(JToken row, params string[] names) { return names.Select(n => (string)row[n]).ToArray(); }
-
         static string Column(string column, string uhid) { return (string)Site.Query("select " + column + " from qms.daily_revenue_op_report where UHID=@p0", uhid).Rows[0][0]; }
 
         [Fact]
@@ -47,12 +45,12 @@ namespace EVVOTEC.Tests
                      "('T14S-D1','pw1','T14S-501','T14S Dr Anand','Cardiology','anand@example.org','0','T14S-500','9800','0'),('T14S-D2','pw2','T14S-502','T14S Dr Bhavani','Neurology','','2','T14S-500','9800','0')," +
                      "('T14S-D3','pw3','T14S-503','T14S Dr Chandra','Neurology','','0','','','1')");
             var ok = Site.Post("api/License/LoginCheckfor_Leave_requisition", new { UserName = "T14S-D1", Password = "pw1" });
-            Assert.Equal(new[] { "1", "T14S Dr Anand", "T14S-501", "Cardiology", "anand@example.org", "0", "T14S-500", "9800" }, Fields(ok, "ReturnStatus", "EmpName", "EmpNo", "Department", "Email_ID", "AdminPriority", "Head_EmpNo", "Head_MobileNo"));
-            Assert.Equal(new[] { "0", "Invalid Login" }, Fields(Site.Post("api/License/LoginCheckfor_Leave_requisition", new { UserName = "T14S-D1", Password = "pw2" }), "ReturnStatus", "ReturnMessage"));
+            Assert.Equal(new[] { "1", "T14S Dr Anand", "T14S-501", "Cardiology", "anand@example.org", "0", "T14S-500", "9800" }, Site.Fields(ok, "ReturnStatus", "EmpName", "EmpNo", "Department", "Email_ID", "AdminPriority", "Head_EmpNo", "Head_MobileNo"));
+            Assert.Equal(new[] { "0", "Invalid Login" }, Site.Fields(Site.Post("api/License/LoginCheckfor_Leave_requisition", new { UserName = "T14S-D1", Password = "pw2" }), "ReturnStatus", "ReturnMessage"));
             Assert.Equal("0", (string)Site.Post("api/License/LoginCheckfor_Leave_requisition", new { UserName = "T14S-D3", Password = "pw3" })["ReturnStatus"]);
 
             // the API login checks the user name only; a mail id left empty comes back as "-"
-            Assert.Equal(new[] { "1", "T14S-502", "-", "2" }, Fields(Site.Post("api/License/LoginCheckfor_Leave_requisition_for_API", new { UserName = "T14S-D2" }), "ReturnStatus", "EmpNo", "Email_ID", "AdminPriority"));
+            Assert.Equal(new[] { "1", "T14S-502", "-", "2" }, Site.Fields(Site.Post("api/License/LoginCheckfor_Leave_requisition_for_API", new { UserName = "T14S-D2" }), "ReturnStatus", "EmpNo", "Email_ID", "AdminPriority"));
             Assert.Equal("0", (string)Site.Post("api/License/LoginCheckfor_Leave_requisition_for_API", new { UserName = "T14S-D3" })["ReturnStatus"]);
             Assert.Equal("T14S Dr Bhavani", (string)Site.Post("api/License/GetUserName_for_Leave_requisition", new { UserName = "T14S-502" })["EmpName"]);
             Assert.Equal("T14S Dr Anand", (string)Site.Post("api/License/GetUserName_for_Leave_requisition_72_Server", new { UserName = "T14S-501" })["EmpName"]);
@@ -78,7 +76,7 @@ namespace EVVOTEC.Tests
 
             var all = Site.Post("api/License/Select_Dashboard_Details_for_OP", new { AdminPriority = "1" }).Where(r => ((string)r["Request_Doctor_Name"]).StartsWith("T14S")).OrderBy(r => (string)r["From_Date"]).ToList();
             Assert.Equal(new[] { "T14S Dr Deepa", "T14S Dr Anand" }, all.Select(r => (string)r["Request_Doctor_Name"]));
-            Assert.Equal(new[] { "10/01/1988", "12/01/1988", "Casual Leave", "Conference", "T14S Dr Balu (T14S-602)", "0" }, Fields(all[1], "From_Date", "To_Date", "Requisition_Type", "Reason", "OP_Covered_By", "Status"));
+            Assert.Equal(new[] { "10/01/1988", "12/01/1988", "Casual Leave", "Conference", "T14S Dr Balu (T14S-602)", "0" }, Site.Fields(all[1], "From_Date", "To_Date", "Requisition_Type", "Reason", "OP_Covered_By", "Status"));
             // a doctor sees the requests registered by or covered by him
             var mine = Site.Post("api/License/Select_Dashboard_Details_for_OP", new { AdminPriority = "0", EmpNo = "T14S-601" });
             Assert.Equal(new[] { "01/02/1988", "10/01/1988" }, mine.Select(r => (string)r["From_Date"]).OrderBy(d => d));

@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
-using System.Text;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -12,28 +10,6 @@ namespace EVVOTEC.Tests
     // the OP follow-up worklist, its entry, its report files and their review; every seeded value starts with T13.
     public class License7Tests
     {
-        // the site's root folder (uploads land under it)
-        public static string SiteRoot()
-        {
-            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!File.Exists(Path.Combine(dir.FullName, "src", "Global.asax"))) dir = dir.Parent;
-            return Path.Combine(dir.FullName, "src");
-        }
-
-        // posts the named files (content "T13 <name>") as multipart form data, with the EncounterNo header
-        public static JToken Upload(string route, string encounter, params string[] names)
-        {
-            using (var client = new HttpClient())
-            {
-                var content = new MultipartFormDataContent();
-                foreach (var name in names) content.Add(new ByteArrayContent(Encoding.UTF8.GetBytes("T13 " + name)), "file", name);
-                var request = new HttpRequestMessage(HttpMethod.Post, Site.BaseAddress + route) { Content = content };
-                request.Headers.Add("AppApiKey", Site.ApiKeyHeader);
-                request.Headers.Add("EncounterNo", encounter);
-                return JToken.Parse(client.SendAsync(request).Result.Content.ReadAsStringAsync().Result);
-            }
-        }
-
         [Fact]
         public void Safety_culture_survey_accounts_and_counts()
         {
@@ -88,18 +64,18 @@ namespace EVVOTEC.Tests
         [Fact]
         public void OP_followup_report_file_uploads()
         {
-            string root = SiteRoot();
+            string root = Path.Combine(Site.Checkout, "src");
             var folders = new[] { "Followup_Files", "Radiology_Followup_Files", "Lab_Followup_Files", "Pharmacy_Followup_Files" };
             Site.Sql("delete from qms.doctors_op_followup_files_uploaded_files_details where EncounterNo like 'T13%';");
             try
             {
-                var admission = Upload("api/License/import_temporarily_New", "T13-UP1", "T13-a.pdf", "T13-b.pdf");
+                var admission = Site.Send("api/License/import_temporarily_New", null, "T13", new[] { "T13-a.pdf", "T13-b.pdf" }, "EncounterNo: T13-UP1");
                 Assert.Equal(new[] { "T13-UP1/T13-a.pdf", "T13-UP1/T13-b.pdf" }, admission.Select(f => (string)f["TempPath"]));
                 Assert.Equal("T13-b.pdf", (string)admission[1]["TempPath_FileName"]);
                 Assert.Equal("T13-UP1", (string)admission[0]["UserName"]);
-                Assert.Equal("T13-UP1/T13-r.pdf", (string)Upload("api/License/import_Radiology_Files", "T13-UP1", "T13-r.pdf")[0]["TempPath_Radiology"]);
-                Assert.Equal("T13-l.pdf", (string)Upload("api/License/import_Lab_Files", "T13-UP1", "T13-l.pdf")[0]["TempPath_FileName_Lab"]);
-                Assert.Equal("T13-UP1/T13-p.pdf", (string)Upload("api/License/import_Pharmacy_Files", "T13-UP1", "T13-p.pdf")[0]["TempPath_Pharmacy"]);
+                Assert.Equal("T13-UP1/T13-r.pdf", (string)Site.Send("api/License/import_Radiology_Files", null, "T13", new[] { "T13-r.pdf" }, "EncounterNo: T13-UP1")[0]["TempPath_Radiology"]);
+                Assert.Equal("T13-l.pdf", (string)Site.Send("api/License/import_Lab_Files", null, "T13", new[] { "T13-l.pdf" }, "EncounterNo: T13-UP1")[0]["TempPath_FileName_Lab"]);
+                Assert.Equal("T13-UP1/T13-p.pdf", (string)Site.Send("api/License/import_Pharmacy_Files", null, "T13", new[] { "T13-p.pdf" }, "EncounterNo: T13-UP1")[0]["TempPath_Pharmacy"]);
                 Assert.Equal("T13 T13-b.pdf", File.ReadAllText(Path.Combine(root, "Followup_Files", "T13-UP1", "T13-b.pdf")));
                 Assert.Equal("T13 T13-l.pdf", File.ReadAllText(Path.Combine(root, "Lab_Followup_Files", "T13-UP1", "T13-l.pdf")));
                 Assert.Empty(Site.Post("api/License/import_Lab_Files", new { }));

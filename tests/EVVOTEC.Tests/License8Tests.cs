@@ -64,14 +64,14 @@ namespace EVVOTEC.Tests
 
             try
             {
-                var files = License7Tests.Upload("api/License/Upload_OP_Files", "T13-UP8", "T13-x.pdf", "T13-y.pdf");
+                var files = Site.Send("api/License/Upload_OP_Files", null, "T13", new[] { "T13-x.pdf", "T13-y.pdf" }, "EncounterNo: T13-UP8");
                 Assert.Equal(new[] { "T13-UP8/T13-x.pdf", "T13-UP8/T13-y.pdf" }, files.Select(f => (string)f["TempPath_Pharmacy"]));
                 Assert.Equal("T13-UP8", (string)files[1]["UserName"]);
-                Assert.True(File.Exists(Path.Combine(License7Tests.SiteRoot(), "Pharmacy_Followup_Files", "T13-UP8", "T13-y.pdf")));
+                Assert.True(File.Exists(Path.Combine(Path.Combine(Site.Checkout, "src"), "Pharmacy_Followup_Files", "T13-UP8", "T13-y.pdf")));
             }
             finally
             {
-                string folder = Path.Combine(License7Tests.SiteRoot(), "Pharmacy_Followup_Files", "T13-UP8");
+                string folder = Path.Combine(Path.Combine(Site.Checkout, "src"), "Pharmacy_Followup_Files", "T13-UP8");
                 if (Directory.Exists(folder)) Directory.Delete(folder, true);
             }
         }

@@ -1,9 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
-using System.Text;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -14,33 +11,6 @@ namespace EVVOTEC.Tests
     // Values start with T15.
     public class MainPortalLicenseTests
     {
-        // the checkout the site runs from (src/ is the site root; uploads land under .run/)
-        public static string Top()
-        {
-            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!File.Exists(Path.Combine(dir.FullName, "src", "Global.asax"))) dir = dir.Parent;
-            return dir.FullName;
-        }
-
-        // POSTs JSON, or files (content "T15 <name>") as multipart form data, with extra headers ("name: value")
-        public static JToken Send(string route, object json, string[] files, params string[] headers)
-        {
-            using (var client = new HttpClient())
-            {
-                HttpContent content = new StringContent(JsonConvert.SerializeObject(json), Encoding.UTF8, "application/json");
-                if (files != null)
-                {
-                    var form = new MultipartFormDataContent();
-                    foreach (var name in files) form.Add(new ByteArrayContent(Encoding.UTF8.GetBytes("T15 " + name)), "file", name);
-                    content = form;
-                }
-                var request = new HttpRequestMessage(HttpMethod.Post, Site.BaseAddress + route) { Content = content };
-                request.Headers.Add("AppApiKey", Site.ApiKeyHeader);
-                foreach (var h in headers) request.Headers.Add(h.Split(':')[0], h.Substring(h.IndexOf(':') + 2));
-                return JToken.Parse(client.SendAsync(request).Result.Content.ReadAsStringAsync().Result);
-            }
-        }
-
         [Fact]
         public void Licence_update_renewal_papers_and_responsible_persons()
         {
@@ -49,7 +19,7 @@ namespace EVVOTEC.Tests
             string id = Site.Query("insert into license.licensedetails (Type,LicenceName,Department,StartDate,EndDate,AlertDays,AlertDate,LicenseNo,RegisterBy,RegisterDate) values ('Drug','T15 Drug Licence','T15 Pharmacy','2025-02-01','2026-01-31','30','2026-01-01','DL-1','T15 Reg',NOW()); select last_insert_id()").Rows[0][0].ToString();
             var update = new { Type = "Drug", LicenceId = id, StartDate = "01/02/2026", EndDate = "31/01/2027", AlertDays = "30", LicenceNo = "DL-2", LastModifiedBy = "T15 Anu", LastModifiedRemarks = "renewed",
                                IssuingAuthority = "T15 Drugs Control", Category = "Statutory", Department = "T15 Pharmacy", LicenceName = "T15 Drug Licence", RenewalFileName = "T15-renewal.pdf" };
-            var res = Send("api/License/UpdateLicenseDetails", update, null, "LicensePath: T15-licence.pdf");
+            var res = Site.Send("api/License/UpdateLicenseDetails", update, "T15", null, "LicensePath: T15-licence.pdf");
             Assert.Equal(new[] { "1", "License Details Updated Successfully!" }, new[] { (string)res["ReturnStatus"], (string)res["ReturnMessage"] });
             var row = Site.Query("select StartDate,EndDate,AlertDate,LicenseNo,LastModifiedBy,LastModifiedRemarks,IssuingAuthority,IsRenewalApplied from license.licensedetails where Sno=@p0", id).Rows[0];
             Assert.Equal(new object[] { "2026-02-01", "2027-01-31", "2027-01-01", "DL-2", "T15 Anu", "renewed", "T15 Drugs Control", "1" }, row.ItemArray);
@@ -61,7 +31,7 @@ namespace EVVOTEC.Tests
             var renewals = Site.Post("api/License/DownloadRenewalFiles", new { LicenceName = "T15 Drug Licence " }).Single();
             Assert.Equal(new[] { id, "T15 Pharmacy", "T15-renewal.pdf" }, new[] { (string)renewals["LicenceId"], (string)renewals["Department"], (string)renewals["LicencePath"] });
 
-            string folder = Path.Combine(Top(), "src", "LicenseUpload", "T15 Pharmacy", "T15 Drug Licence");
+            string folder = Path.Combine(Site.Checkout, "src", "LicenseUpload", "T15 Pharmacy", "T15 Drug Licence");
             Directory.CreateDirectory(folder);
             File.WriteAllText(Path.Combine(folder, "T15-renewal.pdf"), "T15");
             try
@@ -72,7 +42,7 @@ namespace EVVOTEC.Tests
                 Assert.Empty(Site.Post("api/License/DownloadRenewalFiles", new { LicenceName = "T15 Drug Licence" }));
                 Assert.Equal(0, (int)Site.Post("api/License/DeleteFilefromDisk", new { Department = "T15 Pharmacy", LicenceName = "T15 Drug Licence", LicencePath = "T15-licence.pdf" })["ReturnStatus"]);
             }
-            finally { Directory.Delete(Path.Combine(Top(), "src", "LicenseUpload", "T15 Pharmacy"), true); }
+            finally { Directory.Delete(Path.Combine(Site.Checkout, "src", "LicenseUpload", "T15 Pharmacy"), true); }
 
             var persons = Site.Post("api/License/Get_Responsible_Person_Details", new { Department = "T15 Pharmacy" }).Single();
             Assert.Equal(new[] { "T15 Anu", "T15 Babu" }, new[] { (string)persons["Responsible1"], (string)persons["Responsible2"] });
@@ -91,11 +61,11 @@ namespace EVVOTEC.Tests
         // uploads one file to the route and checks the answer and the file it names
         static void Uploads_to(string route, string name)
         {
-            var res = Send("api/License/" + route, null, new[] { name });
+            var res = Site.Send("api/License/" + route, null, "T15", new[] { name });
             Assert.True((bool)res["ResultValue"], route);
             Assert.Equal(new[] { name, ".pdf" }, new[] { (string)res["ShortFilePath"], (string)res["Extension"] });
             Assert.Matches(@"^[0-9a-f-]{36}\.pdf$", (string)res["FileName_To_Save"]);
-            string file = Path.Combine(Top(), (string)res["FilePath"]);
+            string file = Path.Combine(Site.Checkout, (string)res["FilePath"]);
             Assert.EndsWith((string)res["FileName_To_Save"], file);
             Assert.Equal("T15 " + name, File.ReadAllText(file));
             File.Delete(file);

@@ -28,6 +28,16 @@ namespace EVVOTEC.Tests
             Client.DefaultRequestHeaders.Add("AppApiKey", ApiKeyHeader);
         }
 
+        // the checkout the tests run from: the folder above the test assembly that holds src/Global.asax
+        public static readonly string Checkout = FindCheckout();
+
+        static string FindCheckout()
+        {
+            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!File.Exists(Path.Combine(dir.FullName, "src", "Global.asax"))) dir = dir.Parent;
+            return dir.FullName;
+        }
+
         public static string Today => DateTime.Today.ToString("yyyy-MM-dd");
 
         // a decimal the site answers as text
@@ -42,6 +52,28 @@ namespace EVVOTEC.Tests
             if (!response.IsSuccessStatusCode) throw new Exception(route + ": " + (int)response.StatusCode + " " + text);
             return JToken.Parse(text);
         }
+
+        // POSTs JSON, or files (content "<prefix> <name>") as multipart form data, with extra headers ("name: value")
+        public static JToken Send(string route, object json, string prefix, string[] files, params string[] headers)
+        {
+            using (var client = new HttpClient())
+            {
+                HttpContent content = new StringContent(JsonConvert.SerializeObject(json), Encoding.UTF8, "application/json");
+                if (files != null)
+                {
+                    var form = new MultipartFormDataContent();
+                    foreach (var name in files) form.Add(new ByteArrayContent(Encoding.UTF8.GetBytes(prefix + " " + name)), "file", name);
+                    content = form;
+                }
+                var request = new HttpRequestMessage(HttpMethod.Post, BaseAddress + route) { Content = content };
+                request.Headers.Add("AppApiKey", ApiKeyHeader);
+                foreach (var h in headers) request.Headers.Add(h.Split(':')[0], h.Substring(h.IndexOf(':') + 2));
+                return JToken.Parse(client.SendAsync(request).Result.Content.ReadAsStringAsync().Result);
+            }
+        }
+
+        // the named fields of a row of an answer, as text
+        public static string[] Fields(JToken row, params string[] names) { return names.Select(n => (string)row[n]).ToArray(); }
 
         public static JToken Get(string route)
         {
@@ -67,7 +99,7 @@ namespace EVVOTEC.Tests
         // .run in the checkout) and that hold `text`, each as its raw text: headers, a blank line, the body.
         public static List<string> Mails(string text)
         {
-            string run = Environment.GetEnvironmentVariable("EVVOTEC_RUN") ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../.run");
+            string run = Environment.GetEnvironmentVariable("EVVOTEC_RUN") ?? Path.Combine(Checkout, ".run");
             return Directory.GetFiles(Path.Combine(run, "mail", "new")).Select(File.ReadAllText).Where(m => m.Contains(text)).ToList();
         }
 

@@ -52,10 +52,10 @@ namespace EVVOTEC.Tests
         public void Add_a_licence_with_its_document()
         {
             Site.Sql("delete from license.licensedetails where LicenceName like 'T15%'; delete from license.licensepath where LicenseName like 'T15%';");
-            string temp = Path.Combine(MainPortalLicenseTests.Top(), "src", "temp", "T15-EMP");
+            string temp = Path.Combine(Site.Checkout, "src", "temp", "T15-EMP");
             try
             {
-                var files = MainPortalLicenseTests.Send("api/License/import_temporarily", null, new[] { "T15-a.pdf", "T15-b.pdf" }, "EmpNo: T15-EMP");
+                var files = Site.Send("api/License/import_temporarily", null, "T15", new[] { "T15-a.pdf", "T15-b.pdf" }, "EmpNo: T15-EMP");
                 Assert.Equal(new[] { "T15-EMP/T15-a.pdf", "T15-EMP/T15-b.pdf" }, files.Select(f => (string)f["TempPath"]));
                 Assert.Equal(new[] { "T15-a.pdf", "T15-EMP" }, new[] { (string)files[0]["TempPath_FileName"], (string)files[0]["UserName"] });
                 Assert.Equal("T15 T15-b.pdf", File.ReadAllText(Path.Combine(temp, "T15-b.pdf")));
@@ -95,10 +95,10 @@ namespace EVVOTEC.Tests
         public void More_licence_documents_and_their_list()
         {
             Site.Sql("delete from license.licensepath where LicenseName like 'T15%';");
-            string folder = Path.Combine(MainPortalLicenseTests.Top(), "src", "LicenseUpload");
+            string folder = Path.Combine(Site.Checkout, "src", "LicenseUpload");
             try
             {
-                Assert.Empty(MainPortalLicenseTests.Send("api/License/import", null, new[] { "T15-noc1.pdf", "T15-noc2.pdf" }, "LicenseId: 915", "Department: T15 Stores", "LicenseName: T15 Fire NOC", "LicensePath: x"));
+                Assert.Empty(Site.Send("api/License/import", null, "T15", new[] { "T15-noc1.pdf", "T15-noc2.pdf" }, "LicenseId: 915", "Department: T15 Stores", "LicenseName: T15 Fire NOC", "LicensePath: x"));
                 Assert.Equal("T15 T15-noc2.pdf", File.ReadAllText(Path.Combine(folder, "T15-noc2.pdf")));
             }
             finally { foreach (var f in new[] { "T15-noc1.pdf", "T15-noc2.pdf" }) File.Delete(Path.Combine(folder, f)); }
