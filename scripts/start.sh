@@ -6,6 +6,7 @@ top=$(cd "$(dirname "$0")/.." && pwd)
 cd "$top"   # the upload folders of Web.config are relative to the checkout
 run=${EVVOTEC_RUN:-$top/.run}
 mkdir -p "$run"
+listening() { (exec 3<>/dev/tcp/127.0.0.1/$1) 2>/dev/null; }
 dotnet build "$top/src/EVVOTEC.csproj" -nologo -v quiet
 
 # MariaDB, its own data folder, created with lower_case_table_names=1 before the first table
@@ -23,7 +24,7 @@ for f in "$top"/db/*.sql; do mariadb -h 127.0.0.1 -u root < "$f"; done
 
 # the mail stand-in (stubs/mail) on 127.0.0.1:2525, STARTTLS with a certificate for localhost that Mono trusts
 # (a subject of its own: Mono finds a trusted certificate by its subject, and other checkouts add theirs)
-if ! (exec 3<>/dev/tcp/127.0.0.1/2525) 2>/dev/null; then
+if ! listening 2525; then
   if [ ! -f "$run/mail.crt" ]; then
     openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj "/CN=localhost/O=EVVOTEC mail stand-in/OU=$(date +%s%N)" -addext subjectAltName=DNS:localhost \
       -keyout "$run/mail.key" -out "$run/mail.crt" 2>/dev/null
@@ -33,7 +34,7 @@ if ! (exec 3<>/dev/tcp/127.0.0.1/2525) 2>/dev/null; then
 fi
 
 # the directory stand-in (stubs/directory): slapd on 127.0.0.1:10389 with the users of directory.ldif
-if ! (exec 3<>/dev/tcp/127.0.0.1/10389) 2>/dev/null; then
+if ! listening 10389; then
   sed -e "s#@RUN@#$run#g" "$top/stubs/directory/slapd.conf" > "$run/slapd.conf"
   if [ ! -d "$run/ldap" ]; then
     mkdir -p "$run/ldap"
@@ -43,10 +44,10 @@ if ! (exec 3<>/dev/tcp/127.0.0.1/10389) 2>/dev/null; then
 fi
 
 # the site under fastcgi-mono-server4, nginx in front
-if ! (exec 3<>/dev/tcp/127.0.0.1/9000) 2>/dev/null; then
+if ! listening 9000; then
   MONO_IOMAP=all fastcgi-mono-server4 /applications=/:"$top/src" /socket=tcp:127.0.0.1:9000 >"$run/fastcgi.log" 2>&1 &
 fi
-if ! (exec 3<>/dev/tcp/127.0.0.1/8080) 2>/dev/null; then
+if ! listening 8080; then
   sed -e "s#@SRC@#$top/src#g" -e "s#@RUN@#$run#g" "$top/scripts/nginx.conf" > "$run/nginx.conf"
   nginx -c "$run/nginx.conf" -p "$run"
 fi
