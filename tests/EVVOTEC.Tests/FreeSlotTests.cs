@@ -73,7 +73,8 @@ namespace EVVOTEC.Tests
                 Block_Start_Time = Tomorrow + " 10:40:00", Block_End_Time = Tomorrow + " 10:40:00", Monday_Slot_Duration = "10", Doctor_Name = "T15 Dr Ravi", Department = "T15 Ortho", New_Appointment_Date = Tomorrow });
             Assert.Equal(new[] { "09:00:00", "09:10:00", "10:30:00" }, withBreak.Take(3));
             Assert.Equal("10:50:00", withBreak.Last());
-            Assert.Empty(Slots("Generate_Time_Slot", new { From_Time = Site.Today + " 00:00:00", To_Time = Site.Today + " 00:30:00", Monday_Slot_Duration = "10", Doctor_Name = "T15 Dr Ravi", Department = "T15 Ortho", New_Appointment_Date = Site.Today }));
+            string yesterday = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd");   // slots already over at any time of day
+            Assert.Empty(Slots("Generate_Time_Slot", new { From_Time = yesterday + " 00:00:00", To_Time = yesterday + " 00:30:00", Monday_Slot_Duration = "10", Doctor_Name = "T15 Dr Ravi", Department = "T15 Ortho", New_Appointment_Date = yesterday }));
         }
     }
 }

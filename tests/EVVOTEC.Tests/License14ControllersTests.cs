@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Threading;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -33,6 +35,8 @@ namespace EVVOTEC.Tests
                      "insert into qms.qms_call_center (UHID,`PATIENT NAME`,`CONSULTANT NAME`,`MOBILE NO`,`SLOT TIME`,BillTime) values ('T14L-M1','T14L Missed','Dr A','9101','00:00',null)," +
                      "('T14L-M2','T14L Came','Dr A','9102','00:00',null),('T14L-M3','T14L Billed','Dr A','9103','00:00','08:10'),('T14L-M4','T14L Later','Dr A','9104','23:59',null);" +
                      "insert into qms.outpatient_visit_details_for_call_center (UHID) values ('T14L-M2')");
+            // the site compares the slot with the time an hour ago as text: from 01:00 to 01:01 that is "00:00", not after the slot
+            while (DateTime.Now.ToString("HH:mm") == "01:00") Thread.Sleep(1000);
             var missed = Site.Post("api/License/Get_Patient_List_for_Appointment_Missing_WhatsApp_SMS", new { }).Single(r => ((string)r["PatientName"]).StartsWith("T14L"));
             Assert.Equal(new[] { "T14L Missed", "Dr A", "00:00", "9101" }, Site.Fields(missed, "PatientName", "DoctorName", "AppointmentTime", "MobileNo"));
         }
