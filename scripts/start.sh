@@ -43,9 +43,12 @@ if ! listening 10389; then
   slapd -f "$run/slapd.conf" -h ldap://127.0.0.1:10389/ >"$run/slapd.log" 2>&1
 fi
 
-# the site under fastcgi-mono-server4, nginx in front
+# the site under fastcgi-mono-server4, nginx in front; the server runs from a copy of the packaged exe, so that
+# scripts/fastcgi-mono-server4.exe.config is its process's config (Mono reads it beside the exe, through no symlink)
 if ! listening 9000; then
-  MONO_IOMAP=all fastcgi-mono-server4 /applications=/:"$top/src" /socket=tcp:127.0.0.1:9000 >"$run/fastcgi.log" 2>&1 &
+  cp -L "$(sed -n 's/.*"\([^"]*fastcgi-mono-server4\.exe\)".*/\1/p' "$(command -v fastcgi-mono-server4)")" "$run/fastcgi-mono-server4.exe"
+  cp "$top/scripts/fastcgi-mono-server4.exe.config" "$run/"
+  MONO_IOMAP=all mono "$run/fastcgi-mono-server4.exe" /applications=/:"$top/src" /socket=tcp:127.0.0.1:9000 >"$run/fastcgi.log" 2>&1 &
 fi
 if ! listening 8080; then
   sed -e "s#@SRC@#$top/src#g" -e "s#@RUN@#$run#g" "$top/scripts/nginx.conf" > "$run/nginx.conf"

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -7,7 +8,7 @@ namespace EVVOTEC.Tests
 {
     // api/Rota routes (EVVOTEC/Controllers/RotaController.cs): the duty rota app (login, masters, monthly rota, views,
     // approval), its travel request screens and the July 2022 doctor sheet; every seeded value starts with T9.
-    // api/Rota/import (Excel through OleDb/ACE) cannot run here and has no test.
+    // api/Rota/import (Excel through OleDb/ACE) cannot read a workbook here: its test checks only that the site goes on.
     public class RotaTests
     {
         const string Users = "insert into helpdesk_it.userdetails_complaint (Username,Password,empno,empname,Department,Blocked,Online_Rota,Vehicle_Booking) values ";
@@ -25,6 +26,28 @@ namespace EVVOTEC.Tests
         static void CleanRota()
         {
             Site.Sql("delete from rota.rotadetails where Department like 'T9%'; delete from rota.rota_details_departmentwise where Department like 'T9%';");
+        }
+
+        [Fact]
+        public void Excel_imports_leave_the_site_answering()
+        {
+            // no OleDb provider here: both imports answer an empty list, and the connections they leave behind do not end the server
+            string workbook = new string('x', 200);
+            try
+            {
+                for (int i = 0; i < 3; i++)
+                {
+                    Assert.Empty(Site.Post("api/Rota/import", workbook));
+                    Assert.Empty(Site.Post("api/License/import_Excel", workbook));
+                }
+                for (int i = 0; i < 100; i++)
+                    Assert.Equal(0, (int)Login("LoginCheck", "T9-none", "pw")["ReturnStatus"]);
+            }
+            finally
+            {
+                foreach (var folder in new[] { "KRAImport", "Bulkupload" })
+                    foreach (var file in Directory.GetFiles(Path.Combine(Site.Checkout, "src", folder)).Where(f => File.ReadAllText(f) == "\"" + workbook + "\"")) File.Delete(file);
+            }
         }
 
         [Fact]
