@@ -247,10 +247,10 @@ DELIMITER $$
 -- an acknowledged or pending ticket completed (callers from the Acknowledged stage also pass starttime/endtime, the
 -- Pending stage does not: a procedure has no optional parameters, so they are not parameters here)
 CREATE OR REPLACE PROCEDURE UpdateComplaint_Acknowledged(IN Order_No VARCHAR(20), IN ComplaintStatusDescription VARCHAR(500),
-  IN ComplaintStatus VARCHAR(50), IN CompletedBy VARCHAR(200))
+  IN ComplaintStatus VARCHAR(50), IN CompletedBy VARCHAR(200), IN starttime VARCHAR(30), IN endtime VARCHAR(30))
 BEGIN
   UPDATE complaintdetails c SET c.Status = ComplaintStatus, c.WorkStatus = ComplaintStatusDescription, c.CompletedBy = CompletedBy,
-    c.CompletedDate = NOW()
+    c.CompletedDate = NOW(), c.StartTime = COALESCE(NULLIF(starttime, ''), c.StartTime), c.Endtime = COALESCE(NULLIF(endtime, ''), c.Endtime)
   WHERE c.OrderNo = Order_No;
 END $$
 DELIMITER ;

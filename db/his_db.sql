@@ -290,7 +290,8 @@ CREATE TABLE IF NOT EXISTS tumor_board_attending_doctor_details (
   OTP VARCHAR(20),
   OTP_Verifified_By VARCHAR(100),
   OTP_Verified_Time DATETIME,
-  Status VARCHAR(5) DEFAULT '0'
+  Status VARCHAR(5) DEFAULT '0',
+  Qualification VARCHAR(200)
 );
 
 CREATE TABLE IF NOT EXISTS tumor_board_discussion_details (

@@ -136,7 +136,7 @@ namespace EVVOTEC.Tests
         {
             NewNurse("T12-SC");
             Site.Sql(Yes("emergency_codes", 8) + Yes("ipsg_goals", 3) + Yes("hygienic_hand_washing", 14) + Yes("ppe", 16) + Yes("removing_ppe", 21) +
-                     Yes("bundle_care", 35) + Yes("nsi", 35) + Yes("bmw", 5) + Yes("transmission_based_precautions", 29) + Yes("handling_defib", 25) +
+                     Yes("bundle_care", 35) + Yes("nsi", 35) + Yes("bmw", 5) + Yes("transmission_based_precautions", 29) + Yes("handling_defib", 25) + Yes("handling_ot_instruments", 15) +
                      "insert into crb_checklist.vitals (Employee_No,Introduce_yourself_to_the_Patient,Wash_hands,Registered_By,Registered_Time) values ('T12-SC','Yes','Yes','T12 Sister','2001-03-12 10:05');" +
                      "insert into crb_checklist.nursing_documentation (Employee_No,Per) values ('T12-SC','80'); insert into crb_checklist.communication_attitude (Employee_No,Per) values ('T12-SC','60');");
             var s = Site.Post("api/CRB/Get_Emergency_Codes_Count_Details", new { Employee_No = "T12-SC" });
@@ -144,14 +144,17 @@ namespace EVVOTEC.Tests
             Assert.Equal("Excellent", (string)s["Emergency_Codes_Status"]);
             Assert.Equal(50.0, (double)s["IPSG_Goals_Per"]);
             Assert.Equal("Fair", (string)s["IPSG_Goals_Status"]);
-            // a part is the mean of its checklists: all seven of Part 5 full is 100, one of six in Part 4 is 16.67
+            // the OT instruments checklist has 20 questions: 15 answered 'Yes' is 75
+            Assert.Equal(15, (int)s["Handling_OT_Instruments_Count"]);
+            Assert.Equal(75.0, (double)s["Handling_OT_Instruments_Per"]);
+            // a part is the mean of its checklists: all seven of Part 5 full is 100, defib 100 and OT 75 of six in Part 4 is 29.17
             Assert.Equal(100.0, (double)s["Part5_Count"], 2);
             Assert.Equal("Excellent", (string)s["Part5_Status"]);
-            Assert.Equal(100.0 / 6, (double)s["Part4_Count"], 2);
+            Assert.Equal(175.0 / 6, (double)s["Part4_Count"], 2);
             Assert.Equal(4.0, (double)s["Vitals_Per"]);
             Assert.Equal(80, (int)s["Nursing_Documentation_Count"]);
-            // (vitals 4 + part 4 16.67 + part 5 100 + IPSG 50 + codes 100 + communication 60 + documentation 80) / 10
-            Assert.Equal(41.07, (double)s["Over_All_Per"], 2);
+            // (vitals 4 + part 4 29.17 + part 5 100 + IPSG 50 + codes 100 + communication 60 + documentation 80) / 10
+            Assert.Equal(42.32, (double)s["Over_All_Per"], 2);
             Assert.Equal("T12 Sister", (string)s["Part1_Registered_By"]);
             Assert.Equal("12/03/2001 10:05", (string)s["Part1_Registred_Date"]);
 

@@ -31,16 +31,20 @@ namespace EVVOTEC.Tests
         [Fact]
         public void Daily_and_month_wise_MIS_operations_figures()
         {
+            int year = DateTime.Now.Year;
             Site.Sql("delete from revenue_details.mis_data where Branch='T12-Branch';" +
                      "insert into revenue_details.mis_data (Record_Billdate,Branch,Total_OP_Visits,New_Patient_Visits,Total_Admissions,DAMA,Cardiology_Count) values " +
-                     "('2001-03-12','T12-Branch',100,40,10,1,5),('2001-03-13','T12-Branch',120,50,12,0,6),('2001-04-02','T12-Branch',90,30,8,2,4),('2001-03-13','T12-Other',999,9,9,9,9)");
+                     "('2001-03-12','T12-Branch',100,40,10,1,5),('2001-03-13','T12-Branch',120,50,12,0,6),('2001-04-02','T12-Branch',90,30,8,2,4),('2001-03-13','T12-Other',999,9,9,9,9)," +
+                     "(@p0,'T12-Branch',100,40,10,1,5),(@p1,'T12-Branch',200,50,12,0,6),(@p2,'T12-Branch',90,30,8,2,4),(@p3,'T12-Branch',1000,1,1,0,0)",
+                     year + "-03-12", year + "-03-13", year + "-04-02", (year - 1) + "-03-13");
             var days = Site.Post("api/Dashboard/Get_MIS_Data_Details", new { FromDate = "2001-03-12", ToDate = "2001-03-13", Location = "T12-Branch" }).ToList();
             Assert.Equal(new[] { "12-Mar|Monday|100", "13-Mar|Tuesday|120" }, days.Select(d => d["Date_of_Visit"] + "|" + d["Day_Name"] + "|" + d["Total_OP_Visits"]));
             Assert.Equal("1", (string)days[0]["DAMA"]);
             Assert.Equal("6", (string)days[1]["Cardiology_Count"]);
 
             var months = Site.Post("api/Dashboard/Get_MTD_MIS_Data_Details", new { Location = "T12-Branch" }).ToList();
-            Assert.Equal(new[] { "Mar|220|90|22", "Apr|90|30|8" }, months.Select(m => m["Date_of_Visit"] + "|" + m["Total_OP_Visits"] + "|" + m["New_Patient_Visits"] + "|" + m["Total_Admissions"]));
+            // the months of this year only: last year's March and the 2001 rows are not added
+            Assert.Equal(new[] { "Mar|300|90|22", "Apr|90|30|8" }, months.Select(m => m["Date_of_Visit"] + "|" + m["Total_OP_Visits"] + "|" + m["New_Patient_Visits"] + "|" + m["Total_Admissions"]));
             Assert.Empty(Site.Post("api/Dashboard/Get_MIS_Data_Details", new { FromDate = "2001-03-12", ToDate = "2001-03-13", Location = "T12-None" }));
         }
 

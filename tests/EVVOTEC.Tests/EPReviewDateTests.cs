@@ -64,13 +64,14 @@ namespace EVVOTEC.Tests
         [Fact]
         public void ER_review_reports()
         {
-            Seed("T12-R%", "('10-March-2001','T12-R1','T12-X8','Hari','er','Dr Rao','','Yes','2001-03-20',null,'T12 Agent'),('10-March-2001','T12-R2','T12-X9','Indu','er','Dr Rao','','No','',null,null)," +
-                 "('10-March-2001','T12-R3','T12-X10','Jaya','op','Dr Rao','','No',null,null,null),('11-March-2001','T12-R4','T12-X11','Kiran','er','Dr Rao','','No','',null,'T12 Agent')");
+            Seed("T12-R%", "('10-March-2001','T12-R1','T12-X8','Hari','er','Dr Rao','','Yes','2001-03-20',null,'T12 Agent'),('10-March-2001','T12-R2','T12-X9','Indu','er','Dr Rao','','No','',null,'')," +
+                 "('10-March-2001','T12-R3','T12-X10','Jaya','op','Dr Rao','','No',null,null,null),('11-March-2001','T12-R4','T12-X11','Kiran','er','Dr Rao','','No','',null,'T12 Agent')," +
+                 "('09-March-2001','T12-R5','T12-X12','Lata','op','Dr Rao','','No',null,null,null)");
             var rows = Site.Post("api/EPReviewDate/Get_ER_List_for_Appointment_For_Report", new { FromDate = "2001-03-10", ToDate = "2001-03-11" }).Where(p => ((string)p["UHID"]).StartsWith("T12-R"));
             Assert.Equal(new[] { "T12-X11|", "T12-X8|20/03/2001", "T12-X9|" }, rows.Select(p => p["EncounterNo"] + "|" + p["Appointment_Date"]).OrderBy(e => e));
-            // per encounter date: all, called by an agent, still to call, with an appointment
-            var days = Site.Post("api/EPReviewDate/Get_Report_Details", new { FromDate = "2001-03-10", ToDate = "2001-03-11" });
-            Assert.Equal(new[] { "11-March-01|1|1|0|0", "10-March-01|3|1|2|1" }, days.Select(d => d["EncounterDate"] + "|" + d["Total_Base"] + "|" + d["Calling_Done"] + "|" + d["Calls_to_be_done"] + "|" + d["Appointment"]));
+            // per encounter date: all, called by an agent (not empty), still to call, with an appointment; 0 called on the 9th
+            var days = Site.Post("api/EPReviewDate/Get_Report_Details", new { FromDate = "2001-03-09", ToDate = "2001-03-11" });
+            Assert.Equal(new[] { "11-March-01|1|1|0|0", "10-March-01|3|1|2|1", "09-March-01|1|0|1|0" }, days.Select(d => d["EncounterDate"] + "|" + d["Total_Base"] + "|" + d["Calling_Done"] + "|" + d["Calls_to_be_done"] + "|" + d["Appointment"]));
         }
 
         [Fact]

@@ -10,6 +10,7 @@ namespace EVVOTEC.Tests
     public class FreeSlotTests
     {
         static readonly string Tomorrow = DateTime.Today.AddDays(1).ToString("yyyy-MM-dd");
+        static readonly string Later = DateTime.Today.AddDays(2).ToString("yyyy-MM-dd");
 
         static string[] Slots(string route, object query)
         {
@@ -58,7 +59,8 @@ namespace EVVOTEC.Tests
                      "insert into his_db.doctor_consulting_schedule_report (`DOCTOR NAME`,DEPARTMENT,MONDAY,MON_TIMEPERPATIENT,MON_BREAK_1,FRIDAY,FRI_TIMEPERPATIENT,FRI_BREAK_1) values " +
                      "('T15 Dr Ravi','T15 Ortho','09:00-13:00','15','11:00-11:30','14:00-17:00','20','');" +
                      "insert into qms.blocked_slots (DOCTOR,DEPARTMENT,`BLOCKING STARTDATE`,`BLOCKING STARTTIME`,`BLOCKING ENDDATE`,`BLOCKING ENDTIME`) values ('T15 Dr Ravi','T15 Ortho',@p0,'10:00:00',@p0,'10:20:00');" +
-                     "insert into qms.his_appointment_list_call_center_for_doctors_appointment (`APP DATE`,`SLOT TIME`,`CONSULTANT NAME`,`DEPARTMENT NAME`) values (@p0,'09:20:00','T15 Dr Ravi','T15 Ortho'),(@p0,'09:40:00','T15 Dr Ravi','T15 Other');", Tomorrow);
+                     "insert into qms.his_appointment_list_call_center_for_doctors_appointment (`APP DATE`,`SLOT TIME`,`CONSULTANT NAME`,`DEPARTMENT NAME`) values (@p0,'09:20:00','T15 Dr Ravi','T15 Ortho'),(@p0,'09:40:00','T15 Dr Ravi','T15 Other')," +
+                     "(@p1,'09:30:00','T15 Dr Ravi','T15 Ortho'),(@p1,'10:15:00','T15 Dr Ravi','T15 Ortho');", Tomorrow, Later);
 
             var monday = Site.Post("api/FreeSlot/Get_Doctor_Consulting_Schedule_Report", new { Selected_Date = "2026-12-14", Doctor_Name = "T15 Dr Ravi", Department = "T15 Ortho" });
             Assert.Equal(new[] { "Monday", "09:00-13:00", "15", "11:00-11:30" }, new[] { "Selected_Day", "Monday", "Monday_Slot_Duration", "BreakTime" }.Select(f => (string)monday[f]));
@@ -69,10 +71,10 @@ namespace EVVOTEC.Tests
 
             Assert.Equal(new[] { "09:00:00", "09:10:00", "09:30:00", "09:40:00", "09:50:00" }, Slots("Generate_Time_Slot", new { From_Time = Tomorrow + " 09:00:00", To_Time = Tomorrow + " 10:00:00",
                 Monday_Slot_Duration = "10", Doctor_Name = "T15 Dr Ravi", Department = "T15 Ortho", New_Appointment_Date = Tomorrow }));
-            var withBreak = Slots("Generate_Time_Slot", new { From_Time = Tomorrow + " 09:00:00", To_Time = Tomorrow + " 11:00:00", BreakTime_Start_Time = Tomorrow + " 09:30:00", BreakTime_End_Time = Tomorrow + " 10:30:00",
-                Block_Start_Time = Tomorrow + " 10:40:00", Block_End_Time = Tomorrow + " 10:40:00", Monday_Slot_Duration = "10", Doctor_Name = "T15 Dr Ravi", Department = "T15 Ortho", New_Appointment_Date = Tomorrow });
-            Assert.Equal(new[] { "09:00:00", "09:10:00", "10:30:00" }, withBreak.Take(3));
-            Assert.Equal("10:50:00", withBreak.Last());
+            // with a break: neither the break, nor the blocked slots (to the block's end), nor a booked slot is offered
+            var withBreak = Slots("Generate_Time_Slot", new { From_Time = Later + " 09:00:00", To_Time = Later + " 12:00:00", BreakTime_Start_Time = Later + " 11:00:00", BreakTime_End_Time = Later + " 11:30:00",
+                Block_Start_Time = Later + " 10:00:00", Block_End_Time = Later + " 10:30:00", Monday_Slot_Duration = "15", Doctor_Name = "T15 Dr Ravi", Department = "T15 Ortho", New_Appointment_Date = Later });
+            Assert.Equal(new[] { "09:00:00", "09:15:00", "09:45:00", "10:45:00", "11:30:00", "11:45:00" }, withBreak);
             string yesterday = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd");   // slots already over at any time of day
             Assert.Empty(Slots("Generate_Time_Slot", new { From_Time = yesterday + " 00:00:00", To_Time = yesterday + " 00:30:00", Monday_Slot_Duration = "10", Doctor_Name = "T15 Dr Ravi", Department = "T15 Ortho", New_Appointment_Date = yesterday }));
         }

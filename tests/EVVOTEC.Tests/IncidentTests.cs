@@ -132,6 +132,9 @@ namespace EVVOTEC.Tests
 
             var one = Site.Post("api/Incident/GetincidentDetails_By_ID", new { AdminPriority = "2", id = a, Department = "T11I Pharmacy" }).Single();
             Assert.Equal("T11I Pharmacy-Completed,T11I Lab-Pending", (string)one["Incident_Assinged_Department_Filled__Status"]);
+            // a department that has sent its form 2 is completed in the department's view too
+            var pharmacy = Site.Post("api/Incident/GetincidentDetails_By_ID", new { AdminPriority = "0", id = a, Department = "T11I Pharmacy" }).Single();
+            Assert.Equal(new[] { "T11I Pharmacy - Completed", "T11I Lab - Pending" }, pharmacy["SubjectItemList"].Select(s => (string)s["Incident_Assinged_Department_Filled__Status"]));
             var lab = Site.Post("api/Incident/GetincidentDetails_By_ID", new { AdminPriority = "0", id = b, Department = "T11I Lab" }).Single();
             Assert.Equal(new[] { "0", "T11I Lab - Pending" }, new[] { (string)lab["Incident_Assinged_Department_Filled__Status"], (string)lab["SubjectItemList"][0]["Incident_Assinged_Department_Filled__Status"] });
             var form = Site.Post("api/Incident/Get_incident_Details_ID_Based", new { id = a }).Single();

@@ -55,12 +55,12 @@ namespace EVVOTEC.Tests
         [Fact]
         public void OP_review_daily_summary_and_detail_report()
         {
-            Seed("('T12-U6','T12-O6','Fahad','905','Dr Rao','Cardiology','10-03-2001','20-03-2001','Reached','2001-03-20'),('T12-U7','T12-O7','Gopi','906','Dr Rao','Cardiology','10-03-2001','20-03-2001',null,null)," +
+            Seed("('T12-U6','T12-O6','Fahad','905','Dr Rao','Cardiology','10-03-2001','20-03-2001','Reached','2001-03-20'),('T12-U7','T12-O7','Gopi','906','Dr Rao','Cardiology','10-03-2001','20-03-2001','',null)," +
                  "('T12-U8','T12-O8','Hari','907','Dr Rao','Cardiology','10-03-2001','20-03-2001',null,''),('T12-U9','T12-O9','Indu','908','Dr Rao','Cardiology','11-03-2001','21-03-2001','Busy',null)," +
                  "('T12-U0','T12-O0','Jaya','909','Dr Rao','Cardiology','12-03-2001','22-03-2001',null,null)");
-            var days = Site.Post("api/OPReviewDate/Get_Report_Details", new { FromDate = "2001-03-10", ToDate = "2001-03-11" }).ToList();
-            // per encounter date: all, called (a first remark), still to call, with an appointment
-            Assert.Equal(new[] { "11-03-2001|1|1|0|0", "10-03-2001|3|1|2|1" }, days.Select(d => d["EncounterDate"] + "|" + d["Total_Base"] + "|" + d["Calling_Done"] + "|" + d["Calls_to_be_done"] + "|" + d["Appointment"]));
+            var days = Site.Post("api/OPReviewDate/Get_Report_Details", new { FromDate = "2001-03-10", ToDate = "2001-03-12" }).ToList();
+            // per encounter date: all, called (a first remark that is not empty), still to call, with an appointment; 0 called on the 12th
+            Assert.Equal(new[] { "12-03-2001|1|0|1|0", "11-03-2001|1|1|0|0", "10-03-2001|3|1|2|1" }, days.Select(d => d["EncounterDate"] + "|" + d["Total_Base"] + "|" + d["Calling_Done"] + "|" + d["Calls_to_be_done"] + "|" + d["Appointment"]));
             var rows = Site.Post("api/OPReviewDate/Get_Patient_Details_for_Report2", new { FromDate = "2001-03-10", ToDate = "2001-03-11" }).Where(r => ((string)r["UHID"]).StartsWith("T12"));
             Assert.Equal(new[] { "T12-O6", "T12-O7", "T12-O8", "T12-O9" }, rows.Select(r => (string)r["EncounterNo"]).OrderBy(e => e));
         }

@@ -32,6 +32,9 @@ namespace EVVOTEC.Tests
             Assert.Equal("T15 Anu", (string)Site.Post("api/Refund/Get_User_Name_Refund", new { UserName = "T15-RF1" })["EmpName"]);
             Assert.Equal("Password Changed Successfully", (string)Site.Post("api/Refund/ChangePasswordDetails", new { UserName = "t15rf1", NewPassword = "new1" })["ReturnMessage"]);
             Assert.Equal(1, (int)Site.Post("api/Refund/LoginCheck_Refund", new { UserName = "t15rf1", Password = "new1" })["ReturnStatus"]);
+            // a user of any refund level 1 to 5 changes the password the login reads
+            Assert.Equal("Password Changed Successfully", (string)Site.Post("api/Refund/ChangePasswordDetails", new { UserName = "t15rf3", NewPassword = "new3" })["ReturnMessage"]);
+            Assert.Equal(new[] { 1, 0 }, new[] { "new3", "pw" }.Select(pw => (int)Site.Post("api/Refund/LoginCheck_Refund", new { UserName = "t15rf3", Password = pw })["ReturnStatus"]));
         }
 
         [Fact]

@@ -95,10 +95,11 @@ namespace EVVOTEC.Tests
             Assert.Equal("9000010062", (string)closed["DeptMobileNo"]);
             Assert.Equal("Complaint is not Updated!", (string)P("UpdateComplaintDetails", new { OrderNo = "9399", Status = "Completed", ClosedBy = "T10 Jay" })["ReturnMessage"]);
 
-            var rows = Site.Query("select Status,CompletedBy,ClosedBy,CanceledReason from ticket_system_pelmelix.complaintdetails where OrderBy like 'T10%' order by OrderNo");
-            Assert.Equal(new object[] { "Closed", "T10 Devi", DBNull.Value, DBNull.Value }, rows.Rows[0].ItemArray);
-            Assert.Equal(new object[] { "Closed", "T10 Fathima", "T10 Jay", DBNull.Value }, rows.Rows[1].ItemArray);
-            Assert.Equal(new object[] { "Cancel", DBNull.Value, DBNull.Value, "duplicate" }, rows.Rows[2].ItemArray);
+            // the technician's start and end time are kept for the date-wise report; a ticket completed from Pending has none
+            var rows = Site.Query("select Status,CompletedBy,ClosedBy,CanceledReason,StartTime,Endtime from ticket_system_pelmelix.complaintdetails where OrderBy like 'T10%' order by OrderNo");
+            Assert.Equal(new object[] { "Closed", "T10 Devi", DBNull.Value, DBNull.Value, "2003-07-14 10:00:00", "2003-07-14 10:30:00" }, rows.Rows[0].ItemArray);
+            Assert.Equal(new object[] { "Closed", "T10 Fathima", "T10 Jay", DBNull.Value, DBNull.Value, DBNull.Value }, rows.Rows[1].ItemArray);
+            Assert.Equal(new object[] { "Cancel", DBNull.Value, DBNull.Value, "duplicate", DBNull.Value, DBNull.Value }, rows.Rows[2].ItemArray);
             var cancelled = P("GetParticularComplaintDetails", new { ID = "9303" }).Single();
             Assert.Equal("duplicate", (string)cancelled["CanceledReason"]);
             Assert.StartsWith(DateTime.Now.ToString("dd/MM/yyyy"), (string)cancelled["CanceledDate"]);

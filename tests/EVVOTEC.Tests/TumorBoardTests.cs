@@ -22,9 +22,14 @@ namespace EVVOTEC.Tests
         public void Tumor_board_patient_and_doctor_lookup()
         {
             Case(917001);
+            Site.Sql("insert into his_db.tumor_board_attending_doctor_details (Request_ID,Doctor_ID,T_ID,Doctor_Name,Doctor_Category,Signature,Qualification) values " +
+                     "('917001','T17T-D1',1,'T17 Dr Zed','Primary','zed.png','MD, DM'),('917001','T17T-D2',1,'T17 Dr Amy','Attending','amy.png','MD')");
             var c = Site.Post("api/License/Get_Tumor_Board_Patient_Details_for_Individual", new { Request_ID = "917001" }).Single();
             Assert.Equal(new[] { "917001", "T17T-IP", "T17T-1", "Anu", "52", "F", "T17 Dr Zed", "01-03-2024", "0" },
                          new[] { "Request_ID", "EncounterNo", "UHID", "Patient_Name", "Age", "Gender", "Primary_Consultant", "RegisteredDate", "Status" }.Select(f => (string)c[f]));
+            // the case's primary doctor, with signature and qualification
+            Assert.Equal(new[] { "T17 Dr Zed", "MD, DM" }, new[] { (string)c["DoctorName"], (string)c["Qualification"] });
+            Assert.EndsWith("/Tumor_Board_User_Upload/zed.png", (string)c["Signature"]);
 
             Site.Sql("delete from his.`doctor masters` where DoctorID like 'T17T%';" +
                      "insert into his.`doctor masters` (DoctorID,Name,Designation,departmentname,Locationame) values ('T17T-D1','T17 Dr Zed','Sr Consultant','T17T Medical Oncology','PELMELIX')," +

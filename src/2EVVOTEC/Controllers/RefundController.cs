@@ -318,7 +318,7 @@ namespace EVVOTEC.Controllers
             {
                 MySqlConnection myconqa = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=helpdesk_it"));
 
-                MySqlCommand getdata = new MySqlCommand("Update userdetails_complaint set Password=@NewPassword where username=@UserName and Refund='1'", myconqa);
+                MySqlCommand getdata = new MySqlCommand("Update userdetails_complaint set Password=@NewPassword where username=@UserName and (Refund='1' or Refund='2' or Refund='3' or Refund='4' or Refund='5')", myconqa);
                 getdata.Parameters.AddWithValue("@NewPassword", DbText(lic.NewPassword));
                 getdata.Parameters.AddWithValue("@UserName", DbText(lic.UserName));
                 getdata.CommandType = CommandType.Text;

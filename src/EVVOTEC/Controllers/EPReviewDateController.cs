@@ -660,7 +660,7 @@ namespace EVVOTEC.Controllers
                 {
                 getConnection.Open();
                 DataTable dt = new DataTable();
-                MySqlCommand cmd = new MySqlCommand("SELECT DATE_FORMAT(STR_TO_DATE(`Encounter Date`, '%d-%M-%Y'), '%d-%M-%y') as `Encounter Date`, COUNT(*) AS `Total base`,sum(`Called_By_Aget` is not null OR `Called_By_Aget`!= '') AS `Calling Done`,sum(`Called_By_Aget` is null OR `Called_By_Aget`= '') AS `Calls to be done`, sum((Appointment_Date != '' and Appointment_Date is not null)) AS `Appointment` FROM  er_next_review_date where DATE_FORMAT(STR_TO_DATE(`Encounter Date`,'%d-%M-%Y'),'%Y-%m-%d') between @FromDate and @ToDate group by DATE_FORMAT(STR_TO_DATE(`Encounter Date`, '%d-%M-%Y'), '%d-%M-%y') ORDER BY DATE_FORMAT(STR_TO_DATE(`Encounter Date`, '%d-%M-%Y'), '%Y-%m-%d') DESC", getConnection);
+                MySqlCommand cmd = new MySqlCommand("SELECT DATE_FORMAT(STR_TO_DATE(`Encounter Date`, '%d-%M-%Y'), '%d-%M-%y') as `Encounter Date`, COUNT(*) AS `Total base`,sum(coalesce(`Called_By_Aget`,'') <> '') AS `Calling Done`,sum(`Called_By_Aget` is null OR `Called_By_Aget`= '') AS `Calls to be done`, sum((Appointment_Date != '' and Appointment_Date is not null)) AS `Appointment` FROM  er_next_review_date where DATE_FORMAT(STR_TO_DATE(`Encounter Date`,'%d-%M-%Y'),'%Y-%m-%d') between @FromDate and @ToDate group by DATE_FORMAT(STR_TO_DATE(`Encounter Date`, '%d-%M-%Y'), '%d-%M-%y') ORDER BY DATE_FORMAT(STR_TO_DATE(`Encounter Date`, '%d-%M-%Y'), '%Y-%m-%d') DESC", getConnection);
                 cmd.Parameters.AddWithValue("@FromDate", q.FromDate);
                 cmd.Parameters.AddWithValue("@ToDate", q.ToDate);
                 MySqlDataAdapter da = new MySqlDataAdapter(cmd);

@@ -56,7 +56,8 @@ namespace EVVOTEC.Controllers
                     show.Primary_Consultant = dt1.Rows[i]["Primary_Consultant"].ToString();
                     DateTime admit = DateTime.Parse(dt1.Rows[i]["RegisteredDate"].ToString());
                     show.RegisteredDate = admit.ToString("dd-MM-yyyy");
-                    comm = new MySqlCommand("SELECT Doctor_Name FROM his_db.tumor_board_attending_doctor_details where Doctor_Category='Primary' and Request_ID='' and T_ID='' ", conn);
+                    comm = new MySqlCommand("SELECT Doctor_Name,Signature,Qualification FROM his_db.tumor_board_attending_doctor_details where Request_ID=@Request_ID and Doctor_Category='Primary' ", conn);
+                    comm.Parameters.AddWithValue("@Request_ID", q.Request_ID);
                     conn.Open();
                     MySqlDataReader dr = comm.ExecuteReader();
                     while (dr.Read())

@@ -75,7 +75,7 @@ namespace EVVOTEC.Controllers
             {
                 con.Open();
                 DataTable dt = new DataTable();
-                MySqlCommand cmd = new MySqlCommand("SELECT `Encounter Date`, COUNT(*) AS `Total base`, sum(1st_Review_Remarks is not null OR 1st_Review_Remarks != '') AS `Calling Done`, sum(1st_Review_Remarks is null OR 1st_Review_Remarks = '') AS `Calls to be done`, sum((Appointment_Date != '' and Appointment_Date is not null)) AS `Appointment` FROM  op_next_review_date where DATE_FORMAT(STR_TO_DATE(`Encounter Date`,'%d-%m-%Y'),'%Y-%m-%d') between @FromDate and @ToDate group by `Encounter Date` ORDER BY DATE_FORMAT(STR_TO_DATE(`Encounter Date`, '%d-%m-%Y'), '%Y-%m-%d') DESC", con);
+                MySqlCommand cmd = new MySqlCommand("SELECT `Encounter Date`, COUNT(*) AS `Total base`, sum(coalesce(1st_Review_Remarks,'') <> '') AS `Calling Done`, sum(1st_Review_Remarks is null OR 1st_Review_Remarks = '') AS `Calls to be done`, sum((Appointment_Date != '' and Appointment_Date is not null)) AS `Appointment` FROM  op_next_review_date where DATE_FORMAT(STR_TO_DATE(`Encounter Date`,'%d-%m-%Y'),'%Y-%m-%d') between @FromDate and @ToDate group by `Encounter Date` ORDER BY DATE_FORMAT(STR_TO_DATE(`Encounter Date`, '%d-%m-%Y'), '%Y-%m-%d') DESC", con);
                 cmd.Parameters.AddWithValue("@FromDate", (object)q.FromDate ?? "");
                 cmd.Parameters.AddWithValue("@ToDate", (object)q.ToDate ?? "");
                 MySqlDataAdapter da = new MySqlDataAdapter(cmd);

@@ -646,6 +646,8 @@ namespace EVVOTEC.Controllers
                         cmm.Parameters.Add("@ComplaintStatusDescription", MySqlDbType.VarChar).Value = job.WorkStatus;
                         cmm.Parameters.Add("@ComplaintStatus", MySqlDbType.VarChar).Value = job.ComplaintStatus;
                         cmm.Parameters.Add("@CompletedBy", MySqlDbType.VarChar).Value = job.CompletedBy;
+                        cmm.Parameters.Add("@starttime", MySqlDbType.VarChar).Value = "";
+                        cmm.Parameters.Add("@endtime", MySqlDbType.VarChar).Value = "";
 
                         openConn.Open();
                         int iResult = cmm.ExecuteNonQuery();

@@ -1190,6 +1190,8 @@ namespace OnlineModel
                         cmd.Parameters.Add("@ComplaintStatusDescription", MySqlDbType.VarChar).Value = job.WorkStatus;
                         cmd.Parameters.Add("@ComplaintStatus", MySqlDbType.VarChar).Value = job.ComplaintStatus;
                         cmd.Parameters.Add("@CompletedBy", MySqlDbType.VarChar).Value = job.CompletedBy;
+                        cmd.Parameters.Add("@starttime", MySqlDbType.VarChar).Value = "";
+                        cmd.Parameters.Add("@endtime", MySqlDbType.VarChar).Value = "";
 
                         con.Open();
                         int query_result = cmd.ExecuteNonQuery();

@@ -997,6 +997,15 @@ namespace OnlineModel
 
 
 
+                        cmd = new MySqlCommand("SELECT Count(*) FROM incident_details_assigned_department where Incident_ID = @id", conn);
+                        cmd.Parameters.AddWithValue("@id", dtt.Rows[i]["id"].ToString());
+                        cmd.CommandType = CommandType.Text;
+                        conn.Open();
+                        var dept_click_ret_val_total = cmd.ExecuteScalar();
+                        if (dept_click_ret_val_total == null) dept_click_ret_val_total = 0;
+                        conn.Close();
+                        ing.Incident_Assinged_Dept_Total_Count = Convert.ToInt32(dept_click_ret_val_total.ToString());
+
                         char[] delimitor = { ',' };
                         int count = 5;
 
@@ -1060,15 +1069,6 @@ namespace OnlineModel
                         if (dept_assigned_retVal == null) dept_assigned_retVal = 0;
                         conn.Close();
                         ing.Incident_Assinged_Department_Filled_Count = Convert.ToInt32(dept_assigned_retVal.ToString());
-
-                        cmd = new MySqlCommand("SELECT Count(*) FROM incident_details_assigned_department where Incident_ID = @id", conn);
-                        cmd.Parameters.AddWithValue("@id", dtt.Rows[i]["id"].ToString());
-                        cmd.CommandType = CommandType.Text;
-                        conn.Open();
-                        var dept_click_ret_val_total = cmd.ExecuteScalar();
-                        if (dept_click_ret_val_total == null) dept_click_ret_val_total = 0;
-                        conn.Close();
-                        ing.Incident_Assinged_Dept_Total_Count = Convert.ToInt32(dept_click_ret_val_total.ToString());
 
 
                         cmd = new MySqlCommand("Select Status from incident_assigned_to_department_details where Department=@Department and  Incident_ID = @id", conn);

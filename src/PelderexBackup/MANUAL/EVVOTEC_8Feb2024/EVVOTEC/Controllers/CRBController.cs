@@ -374,7 +374,17 @@ namespace EVVOTEC.Controllers
                                         "COUNT(CASE WHEN Ques7='Yes' THEN 1 ELSE NULL END)+ " +
                                         "COUNT(CASE WHEN Ques8='Yes' THEN 1 ELSE NULL END)+ " +
                                         "COUNT(CASE WHEN Ques9='Yes' THEN 1 ELSE NULL END)+ " +
-                                        "COUNT(CASE WHEN Ques10='Yes' THEN 1 ELSE NULL END) as Result " +
+                                        "COUNT(CASE WHEN Ques10='Yes' THEN 1 ELSE NULL END)+ " +
+                                        "COUNT(CASE WHEN Ques11='Yes' THEN 1 ELSE NULL END)+ " +
+                                        "COUNT(CASE WHEN Ques12='Yes' THEN 1 ELSE NULL END)+ " +
+                                        "COUNT(CASE WHEN Ques13='Yes' THEN 1 ELSE NULL END)+ " +
+                                        "COUNT(CASE WHEN Ques14='Yes' THEN 1 ELSE NULL END)+ " +
+                                        "COUNT(CASE WHEN Ques15='Yes' THEN 1 ELSE NULL END)+ " +
+                                        "COUNT(CASE WHEN Ques16='Yes' THEN 1 ELSE NULL END)+ " +
+                                        "COUNT(CASE WHEN Ques17='Yes' THEN 1 ELSE NULL END)+ " +
+                                        "COUNT(CASE WHEN Ques18='Yes' THEN 1 ELSE NULL END)+ " +
+                                        "COUNT(CASE WHEN Ques19='Yes' THEN 1 ELSE NULL END)+ " +
+                                        "COUNT(CASE WHEN Ques20='Yes' THEN 1 ELSE NULL END) as Result " +
                                         "FROM crb_checklist.handling_ot_instruments where Employee_No=@Employee_No", conn);
                 cmd.Parameters.AddWithValue("@Employee_No", q.Employee_No);
                 cmd.CommandType = CommandType.Text;
@@ -383,7 +393,7 @@ namespace EVVOTEC.Controllers
                 if (res == null) res = 0;
                 conn.Close();
                 q.Handling_OT_Instruments_Count = Convert.ToInt32(res.ToString());
-                q.Handling_OT_Instruments_Per = Math.Round(((Convert.ToDouble(q.Handling_OT_Instruments_Count) / 10) * 100), 2);
+                q.Handling_OT_Instruments_Per = Math.Round(((Convert.ToDouble(q.Handling_OT_Instruments_Count) / 20) * 100), 2);
 
 
                 cmd = new MySqlCommand(" SELECT " +
