@@ -135,8 +135,8 @@ BEGIN
   WHERE c.OrderNo = Order_No;
 END //
 
--- an acknowledged or pending ticket completed (callers from the Acknowledged stage also pass starttime/endtime, the
--- Pending stage does not: a procedure has no optional parameters, so they are not parameters here)
+-- an acknowledged or pending ticket completed, with the technician's start and end time (the Pending stage passes
+-- them empty, which leaves the columns as they are)
 CREATE OR REPLACE PROCEDURE UpdateComplaint_Acknowledged(IN Order_No VARCHAR(20), IN ComplaintStatusDescription VARCHAR(500),
   IN ComplaintStatus VARCHAR(50), IN CompletedBy VARCHAR(200), IN starttime VARCHAR(30), IN endtime VARCHAR(30))
 BEGIN
