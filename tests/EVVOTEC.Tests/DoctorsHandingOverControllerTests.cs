@@ -40,7 +40,9 @@ namespace EVVOTEC.Tests
             Assert.NotEmpty((string)notes[0]["Registered_Date"]);
             // one background per encounter, the latest
             Assert.Equal("Diabetic, hypertensive", Site.Query("select Background from doctors_handingover.background_details where EncounterNo='T12-DE1'").Rows.Cast<System.Data.DataRow>().Single()[0]);
-            Assert.Equal(2, Site.Post("api/DoctorsHandingOver/Get_Background_Details", new { EncounterNo = "T12-DE1" }).Count());
+            var background = Assert.Single(Site.Post("api/DoctorsHandingOver/Get_Background_Details", new { EncounterNo = "T12-DE1" }));
+            Assert.Equal("T12-D1|ICU|12|Diabetic, hypertensive", background["UHID"] + "|" + background["Ward"] + "|" + background["Room"] + "|" + background["Background_Details"]);
+            Assert.Empty(Site.Post("api/DoctorsHandingOver/Get_Background_Details", new { EncounterNo = "T12-DE2" }));
             Assert.Empty(Site.Post("api/DoctorsHandingOver/Get_Particular_Patient_Medical_History", new { EncounterNo = "T12-DE9" }));
         }
     }

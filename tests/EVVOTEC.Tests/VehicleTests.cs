@@ -95,6 +95,11 @@ namespace EVVOTEC.Tests
             Assert.Equal("T9 Van|T9-V1|T9 Raju|T9-900|T9 Desk|1", row["Given_Vehicle_Type"] + "|" + row["Vehicle_Number"] + "|" + row["Driver_Name"] + "|" + row["Driver_Number"] + "|" + row["Details_Sent_By"] + "|" + row["Status"]);
             Assert.NotEqual(DBNull.Value, row["Details_Sent_Time"]);
             Assert.Equal("0", Site.Query("select Status from vehicle_booking.vehicle_requisition_details where id=@p0", untouched).Rows[0][0]);
+            // the vehicle and the driver given out are no longer offered as free
+            Assert.Equal("1", Site.Query("select Status from vehicle_booking.vehicle_details where Vehicle_No='T9-V1'").Rows[0][0]);
+            Assert.Equal("1", Site.Query("select Status from vehicle_booking.driver_details where Contact_No='T9-900'").Rows[0][0]);
+            Assert.Empty(Site.Post("api/Vehicle/Get_Vehicle_Details", new { Vehicle_Type = "T9 Van" }));
+            Assert.DoesNotContain("T9 Raju", Site.Post("api/Vehicle/Get_Driver_Name_Details", new { }).Select(d => (string)d["Driver_Name"]));
 
             // the requester is told which vehicle and driver come
             string mail = Site.Mails(mailId).Single();

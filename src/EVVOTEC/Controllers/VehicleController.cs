@@ -265,6 +265,20 @@ namespace EVVOTEC.Controllers
                 int i = cmd.ExecuteNonQuery();
                 conn.Close();
 
+                cmd = new MySqlCommand("Update vehicle_details Set Status='1' where Vehicle_No=@Vehicle_No", conn);
+                cmd.Parameters.Add(new MySqlParameter("@Vehicle_No", q.Vehicle_Number ?? ""));
+                cmd.CommandType = System.Data.CommandType.Text;
+                conn.Open();
+                i = cmd.ExecuteNonQuery();
+                conn.Close();
+
+                cmd = new MySqlCommand("Update driver_details Set Status='1' where Contact_No=@Contact_No", conn);
+                cmd.Parameters.Add(new MySqlParameter("@Contact_No", q.Driver_Number ?? ""));
+                cmd.CommandType = System.Data.CommandType.Text;
+                conn.Open();
+                i = cmd.ExecuteNonQuery();
+                conn.Close();
+
                 //Email Part
 
                 string toemailaddress = q.MailID;

@@ -194,7 +194,7 @@ namespace EVVOTEC.Controllers
             {
                 con.Open();
                 DataTable datatable = new DataTable();
-                MySqlCommand command = new MySqlCommand("SELECT * FROM doctors_handingover.patient_medical_details where EncounterNo=@EncounterNo", con);
+                MySqlCommand command = new MySqlCommand("SELECT * FROM doctors_handingover.background_details where EncounterNo=@EncounterNo", con);
                 command.Parameters.AddWithValue("@EncounterNo", q.EncounterNo ?? "");
                 MySqlDataAdapter adp = new MySqlDataAdapter(command);
                 DataSet dt = new DataSet();
@@ -207,13 +207,7 @@ namespace EVVOTEC.Controllers
                     model.UHID = datatable.Rows[i]["UHID"].ToString();
                     model.Ward = datatable.Rows[i]["Ward"].ToString();
                     model.Room = datatable.Rows[i]["Room"].ToString();
-                    model.DATE = datatable.Rows[i]["DATE"].ToString();
-                    model.Presenting_Complaints = datatable.Rows[i]["Presenting_Complaints"].ToString();
-                    model.Issue = datatable.Rows[i]["Issue"].ToString();
-                    model.Update_24_Hrs = datatable.Rows[i]["Update_24_Hrs"].ToString();
-                    model.Plan_for_the_Day = datatable.Rows[i]["Plan_for_the_Day"].ToString();
-                    model.Registered_By = datatable.Rows[i]["Registered_By"].ToString();
-                    model.Registered_Date = datatable.Rows[i]["Registered_Date"].ToString();
+                    model.Background_Details = datatable.Rows[i]["Background"].ToString();
                     output.Add(model);
                 }
                 con.Close();
