@@ -131,6 +131,10 @@ namespace EVVOTEC.Controllers
                     {
                         cd.Review_Date = " ";
                     }
+                    else if (Convert.ToString(batchpatient.Rows[i]["REVIEW DATE"].ToString()) == "No Review Date")
+                    {
+                        cd.Review_Date = "No Review Date";
+                    }
                     else
                     {
                         DateTime TP_Time = DateTime.Parse(batchpatient.Rows[i]["REVIEW DATE"].ToString());
@@ -208,6 +212,10 @@ namespace EVVOTEC.Controllers
                     if (Convert.ToString(batchpatient.Rows[i]["REVIEW DATE"].ToString()) == "")
                     {
                         cd.Review_Date = " ";
+                    }
+                    else if (Convert.ToString(batchpatient.Rows[i]["REVIEW DATE"].ToString()) == "No Review Date")
+                    {
+                        cd.Review_Date = "No Review Date";
                     }
                     else
                     {
@@ -316,6 +324,10 @@ namespace EVVOTEC.Controllers
                     if (Convert.ToString(batchpatient.Rows[i]["REVIEW DATE"].ToString()) == "")
                     {
                         cd.Review_Date = " ";
+                    }
+                    else if (Convert.ToString(batchpatient.Rows[i]["REVIEW DATE"].ToString()) == "No Review Date")
+                    {
+                        cd.Review_Date = "No Review Date";
                     }
                     else
                     {
@@ -667,6 +679,10 @@ namespace EVVOTEC.Controllers
                     {
                         cd.Review_Date = " ";
                     }
+                    else if (Convert.ToString(batchpatient.Rows[i]["REVIEW DATE"].ToString()) == "No Review Date")
+                    {
+                        cd.Review_Date = "No Review Date";
+                    }
                     else
                     {
                         DateTime TP_Time = DateTime.Parse(batchpatient.Rows[i]["REVIEW DATE"].ToString());
@@ -774,6 +790,10 @@ namespace EVVOTEC.Controllers
                     if (Convert.ToString(batchpatient.Rows[i]["REVIEW DATE"].ToString()) == "")
                     {
                         cd.Review_Date = " ";
+                    }
+                    else if (Convert.ToString(batchpatient.Rows[i]["REVIEW DATE"].ToString()) == "No Review Date")
+                    {
+                        cd.Review_Date = "No Review Date";
                     }
                     else
                     {

@@ -72,7 +72,8 @@ namespace EVVOTEC.Tests
             Site.Sql("delete from revenue_details.mis_live_data where Location like 'T12-%';" +
                      "insert into revenue_details.mis_live_data (Time,Location,OP_Count,OP_Revenue,IP_Count,IP_Revenue,ER_Count,ER_Revenue,Total_Count,Total_Revenue) values " +
                      "('09:00','T12-Loc',10,1000,2,500,null,null,12,1500),('10:00','T12-Loc',25,2600,3,900,4,400,32,3900),('11:00','T12-Loc',null,null,3,900,4,400,7,1300)," +
-                     "('09:00','T12-Hr',10,1000,2,500,1,100,13,1600),('10:00','T12-Hr',25,2600,3,900,4,400,32,3900)");
+                     "('09:00','T12-Hr',10,1000,2,500,1,100,13,1600),('10:00','T12-Hr',25,2600,3,900,4,400,32,3900)," +
+                     "('09:00','T12-Hn',10,1000,2,500,null,null,12,1500),('10:00','T12-Hn',20,2000,2,500,null,null,22,2500),('11:00','T12-Hn',30,3000,2,500,3,300,35,3800)");
             var live = Site.Post("api/Dashboard/Get_Live_MIS_Data", new { Location = "T12-Loc" }).ToList();
             Assert.Equal(new[] { "09:00|10|0|12", "10:00|25|4|32" }, live.Select(l => l["Time"] + "|" + l["OP_Count"] + "|" + l["ER_Count"] + "|" + l["Total_Count"]));
             Assert.Equal(1500.0, (double)live[0]["Total_Revenue"]);
@@ -81,6 +82,8 @@ namespace EVVOTEC.Tests
             Assert.Equal(new[] { "09:00|10|2|1|13", "10:00|15|1|3|19" }, hourly.Select(l => l["Time"] + "|" + l["OP_Count"] + "|" + l["IP_Count"] + "|" + l["ER_Count"] + "|" + l["Total_Count"]));
             Assert.Equal(1600.0, (double)hourly[1]["OP_Revenue"]);
             Assert.Equal(2300.0, (double)hourly[1]["Total_Revenue"]);
+            // hours with no ER figures count 0, before and after them
+            Assert.Equal(new[] { "09:00|0|0", "10:00|0|0", "11:00|3|300" }, Site.Post("api/Dashboard/Get_Live_MIS_Data_for_Hourly", new { Location = "T12-Hn" }).Select(l => l["Time"] + "|" + l["ER_Count"] + "|" + l["ER_Revenue"]));
         }
 
         [Fact]

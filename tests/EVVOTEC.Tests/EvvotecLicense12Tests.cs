@@ -24,6 +24,7 @@ namespace EVVOTEC.Tests
             Assert.Equal(new[] { "T16-LB", "T16-LA" }, Field(byUhid, "Lab_No"));
             Assert.Equal(new[] { "T16-X2", "Kala", "IP", "Haematology", "05/02/2024", "Tech B", "06/02/2024 09:30" },
                 new[] { "EncounterNo", "Patient_Name", "Encounter_Type", "Department", "Report_Date", "Report_Triggered_By", "Report_Triggered_Time" }.Select(f => (string)byUhid[0][f]));
+            Assert.Equal("T16-LC|0000-00-00", Site.Post("api/License/Lab_Report_WhatsApp_Sent_UHID", new { UHID = "T16-K2" }).Select(r => r["Lab_No"] + "|" + r["Report_Date"]).Single());
             Assert.Empty(Site.Post("api/License/Lab_Report_WhatsApp_Sent_UHID", new { UHID = "T16-K9" }));
 
             var byMobile = Site.Post("api/License/Lab_Report_WhatsApp_Sent_MobileNo", new { MobileNo = "9200" }).Where(r => ((string)r["UHID"]).StartsWith("T16")).ToArray();

@@ -41,30 +41,36 @@ namespace EVVOTEC.Tests
             Assert.Equal("2001-03-19|T12 Nurse|Review with echo|1", string.Join("|", Site.Query("select `REVIEW DATE`,`ENTERED BY`,REMARKS,Status from his_db.discharge_list_for_ip_review where `ENCOUNTER NO`='T12-E1' and `ENTERED DATE` is not null").Rows[0].ItemArray));
             var one = Site.Post("api/IPReview/Get_Discharge_List_for_Individual", new { EncounterNo = "T12-E1" }).Single();
             Assert.Equal("T12-U1|19/03/2001|12-March-2001 10:30|Dr Rao", one["UHID"] + "|" + one["Review_Date"] + "|" + one["Discharge_Date"] + "|" + one["Doctor"]);
+            Assert.Equal("No Review Date", (string)Site.Post("api/IPReview/Get_Discharge_List_for_Individual", new { EncounterNo = "T12-E2" }).Single()["Review_Date"]);
         }
 
         [Fact]
         public void IP_review_discharged_patients_and_review_date_Quametro()
         {
-            Seed("discharge_list_for_ip_review_valralin_quametro", "('T12-U5','T12-E5','Esha','Dr Rao','W1','Cardiology','12-March-2001 10:30','','900'),('T12-U6','T12-E6','Fahad','Dr Rao','W1','Cardiology','11-March-2001 10:30','2001-03-21','901')");
+            Seed("discharge_list_for_ip_review_valralin_quametro", "('T12-U5','T12-E5','Esha','Dr Rao','W1','Cardiology','12-March-2001 10:30','','900'),('T12-U6','T12-E6','Fahad','Dr Rao','W1','Cardiology','11-March-2001 10:30','2001-03-21','901'),('T12-U10','T12-E10','Jaya','Dr Rao','W1','Cardiology','12-March-2001 11:30','','910')");
             Assert.Equal(new[] { "12-March-2001", "11-March-2001" }, Site.Get("api/IPReview/Get_Discharge_Dates_Details_Quametro").Select(d => (string)d["EncounterDate"]));
-            Assert.Equal("T12-E5| ", Site.Post("api/IPReview/Get_Discharge_List_Quametro", new { Discharge_Date = "12-March-2001" }).Select(p => p["EncounterNo"] + "|" + p["Review_Date"]).Single());
+            Assert.Equal(new[] { "T12-E10| ", "T12-E5| " }, Site.Post("api/IPReview/Get_Discharge_List_Quametro", new { Discharge_Date = "12-March-2001" }).Select(p => p["EncounterNo"] + "|" + p["Review_Date"]).OrderBy(p => p));
 
             Assert.Equal(-1, (int)Site.Post("api/IPReview/Update_Review_Date_Quametro", new { EncounterNo = "T12-E5", Review_Date = "2001-03-18", Entered_By = "T12 Nurse" })["ReturnStatus"]);
             Assert.Equal(1, (int)Site.Post("api/IPReview/Update_Review_Date_Quametro", new { EncounterNo = "T12-E5", Review_Date = "2001-03-22", Entered_By = "T12 Nurse" })["ReturnStatus"]);
             Assert.Equal("2001-03-22|T12 Nurse|1", string.Join("|", Site.Query("select `REVIEW DATE`,`ENTERED BY`,Status from his_db.discharge_list_for_ip_review_valralin_quametro where `ENCOUNTER NO`='T12-E5'").Rows[0].ItemArray));
             Assert.Equal("22/03/2001", (string)Site.Post("api/IPReview/Get_Discharge_List_for_Individual_Quametro", new { EncounterNo = "T12-E5" }).Single()["Review_Date"]);
+
+            // "No Review Date" is kept as it is, in the day list and for the patient
+            Assert.Equal(1, (int)Site.Post("api/IPReview/Update_Review_Date_Quametro", new { EncounterNo = "T12-E10", Review_Date = "No Review Date", Entered_By = "T12 Nurse" })["ReturnStatus"]);
+            Assert.Equal(new[] { "T12-E10|No Review Date", "T12-E5|22/03/2001" }, Site.Post("api/IPReview/Get_Discharge_List_Quametro", new { Discharge_Date = "12-March-2001" }).Select(p => p["EncounterNo"] + "|" + p["Review_Date"]).OrderBy(p => p));
+            Assert.Equal("No Review Date", (string)Site.Post("api/IPReview/Get_Discharge_List_for_Individual_Quametro", new { EncounterNo = "T12-E10" }).Single()["Review_Date"]);
         }
 
         [Fact]
         public void IP_review_call_centre_first_and_second_calls()
         {
-            const string rows = "('T12-U7','T12-E7','Gopi','Dr Rao','W1','Cardiology','10-February-2001 10:30','2001-02-20','907'),('T12-U8','T12-E8','Hari','Dr Rao','W1','Cardiology','11-February-2001 10:30','','908'),('T12-U9','T12-E9','Indu','Dr Rao','W1','Cardiology','20-February-2001 10:30','','909')";
+            const string rows = "('T12-U7','T12-E7','Gopi','Dr Rao','W1','Cardiology','10-February-2001 10:30','2001-02-20','907'),('T12-U10','T12-E10','Jaya','Dr Rao','W1','Cardiology','10-February-2001 11:30','No Review Date','910'),('T12-U8','T12-E8','Hari','Dr Rao','W1','Cardiology','11-February-2001 10:30','','908'),('T12-U9','T12-E9','Indu','Dr Rao','W1','Cardiology','20-February-2001 10:30','','909')";
             foreach (var (table, suffix) in new[] { ("discharge_list_for_ip_review", ""), ("discharge_list_for_ip_review_valralin_quametro", "_Quametro") })
             {
                 Seed(table, rows);
                 var due = Site.Post("api/IPReview/Get_Discharge_List_Call_Center" + suffix, new { Discharge_Date1 = "2001-02-10", Discharge_Date2 = "2001-02-11" }).Where(p => ((string)p["UHID"]).StartsWith("T12")).OrderBy(p => (string)p["EncounterNo"]).ToList();
-                Assert.Equal(new[] { "T12-E7|20/02/2001", "T12-E8| " }, due.Select(p => p["EncounterNo"] + "|" + p["Review_Date"]));
+                Assert.Equal(new[] { "T12-E10|No Review Date", "T12-E7|20/02/2001", "T12-E8| " }, due.Select(p => p["EncounterNo"] + "|" + p["Review_Date"]));
 
                 var first = Site.Post("api/IPReview/Update_Call_Center_Details" + suffix, new { EncounterNo = "T12-E7", First_Review_Remarks = "Not reachable", First_Review_Comments = "Call again", UpdatedBy = "T12 Caller", Final_Status = "Pending", Appointment_Date = "", Doctor = "", Department = "", Slot_Time = "" });
                 Assert.Equal(1, (int)first["ReturnStatus"]);

@@ -48,8 +48,13 @@ namespace EVVOTEC.Controllers
                         qms.Encounter_Type = dt.Rows[i]["Encounter_Type"].ToString();
                         qms.Lab_No = dt.Rows[i]["Lab_No"].ToString();
                         qms.Department = dt.Rows[i]["Department"].ToString();
-                        DateTime Report_Date = DateTime.Parse(dt.Rows[i]["Report_Date"].ToString());
-                        qms.Report_Date = Report_Date.ToString("dd/MM/yyyy");
+                        if(dt.Rows[i]["Report_Date"].ToString() != "0000-00-00")
+                        {
+                            DateTime Report_Date = DateTime.Parse(dt.Rows[i]["Report_Date"].ToString());
+                            qms.Report_Date = Report_Date.ToString("dd/MM/yyyy");
+                        }else
+
+                            qms.Report_Date = "0000-00-00";
                         qms.Report_Triggered_By = dt.Rows[i]["Report_Triggered_By"].ToString();
                         DateTime Report_Triggered_Time = DateTime.Parse(dt.Rows[i]["Report_Triggered_Time"].ToString());
                         qms.Report_Triggered_Time = Report_Triggered_Time.ToString("dd/MM/yyyy HH:mm");

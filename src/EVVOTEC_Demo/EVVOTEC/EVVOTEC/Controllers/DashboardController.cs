@@ -484,8 +484,8 @@ namespace EVVOTEC.Controllers
                     else
                     {
                         details.Time = dt.Rows[i]["Time"].ToString();
-                        details.ER_Count = Convert.ToInt32(dt.Rows[i]["ER_Count"]) - Convert.ToInt32(dt.Rows[i - 1]["ER_Count"]);
-                        details.ER_Revenue = Math.Round(Math.Round(Convert.ToDouble(dt.Rows[i]["ER_Revenue"]), 2) - Math.Round(Convert.ToDouble(dt.Rows[i - 1]["ER_Revenue"]), 2), 2);
+                        details.ER_Count = (dt.Rows[i]["ER_Count"] != DBNull.Value ? Convert.ToInt32(dt.Rows[i]["ER_Count"]) : 0) - (dt.Rows[i - 1]["ER_Count"] != DBNull.Value ? Convert.ToInt32(dt.Rows[i - 1]["ER_Count"]) : 0);
+                        details.ER_Revenue = Math.Round((dt.Rows[i]["ER_Revenue"] != DBNull.Value ? Math.Round(Convert.ToDouble(dt.Rows[i]["ER_Revenue"]), 2) : 0) - (dt.Rows[i - 1]["ER_Revenue"] != DBNull.Value ? Math.Round(Convert.ToDouble(dt.Rows[i - 1]["ER_Revenue"]), 2) : 0), 2);
                         details.OP_Count = Convert.ToInt32(dt.Rows[i]["OP_Count"]) - Convert.ToInt32(dt.Rows[i - 1]["OP_Count"]);
                         details.OP_Revenue = Math.Round(Math.Round(Convert.ToDouble(dt.Rows[i]["OP_Revenue"]), 2) - Math.Round(Convert.ToDouble(dt.Rows[i - 1]["OP_Revenue"]), 2), 2);
                         details.IP_Count = Convert.ToInt32(dt.Rows[i]["IP_Count"]) - Convert.ToInt32(dt.Rows[i - 1]["IP_Count"]);
