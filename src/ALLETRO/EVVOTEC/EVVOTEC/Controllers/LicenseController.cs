@@ -118,9 +118,11 @@ namespace EVVOTEC.Controllers
                 con.Open();
                 int x = cmd.ExecuteNonQuery();
                 con.Close();
+                q.ReturnStatus = 1;
             }
             catch (Exception ex)
             {
+                q.ReturnStatus = 0;
             }
             return q;
         }
