@@ -16,16 +16,16 @@ namespace EVVOTEC.Tests
                      "set @y = date_format(curdate() - interval 1 day, '%d-%M-%Y 18:40'), @t = date_format(curdate(), '%d-%M-%Y 09:00');" + Upload +
                      "('T19V-P1','T19V-E1','Anu','OP','2031-02-03 08:30',@y,'r/e1.pdf','Anna Nagar','0'),('T19V-P2','T19V-E2','Bala','OP','2031-02-04 09:30',@y,'r/e2.pdf','T Nagar','0')," +
                      "('T19V-P3','T19V-E3','Chitra','IP','2031-02-04 09:30',@y,'r/e3.pdf','T Nagar','0'),('T19V-P4','T19V-E4','Dev','OP','2031-02-04 09:30',@t,'r/e4.pdf','T Nagar','0')," +
-                     "('T19V-P5','T19V-E5','Esha','OP','2031-02-04 09:30',@y,'r/e5.pdf','T Nagar','1');" +
-                     "insert into his.`new registration report` (UHID,`Mobile No`) values ('T19V-P1','9190000061'),('T19V-P2','9190000062')");
+                     "('T19V-P5','T19V-E5','Esha','OP','2031-02-04 09:30',@y,'r/e5.pdf','T Nagar','1'),('T19V-P6','T19V-E6','Fahad','OP',null,@y,'r/e6.pdf','T Nagar','0');" +
+                     "insert into his.`new registration report` (UHID,`Mobile No`) values ('T19V-P1','9190000061'),('T19V-P2','9190000062'),('T19V-P6','9190000066')");
             var list = Site.Get("api/License/Get_Patient_Details_for_Lab_Reports_Sending_for_Outsource").Where(r => ((string)r["UHID"]).StartsWith("T19V")).ToList();
-            Assert.Equal(new[] { "T19V-E1 9190000061 Anu 03/02/2031 r/e1.pdf Anna Nagar", "T19V-E2 9190000062 Bala 04/02/2031 r/e2.pdf T Nagar" },
+            Assert.Equal(new[] { "T19V-E1 9190000061 Anu 03/02/2031 r/e1.pdf Anna Nagar", "T19V-E2 9190000062 Bala 04/02/2031 r/e2.pdf T Nagar", "T19V-E6 9190000066 Fahad  r/e6.pdf T Nagar" },
                 list.Select(r => r["EncounterNo"] + " " + r["Mobile_No"] + " " + r["PatientName"] + " " + r["BillDate"] + " " + r["Report_URL"] + " " + r["SATELLITE_LOCATION_NAME"]).OrderBy(s => s));
 
             Assert.Equal(1, (int)Site.Post("api/License/Update_Status_for_Lab_Outsource", new { MobileNo = "9190000061", EncounterNo = "T19V-E1" })["ReturnStatus"]);
             var sent = Site.Query("select STATUS,Report_Sent_Mobile_No from lab_reports.outsource_lab_report_upload where `ENCOUNTER NR`='T19V-E1' and Report_Triggeed_Time is not null").Rows[0];
             Assert.Equal(new object[] { "1", "9190000061" }, sent.ItemArray);
-            Assert.Equal(new[] { "T19V-E2" }, Site.Get("api/License/Get_Patient_Details_for_Lab_Reports_Sending_for_Outsource").Where(r => ((string)r["UHID"]).StartsWith("T19V")).Select(r => (string)r["EncounterNo"]));
+            Assert.Equal(new[] { "T19V-E2", "T19V-E6" }, Site.Get("api/License/Get_Patient_Details_for_Lab_Reports_Sending_for_Outsource").Where(r => ((string)r["UHID"]).StartsWith("T19V")).Select(r => (string)r["EncounterNo"]));
         }
 
         [Fact]

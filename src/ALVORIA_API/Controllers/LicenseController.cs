@@ -58,8 +58,8 @@ namespace EVVOTEC.Controllers
                     Conn_HIS.Close();
                     Ques.EncounterNo = dt.Rows[i]["ENCOUNTER NR"].ToString();
                     Ques.PatientName = dt.Rows[i]["PATIENT NAME"].ToString();
-                    DateTime dummy = DateTime.Parse(dt.Rows[i]["SAMPLE COLLECTED DATETIME"].ToString());
-                    Ques.BillDate = dummy.ToString("dd/MM/yyyy");
+                    DateTime dummy;
+                    Ques.BillDate = DateTime.TryParse(dt.Rows[i]["SAMPLE COLLECTED DATETIME"].ToString(), out dummy) ? dummy.ToString("dd/MM/yyyy") : "";
                     Ques.Report_URL = dt.Rows[i]["REPORT FILE NAME"].ToString();
                     Ques.SATELLITE_LOCATION_NAME = dt.Rows[i]["SATELLITE LOCATION NAME"].ToString();
                     AgeList.Add(Ques);
