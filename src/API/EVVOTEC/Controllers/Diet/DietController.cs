@@ -162,18 +162,18 @@ namespace EVVOTEC.Controllers
                 
                 MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.25.72;user id=root;database=diet"));
                 DataTable dt, dt1;
-                String deletequery = "truncate table current_patient_list";
-                MySqlCommand cmd2 = new MySqlCommand(deletequery, con);
-                cmd2.CommandType = CommandType.Text;
-                con.Open();
-                cmd2.ExecuteNonQuery();
-                con.Close();
                 String query = "SELECT *  FROM `inpatient expenses` WHERE locname='VALRALIN'";
                     MySqlDataAdapter hisda = new MySqlDataAdapter(query, conn);
                     DataSet hisds = new DataSet();
                     hisda.Fill(hisds, "inpatient expenses");
                     dt = hisds.Tables[0];
                     conn.Close();
+                String deletequery = "truncate table current_patient_list";
+                MySqlCommand cmd2 = new MySqlCommand(deletequery, con);
+                cmd2.CommandType = CommandType.Text;
+                con.Open();
+                cmd2.ExecuteNonQuery();
+                con.Close();
                     for (int i = 0; i < dt.Rows.Count; i++)
                      {
                         MySqlCommand cmd1 = new MySqlCommand("insert into current_patient_list values (@uhid,@patientname,@room,@ward)", con);
@@ -211,7 +211,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                throw;
             }
 
             return vfromhistory;
