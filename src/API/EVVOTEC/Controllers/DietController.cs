@@ -505,6 +505,7 @@ namespace EVVOTEC.Controllers
 
             catch (Exception e)
             {
+                q.ReturnStatus = 0;
             }
 
             return q;
@@ -542,6 +543,7 @@ namespace EVVOTEC.Controllers
 
             catch (Exception e)
             {
+                q.ReturnStatus = 0;
             }
 
             return q;
