@@ -1393,12 +1393,14 @@ namespace OnlineModel
                 client.UseDefaultCredentials = false;
                 client.Credentials = credential;
                 client.Send(Msg);
+                q.ReturnStatus = 1;
             }
 
 
             catch (Exception ex)
             {
-
+                q.ReturnStatus = 0;
+                q.ReturnMessage = ex.Message;
             }
             return q;
         }
@@ -1741,6 +1743,7 @@ namespace OnlineModel
         [System.Web.Http.ActionName("CurrentMonth")]
         public IncidentModel Incident_Assigned_to_SomeOne_Department(IncidentModel lic)
         {
+            MySqlTransaction tran = null;
             try
             {
                 MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=incident"));
@@ -1763,9 +1766,10 @@ namespace OnlineModel
                 cmd.Parameters.AddWithValue("@id", lic.id);
                 cmd.CommandType = CommandType.Text;
                 conn.Open();
+                tran = conn.BeginTransaction();
+                cmd.Transaction = tran;
                 var res1 = cmd.ExecuteNonQuery();
                 lic.ReturnStatus = 1; ;
-                conn.Close();
 
 
 
@@ -1774,19 +1778,21 @@ namespace OnlineModel
                 string[] CPTPROCEDURESTl = CPTPROCEDURES.Split(',');
                 foreach (string CPTPROCEDURE in CPTPROCEDURESTl)
                 {
-                    cmd = new MySqlCommand("Insert into Incident_Assigned_To_Department_Details(Department,Incident_ID,Status) values(@Department,@id,'0')", conn);
+                    cmd = new MySqlCommand("Insert into Incident_Assigned_To_Department_Details(Department,Incident_ID,Status) values(@Department,@id,'0')", conn, tran);
                     cmd.Parameters.AddWithValue("@Department", CPTPROCEDURE);
                     cmd.Parameters.AddWithValue("@id", lic.id);
                     cmd.CommandType = CommandType.Text;
-                    conn.Open();
                     var res2 = cmd.ExecuteNonQuery();
                     lic.ReturnStatus = 1; ;
-                    conn.Close();
                 }
+                tran.Commit();
+                conn.Close();
             }
             catch (Exception e)
             {
-
+                if (tran != null)
+                    tran.Rollback();
+                lic.ReturnStatus = 0;
             }
             return lic;
         }
