@@ -58,7 +58,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                q.ReturnStatus = 0;
             }
 
             return q;
@@ -123,7 +123,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                q.ReturnStatus = 0;
             }
 
             return q;
@@ -188,7 +188,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                q.ReturnStatus = 0;
             }
 
             return q;
@@ -255,7 +255,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                q.ReturnStatus = 0;
             }
 
             return q;
@@ -320,7 +320,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                q.ReturnStatus = 0;
             }
 
             return q;
@@ -384,7 +384,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                q.ReturnStatus = 0;
             }
 
             return q;
@@ -423,7 +423,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                q.ReturnStatus = 0;
             }
 
             return q;
@@ -484,7 +484,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                q.ReturnStatus = 0;
             }
 
             return q;
