@@ -71,7 +71,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception Ex)
             {
-
+                throw;
             }
             return vList;
         }
@@ -117,6 +117,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception Ex)
             {
+                throw;
 
             }
             return vList;
@@ -168,7 +169,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception Ex)
             {
-
+                throw;
             }
             return vList;
         }
@@ -205,7 +206,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception Ex)
             {
-
+                throw;
             }
             return vList;
         }
@@ -269,6 +270,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
+                q.ReturnStatus = 0;
 
             }
             return q;
@@ -379,7 +381,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception Ex)
             {
-
+                throw;
             }
             return vList;
         }
@@ -499,7 +501,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception Ex)
             {
-
+                throw;
             }
             return vList;
         }
@@ -532,7 +534,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception Ex)
             {
-
+                throw;
             }
             return vList;
         }
@@ -564,7 +566,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception Ex)
             {
-
+                throw;
             }
             return vList;
         }
