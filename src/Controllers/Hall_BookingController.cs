@@ -1285,6 +1285,10 @@ namespace EVVOTEC.Controllers
                                                                             "((From_Date BETWEEN @From_Date AND @To_Date) OR " +
                                                                             "(To_Date BETWEEN @From_Date AND @To_Date) OR " +
                                                                             "(From_Date <= @From_Date AND To_Date >= @To_Date)) and isApproved in ('0','1')) " +
+                                                                        "union (Select Count(*) as Count from hall_booking.hall_booking_details where HallName = 'Hall2 & Atrium' and " +
+                                                                            "((From_Date BETWEEN @From_Date AND @To_Date) OR " +
+                                                                            "(To_Date BETWEEN @From_Date AND @To_Date) OR " +
+                                                                            "(From_Date <= @From_Date AND To_Date >= @To_Date)) and isApproved in ('0','1')) " +
                                                                         "union (Select Count(*) as Count from hall_booking.hall_booking_details where HallName = 'Both Halls & Atrium' and " +
                                                                             "((From_Date BETWEEN @From_Date AND @To_Date) OR " +
                                                                             "(To_Date BETWEEN @From_Date AND @To_Date) OR " +
@@ -1318,6 +1322,10 @@ namespace EVVOTEC.Controllers
                                                                             "(To_Date BETWEEN @From_Date AND @To_Date) OR " +
                                                                             "(From_Date <= @From_Date AND To_Date >= @To_Date)) and isApproved in ('0','1')) " +
                                                                         "UNION (Select Count(*) as Count from hall_booking.hall_booking_details where HallName='Hall 1 & 2' and " +
+                                                                            "((From_Date BETWEEN @From_Date AND @To_Date) OR " +
+                                                                            "(To_Date BETWEEN @From_Date AND @To_Date) OR " +
+                                                                            "(From_Date <= @From_Date AND To_Date >= @To_Date)) and isApproved in ('0','1')) " +
+                                                                        "UNION (Select Count(*) as Count from hall_booking.hall_booking_details where HallName = 'Hall1 & Atrium' and " +
                                                                             "((From_Date BETWEEN @From_Date AND @To_Date) OR " +
                                                                             "(To_Date BETWEEN @From_Date AND @To_Date) OR " +
                                                                             "(From_Date <= @From_Date AND To_Date >= @To_Date)) and isApproved in ('0','1')) " +

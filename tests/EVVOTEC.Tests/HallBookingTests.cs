@@ -105,6 +105,11 @@ namespace EVVOTEC.Tests
             Assert.Equal(0, (int)check("Hall1 & Atrium", "2031-03-05 10:00", "2031-03-05 11:00")["ReturnStatus"]);
             Booking("hall_booking_details", "Atrium", "2031-03-05 09:00", "2031-03-05 17:00", "1");
             Assert.Equal(1, (int)check("Hall1 & Atrium", "2031-03-05 10:00", "2031-03-05 11:00")["ReturnStatus"]);
+            // the two hall-with-Atrium combinations share the Atrium, so each holds the other
+            Booking("hall_booking_details", "Hall2 & Atrium", "2031-03-07 09:00", "2031-03-07 17:00", "1");
+            Assert.Equal(1, (int)check("Hall1 & Atrium", "2031-03-07 10:00", "2031-03-07 11:00")["ReturnStatus"]);
+            Booking("hall_booking_details", "Hall1 & Atrium", "2031-03-08 09:00", "2031-03-08 17:00", "1");
+            Assert.Equal(1, (int)check("Hall2 & Atrium", "2031-03-08 10:00", "2031-03-08 11:00")["ReturnStatus"]);
 
             Assert.Equal(1, (int)Site.Post("api/HallBooking/Inser_Hall_Booking_Details_PELMELIX", new { HallName = "Tumor Board Room", EventName = "T9 Board", From_Date = "2031-04-01", To_Date = "2031-04-02", FromTime = "14:00", ToTime = "15:00", BookedBy = "T9 Clerk" })["ReturnStatus"]);
             Assert.Equal(2, Site.Query("select * from hall_booking.hall_booking_details_pelmelix where BookedBy='T9 Clerk' and HallName='Tumor Board Room' and isApproved='0'").Rows.Count);
