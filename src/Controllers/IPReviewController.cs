@@ -87,7 +87,11 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                throw;
+            }
+            finally
+            {
+                con.Close();
             }
             return list;
         }
@@ -166,7 +170,11 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                throw;
+            }
+            finally
+            {
+                con.Close();
             }
             return list;
         }
@@ -248,7 +256,11 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                throw;
+            }
+            finally
+            {
+                con.Close();
             }
             return list;
         }
@@ -284,7 +296,11 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                throw;
+            }
+            finally
+            {
+                con.Close();
             }
             return list;
         }
@@ -345,7 +361,11 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                throw;
+            }
+            finally
+            {
+                con.Close();
             }
             return list;
         }
@@ -712,7 +732,11 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                throw;
+            }
+            finally
+            {
+                con.Close();
             }
             return list;
         }
@@ -749,7 +773,11 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                throw;
+            }
+            finally
+            {
+                con.Close();
             }
             return list;
         }
@@ -811,7 +839,11 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                throw;
+            }
+            finally
+            {
+                con.Close();
             }
             return list;
         }
