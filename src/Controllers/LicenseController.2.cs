@@ -450,6 +450,7 @@ namespace EVVOTEC.Controllers
                 }
                 catch (Exception ex)
                 {
+                    throw;
                 }
                 return (q);
             }
@@ -462,9 +463,9 @@ namespace EVVOTEC.Controllers
             {
 
 
+                MySqlConnection Check_Connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
                 try
                 {
-                    MySqlConnection Check_Connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=his_db"));
 
                     MySqlCommand cmd = new MySqlCommand(" insert into IPSG_details (`UHID`,EncounterNo,`PatientName`,Patient_Type,`Age`,`Location`,`Doctor`,`Diagnosis`,`SurgeryDetails`,`Patient_ID_Band`,`Procedure`,`Blood_Sampling`,`Diet_Service`,`Drug_Administration`,`Patient_Name_Label_Missing_in_Document`,`Others`,`Others_Path`,`Doctors`,`Doctors_Path`,`Nurses`,`Nurses_Path`,`Concluded_Document_Date`,`Concluded_Document_Date_Path`,`Concluded_Document_Signature`,`Concluded_Document_Signature_Path`, `Concluded_Document_Reassesment`,`Concluded_Document_Reassesment_Path`, `Concluded_Document_Pain_Score`,`Concluded_Document_Pain_Score_Path`,`Reg_No_Emp_No`,`Reg_No_Emp_No_Path`,`Read_Back_Policy`,`Read_Back_Policy_Path`,`Critical_Alert_Seal`,`Critical_Alert_Seal_Path`,`Escalation_Document_for_Critical_Alert_Doctors`,`Escalation_Document_for_Critical_Alert_Doctors_Path`,`Escalation_Document_for_Critical_Alert_Nurses`,`Escalation_Document_for_Critical_Alert_Nurses_Path`,`Intervention_Taken`,`Intervention_Taken_Path`,`IPSG2_Others`,`IPSG2_Others_Path`,`Storage_of_HA_Medication`,`Storage_of_HA_Medication_Path`,`Are_HAM_Labelled_in_Red_Color`,`Are_HAM_Labelled_in_Red_Color_Path`,`Are_LASA_Drug_in_TALL_MAN_Label`,`Are_LASA_Drug_in_TALL_MAN_Label_Path`,`Double_Check_Witness`,`Double_Check_Witness_Path`,`Con_Electrolytes_Storage`,`Con_Electrolytes_Storage_Path`,`Con_Electrolytes_Labelling`,`Con_Electrolytes_Labelling_Path`,`Con_Electrolytes_Dilution_Protocol_Displayed`,`Con_Electrolytes_Dilution_Protocol_Displayed_Path`,`List_of_Conc_Electrolyte_Displayed`,`List_of_Conc_Electrolyte_Displayed_Path`,`IPSG4_Surgery`,`IPSG4_Surgery_Path`,`Anaesthesia`,`Anaesthesia_Path`,`IPSG4_Procedure`,`IPSG4_Procedure_Path`,`Site_Marking`,`Site_Marking_Path`,`Time_Out_OT`,`Time_Out_OT_Path`,`Cath_Lab`,`Cath_Lab_Path`,`Endoscopy`,`Endoscopy_Path`,`Surgery_Check_List_Equipment`,`Surgery_Check_List_Equipment_Path`,`Implants`,`Implants_Path`,`Fall_Prevention_Measures`,`Fall_Prevention_Measures_Path`,`Fall_Risk_Assessment_Morse_Humpty_Dumpty`,`Fall_Risk_Assessment_Morse_Humpty_Dumpty_Path`,`Reassessment_Followed_by_fall`,`Reassessment_Followed_by_fall_Path`,`Uploaded_By`,`Uploaded_Time`) values  (@UHID,@EncounterNo,@PatientName,@PatientType,@Age,@Location,@Doctor,@Diagnosis,@SurgeryDetails,@Patient_ID_Band,@Procedure,@Blood_Sampling,@Diet_Service,@Drug_Administration,@Patient_Name_Label_Missing_in_Document,@Others,@Others_Path,@Doctors,@Doctors_Path,@Nurses,@Nurses_Path,@Concluded_Document_Date,@Concluded_Document_Date_Path,@Concluded_Document_Signature,@Concluded_Document_Signature_Path, @Concluded_Document_Reassesment,@Concluded_Document_Reassesment_Path, @Concluded_Document_Pain_Score,@Concluded_Document_Pain_Score_Path,@Reg_No_Emp_No,@Reg_No_Emp_No_Path,@Read_Back_Policy,@Read_Back_Policy_Path,@Critical_Alert_Seal,@Critical_Alert_Seal_Path,@Escalation_Document_for_Critical_Alert_Doctors,@Escalation_Document_for_Critical_Alert_Doctors_Path,@Escalation_Document_for_Critical_Alert_Nurses,@Escalation_Document_for_Critical_Alert_Nurses_Path,@Intervention_Taken,@Intervention_Taken_Path,@IPSG2_Others,@IPSG2_Others_Path,@Storage_of_HA_Medication,@Storage_of_HA_Medication_Path,@Are_HAM_Labelled_in_Red_Color,@Are_HAM_Labelled_in_Red_Color_Path,@Are_LASA_Drug_in_TALL_MAN_Label,@Are_LASA_Drug_in_TALL_MAN_Label_Path,@Double_Check_Witness,@Double_Check_Witness_Path,@Con_Electrolytes_Storage,@Con_Electrolytes_Storage_Path,@Con_Electrolytes_Labelling,@Con_Electrolytes_Labelling_Path,@Con_Electrolytes_Dilution_Protocol_Displayed,@Con_Electrolytes_Dilution_Protocol_Displayed_Path,@List_of_Conc_Electrolyte_Displayed,@List_of_Conc_Electrolyte_Displayed_Path,@IPSG4_Surgery,@IPSG4_Surgery_Path,@Anaesthesia,@Anaesthesia_Path,@IPSG4_Procedure,@IPSG4_Procedure_Path,@Site_Marking,@Site_Marking_Path,@Time_Out_OT,@Time_Out_OT_Path,@Cath_Lab,@Cath_Lab_Path,@Endoscopy,@Endoscopy_Path,@Surgery_Check_List_Equipment,@Surgery_Check_List_Equipment_Path,@Implants,@Implants_Path,@Fall_Prevention_Measures,@Fall_Prevention_Measures_Path,@Fall_Risk_Assessment_Morse_Humpty_Dumpty,@Fall_Risk_Assessment_Morse_Humpty_Dumpty_Path,@Reassessment_Followed_by_fall,@Reassessment_Followed_by_fall_Path,@Uploaded_By,(Select current_timestamp()) ) ", Check_Connection);
                     cmd.Parameters.AddWithValue("@UHID", Convert.ToString(q.UHID));
@@ -558,6 +559,8 @@ namespace EVVOTEC.Controllers
                 }
                 catch (Exception ex)
                 {
+                    Check_Connection.Close();
+                    throw;
                 }
                 return (q);
 
