@@ -73,6 +73,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
+                throw;
             }
             return q;
         }
@@ -100,6 +101,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
+                throw;
             }
             return q;
         }
@@ -127,6 +129,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
+                throw;
             }
             return q;
         }
@@ -248,6 +251,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
+                throw;
             }
             return q;
         }
@@ -480,6 +484,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
+                throw;
             }
             return chat;
         }
@@ -489,6 +494,7 @@ namespace EVVOTEC.Controllers
         public QMSModel Update_Discharge_summary_Discharge_Medication_Details(List<QMSModel> Ques)
         {
             QMSModel chat = new QMSModel();
+            MySqlTransaction tx = null;
             try
             {
                 string cs1;
@@ -501,8 +507,9 @@ namespace EVVOTEC.Controllers
                 command.Parameters.AddWithValue("@EncounterNo", encno);
                 command.CommandType = CommandType.Text;
                 con1.Open();
+                tx = con1.BeginTransaction();
+                command.Transaction = tx;
                 int retss = command.ExecuteNonQuery();
-                con1.Close();
                 foreach (QMSModel q in Ques)
                 {
                     command = new MySqlCommand("Insert_discharge_summary_Discharge_Medication_Details", con1);
@@ -518,14 +525,17 @@ namespace EVVOTEC.Controllers
                     command.Parameters.Add(new MySqlParameter("Indication", q.Indication));
                     command.Parameters.Add(new MySqlParameter("Updated_By", empname));
                     command.Parameters.Add(new MySqlParameter("Order_Display_No", q.SNo));
-                    con1.Open();
+                    command.Transaction = tx;
                     int ret = command.ExecuteNonQuery();
-                    con1.Close();
 
                 }
+                tx.Commit();
+                con1.Close();
             }
             catch (Exception ex)
             {
+                if (tx != null) tx.Rollback();
+                throw;
             }
             return chat;
         }
@@ -536,6 +546,7 @@ namespace EVVOTEC.Controllers
         public QMSModel Update_Discharge_summary_Discharge_Medication_Details_New(List<QMSModel> Ques)
         {
             QMSModel chat = new QMSModel();
+            MySqlTransaction tx = null;
             try
             {
                 string cs1;
@@ -548,8 +559,9 @@ namespace EVVOTEC.Controllers
                 command.Parameters.AddWithValue("@EncounterNo", encno);
                 command.CommandType = CommandType.Text;
                 con1.Open();
+                tx = con1.BeginTransaction();
+                command.Transaction = tx;
                 int retss = command.ExecuteNonQuery();
-                con1.Close();
                 foreach (QMSModel q in Ques)
                 {
                     command = new MySqlCommand("Insert_discharge_summary_Discharge_Medication_Details_New", con1);
@@ -565,14 +577,17 @@ namespace EVVOTEC.Controllers
                     command.Parameters.Add(new MySqlParameter("Indication", q.Indication));
                     command.Parameters.Add(new MySqlParameter("Updated_By", empname));
                     command.Parameters.Add(new MySqlParameter("Order_Display_No", q.Order_Display_No));
-                    con1.Open();
+                    command.Transaction = tx;
                     int ret = command.ExecuteNonQuery();
-                    con1.Close();
 
                 }
+                tx.Commit();
+                con1.Close();
             }
             catch (Exception ex)
             {
+                if (tx != null) tx.Rollback();
+                throw;
             }
             return chat;
         }
