@@ -163,7 +163,8 @@ namespace EVVOTEC.Controllers
             {
                 DataTable Dt = new DataTable();
 
-                MySqlCommand cmd = new MySqlCommand("SELECT GROUP_CONCAT(UHID) AS Mobile_No FROM `new registration report` WHERE `Mobile No` IN ("+ q .Mobile_No + ") GROUP BY UHID ", his);
+                MySqlCommand cmd = new MySqlCommand("SELECT GROUP_CONCAT(UHID) AS Mobile_No FROM `new registration report` WHERE `Mobile No` IN ("+ InListNames(q.Mobile_No) + ") GROUP BY UHID ", his);
+                AddInList(cmd, q.Mobile_No);
 
                 his.Open();
                 MySqlDataAdapter _da = new MySqlDataAdapter(cmd);
@@ -204,7 +205,8 @@ namespace EVVOTEC.Controllers
             {
                 DataTable Dt = new DataTable();
 
-                MySqlCommand cmd = new MySqlCommand("Select Sum(revenue_bill_amount) as revenue_bill_amount from test.ci_revenue where revenue_bill_no in (Select revenue_bill_no from test.ci_revenue where Date(revenue_bill_date) between @FromDate and @ToDate and revenue_mrn in (" + q.UHID + ") and revenue_department not like '%Oncology%' group by revenue_bill_no) ", mySqlConnection);
+                MySqlCommand cmd = new MySqlCommand("Select Sum(revenue_bill_amount) as revenue_bill_amount from test.ci_revenue where revenue_bill_no in (Select revenue_bill_no from test.ci_revenue where Date(revenue_bill_date) between @FromDate and @ToDate and revenue_mrn in (" + InListNames(q.UHID) + ") and revenue_department not like '%Oncology%' group by revenue_bill_no) ", mySqlConnection);
+                AddInList(cmd, q.UHID);
                 cmd.Parameters.AddWithValue("@FromDate", q.FromDate);
                 cmd.Parameters.AddWithValue("@ToDate", q.ToDate);
 
@@ -220,7 +222,8 @@ namespace EVVOTEC.Controllers
 
 
 
-                cmd = new MySqlCommand("Select Count(*) as Patient_Count from test.ci_revenue where Date(revenue_bill_date) between @FromDate and @ToDate and revenue_mrn in (" + q.UHID + ") ", mySqlConnection);
+                cmd = new MySqlCommand("Select Count(*) as Patient_Count from test.ci_revenue where Date(revenue_bill_date) between @FromDate and @ToDate and revenue_mrn in (" + InListNames(q.UHID) + ") ", mySqlConnection);
+                AddInList(cmd, q.UHID);
                 cmd.Parameters.AddWithValue("@FromDate", q.FromDate);
                 cmd.Parameters.AddWithValue("@ToDate", q.ToDate);
 
@@ -254,7 +257,8 @@ namespace EVVOTEC.Controllers
             {
                 DataTable Dt = new DataTable();
 
-                MySqlCommand cmd = new MySqlCommand("Select Sum(revenue_bill_amount) as revenue_bill_amount from reports.ci_revenue where revenue_bill_no in (Select revenue_bill_no from reports.ci_revenue where Date(revenue_bill_date) between @FromDate and @ToDate and revenue_mrn in (" + q.UHID + ") group by revenue_bill_no) ", mySqlConnection);
+                MySqlCommand cmd = new MySqlCommand("Select Sum(revenue_bill_amount) as revenue_bill_amount from reports.ci_revenue where revenue_bill_no in (Select revenue_bill_no from reports.ci_revenue where Date(revenue_bill_date) between @FromDate and @ToDate and revenue_mrn in (" + InListNames(q.UHID) + ") group by revenue_bill_no) ", mySqlConnection);
+                AddInList(cmd, q.UHID);
                 cmd.Parameters.AddWithValue("@FromDate", q.FromDate);
                 cmd.Parameters.AddWithValue("@ToDate", q.ToDate);
 
@@ -270,7 +274,8 @@ namespace EVVOTEC.Controllers
 
 
 
-                cmd = new MySqlCommand("Select Count(*) as Patient_Count from reports.ci_revenue where Date(revenue_bill_date) between @FromDate and @ToDate and revenue_mrn in (" + q.UHID + ") and revenue_department like '%Oncology%' ", mySqlConnection);
+                cmd = new MySqlCommand("Select Count(*) as Patient_Count from reports.ci_revenue where Date(revenue_bill_date) between @FromDate and @ToDate and revenue_mrn in (" + InListNames(q.UHID) + ") and revenue_department like '%Oncology%' ", mySqlConnection);
+                AddInList(cmd, q.UHID);
                 cmd.Parameters.AddWithValue("@FromDate", q.FromDate);
                 cmd.Parameters.AddWithValue("@ToDate", q.ToDate);
 
@@ -305,7 +310,8 @@ namespace EVVOTEC.Controllers
             {
                 DataTable Dt = new DataTable();
 
-                MySqlCommand cmd = new MySqlCommand("Select revenue_bill_date,revenue_bill_no,revenue_mrn,revenue_patient_name,revenue_adm_doctor,revenue_department,revenue_encounter_type,revenue_bill_amount from test.ci_revenue where revenue_bill_no in (Select revenue_bill_no from test.ci_revenue where Date(revenue_bill_date) between @FromDate and @ToDate and revenue_mrn in (" + q.UHID + ") and revenue_department not like '%Oncology%' group by revenue_bill_no) ", mySqlConnection);
+                MySqlCommand cmd = new MySqlCommand("Select revenue_bill_date,revenue_bill_no,revenue_mrn,revenue_patient_name,revenue_adm_doctor,revenue_department,revenue_encounter_type,revenue_bill_amount from test.ci_revenue where revenue_bill_no in (Select revenue_bill_no from test.ci_revenue where Date(revenue_bill_date) between @FromDate and @ToDate and revenue_mrn in (" + InListNames(q.UHID) + ") and revenue_department not like '%Oncology%' group by revenue_bill_no) ", mySqlConnection);
+                AddInList(cmd, q.UHID);
                 cmd.Parameters.AddWithValue("@FromDate", q.FromDate);
                 cmd.Parameters.AddWithValue("@ToDate", q.ToDate);
 
@@ -355,7 +361,8 @@ namespace EVVOTEC.Controllers
             {
                 DataTable Dt = new DataTable();
 
-                MySqlCommand cmd = new MySqlCommand("Select revenue_bill_date,revenue_bill_no,revenue_mrn,revenue_patient_name,revenue_adm_doctor,revenue_department,revenue_encounter_type,revenue_bill_amount from test.ci_revenue where revenue_bill_no in (Select revenue_bill_no from test.ci_revenue where Date(revenue_bill_date) between @FromDate and @ToDate and revenue_mrn in (" + q.UHID + ") and revenue_department not like '%Oncology%' group by revenue_bill_no) ", mySqlConnection);
+                MySqlCommand cmd = new MySqlCommand("Select revenue_bill_date,revenue_bill_no,revenue_mrn,revenue_patient_name,revenue_adm_doctor,revenue_department,revenue_encounter_type,revenue_bill_amount from test.ci_revenue where revenue_bill_no in (Select revenue_bill_no from test.ci_revenue where Date(revenue_bill_date) between @FromDate and @ToDate and revenue_mrn in (" + InListNames(q.UHID) + ") and revenue_department not like '%Oncology%' group by revenue_bill_no) ", mySqlConnection);
+                AddInList(cmd, q.UHID);
                 cmd.Parameters.AddWithValue("@FromDate", q.FromDate);
                 cmd.Parameters.AddWithValue("@ToDate", q.ToDate);
 
@@ -406,7 +413,8 @@ namespace EVVOTEC.Controllers
             {
                 DataTable Dt = new DataTable();
 
-                MySqlCommand cmd = new MySqlCommand("Select revenue_bill_date,revenue_bill_no,revenue_mrn,revenue_patient_name,revenue_adm_doctor,revenue_department,revenue_encounter_type,revenue_bill_amount from reports.ci_revenue where Date(revenue_bill_date) between @FromDate and @ToDate and revenue_mrn in (" + q.UHID + ") group by revenue_bill_no ", mySqlConnection);
+                MySqlCommand cmd = new MySqlCommand("Select revenue_bill_date,revenue_bill_no,revenue_mrn,revenue_patient_name,revenue_adm_doctor,revenue_department,revenue_encounter_type,revenue_bill_amount from reports.ci_revenue where Date(revenue_bill_date) between @FromDate and @ToDate and revenue_mrn in (" + InListNames(q.UHID) + ") group by revenue_bill_no ", mySqlConnection);
+                AddInList(cmd, q.UHID);
                 cmd.Parameters.AddWithValue("@FromDate", q.FromDate);
                 cmd.Parameters.AddWithValue("@ToDate", q.ToDate);
 
@@ -456,7 +464,8 @@ namespace EVVOTEC.Controllers
             {
                 DataTable Dt = new DataTable();
 
-                MySqlCommand cmd = new MySqlCommand("Select revenue_bill_date,revenue_bill_no,revenue_mrn,revenue_patient_name,revenue_adm_doctor,revenue_department,revenue_encounter_type,revenue_bill_amount from reports.ci_revenue where Date(revenue_bill_date) between @FromDate and @ToDate and revenue_mrn in (" + q.UHID + ") group by revenue_bill_no ", mySqlConnection);
+                MySqlCommand cmd = new MySqlCommand("Select revenue_bill_date,revenue_bill_no,revenue_mrn,revenue_patient_name,revenue_adm_doctor,revenue_department,revenue_encounter_type,revenue_bill_amount from reports.ci_revenue where Date(revenue_bill_date) between @FromDate and @ToDate and revenue_mrn in (" + InListNames(q.UHID) + ") group by revenue_bill_no ", mySqlConnection);
+                AddInList(cmd, q.UHID);
                 cmd.Parameters.AddWithValue("@FromDate", q.FromDate);
                 cmd.Parameters.AddWithValue("@ToDate", q.ToDate);
 
@@ -507,7 +516,8 @@ namespace EVVOTEC.Controllers
             {
                 DataTable Dt = new DataTable();
 
-                MySqlCommand cmd = new MySqlCommand("Select revenue_bill_date,revenue_bill_no,revenue_mrn,revenue_patient_name,revenue_adm_doctor,revenue_department,revenue_encounter_type,revenue_bill_amount from test.ci_revenue where revenue_bill_no in (Select revenue_bill_no from test.ci_revenue where Date(revenue_bill_date) between @FromDate and @ToDate and revenue_mrn in (" + q.UHID + ") and revenue_department not like '%Oncology%' group by revenue_bill_no) ", mySqlConnection);
+                MySqlCommand cmd = new MySqlCommand("Select revenue_bill_date,revenue_bill_no,revenue_mrn,revenue_patient_name,revenue_adm_doctor,revenue_department,revenue_encounter_type,revenue_bill_amount from test.ci_revenue where revenue_bill_no in (Select revenue_bill_no from test.ci_revenue where Date(revenue_bill_date) between @FromDate and @ToDate and revenue_mrn in (" + InListNames(q.UHID) + ") and revenue_department not like '%Oncology%' group by revenue_bill_no) ", mySqlConnection);
+                AddInList(cmd, q.UHID);
                 cmd.Parameters.AddWithValue("@FromDate", q.FromDate);
                 cmd.Parameters.AddWithValue("@ToDate", q.ToDate);
 
@@ -544,6 +554,25 @@ namespace EVVOTEC.Controllers
         }
 
 
+
+        private static string InListNames(string list)
+        {
+            if (string.IsNullOrWhiteSpace(list)) return "";   // an empty list stays "in ()", which fails as before
+            int count = (list ?? "").Split(',').Length;
+            return string.Join(",", Enumerable.Range(0, count).Select(i => "@inItem" + i));
+        }
+
+        private static void AddInList(MySqlCommand cmd, string list)
+        {
+            string[] items = (list ?? "").Split(',');
+            for (int i = 0; i < items.Length; i++)
+            {
+                string item = items[i].Trim();
+                if (item.Length >= 2 && (item[0] == '\'' || item[0] == '"') && item[item.Length - 1] == item[0])
+                    item = item.Substring(1, item.Length - 2);
+                cmd.Parameters.AddWithValue("@inItem" + i, item);
+            }
+        }
 
     }
 }
