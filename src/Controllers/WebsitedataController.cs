@@ -78,7 +78,8 @@ namespace OnlineModel
             }
             catch (Exception ex)
             {
-
+                System.Diagnostics.Trace.TraceError(ex.ToString());
+                q.ReturnStatus = -1;
             }
             return q;
         }
