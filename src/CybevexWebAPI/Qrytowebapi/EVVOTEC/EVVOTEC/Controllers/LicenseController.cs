@@ -140,9 +140,11 @@ namespace EVVOTEC.Controllers
 
 
 
+                q.ReturnStatus = 1;
             }
             catch (Exception ex)
             {
+                q.ReturnStatus = 0;
             }
             return q;
         }
