@@ -16,6 +16,7 @@ namespace EVVOTEC.Controllers
         [ActionName("CurrentMonth")]
         public FoodModel Update_Food_Service_Details(FoodModel q)
         {
+            lock (DietController.BillLock)
             try
             {
                 MySqlConnection con = new MySqlConnection("server=localhost;user id=root;database=diet");
@@ -143,7 +144,7 @@ namespace EVVOTEC.Controllers
                 }
             }
             catch (Exception ex)
-            { }
+            { q.ReturnStatus = 0; }
             return q;
         }
 
