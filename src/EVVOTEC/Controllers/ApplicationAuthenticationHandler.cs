@@ -8,6 +8,7 @@ using System.Security.Principal;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Web;
+using System.Web.Configuration;
 
 
 namespace EVVOTEC
@@ -34,7 +35,8 @@ namespace EVVOTEC
                     var apiKey = apiKeyHeaderValue[0];
                     var keys = apiKeyHeaderValue[1];
 
-                    if (apiKey.Equals("AppX123") && keys.Equals("YOUR_API_KEY"))
+                    var expectedKey = WebConfigurationManager.AppSettings["AppApiKey"];
+                    if (apiKey.Equals("AppX123") && !string.IsNullOrEmpty(expectedKey) && keys.Equals(expectedKey))
                     {
                         // If the token matches the one I have stored in the header of the HTTP request, 
                         // I then create a cliam and create an "application identity" from it.
