@@ -12,6 +12,8 @@ namespace EVVOTEC.Controllers
 {
     public partial class DietController : ApiController
     {
+        internal static readonly object BillLock = new object();
+
         private static string AsSqlText(object value)
         {
             return value == null ? "" : value.ToString();
@@ -23,6 +25,8 @@ namespace EVVOTEC.Controllers
             try
             { 
 
+             lock (BillLock)
+             {
              MySqlConnection connection1 = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
              MySqlCommand command1 = new MySqlCommand("Select COALESCE(MAX(Bill_No), 0) + 1  from diet.attender_food_order_details", connection1);
              command1.CommandType = CommandType.Text;
@@ -143,7 +147,8 @@ namespace EVVOTEC.Controllers
 
 
             }
-            catch (Exception ex) { }
+             }
+            catch (Exception ex) { q.ReturnStatus = 0; }
             return q;
         }
  
