@@ -182,6 +182,11 @@ namespace EVVOTEC.Tests
             var bill = Site.Post("api/Diet/Get_Attender_Food_Details", new { Patient_Type = "Attendar Food", UHID = "TDB-T1", Food_Session = "Lunch", Food_Date = today });
             Assert.Equal(new[] { " Total Price x = 135", "1 TDB Curd 1x15 = 15", "2 TDB Meals 2x60 = 120" },
                 bill.Select(b => b["ID"] + " " + b["Food_Name"] + " " + b["Qty"] + "x" + b["Unit_Price"] + " = " + b["Price"]).OrderBy(b => b, System.StringComparer.Ordinal));
+            // another day's bill lists that day's items beside that day's total
+            SeedAttenderOrder("TDB-T1", "Attendar Food", "2030-01-14", "Lunch", "TDB Idli", 2, "20");
+            var past = Site.Post("api/Diet/Get_Attender_Food_Details", new { Patient_Type = "Attendar Food", UHID = "TDB-T1", Food_Session = "Lunch", Food_Date = "2030-01-14" });
+            Assert.Equal(new[] { " Total Price x = 40", "1 TDB Idli 2x20 = 40" },
+                past.Select(b => b["ID"] + " " + b["Food_Name"] + " " + b["Qty"] + "x" + b["Unit_Price"] + " = " + b["Price"]).OrderBy(b => b, System.StringComparer.Ordinal));
 
             var patient = Site.Post("api/Diet/Get_Attender_Food_Details", new { Patient_Type = "Patient Food", UHID = "TDB-T2", Food_Session = "Lunch", Food_Date = today });
             Assert.Equal((soft.ToString(), "TDB Soft Rice", "Lunch", "Tdb Attender"), ((string)patient.Single()["ID"], (string)patient[0]["Food_Name"], (string)patient[0]["Food_Session"], (string)patient[0]["Name"]));

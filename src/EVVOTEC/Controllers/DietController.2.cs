@@ -82,7 +82,7 @@ namespace EVVOTEC.Controllers
                 cn.Close();
 
             }
-            catch (Exception ex) { }
+            catch (Exception ex) { q.ReturnStatus = 0; }
             return q;
         }
 
@@ -399,7 +399,7 @@ namespace EVVOTEC.Controllers
                 DataTable dt = new DataTable();
                 if (q.Patient_Type == "Attendar Food")
                 {
-                    MySqlCommand cmd = new MySqlCommand("(SELECT ROW_NUMBER() OVER(ORDER BY Order_Details)  AS Sno,Order_Details,Price*Qty as Price,Price as Unit_Price,Qty FROM diet.attender_food_order_details where Patient_Type='Attendar Food' and UHID=@uhid and  Food_Date=(Select Current_Date()) and Session=@session and Status='0') union (SELECT '','Total Price', Sum(Price*Qty),'' as Unit_Price,'' FROM diet.attender_food_order_details where Patient_Type = 'Attendar Food' and UHID=@uhid and Food_Date = @foodDate and Session = @session and Status='0') ", cn);
+                    MySqlCommand cmd = new MySqlCommand("(SELECT ROW_NUMBER() OVER(ORDER BY Order_Details)  AS Sno,Order_Details,Price*Qty as Price,Price as Unit_Price,Qty FROM diet.attender_food_order_details where Patient_Type='Attendar Food' and UHID=@uhid and  Food_Date=@foodDate and Session=@session and Status='0') union (SELECT '','Total Price', Sum(Price*Qty),'' as Unit_Price,'' FROM diet.attender_food_order_details where Patient_Type = 'Attendar Food' and UHID=@uhid and Food_Date = @foodDate and Session = @session and Status='0') ", cn);
                     cmd.Parameters.AddWithValue("@uhid", q.UHID);
                     cmd.Parameters.AddWithValue("@session", q.Food_Session);
                     cmd.Parameters.AddWithValue("@foodDate", q.Food_Date);
