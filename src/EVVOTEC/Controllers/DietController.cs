@@ -104,7 +104,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                throw;
             }
 
 
@@ -169,7 +169,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                throw;
             }
 
 
@@ -242,7 +242,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                throw;
             }
 
 
@@ -293,7 +293,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                throw;
             }
 
 
@@ -385,7 +385,7 @@ namespace EVVOTEC.Controllers
             }
             catch
             {
-
+                q.ReturnStatus = 0;
             }
 
 
@@ -552,7 +552,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                throw;
             }
 
 
@@ -754,7 +754,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                throw;
             }
 
 
@@ -804,7 +804,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                throw;
             }
 
 
@@ -854,7 +854,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                throw;
             }
 
 
