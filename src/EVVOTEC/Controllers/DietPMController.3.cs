@@ -178,6 +178,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception)
             {
+                q.ReturnStatus = 0;
             }
             return q;
         }
