@@ -82,13 +82,16 @@ namespace EVVOTEC.Tests
                      "insert into diet.attender_food_order_details (UHID,Name,Ward_Details,Diet_Order,Patient_Type,Food_Date,Session,Order_Details,Price,Qty,Status) values " +
                      "('TPD-A1','Anu','W1','Soft','Attendar Food',curdate(),'Lunch','Tea','20',2,'0'),('TPD-A1','Anu','W1','Soft','Attendar Food',curdate(),'Lunch','Soup','50',1,'0')," +
                      "('TPD-A1','Anu','W1','Soft','Attendar Food',curdate(),'Lunch','Cake','90',1,'2'),('TPD-A1','Anu','W1','Soft','Attendar Food',curdate(),'Dinner','Rice','70',1,'0')," +
-                     "('TPD-P1','Bala','W2','Liquid','Patient Food',curdate(),'Lunch','Kanji','0',1,'0');");
+                     "('TPD-P1','Bala','W2','Liquid','Patient Food',curdate(),'Lunch','Kanji','0',1,'0'),('TPD-A1','Anu','W1','Soft','Attendar Food','2030-01-14','Lunch','Idli','20',2,'0');");
 
             var bill = Site.Post("api/DietPM/Get_Attender_Food_Details", new { Patient_Type = "Attendar Food", UHID = "TPD-A1", Food_Session = "Lunch", Food_Date = Site.Today });
             Assert.Equal(new[] { "Soup", "Tea", "Total Price" }, bill.Select(i => (string)i["Food_Name"]).ToArray());
             Assert.Equal(new[] { 50.0, 40.0, 90.0 }, bill.Select(i => (double)i["Price"]).ToArray());
             Assert.Equal(new[] { "1", "2", "" }, bill.Select(i => (string)i["ID"]).ToArray());
             Assert.Equal("20", (string)bill[1]["Unit_Price"]);
+            // another day's bill lists that day's items beside that day's total
+            var past = Site.Post("api/DietPM/Get_Attender_Food_Details", new { Patient_Type = "Attendar Food", UHID = "TPD-A1", Food_Session = "Lunch", Food_Date = "2030-01-14" });
+            Assert.Equal(new[] { "Idli 40", "Total Price 40" }, past.Select(i => i["Food_Name"] + " " + (double)i["Price"]));
 
             var patient = Site.Post("api/DietPM/Get_Attender_Food_Details", new { Patient_Type = "Patient Food", UHID = "TPD-P1", Food_Session = "Lunch", Food_Date = Site.Today });
             var p = patient.Single();

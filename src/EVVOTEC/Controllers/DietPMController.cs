@@ -46,6 +46,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
+                throw;
             }
             return result;
         }
@@ -79,7 +80,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                q.ReturnStatus = 0;
             }
             return q;
         }
@@ -259,6 +260,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
+                throw;
             }
             return result;
         }
@@ -333,6 +335,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
+                throw;
             }
             return result;
         }
@@ -380,7 +383,7 @@ namespace EVVOTEC.Controllers
                 MySqlCommand cmd6;
                 if(q.Patient_Type == "Attendar Food")
                 {
-                    cmd6 = new MySqlCommand(@"(SELECT ROW_NUMBER() OVER(ORDER BY Order_Details)  AS Sno,Order_Details,Price*Qty as Price,Price as Unit_Price,Qty FROM diet.attender_food_order_details where Patient_Type='Attendar Food' and UHID=@UHID and  Food_Date=(Select Current_Date()) and Session=@Food_Session and Status='0') union (SELECT '','Total Price', Sum(Price*Qty),'' as Unit_Price,'' FROM diet.attender_food_order_details where Patient_Type = 'Attendar Food' and UHID=@UHID and Food_Date = @Food_Date and Session = @Food_Session and Status='0') ", conn);
+                    cmd6 = new MySqlCommand(@"(SELECT ROW_NUMBER() OVER(ORDER BY Order_Details)  AS Sno,Order_Details,Price*Qty as Price,Price as Unit_Price,Qty FROM diet.attender_food_order_details where Patient_Type='Attendar Food' and UHID=@UHID and  Food_Date=@Food_Date and Session=@Food_Session and Status='0') union (SELECT '','Total Price', Sum(Price*Qty),'' as Unit_Price,'' FROM diet.attender_food_order_details where Patient_Type = 'Attendar Food' and UHID=@UHID and Food_Date = @Food_Date and Session = @Food_Session and Status='0') ", conn);
                     cmd6.Parameters.AddWithValue("@UHID", q.UHID);
                     cmd6.Parameters.AddWithValue("@Food_Session", q.Food_Session);
                     cmd6.Parameters.AddWithValue("@Food_Date", q.Food_Date);
@@ -434,6 +437,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
+                conn.Close();
             }
             return result;
         }
