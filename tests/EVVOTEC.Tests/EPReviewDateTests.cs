@@ -52,11 +52,11 @@ namespace EVVOTEC.Tests
             Site.Post("api/EPReviewDate/Update_ER_Details_for_Admin", new { EncounterNo = "T12-X6", Review_Date = "2001-03-22", Appointment_Fixed_Status = "Yes", Appointment_Date = "2001-03-22", Doctor = "Dr Sen", Slot_Time = "09:30", ER_Person_name = "Dr Admin", Remarks = "Booked by ER" });
             Assert.Equal("Yes|2001-03-22|09:30|Dr Sen|2", string.Join("|", Site.Query("select `APPOINTMENT FIXED_STATUS`,Appointment_Date,Appointment_Time,Doctor_Name_ER,Status from his_db.er_next_review_date where `ENCOUNTER NO`='T12-X6'").Rows[0].ItemArray));
 
-            // the call centre books only where the ER fixed no appointment; the ER's answer decides
+            // the call centre books, at the slot it gives, only where the ER fixed no appointment, and saves its own answer
             foreach (var x in new[] { "T12-X5", "T12-X6", "T12-X7" })
-                Site.Post("api/EPReviewDate/Update_CT_Team_Details", new { EncounterNo = x, First_Review_Remarks = "Called", Calling_Date = "2001-03-16", Called_Time = "11:15", Appointment_Fixed_Status = "Yes", Appointment_Date = "2001-03-23", Appointment_Consultant_Name = "Dr Kumar", Called_By_Aget = "T12 Agent", Final_Status = "Done" });
+                Site.Post("api/EPReviewDate/Update_CT_Team_Details", new { EncounterNo = x, First_Review_Remarks = "Called", Calling_Date = "2001-03-16", Called_Time = "11:15", Slot_Time = "12:00", Appointment_Fixed_Status = "Yes", Appointment_Date = "2001-03-23", Appointment_Consultant_Name = "Dr Kumar", Called_By_Aget = "T12 Agent", Final_Status = "Done" });
             var rows = Site.Query("select `ENCOUNTER NO`,`1st Followup`,`Called Date`,Appointment_booked_Status_Agent,Appointment_Date,Appointment_Time,Doctor_Name_ER,Called_By_Aget,Status from his_db.er_next_review_date where UHID like 'T12-V%' order by UHID").Rows.Cast<System.Data.DataRow>();
-            Assert.Equal(new[] { "T12-X5|Called|2001-03-16|No|2001-03-23|11:15|Dr Kumar|T12 Agent|3", "T12-X6|Called|2001-03-16|Yes|2001-03-22|09:30|Dr Kumar|T12 Agent|3", "T12-X7||||||||" },
+            Assert.Equal(new[] { "T12-X5|Called|2001-03-16|Yes|2001-03-23|12:00|Dr Kumar|T12 Agent|3", "T12-X6|Called|2001-03-16|Yes|2001-03-22|09:30|Dr Kumar|T12 Agent|3", "T12-X7||||||||" },
                 rows.Select(r => string.Join("|", r.ItemArray)));
             Assert.Equal(0, (int)Site.Post("api/EPReviewDate/Update_CT_Team_Details", new { EncounterNo = "T12-X7", Called_By_Aget = "T12 Agent" })["ReturnStatus"]);
         }

@@ -125,7 +125,7 @@ namespace EVVOTEC.Controllers
                 }
             catch (Exception ex)
                 {
-
+                throw;
                 }
             return pnlist;
             }
@@ -207,7 +207,7 @@ namespace EVVOTEC.Controllers
                 }
             catch (Exception ex)
                 {
-
+                throw;
                 }
             return pnlist;
             }
@@ -366,23 +366,25 @@ namespace EVVOTEC.Controllers
                 cmd.Parameters.AddWithValue("@EncounterNo", q.EncounterNo);
                 getConnection.Open();
                 MySqlDataReader reader = cmd.ExecuteReader();
+                string ER_Fixed_Status = "";
                 while (reader.Read())
                     {
-                    q.Appointment_Fixed_Status = reader["APPOINTMENT FIXED_STATUS"].ToString();
+                    ER_Fixed_Status = reader["APPOINTMENT FIXED_STATUS"].ToString();
                     }
                 getConnection.Close();
 
 
 
 
-                if (q.Appointment_Fixed_Status =="No")
+                if (ER_Fixed_Status =="No")
                     {
-                    cmd = new MySqlCommand("Update er_next_review_date Set `1st Followup`=@First_Review_Remarks,`Called Date`=@Calling_Date,`Calling Time`=@Called_Time,`Appointment_booked_Status_Agent`=@Appointment_Fixed_Status,`Appointment_Date`=@Appointment_Date,Appointment_Time=@Called_Time,`Doctor_Name_ER`=@Appointment_Consultant_Name,`Called_By_Aget`=@Called_By_Aget,Final_Status=@Final_Status,Status='3',`Updated_Time_CT`=(Select current_timestamp()) where `ENCOUNTER NO`=@EncounterNo", getConnection);
+                    cmd = new MySqlCommand("Update er_next_review_date Set `1st Followup`=@First_Review_Remarks,`Called Date`=@Calling_Date,`Calling Time`=@Called_Time,`Appointment_booked_Status_Agent`=@Appointment_Fixed_Status,`Appointment_Date`=@Appointment_Date,Appointment_Time=@Slot_Time,`Doctor_Name_ER`=@Appointment_Consultant_Name,`Called_By_Aget`=@Called_By_Aget,Final_Status=@Final_Status,Status='3',`Updated_Time_CT`=(Select current_timestamp()) where `ENCOUNTER NO`=@EncounterNo", getConnection);
                     cmd.Parameters.AddWithValue("@First_Review_Remarks", q.First_Review_Remarks);
                     cmd.Parameters.AddWithValue("@Calling_Date", q.Calling_Date);
                     cmd.Parameters.AddWithValue("@Called_Time", q.Called_Time);
                     cmd.Parameters.AddWithValue("@Appointment_Fixed_Status", q.Appointment_Fixed_Status);
                     cmd.Parameters.AddWithValue("@Appointment_Date", q.Appointment_Date);
+                    cmd.Parameters.AddWithValue("@Slot_Time", q.Slot_Time);
                     cmd.Parameters.AddWithValue("@Appointment_Consultant_Name", q.Appointment_Consultant_Name);
                     cmd.Parameters.AddWithValue("@Called_By_Aget", q.Called_By_Aget);
                     cmd.Parameters.AddWithValue("@Final_Status", q.Final_Status);
@@ -394,7 +396,7 @@ namespace EVVOTEC.Controllers
 
                     getConnection.Close();
                     }
-                else if(q.Appointment_Fixed_Status == "Yes")
+                else if(ER_Fixed_Status == "Yes")
                     {
                     cmd = new MySqlCommand("Update er_next_review_date Set `1st Followup`=@First_Review_Remarks,`Called Date`=@Calling_Date,`Calling Time`=@Called_Time,`Appointment_booked_Status_Agent`=@Appointment_Fixed_Status,`Doctor_Name_ER`=@Appointment_Consultant_Name,`Called_By_Aget`=@Called_By_Aget,Final_Status=@Final_Status,Status='3',`Updated_Time_CT`=(Select current_timestamp()) where `ENCOUNTER NO`=@EncounterNo", getConnection);
                     cmd.Parameters.AddWithValue("@First_Review_Remarks", q.First_Review_Remarks);
@@ -645,7 +647,7 @@ namespace EVVOTEC.Controllers
                 }
             catch (Exception ex)
                 {
-
+                throw;
                 }
             return pnlist;
             }
@@ -752,7 +754,7 @@ namespace EVVOTEC.Controllers
                 }
             catch (Exception ex)
                 {
-
+                throw;
                 }
             return pnlist;
             }
@@ -822,7 +824,7 @@ namespace EVVOTEC.Controllers
                 }
             catch (Exception ex)
                 {
-
+                throw;
                 }
             return pnlist;
             }
