@@ -87,7 +87,7 @@ namespace EVVOTEC.Tests
                      "('T16-S3','T16-V3','Uday','1991-05-06 11:00','Dr C','Emergency','VALRALIN','Emergency'),('T16-S4','T16-V4','Vani','1991-05-06 12:00','Dr D','Ortho','ELSEWHERE','OP'),('T16-S5','T16-V5','Wali','1991-05-07 09:00','Dr A','Cardiology','VALRALIN','OP');");
             var visits = Site.Post("api/License/Get_Patient_Details_for_Sample_Collection", new { FromDate = "1991-05-06" }).Where(v => ((string)v["UHID"]).StartsWith("T16")).ToArray();
             Assert.Equal(new[] { "T16-V2", "T16-V1" }, visits.Select(v => (string)v["EncounterNo"]));
-            Assert.Equal(new[] { "Tara", "06/05/1991 02:20", "Dr B", "Neurology", "PELMELIX" }, new[] { "PatientName", "Visit_Date", "DoctorName", "Department", "Location" }.Select(f => (string)visits[0][f]));
+            Assert.Equal(new[] { "Tara", "06/05/1991 14:20", "Dr B", "Neurology", "PELMELIX" }, new[] { "PatientName", "Visit_Date", "DoctorName", "Department", "Location" }.Select(f => (string)visits[0][f]));
 
             var services = new[] { "CBC", "LFT" }.Select(s => new Dictionary<string, string> { { "UHID", "T16-S1" }, { "ENCOUNTER", "T16-V1" }, { "PATIENT NAME", "Sam" }, { "DOCTOR NAME", "Dr A" },
                 { "SPECIALITY", "Cardiology" }, { "SERVICE CODE", "L-" + s }, { "SERVICE GROUPNAME", "Lab" }, { "SERVICE NAME", s } }).ToArray();

@@ -596,7 +596,7 @@ namespace EVVOTEC.Controllers
                     n.EncounterNo = dt.Rows[i]["Visit ID"].ToString();
                     n.PatientName = dt.Rows[i]["PatientName"].ToString();
                     var date = DateTime.Parse(dt.Rows[i]["Visit Date"].ToString());
-                    n.Visit_Date = date.ToString("dd/MM/yyyy hh:mm");
+                    n.Visit_Date = date.ToString("dd/MM/yyyy HH:mm");
                     n.DoctorName = dt.Rows[i]["Careprovider"].ToString();
                     n.Department = dt.Rows[i]["Department"].ToString();
                     n.Location = dt.Rows[i]["Locationame"].ToString();
