@@ -377,7 +377,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                throw;
             }
             return q;
         }
