@@ -29,7 +29,7 @@ namespace EVVOTEC.Controllers
             {
                 conn.Open();
                 DataTable dt = new DataTable();
-                MySqlCommand ncmd = new MySqlCommand(" Select Called_By as 'Agent',Count(Disposition_2nd_Chance) + Count(Disposition) as 'No of Calls made ( Both 1st & 2nd attempt)',SUM(case when(Disposition = 'Appointment booked' or Disposition_2nd_Chance = 'Appointment booked') then 1 else 0 end) as 'Total Appointment booked' FROM his_db.phc_followup_details where (MONTH(`Visit Date`) between @Month1 and @Month2) and (YEAR(`Visit Date`) between @Year1 and @Year2) group by Agent ", conn);
+                MySqlCommand ncmd = new MySqlCommand(" Select Called_By as 'Agent',Count(Disposition_2nd_Chance) + Count(Disposition) as 'No of Calls made ( Both 1st & 2nd attempt)',SUM(case when(Disposition = 'Appointment booked' or Disposition_2nd_Chance = 'Appointment booked') then 1 else 0 end) as 'Total Appointment booked' FROM his_db.phc_followup_details where ((YEAR(`Visit Date`) * 100 + MONTH(`Visit Date`)) between (@Year1 * 100 + @Month1) and (@Year2 * 100 + @Month2)) group by Agent ", conn);
                 ncmd.Parameters.AddWithValue("@Month1", q.Month1);
                 ncmd.Parameters.AddWithValue("@Month2", q.Month2);
                 ncmd.Parameters.AddWithValue("@Year1", q.Year1);
