@@ -24,7 +24,7 @@ namespace EVVOTEC.Tests
             Assert.Equal(new object[] { "1", "P-11", "P-12" }, Site.Query("select Status,Vehicle1_Pass_No,Vehicle2_Pass_No from his_db.gate_pass_entry_transport_department where empno='T17V-1'").Rows[0].ItemArray);
             Assert.Equal("0", Site.Query("select Status from his_db.gate_pass_entry_transport_department where empno='T17V-2'").Rows[0][0]);
             var mine = Site.Post("api/License/Get_Gate_Pass_Details_Particular", new { EmpNo = "T17V-1" }).Single();
-            Assert.Equal(new[] { "P-11", "P-12", "1" }, new[] { (string)mine["Vehicle1_Pass_No"], (string)mine["Vehicle2_Pass_No"], (string)mine["Status"] });
+            Assert.Equal(new[] { "P-11", "P-12", "1", "Anu" }, new[] { (string)mine["Vehicle1_Pass_No"], (string)mine["Vehicle2_Pass_No"], (string)mine["Status"], (string)mine["Pass_Updated_By"] });
         }
     }
 }

@@ -51,7 +51,7 @@ namespace EVVOTEC.Controllers
                         dc.Status = dt.Rows[i]["Status"].ToString();
                         dc.Vehicle1_Pass_No = dt.Rows[i]["Vehicle1_Pass_No"].ToString();
                         dc.Vehicle2_Pass_No = dt.Rows[i]["Vehicle2_Pass_No"].ToString();
-                        dc.Pass_Updated_By = dt.Rows[i]["Vehicle2_Pass_No"].ToString();
+                        dc.Pass_Updated_By = dt.Rows[i]["Updated_By"].ToString();
 
                         _paramDetails.Add(dc);
                     }
@@ -83,7 +83,7 @@ namespace EVVOTEC.Controllers
                         dc.Status = dt.Rows[i]["Status"].ToString();
                         dc.Vehicle1_Pass_No = dt.Rows[i]["Vehicle1_Pass_No"].ToString();
                         dc.Vehicle2_Pass_No = dt.Rows[i]["Vehicle2_Pass_No"].ToString();
-                        dc.Pass_Updated_By = dt.Rows[i]["Vehicle2_Pass_No"].ToString();
+                        dc.Pass_Updated_By = dt.Rows[i]["Updated_By"].ToString();
 
                         _paramDetails.Add(dc);
                     }
@@ -131,7 +131,7 @@ namespace EVVOTEC.Controllers
                     dc.Status = dt.Rows[i]["Status"].ToString();
                     dc.Vehicle1_Pass_No = dt.Rows[i]["Vehicle1_Pass_No"].ToString();
                     dc.Vehicle2_Pass_No = dt.Rows[i]["Vehicle2_Pass_No"].ToString();
-                    dc.Pass_Updated_By = dt.Rows[i]["Vehicle2_Pass_No"].ToString();
+                    dc.Pass_Updated_By = dt.Rows[i]["Updated_By"].ToString();
 
                     _paramDetails.Add(dc);
                 }
@@ -159,6 +159,7 @@ namespace EVVOTEC.Controllers
             }
             catch(Exception ex)
             {
+                throw;
             }
 
             return q;
@@ -285,6 +286,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
+                throw;
             }
 
             return q;
@@ -443,6 +445,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
+                throw;
             }
             return _PendingDetails;
         }

@@ -587,7 +587,7 @@ namespace EVVOTEC.Controllers
                     r.Status = dt.Rows[i]["Status"].ToString();
                     r.Vehicle1_Pass_No = dt.Rows[i]["Vehicle1_Pass_No"].ToString();
                     r.Vehicle2_Pass_No = dt.Rows[i]["Vehicle2_Pass_No"].ToString();
-                    r.Pass_Updated_By = dt.Rows[i]["Vehicle2_Pass_No"].ToString();
+                    r.Pass_Updated_By = dt.Rows[i]["Updated_By"].ToString();
                     _ItemList.Add(r);
                 }
                 db.Close();
