@@ -70,7 +70,7 @@ namespace EVVOTEC.Controllers
                 int a = _cmd.ExecuteNonQuery();
                 cn.Close();
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
             finally
             {
             }
@@ -125,7 +125,7 @@ namespace EVVOTEC.Controllers
                 int a = _cmd.ExecuteNonQuery();
                 cn.Close();
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
             finally
             {
             }
@@ -302,7 +302,7 @@ namespace EVVOTEC.Controllers
                 int a = _cmd.ExecuteNonQuery();
                 cn.Close();
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
             finally
             {
             }
