@@ -57,12 +57,14 @@ namespace EVVOTEC.Tests
         public void Swap_a_patients_token_number()
         {
             Site.Sql("delete from qms.patientdetails_qms where UHID like 'T13%';" +
-                     "insert into qms.patientdetails_qms (UHID,DoctorName,TokenNo,Date_of_Appointment) values ('T13-S1','T13 Dr S',1,CURDATE()),('T13-S2','T13 Dr S',2,CURDATE());");
+                     "insert into qms.patientdetails_qms (UHID,DoctorName,TokenNo,Date_of_Appointment) values ('T13-S1','T13 Dr S',1,CURDATE()),('T13-S2','T13 Dr S',2,CURDATE()),('T13-S0','T13 Dr S',3,CURDATE() - INTERVAL 1 DAY);");
             string id = Site.Query("select id from qms.patientdetails_qms where UHID='T13-S1'").Rows[0][0].ToString();
             Assert.Equal(1, (int)Site.Post("api/License/Update_Token_No", new { id, DoctorName = "T13 Dr S", TokenNo = "1", NewTokenNo = "2" })["ReturnStatus"]);
             Assert.Equal(-1, (int)Site.Post("api/License/Update_Token_No", new { id, DoctorName = "T13 Dr S", TokenNo = "2", NewTokenNo = "9" })["ReturnStatus"]);
+            // yesterday's token 3 is no one's today
+            Assert.Equal(-1, (int)Site.Post("api/License/Update_Token_No", new { id, DoctorName = "T13 Dr S", TokenNo = "2", NewTokenNo = "3" })["ReturnStatus"]);
             var tokens = Site.Query("select TokenNo from qms.patientdetails_qms where UHID like 'T13%' order by UHID");
-            Assert.Equal(new object[] { 2, 1 }, tokens.Rows.Cast<DataRow>().Select(r => r[0]));
+            Assert.Equal(new object[] { 3, 2, 1 }, tokens.Rows.Cast<DataRow>().Select(r => r[0]));
         }
 
         [Fact]

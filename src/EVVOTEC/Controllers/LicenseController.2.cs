@@ -67,6 +67,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
+                obj.ReturnStatus = -1;
             }
             return obj;
         }
@@ -222,6 +223,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
+                obj.ReturnStatus = -1;
             }
             return obj;
         }
@@ -234,7 +236,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=qms"));
-                MySqlCommand com = new MySqlCommand("Select Count(*) from patientdetails_qms where DoctorName=@DoctorName and TokenNo=@NewTokenNo", conn);
+                MySqlCommand com = new MySqlCommand("Select Count(*) from patientdetails_qms where DoctorName=@DoctorName and TokenNo=@NewTokenNo and Date_of_Appointment=(Select curdate())", conn);
                 AddParameter(com, "@DoctorName", q.DoctorName);
                 AddParameter(com, "@NewTokenNo", q.NewTokenNo);
 
@@ -246,7 +248,7 @@ namespace EVVOTEC.Controllers
                 conn.Close();
                 if (GetCount >= 1)
                 {
-                    com = new MySqlCommand("Select id from patientdetails_qms where TokenNo=@NewTokenNo and  DoctorName=@DoctorName", conn);
+                    com = new MySqlCommand("Select id from patientdetails_qms where TokenNo=@NewTokenNo and  DoctorName=@DoctorName and Date_of_Appointment=(Select curdate())", conn);
                     AddParameter(com, "@NewTokenNo", q.NewTokenNo);
                     AddParameter(com, "@DoctorName", q.DoctorName);
                     conn.Open();
@@ -392,6 +394,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
+                throw;
             }
             return objlist;
         }
