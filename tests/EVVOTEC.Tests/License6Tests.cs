@@ -43,6 +43,10 @@ namespace EVVOTEC.Tests
             Assert.Equal(1, (int)Site.Post("api/License/Update_Token_No_New", new { id, DoctorName = "T13 Dr L", TokenNo = "2", NewTokenNo = "3" })["ReturnStatus"]);
             Assert.Equal(-1, (int)Site.Post("api/License/Update_Token_No_New", new { id, DoctorName = "T13 Dr L", TokenNo = "3", NewTokenNo = "99" })["ReturnStatus"]);
             Assert.Equal(new object[] { 3, 1, 2 }, Column("TOKENNO", "T13-L_").Take(3));
+            // a token that only a row of another day holds is no one's today
+            Site.Sql("update qms.his_revenue_daily_revenue_op_report set TokenNo=4 where UHID='T13-L5'");
+            Assert.Equal(-1, (int)Site.Post("api/License/Update_Token_No_New", new { id, DoctorName = "T13 Dr L", TokenNo = "3", NewTokenNo = "4" })["ReturnStatus"]);
+            Assert.Equal(new object[] { 3, 4 }, new[] { Column("TOKENNO", "T13-L1")[0], Column("TOKENNO", "T13-L5")[0] });
         }
 
         [Fact]

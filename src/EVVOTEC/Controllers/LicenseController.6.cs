@@ -219,7 +219,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=qms"));
-                MySqlCommand cmd = new MySqlCommand("Select Count(*) from his_revenue_daily_revenue_op_report where DOCTOR=@DoctorName and TokenNo=@NewTokenNo", con);
+                MySqlCommand cmd = new MySqlCommand("Select Count(*) from his_revenue_daily_revenue_op_report where DOCTOR=@DoctorName and TokenNo=@NewTokenNo and CURRENTDATE=(Select curdate())", con);
                 cmd.Parameters.AddWithValue("@DoctorName", q.DoctorName);
                 cmd.Parameters.AddWithValue("@NewTokenNo", q.NewTokenNo);
                 con.Open();
@@ -229,7 +229,7 @@ namespace EVVOTEC.Controllers
                 con.Close();
                 if (abc >= 1)
                 {
-                    cmd = new MySqlCommand("Select id from his_revenue_daily_revenue_op_report where TokenNo=@NewTokenNo and  DOCTOR=@DoctorName", con);
+                    cmd = new MySqlCommand("Select id from his_revenue_daily_revenue_op_report where TokenNo=@NewTokenNo and  DOCTOR=@DoctorName and CURRENTDATE=(Select curdate())", con);
                     cmd.Parameters.AddWithValue("@NewTokenNo", q.NewTokenNo);
                     cmd.Parameters.AddWithValue("@DoctorName", q.DoctorName);
                     con.Open();
