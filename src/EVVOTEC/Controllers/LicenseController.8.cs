@@ -427,8 +427,14 @@ namespace EVVOTEC.Controllers
                     if (postedFile != null)
                     {
                         LicenseModel GetAll = new LicenseModel();
-                        var postedFileName = httpRequest.Request.Files[i].FileName;
+                        var postedFileName = Path.GetFileName(httpRequest.Request.Files[i].FileName);
                         var root = System.Web.HttpContext.Current.Server.MapPath("~/Pharmacy_Followup_Files/" + EncounterNo + "/");
+                        var baseRoot = Path.GetFullPath(System.Web.HttpContext.Current.Server.MapPath("~/Pharmacy_Followup_Files/")).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+                        var fullRoot = Path.GetFullPath(root).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+                        if (string.IsNullOrEmpty(postedFileName) || postedFileName == ".." || !fullRoot.StartsWith(baseRoot, StringComparison.OrdinalIgnoreCase))
+                        {
+                            continue;
+                        }
                         Directory.CreateDirectory(root);
                         var path = Path.Combine(root, postedFileName);
                         postedFile.SaveAs(path);
