@@ -61,6 +61,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
+                throw;
             }
             return l;
         }
@@ -97,6 +98,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
+                throw;
             }
             return l;
         }
@@ -151,6 +153,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
+                throw;
             }
             return l;
         }
@@ -310,6 +313,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
+                throw;
             }
             return l;
         }
@@ -339,6 +343,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
+                throw;
             }
             return l;
         }
