@@ -103,6 +103,7 @@ namespace EVVOTEC.Tests
             Users("Interpreter_List");
             Login("LoginCheck_for_Interpreter_List", "T11R-E1", "pw1", 1);
             Login("LoginCheck_for_Interpreter_List", "T11R-E1", "pw2", 0);
+            Login("LoginCheck_for_Interpreter_List", "T11R-E2", "pw2", 0);
             Assert.Equal("T11R Two", (string)Site.Post("api/Reckoner/Get_User_Name_for_Interpreter_List", new { UserName = "T11R-E2" })["EmpName"]);
             Assert.Equal("Password Changed Successfully", (string)Site.Post("api/Reckoner/ChangePassword_Details_for_Interpreter_List", new { UserName = "T11R-E1", NewPassword = "pw9" })["ReturnMessage"]);
             Login("LoginCheck_for_Interpreter_List", "T11R-E1", "pw9", 1);

@@ -736,7 +736,7 @@ namespace EVVOTEC.Controllers
             MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=helpdesk_it"));
             MySqlCommand cmd = new MySqlCommand();
 
-            cmd = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and Interpreter_List='1'", conn);
+            cmd = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and Interpreter_List='1' and Blocked='0'", conn);
             cmd.Parameters.AddWithValue("@UserName", SqlValue(job.UserName));
             cmd.Parameters.AddWithValue("@Password", SqlValue(job.Password));
             cmd.CommandType = CommandType.Text;
