@@ -122,7 +122,7 @@ namespace EVVOTEC.Tests
             Assert.Equal(new[] { "9401", "9402", "9403", "9404" }, rows.Select(r => (string)r["OrderNo"]));
             Assert.Equal("0 H:25 M", (string)rows[0]["AtoB"]);
             Assert.Equal("1", (string)rows[0]["Time_20_30"]);
-            Assert.Equal("0 H:15 M", (string)rows[1]["AtoB"]);
+            Assert.Equal("48 H:15 M", (string)rows[1]["AtoB"]);
             Assert.Equal("1", (string)rows[1]["Time_above_30"]);
             Assert.Equal(JTokenType.Null, rows[2]["AtoB"].Type);
             Assert.Equal(new[] { "9402" }, P("GetAllComplaintDetails_Datewise", new { FromDate = "2003-07-14", ToDate = "2003-07-15", Status = "Completed" }).Select(r => (string)r["OrderNo"]).Where(o => o.StartsWith("94")));
@@ -130,7 +130,7 @@ namespace EVVOTEC.Tests
             var dept = P("Get_All_Complaint_Count", new { FromDate = "2003-07-14", ToDate = "2003-07-15", Department = "T10-VR" });
             Assert.Equal(new[] { 4, 1, 1, 1, 1 }, new[] { "Total_Dept_Calls", "Total_Completed_Dept_Calls", "Total_Pending_Dept_Calls", "Total_Cancel_Dept_Calls", "Total_Overall_Pending_Calls" }.Select(k => (int)dept[k]));
             var counts = P("GetComplaintDetailsCount", new { FromDate = "2003-07-14", ToDate = "2003-07-15", Dept = "T10-VR" });
-            Assert.Equal(new[] { 3, 3, 0, 2, 0 }, new[] { "NewComplaintCount", "AcknowledgementCount", "PendingCount", "CompletedCount", "ClosedCount" }.Select(k => (int)counts[k]));
+            Assert.Equal(new[] { 3, 3, 0, 2, 0, 3 }, new[] { "NewComplaintCount", "AcknowledgementCount", "PendingCount", "CompletedCount", "ClosedCount", "TotalCount" }.Select(k => (int)counts[k]));
         }
     }
 }

@@ -978,7 +978,7 @@ namespace EVVOTEC.Controllers
                         string Time2 = Dt3.ToString("dd/MM/yyyy hh:mm");
 
                         var datediff = Dt3.Subtract(Dt2);
-                        job.AtoB = datediff.Hours.ToString() + " H:" + datediff.Minutes.ToString() + " M";
+                        job.AtoB = ((int)datediff.TotalHours).ToString() + " H:" + datediff.Minutes.ToString() + " M";
 
                         int query3 = Convert.ToInt32(Math.Floor(datediff.TotalMinutes));
                         if (query3 <= 10)
@@ -1240,7 +1240,7 @@ namespace EVVOTEC.Controllers
                     openConn.Close();
                     job.ClosedCount = Convert.ToInt32(Count);
 
-                    job.TotalCount = job.NewComplaintCount + job.AcknowledgementCount + job.PendingCount + job.CompletedCount + job.ClosedCount;
+                    job.TotalCount = job.NewComplaintCount;
 
                     
                     openConn.Close();
@@ -1298,7 +1298,7 @@ namespace EVVOTEC.Controllers
                     openConn.Close();
                     job.ClosedCount = Convert.ToInt32(Count);
 
-                    job.TotalCount = job.NewComplaintCount + job.AcknowledgementCount + job.PendingCount + job.CompletedCount + job.ClosedCount;
+                    job.TotalCount = job.NewComplaintCount;
 
                     
                     openConn.Close();
