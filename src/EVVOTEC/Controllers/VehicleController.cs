@@ -82,7 +82,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                throw;
             }
             return q;
         }
@@ -303,7 +303,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                throw;
             }
             return q;
         }
@@ -472,7 +472,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                throw;
             }
             return q;
         }
