@@ -63,7 +63,7 @@ namespace EVVOTEC.Controllers
                 Conn.Close();
             }
             catch (Exception EE)
-            { }
+            { q.ReturnStatus = 0; }
 
             return q;
         }
@@ -118,7 +118,7 @@ namespace EVVOTEC.Controllers
                 Conn.Close();
             }
             catch (Exception EE)
-            { }
+            { q.ReturnStatus = 0; }
 
             return q;
         }
@@ -150,7 +150,7 @@ namespace EVVOTEC.Controllers
                 Conn.Close();
             }
             catch (Exception EE)
-            { }
+            { q.ReturnStatus = 0; }
 
             return q;
         }
@@ -200,7 +200,7 @@ namespace EVVOTEC.Controllers
                 Conn.Close();
             }
             catch (Exception EE)
-            { }
+            { q.ReturnStatus = 0; }
 
             return q;
         }
@@ -250,7 +250,7 @@ namespace EVVOTEC.Controllers
                 Conn.Close();
             }
             catch (Exception EE)
-            { }
+            { q.ReturnStatus = 0; }
 
             return q;
         }
@@ -300,7 +300,7 @@ namespace EVVOTEC.Controllers
                 Conn.Close();
             }
             catch (Exception EE)
-            { }
+            { q.ReturnStatus = 0; }
 
             return q;
         }
@@ -350,7 +350,7 @@ namespace EVVOTEC.Controllers
                 Conn.Close();
             }
             catch (Exception EE)
-            { }
+            { q.ReturnStatus = 0; }
 
             return q;
         }
