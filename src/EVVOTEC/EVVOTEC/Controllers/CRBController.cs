@@ -54,7 +54,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                q.ReturnStatus = 0;
             }
             return q;
         }
@@ -103,7 +103,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                q.ReturnStatus = 0;
             }
             return q;
         }
