@@ -458,25 +458,25 @@ namespace EVVOTEC.Controllers
                     "<tbody>" +
                    "<tr>" +
                      "<td><b>UHID:</b></td>" +
-                     "<td>"+q.UHID+"</td>"+
+                     "<td>"+HttpUtility.HtmlEncode(AsSqlText(q.UHID))+"</td>"+
                      "<td><b>Patient Name:</b></td>" +
-                     "<td>"+q.PatientName+"</td>"+
+                     "<td>"+HttpUtility.HtmlEncode(AsSqlText(q.PatientName))+"</td>"+
                    "<tr/>" +
                    "<tr>"+
                     "<td><b>Encounter No:</b></td>" +
-                    "<td>"+q.EncounterNo +"</td>"+
+                    "<td>"+HttpUtility.HtmlEncode(AsSqlText(q.EncounterNo)) +"</td>"+
                     "<td><b>Encounter Type:</b></td>" +
-                    "<td>"+q.Encounter_Type+"</td>"+
+                    "<td>"+HttpUtility.HtmlEncode(AsSqlText(q.Encounter_Type))+"</td>"+
                    "<tr/>" +
                    "<tr>" +
                      "<td><b>Bill Date:</b></td>" +
-                     "<td>"+q.BillDate+"</td>"+
+                     "<td>"+HttpUtility.HtmlEncode(AsSqlText(q.BillDate))+"</td>"+
                      "<td><b>Bill No:</b></td>" +
-                     "<td>"+q.BillNo+"</td>"+
+                     "<td>"+HttpUtility.HtmlEncode(AsSqlText(q.BillNo))+"</td>"+
                    "<tr/>" +
                    "<tr>" +
                      "<td><b>Bill Copy:</b></td>" +
-                     "<td colspan='3'><a href="+q.BillCopy+" target='pdf - frame'>Click Here</a></td>"+
+                     "<td colspan='3'><a href="+HttpUtility.HtmlEncode(HttpUtility.UrlPathEncode(AsSqlText(q.BillCopy)))+" target='pdf - frame'>Click Here</a></td>"+
                    "<tr/>"+
                  "<tbody/>" +
              "</table><br/><br/>";
