@@ -40,7 +40,7 @@ namespace EVVOTEC.Controllers
                 countValue = cmd.ExecuteScalar();
                 connection.Close();
                 q.Error_did_not_reach_patient_Count = Convert.ToInt32(countValue);
-                cmd = new MySqlCommand("Select count(*) FROM his_db.medication_chart_review_checklist where Outcome_of_the_Event like '%No Harm%' ", connection);
+                cmd = new MySqlCommand("Select count(*) FROM his_db.medication_chart_review_checklist where Outcome_of_the_Event like '%No Harm%' and Outcome_of_the_Event not like '%No Harm but requires monitoring%' ", connection);
                 cmd.CommandType = CommandType.Text;
                 connection.Open();
                 countValue = cmd.ExecuteScalar();
@@ -76,7 +76,7 @@ namespace EVVOTEC.Controllers
                 countValue = cmd.ExecuteScalar();
                 connection.Close();
                 q.Near_Death_Event_Count = Convert.ToInt32(countValue);
-                cmd = new MySqlCommand("Select count(*) FROM his_db.medication_chart_review_checklist where Outcome_of_the_Event like '%Death%' ", connection);
+                cmd = new MySqlCommand("Select count(*) FROM his_db.medication_chart_review_checklist where Outcome_of_the_Event like '%Death%' and Outcome_of_the_Event not like '%Near Death Event%' ", connection);
                 cmd.CommandType = CommandType.Text;
                 connection.Open();
                 countValue = cmd.ExecuteScalar();
@@ -85,6 +85,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception e)
             {
+                throw;
             }
             return q;
 
@@ -156,6 +157,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception e)
             {
+                throw;
             }
             return q;
 
@@ -221,6 +223,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception e)
             {
+                throw;
             }
             return q;
 
@@ -310,6 +313,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception e)
             {
+                throw;
             }
             return q;
 
@@ -347,7 +351,7 @@ namespace EVVOTEC.Controllers
                     oModel.PatientName = dt.Rows[i]["PatientName"].ToString();
 
                     DateTime date1 = DateTime.Parse(dt.Rows[i]["Visit Date"].ToString());
-                    oModel.Visit_Date = date1.ToString("dd/MM/yyyy hh:mm");
+                    oModel.Visit_Date = date1.ToString("dd/MM/yyyy HH:mm");
 
                     oModel.DoctorName = dt.Rows[i]["Careprovider"].ToString();
                     oModel.Department = dt.Rows[i]["Department"].ToString();
@@ -360,7 +364,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception e)
             {
-
+                throw;
 
             }
 

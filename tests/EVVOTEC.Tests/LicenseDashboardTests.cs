@@ -30,10 +30,10 @@ namespace EVVOTEC.Tests
                      "('T19D Error did not reach patient.','T19D Use of abbreviations','T19D Education/ Training Provided','T19D Incomplete / Improper documentation by nursing staff')");
             var after = AllCounts();
             var grown = after.Properties().Where(p => (int)p.Value != ((int?)before[p.Name] ?? 0)).ToDictionary(p => p.Name, p => (int)p.Value - ((int?)before[p.Name] ?? 0));
-            // every category whose text the row holds counts it: 'No Harm' also in 'No Harm but...', 'Death' also in 'Near Death Event'
+            // every category whose text the row holds counts it, but 'No Harm but...' is not No Harm and 'Near Death Event' is no death
             Assert.Equal(new[] { "Administration_error_Dose_omission_Count", "Administration_error_Incomplete_Improper_documentation_by_nursing_staff_Count", "Administration_error_Wrong_drug_Count",
-                "Administration_error_Wrong_time_Count", "Death_Count", "Education_Training_Provided_Count", "Error_did_not_reach_patient_Count", "Illegible_Prescription_Count",
-                "Miscommunication_Count", "Near_Death_Event_Count", "No_Harm_Count", "No_Harm_but_requires_monitoring_Count", "No_action_needed_Count", "Other_Count", "Peak_hour_Count",
+                "Administration_error_Wrong_time_Count", "Education_Training_Provided_Count", "Error_did_not_reach_patient_Count", "Illegible_Prescription_Count",
+                "Miscommunication_Count", "Near_Death_Event_Count", "No_Harm_but_requires_monitoring_Count", "No_action_needed_Count", "Other_Count", "Peak_hour_Count",
                 "Use_of_abbreviations_Count" }, grown.Keys.OrderBy(k => k, System.StringComparer.Ordinal));
             Assert.All(grown.Values, d => Assert.Equal(1, d));
         }
@@ -46,7 +46,7 @@ namespace EVVOTEC.Tests
                      "('T19D-P1','T19D-V1','Anu','2031-03-05 14:30','Services','Dr A','Radiology','IXRAREX'),('T19D-P2','T19D-V2','Bala','2031-03-06 09:05','Services','Dr B','Laboratory','IXRAREX')," +
                      "('T19D-P3','T19D-V3','Chitra','2031-03-06 09:05','Outpatient','Dr B','Medicine','IXRAREX')");
             var list = Site.Post("api/License/Get_Patient_Details_for_IXRAREX_Corporate", new { }).Where(p => ((string)p["UHID"]).StartsWith("T19D"));
-            Assert.Equal(new[] { "T19D-V1 Anu 05/03/2031 02:30 Dr A Radiology IXRAREX", "T19D-V2 Bala 06/03/2031 09:05 Dr B Laboratory IXRAREX" },
+            Assert.Equal(new[] { "T19D-V1 Anu 05/03/2031 14:30 Dr A Radiology IXRAREX", "T19D-V2 Bala 06/03/2031 09:05 Dr B Laboratory IXRAREX" },
                 list.Select(p => p["EncounterNo"] + " " + p["PatientName"] + " " + p["Visit_Date"] + " " + p["DoctorName"] + " " + p["Department"] + " " + p["Location"]).OrderBy(s => s));
         }
 
