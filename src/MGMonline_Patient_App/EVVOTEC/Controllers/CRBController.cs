@@ -262,7 +262,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                q.ReturnStatus = 0;
 
             }
 
@@ -373,7 +373,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                q.ReturnStatus = 0;
 
             }
 
@@ -559,7 +559,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                q.ReturnStatus = 0;
 
             }
 
@@ -724,7 +724,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                q.ReturnStatus = 0;
 
             }
 
@@ -875,7 +875,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                q.ReturnStatus = 0;
 
             }
 
@@ -1027,7 +1027,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                q.ReturnStatus = 0;
 
             }
 
