@@ -131,7 +131,7 @@ namespace EVVOTEC.Tests
             Assert.Equal(new[] { 4, 1, 1, 1, 1 }, new[] { "Total_Dept_Calls", "Total_Completed_Dept_Calls", "Total_Pending_Dept_Calls", "Total_Cancel_Dept_Calls", "Total_Overall_Pending_Calls" }.Select(k => (int)dept[k]));
 
             var counts = P("GetComplaintDetailsCount", new { FromDate = "2003-07-14", ToDate = "2003-07-16", Dept = "T10-RD" });
-            Assert.Equal(new[] { 4, 3, 0, 2, 1 }, new[] { "NewComplaintCount", "AcknowledgementCount", "PendingCount", "CompletedCount", "ClosedCount" }.Select(k => (int)counts[k]));
+            Assert.Equal(new[] { 4, 3, 0, 2, 1, 4 }, new[] { "NewComplaintCount", "AcknowledgementCount", "PendingCount", "CompletedCount", "ClosedCount", "TotalCount" }.Select(k => (int)counts[k]));
         }
 
         [Fact]

@@ -1570,7 +1570,7 @@ namespace OnlineModel
 
                         TimeSpan diff = cmpltDate.Subtract(ordDatetime);
 
-                        job.AtoB = diff.Hours.ToString() + " H:" + diff.Minutes.ToString() + " M";
+                        job.AtoB = ((int)diff.TotalHours).ToString() + " H:" + diff.Minutes.ToString() + " M";
 
 
 
@@ -1926,7 +1926,7 @@ namespace OnlineModel
 
 
 
-                    job.TotalCount = job.NewComplaintCount + job.AcknowledgementCount + job.PendingCount + job.CompletedCount + job.ClosedCount;
+                    job.TotalCount = job.NewComplaintCount;
 
 
                     con.Close();
@@ -2022,7 +2022,7 @@ namespace OnlineModel
 
 
 
-                    job.TotalCount = job.NewComplaintCount + job.AcknowledgementCount + job.PendingCount + job.CompletedCount + job.ClosedCount;
+                    job.TotalCount = job.NewComplaintCount;
 
 
                     con.Close();
@@ -3018,6 +3018,16 @@ namespace OnlineModel
 
                     if (count_lab >= 1)
                     {
+                        cmd = new MySqlCommand("Update qms.doctors_op_followup_files_uploaded_details Set Pharmacy='Completed' where UHID=@UHID and Pharmacy='Yes'", con);
+                        cmd.Parameters.AddWithValue("@UHID", dtMessages.Rows[i]["UHID"].ToString());
+                        cmd.CommandType = CommandType.Text;
+
+                        con.Open();
+
+                        cmd.ExecuteNonQuery();
+
+                        con.Close();
+
                         cmd = new MySqlCommand("Update qms.doctors_op_followup_files_uploaded_details Set Pharmacy='Completed' where UHID=@UHID and Pharmacy='Yes'", con1);
                         cmd.Parameters.AddWithValue("@UHID", dtMessages.Rows[i]["UHID"].ToString());
                         cmd.CommandType = CommandType.Text;
