@@ -71,7 +71,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                throw;
             }
 
             return oQMSModelList;
@@ -131,7 +131,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                throw;
             }
 
             return oQMSModelList;
@@ -188,7 +188,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                throw;
             }
 
             return oQMSModelList;
@@ -484,7 +484,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception e)
             {
-
+                throw;
             }
 
             return oMyGATEPassListModel1;
