@@ -158,6 +158,13 @@ namespace EVVOTEC.Tests
             Assert.Equal("T12 Sister", (string)s["Part1_Registered_By"]);
             Assert.Equal("12/03/2001 10:05", (string)s["Part1_Registred_Date"]);
 
+            // a mean between two bands' whole numbers, 455 / 6 = 75.83, falls in the lower band
+            NewNurse("T12-BAND");
+            Site.Sql(Yes("handling_defib", 25, "T12-BAND") + Yes("handling_infusion_pump", 28, "T12-BAND") + Yes("handling_syringe_pump", 28, "T12-BAND") +
+                     Yes("handling_cardiac_monitor", 31, "T12-BAND") + Yes("handling_ot_instruments", 11, "T12-BAND"));
+            var band = Site.Post("api/CRB/Get_Emergency_Codes_Count_Details", new { Employee_No = "T12-BAND" });
+            Assert.Equal("75.83 Good", ((double)band["Part4_Count"]).ToString("0.00") + " " + band["Part4_Status"]);
+
             var none = Site.Post("api/CRB/Get_Emergency_Codes_Count_Details", new { Employee_No = "T12-NONE" });
             Assert.Equal(0, (int)none["Emergency_Codes_Count"]);
             Assert.Equal(0.0, (double)none["Over_All_Per"]);

@@ -336,10 +336,10 @@ namespace EVVOTEC.Controllers
 
                 q.Part5_Count = ((q.Hygienic_Hand_Washing_Per + q.PPE_Per + q.Removing_PPE_Per + q.Bundle_Care_Per + q.NSI_Per + q.BMW_Per + q.Transmission_Based_Precautions_Per) / 7);
 
-                if (q.Part5_Count >= 0 && q.Part5_Count <= 49) q.Part5_Status = "Average";
-                if (q.Part5_Count == 50) q.Part5_Status = "Fair";
-                if (q.Part5_Count >= 51 && q.Part5_Count <= 75) q.Part5_Status = "Good";
-                if (q.Part5_Count >= 76 && q.Part5_Count <= 90) q.Part5_Status = "Very Good";
+                if (q.Part5_Count >= 0 && q.Part5_Count < 50) q.Part5_Status = "Average";
+                if (q.Part5_Count >= 50 && q.Part5_Count < 51) q.Part5_Status = "Fair";
+                if (q.Part5_Count >= 51 && q.Part5_Count < 76) q.Part5_Status = "Good";
+                if (q.Part5_Count >= 76 && q.Part5_Count < 91) q.Part5_Status = "Very Good";
                 if (q.Part5_Count >= 91) q.Part5_Status = "Excellent";
 
 
@@ -556,10 +556,10 @@ namespace EVVOTEC.Controllers
 
                 q.Part4_Count = ((q.Handling_Defib_Per + q.Handling_Infusion_Pump_Per + q.Handling_Syringe_Pump_Per + q.Handling_Cardiac_Monitor_Per + q.Handling_OT_Instruments_Per + q.Bipap_Operation_Per) / 6);
 
-                if (q.Part4_Count >= 0 && q.Part4_Count <= 49) q.Part4_Status = "Average";
-                if (q.Part4_Count == 50) q.Part4_Status = "Fair";
-                if (q.Part4_Count >= 51 && q.Part4_Count <= 75) q.Part4_Status = "Good";
-                if (q.Part4_Count >= 76 && q.Part4_Count <= 90) q.Part4_Status = "Very Good";
+                if (q.Part4_Count >= 0 && q.Part4_Count < 50) q.Part4_Status = "Average";
+                if (q.Part4_Count >= 50 && q.Part4_Count < 51) q.Part4_Status = "Fair";
+                if (q.Part4_Count >= 51 && q.Part4_Count < 76) q.Part4_Status = "Good";
+                if (q.Part4_Count >= 76 && q.Part4_Count < 91) q.Part4_Status = "Very Good";
                 if (q.Part4_Count >= 91) q.Part4_Status = "Excellent";
 
 
@@ -737,10 +737,10 @@ namespace EVVOTEC.Controllers
 
                 q.Part3_Count = ((q.Safe_Medication_Administration_Per + q.CVC_Care_Per + q.Tracheostomy_Care_Per + q.NGT_Feeding_Per + q.Urinary_Catheter_Care_Per) / 5);
 
-                if (q.Part3_Count >= 0 && q.Part3_Count <= 49) q.Part3_Status = "Average";
-                if (q.Part3_Count == 50) q.Part3_Status = "Fair";
-                if (q.Part3_Count >= 51 && q.Part3_Count <= 75) q.Part3_Status = "Good";
-                if (q.Part3_Count >= 76 && q.Part3_Count <= 90) q.Part3_Status = "Very Good";
+                if (q.Part3_Count >= 0 && q.Part3_Count < 50) q.Part3_Status = "Average";
+                if (q.Part3_Count >= 50 && q.Part3_Count < 51) q.Part3_Status = "Fair";
+                if (q.Part3_Count >= 51 && q.Part3_Count < 76) q.Part3_Status = "Good";
+                if (q.Part3_Count >= 76 && q.Part3_Count < 91) q.Part3_Status = "Very Good";
                 if (q.Part3_Count >= 91) q.Part3_Status = "Excellent";
 
 
@@ -1037,10 +1037,10 @@ namespace EVVOTEC.Controllers
 
                 q.Part2_Count = ((q.BLS_Per + q.Patient_with_Breathing_Difficulty_Per + q.Patient_with_Chest_Pain_Per + q.Patient_with_Seizure_Per + q.Patient_with_Hypoglycemia_Per + q.Patient_with_Hypothermia_Per + q.Patient_with_Hyperthermia_Per) / 7);
 
-                if (q.Part2_Count >= 0 && q.Part2_Count <= 49) q.Part2_Status = "Average";
-                if (q.Part2_Count == 50) q.Part2_Status = "Fair";
-                if (q.Part2_Count >= 51 && q.Part2_Count <= 75) q.Part2_Status = "Good";
-                if (q.Part2_Count >= 76 && q.Part2_Count <= 90) q.Part2_Status = "Very Good";
+                if (q.Part2_Count >= 0 && q.Part2_Count < 50) q.Part2_Status = "Average";
+                if (q.Part2_Count >= 50 && q.Part2_Count < 51) q.Part2_Status = "Fair";
+                if (q.Part2_Count >= 51 && q.Part2_Count < 76) q.Part2_Status = "Good";
+                if (q.Part2_Count >= 76 && q.Part2_Count < 91) q.Part2_Status = "Very Good";
                 if (q.Part2_Count >= 91) q.Part2_Status = "Excellent";
 
 
@@ -1083,10 +1083,10 @@ namespace EVVOTEC.Controllers
 
 
                 q.Over_All_Per = ((q.Vitals_Per + q.Part2_Count + q.Part3_Count + q.Part4_Count + q.Part5_Count + q.NABH_JCI_Policies_Per + q.IPSG_Goals_Per + q.Emergency_Codes_Per + q.Communication_Attitude_Per + q.Nursing_Documentation_Per) / 10);
-                if (q.Over_All_Per >= 0 && q.Over_All_Per <= 49) q.Over_All_Status = "Average";
-                if (q.Over_All_Per == 50) q.Over_All_Status = "Fair";
-                if (q.Over_All_Per >= 51 && q.Over_All_Per <= 75) q.Over_All_Status = "Good";
-                if (q.Over_All_Per >= 76 && q.Over_All_Per <= 90) q.Over_All_Status = "Very Good";
+                if (q.Over_All_Per >= 0 && q.Over_All_Per < 50) q.Over_All_Status = "Average";
+                if (q.Over_All_Per >= 50 && q.Over_All_Per < 51) q.Over_All_Status = "Fair";
+                if (q.Over_All_Per >= 51 && q.Over_All_Per < 76) q.Over_All_Status = "Good";
+                if (q.Over_All_Per >= 76 && q.Over_All_Per < 91) q.Over_All_Status = "Very Good";
                 if (q.Over_All_Per >= 91) q.Over_All_Status = "Excellent";
 
 
@@ -1141,6 +1141,10 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception)
             {
+            }
+            finally
+            {
+                conn.Dispose();
             }
             return q;
         }
