@@ -92,6 +92,11 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
+                throw;
+            }
+            finally
+            {
+                conn.Dispose();
             }
             return pList;
         }
@@ -124,6 +129,11 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
+                throw;
+            }
+            finally
+            {
+                conn.Dispose();
             }
             return hallList;
         }
@@ -171,6 +181,11 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
+                throw;
+            }
+            finally
+            {
+                conn.Dispose();
             }
             return pList;
         }
