@@ -15,11 +15,14 @@ namespace EVVOTEC.Controllers
     {
         #region ---- TOKEN GENERATION -----
 
+        private static readonly object tokenLock = new object();
+
         [HttpPost]
         [Route("api/PharmacyQMS/TokenGeneration")]
         [ActionName("CurrentMonth")]
         public TokenGenerationModel TokenGeneration(TokenGenerationModel q)
         {
+            lock (tokenLock)
             try
             {
                 MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=10.10.1.16;user id=root;database=pharmacy_qms"));
