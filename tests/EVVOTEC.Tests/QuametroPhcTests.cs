@@ -35,13 +35,14 @@ namespace EVVOTEC.Tests
                      "('T19Q-P1','T19Q-V1',@p0,'Anu','045Y 03M 02D','F','Dr K','Preventive Health Care','Selfpay','Tamil Nadu','9190000101','VALRALIN')," +
                      "('T19Q-P2','T19Q-V2',@p0,'Bala','061Y 01M 10D','M','Dr K','Preventive Health Care','Selfpay','Tamil Nadu','9190000102','VALRALIN')," +
                      "('T19Q-P3','T19Q-V3',@p0,'Chitra','050Y 00M 01D','F','Dr K','Preventive Health Care','Insurance','Tamil Nadu','9190000103','VALRALIN')," +
-                     "('T19Q-P4','T19Q-V4',@p0,'Dev','033Y 00M 01D','M','Dr K','Preventive Health Care','Selfpay','Kerala','9190000104','VALRALIN');" +
+                     "('T19Q-P4','T19Q-V4',@p0,'Dev','033Y 00M 01D','M','Dr K','Preventive Health Care','Selfpay','Kerala','9190000104','VALRALIN')," +
+                     "('T19Q-P9','T19Q-V9',@p0,'Isai','','F','Dr K','Preventive Health Care','Selfpay','Tamil Nadu','9190000109','VALRALIN');" +
                      "insert into his_db.phc_followup_details (`Encounter No`,UHID,PatientName,`Visit Date`,Disposition,Called_By,Called_Date,Call_Back_Date,Appointment_Date,Status) values " +
                      "('T19Q-V1','T19Q-P1','Anu',@p0,'Appointment booked','T19Q agent','2031-01-02','','2031-01-05','1')", visit.ToString("yyyy-MM-dd 10:00"));
 
             var month = Site.Post("api/License/Get_PHC_Details_for_PHC_Followup", new { Month = visit.Month.ToString(), Year = visit.Year.ToString() })
                 .Where(r => ((string)r["UHID"]).StartsWith("T19Q")).OrderBy(r => (string)r["UHID"]).ToList();
-            Assert.Equal(new[] { "T19Q-V1 045Y 03M 1 Appointment booked", "T19Q-V2 061Y 01M 0 " }, month.Select(r => r["EncounterNo"] + " " + r["DOB"] + " " + r["Status"] + " " + r["Disposition"]));
+            Assert.Equal(new[] { "T19Q-V1 045Y 03M 1 Appointment booked", "T19Q-V2 061Y 01M 0 ", "T19Q-V9  0 " }, month.Select(r => r["EncounterNo"] + " " + r["DOB"] + " " + r["Status"] + " " + r["Disposition"]));
             var v2 = month[1];
             Assert.Equal((visit.ToString("MM-dd-yyyy"), visit.ToString("dd-MM-yyyy"), "9190000102"), ((string)v2["Visit_Date"], (string)v2["Visit_Date_Dummy"], (string)v2["MobileNo"]));
             var one = Site.Post("api/License/Get_PHC_Details_for_PHC_Followup_for_Individual", new { EncounterNo = "T19Q-V2" }).Single();

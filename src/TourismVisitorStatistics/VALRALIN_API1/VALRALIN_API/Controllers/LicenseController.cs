@@ -195,7 +195,7 @@ namespace EVVOTEC.Controllers
 					rm.Visit_Date_Dummy = stm.ToString("dd-MM-yyyy");
 					rm.EncounterNo = dt.Rows[k]["Visit ID"].ToString();
 					rm.PatientName = dt.Rows[k]["PatientName"].ToString();
-					rm.DOB = dt.Rows[k]["Age"].ToString().Substring(0, 8);
+					rm.DOB = new string(dt.Rows[k]["Age"].ToString().Take(8).ToArray());
 					rm.Department = dt.Rows[k]["Department"].ToString();
 					rm.Payor = dt.Rows[k]["Payor"].ToString();
 					rm.State = dt.Rows[k]["State"].ToString();
@@ -323,7 +323,7 @@ namespace EVVOTEC.Controllers
 			}
 			catch (Exception ex)
 			{
-
+				throw;
 			}
 			return q;
 
@@ -454,7 +454,7 @@ namespace EVVOTEC.Controllers
 			}
 			catch (Exception ex)
 			{
-
+				throw;
 			}
 			return q;
 
@@ -571,7 +571,7 @@ namespace EVVOTEC.Controllers
 			{
 				con.Open();
 				System.Data.DataTable dt = new System.Data.DataTable();
-				MySqlCommand cmd = new MySqlCommand(" Select Monthname(`Visit Date`) as 'Month',Count(*) as 'No of Customers', Count(Disposition)  as 'No of calls 1st attempt',SUM(case when(Disposition_2nd_Chance = 'No response' or Disposition_2nd_Chance = 'Call back' or Disposition_2nd_Chance = 'Not Interested') then 1 else 0 end) as 'No of calls 2nd attempt', SUM(case when(Disposition = 'Appointment booked' or Disposition_2nd_Chance = 'Appointment booked') then 1 else 0 end) as 'No of appointment booked', Called_By as 'Agent' FROM his_db.phc_followup_details where (MONTH(`Visit Date`) between @Month1 and @Month2) and (YEAR(`Visit Date`) between @Year1 and @Year2)  group by Agent ", con);
+				MySqlCommand cmd = new MySqlCommand(" Select Monthname(`Visit Date`) as 'Month',Count(*) as 'No of Customers', Count(Disposition)  as 'No of calls 1st attempt',SUM(case when(Disposition_2nd_Chance = 'No response' or Disposition_2nd_Chance = 'Call back' or Disposition_2nd_Chance = 'Not Interested') then 1 else 0 end) as 'No of calls 2nd attempt', SUM(case when(Disposition = 'Appointment booked' or Disposition_2nd_Chance = 'Appointment booked') then 1 else 0 end) as 'No of appointment booked', Called_By as 'Agent' FROM his_db.phc_followup_details where ((YEAR(`Visit Date`) * 100 + MONTH(`Visit Date`)) between (@Year1 * 100 + @Month1) and (@Year2 * 100 + @Month2))  group by Agent ", con);
 				cmd.Parameters.AddWithValue("@Month1", q.Month1);
 				cmd.Parameters.AddWithValue("@Month2", q.Month2);
 				cmd.Parameters.AddWithValue("@Year1", q.Year1);
