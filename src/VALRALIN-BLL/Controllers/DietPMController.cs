@@ -162,6 +162,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Insert_Current_Patient_Details(FoodModel q)
         {
             List<FoodModel> p = new List<FoodModel>();
+            MySqlTransaction tran = null;
 
             try
             {
@@ -171,11 +172,11 @@ namespace EVVOTEC.Controllers
                 conn1 = new MySqlConnection(CommonClass.getconnection("server=10.10.25.72;user id=root;database=diet"));
 
                 MySqlCommand cmd;
-                cmd = new MySqlCommand("truncate table current_patient_list", conn1);
-                cmd.CommandType = System.Data.CommandType.Text;
                 conn1.Open();
+                tran = conn1.BeginTransaction();
+                cmd = new MySqlCommand("delete from current_patient_list", conn1, tran);
+                cmd.CommandType = System.Data.CommandType.Text;
                 cmd.ExecuteNonQuery();
-                conn1.Close();
                 cmd = new MySqlCommand("SELECT *  FROM `inpatient expenses` WHERE locname='VALRALIN'", conn);
 
                 MySqlDataAdapter da;
@@ -187,16 +188,17 @@ namespace EVVOTEC.Controllers
                 conn.Close();
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {
-                    cmd = new MySqlCommand("insert into current_patient_list values (@uhid,@patientname,@room,@ward )", conn1);
+                    cmd = new MySqlCommand("insert into current_patient_list values (@uhid,@patientname,@room,@ward )", conn1, tran);
                     cmd.Parameters.AddWithValue("@uhid", dt.Rows[i]["uhid"].ToString());
                     cmd.Parameters.AddWithValue("@patientname", dt.Rows[i]["patientname"].ToString());
                     cmd.Parameters.AddWithValue("@room", dt.Rows[i]["room"].ToString());
                     cmd.Parameters.AddWithValue("@ward", dt.Rows[i]["ward"].ToString());
                     cmd.CommandType = System.Data.CommandType.Text;
-                    conn1.Open();
                     cmd.ExecuteNonQuery();
-                    conn1.Close();
                 }
+                tran.Commit();
+                tran = null;
+                conn1.Close();
                 DataTable dt1 = new DataTable();
                 cmd = new MySqlCommand("SELECT * FROM diet.current_patient_list where UHID not in (SELECT UHID FROM diet.attender_food_order_details where Food_Date=(Select Current_Date()) and Patient_Type='Patient Food' and Session=@Food_Session) order by ward ", conn1);
                 cmd.Parameters.AddWithValue("@Food_Session", q.Food_Session);
@@ -222,7 +224,9 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception e)
             {
-
+                if (tran != null)
+                    tran.Rollback();
+                throw;
             }
             return p;
         }
