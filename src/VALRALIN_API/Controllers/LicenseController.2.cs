@@ -53,6 +53,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception eq)
             {
+                throw;
                 
             }
             return q;
@@ -151,10 +152,14 @@ namespace EVVOTEC.Controllers
                 int CountFields = Convert.ToInt32(UserAvailable.ToString());
                 if (CountFields == 0)
                 {
+                    objcon.Open();
+                    using (MySqlTransaction tran = objcon.BeginTransaction())
+                    {
                     foreach (RotaModel listem in Ques)
                     {
                         cmd1 = new MySqlCommand(" insert into rotadetails (Department,RotaDate,Day,1st_on_Call,2nd_on_Call,3rd_on_Call,Month_of_Rota) values (@Department,@RotaDate,@RotaDay,@First_on_Call,@Second_on_Call,@Third_on_Call,@Month_of_Rota ) ", objcon);
                         cmd1.CommandType = CommandType.Text;
+                        cmd1.Transaction = tran;
                         cmd1.Parameters.AddWithValue("@Department", listem.Department);
                         cmd1.Parameters.AddWithValue("@RotaDate", listem.RotaDate);
                         cmd1.Parameters.AddWithValue("@RotaDay", listem.RotaDay);
@@ -163,12 +168,13 @@ namespace EVVOTEC.Controllers
                         cmd1.Parameters.AddWithValue("@Third_on_Call", listem.Third_on_Call);
                         cmd1.Parameters.AddWithValue("@Month_of_Rota", listem.Month_of_Rota);
 
-                        objcon.Open();
                         int uresult = cmd1.ExecuteNonQuery();
-                        objcon.Close();
 
-                        Result.Status = "1";
                     }
+                    tran.Commit();
+                    }
+                    objcon.Close();
+                    Result.Status = "1";
                 }
                 else if(CountFields >= 1)
                 {
@@ -259,6 +265,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception eq)
             {
+                throw;
                 
             }
             return q;
