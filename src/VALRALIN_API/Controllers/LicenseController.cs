@@ -285,8 +285,10 @@ namespace EVVOTEC.Controllers
                     {
                         LicenseModel _licenseModel = new LicenseModel();
                         
-                        var fileSavePath = httpContext.Request.Files[i].FileName;
+                        var fileSavePath = System.IO.Path.GetFileName(httpContext.Request.Files[i].FileName);
                         string root = HttpContext.Current.Server.MapPath("~/temp/" + EmpNo + "/");
+                        if (!IsUnderTemp(System.IO.Path.Combine(root, fileSavePath)))
+                            continue;
                         System.IO.Directory.CreateDirectory(root);
                         var path = System.IO.Path.Combine(root, fileSavePath);
 
@@ -353,7 +355,8 @@ namespace EVVOTEC.Controllers
                     lic.ReturnMessage = "License Details Added Successfully!";
                     lic.ReturnStatus = 1;
 
-                    DeleteDirectory(targetpath);
+                    if (!string.IsNullOrEmpty(targetpath) && IsUnderTemp(targetpath))
+                        DeleteDirectory(targetpath);
 
 
                     cmd = new MySqlCommand("InsertLicensePath", con);
@@ -380,7 +383,8 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-                
+                lic.ReturnStatus = 0;
+                lic.ReturnMessage = ex.Message;
             }
 
 
@@ -404,6 +408,13 @@ namespace EVVOTEC.Controllers
                 //Delete a Directory
                 System.IO.Directory.Delete(path);
             }
+        }
+
+        private static bool IsUnderTemp(string path)
+        {
+            string basePath = System.IO.Path.GetFullPath(HttpContext.Current.Server.MapPath("~/temp/")).TrimEnd('\\', '/') + System.IO.Path.DirectorySeparatorChar;
+            string fullPath = System.IO.Path.GetFullPath(path).TrimEnd('\\', '/');
+            return fullPath.StartsWith(basePath, StringComparison.OrdinalIgnoreCase);
         }
 
 
@@ -694,7 +705,7 @@ namespace EVVOTEC.Controllers
                     HttpPostedFile httpPostedFile = httpContext.Request.Files[i];
                     if (httpPostedFile != null)
                     {
-                        var postedFile = httpContext.Request.Files[i].FileName;
+                        var postedFile = System.IO.Path.GetFileName(httpContext.Request.Files[i].FileName);
 
 
                         string root = HttpContext.Current.Server.MapPath("~/LicenseUpload/");
