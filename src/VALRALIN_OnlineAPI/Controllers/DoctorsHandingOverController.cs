@@ -44,10 +44,14 @@ namespace EVVOTEC.Controllers
                     model.Department = datatable.Rows[i]["deptname"].ToString();
                     output.Add(model);
                 }
-                con.Close();
             }
             catch (Exception ex)
             {
+                throw;
+            }
+            finally
+            {
+                con.Close();
             }
             return output;
         }
@@ -180,6 +184,11 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
+                throw;
+            }
+            finally
+            {
+                con.Close();
             }
             return output;
         }
@@ -214,6 +223,11 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
+                throw;
+            }
+            finally
+            {
+                con.Close();
             }
             return output;
         }
