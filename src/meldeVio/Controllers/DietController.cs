@@ -54,6 +54,7 @@ namespace EVVOTEC.Controllers
                 }
                 catch (Exception)
                 {
+                    throw;
                 }
                 return Details;
             }
