@@ -62,6 +62,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
+                throw;
             }
             return Return_Data;
         }
