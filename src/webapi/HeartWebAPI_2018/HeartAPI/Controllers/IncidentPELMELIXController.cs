@@ -574,6 +574,7 @@ namespace OnlineModel
             }
             catch (Exception e)
             {
+                throw;
             }
             return item;
 
@@ -587,6 +588,7 @@ namespace OnlineModel
             try
             {
                 MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=incident_pelmelix"));
+                q.ReturnStatus = 0;
                 MySqlCommand cmdgetdate = new MySqlCommand("Insert_Incident_Details", con);
                 cmdgetdate.CommandType = CommandType.StoredProcedure;
                 cmdgetdate.Parameters.Add(new MySqlParameter("Date_of_Incident", q.Date_of_Incident));
@@ -611,6 +613,7 @@ namespace OnlineModel
                 con.Open();
                 int result = cmdgetdate.ExecuteNonQuery();
                 con.Close();
+                q.ReturnStatus = 1;
 
                 //Send Mail
 
@@ -631,6 +634,7 @@ namespace OnlineModel
 
             catch (Exception e)
             {
+                q.ReturnMessage = q.ReturnStatus == 1 ? "Incident saved, notification mail not sent" : "Incident not saved";
             }
             return q;
         }
@@ -768,6 +772,7 @@ namespace OnlineModel
             }
             catch (Exception e)
             {
+                throw;
             }
             return item;
 
@@ -818,6 +823,7 @@ namespace OnlineModel
             }
             catch (Exception e)
             {
+                throw;
             }
             return item;
 
@@ -862,7 +868,7 @@ namespace OnlineModel
         [ActionName("CurrentMonth")]
         public IncidentModel Incident_Assigned_to_SomeOne_Department(IncidentModel lic)
         {
-
+            MySqlTransaction tran = null;
             try
             {
                 MySqlConnection sqlcon = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=incident_pelmelix"));
@@ -886,9 +892,10 @@ namespace OnlineModel
                 cmd.Parameters.AddWithValue("@Incident_ID", lic.id);
                 cmd.CommandType = CommandType.Text;
                 sqlcon.Open();
+                tran = sqlcon.BeginTransaction();
+                cmd.Transaction = tran;
                 int resultDelete = cmd.ExecuteNonQuery();
                 lic.ReturnStatus = 1;
-                sqlcon.Close();
 
                 /// for seperate Insert
 
@@ -896,19 +903,22 @@ namespace OnlineModel
                 string[] Departments_List = departmentlist.Split(',');
                 foreach (string Departments in Departments_List)
                 {
-                    cmd = new MySqlCommand("Insert into Incident_Assigned_To_Department_Details(Department,Incident_ID,Status) values(@Department,@Incident_ID,'0')", sqlcon);
+                    cmd = new MySqlCommand("Insert into Incident_Assigned_To_Department_Details(Department,Incident_ID,Status) values(@Department,@Incident_ID,'0')", sqlcon, tran);
                     cmd.Parameters.AddWithValue("@Department", Departments);
                     cmd.Parameters.AddWithValue("@Incident_ID", lic.id);
                     cmd.CommandType = CommandType.Text;
-                    sqlcon.Open();
                     int result1 = cmd.ExecuteNonQuery();
                     lic.ReturnStatus = 1;
-                    sqlcon.Close();
                 }
+                tran.Commit();
+                sqlcon.Close();
             }
 
             catch (Exception e)
             {
+                if (tran != null)
+                    tran.Rollback();
+                lic.ReturnStatus = 0;
             }
             return lic;
 
@@ -1195,6 +1205,7 @@ namespace OnlineModel
             }
             catch (Exception e)
             {
+                throw;
             }
             return item;
 
