@@ -540,7 +540,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                q.ReturnStatus = 0;
             }
 
             return q;
@@ -576,7 +576,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                q.ReturnStatus = 0;
             }
             return q;
         }

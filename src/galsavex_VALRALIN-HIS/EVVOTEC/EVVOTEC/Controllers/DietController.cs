@@ -163,7 +163,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception)
             {
-
+                q.ReturnStatus = 0;
             }
             return q;
         }
