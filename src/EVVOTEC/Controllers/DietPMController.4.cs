@@ -619,6 +619,7 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
+                throw;
             }
 
             return OrderHist;
