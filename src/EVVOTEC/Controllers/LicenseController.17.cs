@@ -52,7 +52,13 @@ namespace EVVOTEC.Controllers
                 conn1.Close();
             }
             catch (Exception ex)
-            { }
+            {
+                throw;
+            }
+            finally
+            {
+                conn1.Close();
+            }
             return member;
         }
 
@@ -92,7 +98,7 @@ namespace EVVOTEC.Controllers
                 conn1.Open();
                 DataTable dt = new DataTable();
                 MySqlCommand cmd1 = new MySqlCommand(" Select Called_By,Disposition, Count(*) as Count FROM his_db.phc_followup_details where " +
-                    "(MONTH(`Visit Date`) between @Month1 and @Month2) and (YEAR(`Visit Date`) between @Year1 and @Year2) " +
+                    "((YEAR(`Visit Date`) * 100 + MONTH(`Visit Date`)) between (@Year1 * 100 + @Month1) and (@Year2 * 100 + @Month2)) " +
                     "group by Disposition,Called_By order by Called_By,Disposition ", conn1);
                 cmd1.Parameters.AddWithValue("@Month1", q.Month1);
                 cmd1.Parameters.AddWithValue("@Month2", q.Month2);
