@@ -138,7 +138,7 @@ namespace EVVOTEC.Controllers
                     {
                         LicenseModel GetAll = new LicenseModel();
 
-                        var httpPostedFile = httpRequest.Request.Files[i].FileName;
+                        var httpPostedFile = Path.GetFileName(httpRequest.Request.Files[i].FileName);
                         string root = System.Web.HttpContext.Current.Server.MapPath("~/Followup_Files/" + EncounterNo + "/");
                         Directory.CreateDirectory(root);
                         var filePath = Path.Combine(root, httpPostedFile);
@@ -404,7 +404,7 @@ namespace EVVOTEC.Controllers
                     {
                         LicenseModel GetAll = new LicenseModel();
 
-                        var httpPostedFile = httpRequest.Request.Files[i].FileName;
+                        var httpPostedFile = Path.GetFileName(httpRequest.Request.Files[i].FileName);
                         string root = System.Web.HttpContext.Current.Server.MapPath("~/Radiology_Followup_Files/" + EncounterNo + "/");
                         Directory.CreateDirectory(root);
                         var filePath = Path.Combine(root, httpPostedFile);
@@ -444,7 +444,7 @@ namespace EVVOTEC.Controllers
                     {
                         LicenseModel GetAll = new LicenseModel();
 
-                        var httpPostedFile = httpRequest.Request.Files[i].FileName;
+                        var httpPostedFile = Path.GetFileName(httpRequest.Request.Files[i].FileName);
                         string root = System.Web.HttpContext.Current.Server.MapPath("~/Lab_Followup_Files/" + EncounterNo + "/");
                         Directory.CreateDirectory(root);
                         var filePath = Path.Combine(root, httpPostedFile);
@@ -484,7 +484,7 @@ namespace EVVOTEC.Controllers
                     {
                         LicenseModel GetAll = new LicenseModel();
 
-                        var httpPostedFile = httpRequest.Request.Files[i].FileName;
+                        var httpPostedFile = Path.GetFileName(httpRequest.Request.Files[i].FileName);
                         string root = System.Web.HttpContext.Current.Server.MapPath("~/Pharmacy_Followup_Files/" + EncounterNo + "/");
                         Directory.CreateDirectory(root);
                         var filePath = Path.Combine(root, httpPostedFile);
