@@ -29,8 +29,8 @@ namespace EVVOTEC.Controllers
             try
             {
                 DataTable dt = new DataTable();
-                MySqlCommand Stmt = new MySqlCommand("", con);
-                Stmt.CommandText = "Select revenue_bill_date,revenue_bill_no,revenue_mrn,revenue_patient_name,revenue_adm_doctor,revenue_department,revenue_encounter_type,revenue_bill_amount from test.ci_revenue where revenue_bill_no in (Select revenue_bill_no from test.ci_revenue where Date(revenue_bill_date) between @FromDate and @ToDate and revenue_mrn in (" + AddUhidParameters(Stmt, q.UHID) + ") and revenue_department not like '%Oncology%' group by revenue_bill_no) ";
+                MySqlCommand Stmt = new MySqlCommand("Select revenue_bill_date,revenue_bill_no,revenue_mrn,revenue_patient_name,revenue_adm_doctor,revenue_department,revenue_encounter_type,revenue_bill_amount from test.ci_revenue where revenue_bill_no in (Select revenue_bill_no from test.ci_revenue where Date(revenue_bill_date) between @FromDate and @ToDate and revenue_mrn in (" + InListNames(q.UHID) + ") and revenue_department not like '%Oncology%' group by revenue_bill_no) ", con);
+                AddInList(Stmt, q.UHID);
                 Stmt.Parameters.AddWithValue("@FromDate", Convert.ToString(q.FromDate));
                 Stmt.Parameters.AddWithValue("@ToDate", Convert.ToString(q.ToDate));
                 con.Open();
@@ -70,8 +70,8 @@ namespace EVVOTEC.Controllers
             try
             {
                 DataTable dt = new DataTable();
-                MySqlCommand Stmt = new MySqlCommand("", con);
-                Stmt.CommandText = "Select revenue_bill_date,revenue_bill_no,revenue_mrn,revenue_patient_name,revenue_adm_doctor,revenue_department,revenue_encounter_type,revenue_bill_amount from test.ci_revenue where revenue_bill_no in (Select revenue_bill_no from test.ci_revenue where Date(revenue_bill_date) between @FromDate and @ToDate and revenue_mrn in (" + AddUhidParameters(Stmt, q.UHID) + ") and revenue_department not like '%Oncology%' group by revenue_bill_no) ";
+                MySqlCommand Stmt = new MySqlCommand("Select revenue_bill_date,revenue_bill_no,revenue_mrn,revenue_patient_name,revenue_adm_doctor,revenue_department,revenue_encounter_type,revenue_bill_amount from test.ci_revenue where revenue_bill_no in (Select revenue_bill_no from test.ci_revenue where Date(revenue_bill_date) between @FromDate and @ToDate and revenue_mrn in (" + InListNames(q.UHID) + ") and revenue_department not like '%Oncology%' group by revenue_bill_no) ", con);
+                AddInList(Stmt, q.UHID);
                 Stmt.Parameters.AddWithValue("@FromDate", Convert.ToString(q.FromDate));
                 Stmt.Parameters.AddWithValue("@ToDate", Convert.ToString(q.ToDate));
                 con.Open();
@@ -112,8 +112,8 @@ namespace EVVOTEC.Controllers
             try
             {
                 DataTable dt = new DataTable();
-                MySqlCommand Stmt = new MySqlCommand("", con);
-                Stmt.CommandText = "Select Sum(revenue_bill_amount) as revenue_bill_amount from test.ci_revenue where Date(revenue_bill_date) between @FromDate and @ToDate and revenue_mrn in (" + AddUhidParameters(Stmt, q.UHID) + ") and revenue_department not like '%Oncology%' ";
+                MySqlCommand Stmt = new MySqlCommand("Select Sum(revenue_bill_amount) as revenue_bill_amount from test.ci_revenue where Date(revenue_bill_date) between @FromDate and @ToDate and revenue_mrn in (" + InListNames(q.UHID) + ") and revenue_department not like '%Oncology%' ", con);
+                AddInList(Stmt, q.UHID);
                 Stmt.Parameters.AddWithValue("@FromDate", Convert.ToString(q.FromDate));
                 Stmt.Parameters.AddWithValue("@ToDate", Convert.ToString(q.ToDate));
                 con.Open();
@@ -123,8 +123,8 @@ namespace EVVOTEC.Controllers
                     q.Revenue = m["revenue_bill_amount"].ToString();
                 }
                 con.Close();
-                Stmt = new MySqlCommand("", con);
-                Stmt.CommandText = "Select Count(*) as Patient_Count from test.ci_revenue where Date(revenue_bill_date) between @FromDate and @ToDate and revenue_mrn in (" + AddUhidParameters(Stmt, q.UHID) + ") ";
+                Stmt = new MySqlCommand("Select Count(*) as Patient_Count from test.ci_revenue where Date(revenue_bill_date) between @FromDate and @ToDate and revenue_mrn in (" + InListNames(q.UHID) + ") ", con);
+                AddInList(Stmt, q.UHID);
                 Stmt.Parameters.AddWithValue("@FromDate", Convert.ToString(q.FromDate));
                 Stmt.Parameters.AddWithValue("@ToDate", Convert.ToString(q.ToDate));
                 con.Open();
@@ -498,20 +498,6 @@ namespace EVVOTEC.Controllers
                 con.Close();
             }
             return q;
-        }
-
-        private static string AddUhidParameters(MySqlCommand cmd, string uhid)
-        {
-            if (string.IsNullOrWhiteSpace(uhid)) return "";   // an empty list stays "in ()", which fails as before
-            string[] parts = (uhid ?? "").Split(',');
-            List<string> names = new List<string>();
-            for (int i = 0; i < parts.Length; i++)
-            {
-                string name = "@uhid" + i;
-                cmd.Parameters.AddWithValue(name, parts[i].Trim().Trim('\'', '"').Trim());
-                names.Add(name);
-            }
-            return string.Join(",", names);
         }
 
     }
