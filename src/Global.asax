@@ -1,1 +1,1 @@
-<%@ Application Codebehind="EVVOTEC/Global.asax.cs" Inherits="EVVOTEC.WebApiApplication" Language="C#" %>
+<%@ Application Codebehind="Global.asax.cs" Inherits="EVVOTEC.WebApiApplication" Language="C#" %>
