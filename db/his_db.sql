@@ -1323,7 +1323,7 @@ CREATE TABLE IF NOT EXISTS language_details (
   blocked INT DEFAULT 0
 );
 
--- the cloud server's copy of the help desk users (LicenseController.11.cs)
+-- the cloud server's copy of the help desk users (Controllers/LicenseController.LabReportSending.cs)
 CREATE TABLE IF NOT EXISTS userdetails_complaint (
   empno VARCHAR(50),
   empname VARCHAR(200),

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/License routes of ALVORIA_API/Controllers/LicenseController.cs: outsourced lab report SMS list, the surgical
+    // api/License routes of Controllers/LicenseController.ScoreCardEntry.cs: outsourced lab report SMS list, the surgical
     // score card (login, OT list, entry per site, report) and the PELMELIX phone directory. Seeded values start with T19V.
     public class AlvoriaLicenseTests
     {

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/DoctorHR (D_WebAPI_2022/EVVOTEC/Controllers/DoctorHRController.cs): the CEO office's doctor credential files in
+    // api/DoctorHR (Controllers/DoctorHRController.cs): the CEO office's doctor credential files in
     // doctors_details_ceo_office, for the users with a Doctor_HR right. Every seeded value starts with T10.
     public class DoctorHRTests
     {

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // EVVOTEC/Controllers/LicenseController.10.cs: doctors' leave acknowledgements and approvals (with their mails), the leave form's
+    // Controllers/LicenseController.DoctorsLeaveApprovals.cs: doctors' leave acknowledgements and approvals (with their mails), the leave form's
     // login and pick-lists, and the WhatsApp reminder list. Every seeded value starts with T16.
     public class EvvotecLicense10Tests
     {

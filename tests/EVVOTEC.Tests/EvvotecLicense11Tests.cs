@@ -9,7 +9,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // EVVOTEC/Controllers/LicenseController.11.cs: the Lab Reports app's login, the WhatsApp lab report worklists and sent log, and the
+    // Controllers/LicenseController.LabReportSending.cs: the Lab Reports app's login, the WhatsApp lab report worklists and sent log, and the
     // sample collection screens. Every seeded value starts with T16; the visits are on 6 May 1991, a day no other test uses.
     public class EvvotecLicense11Tests
     {

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // EVVOTEC/Controllers/LicenseController.12.cs: the lab report WhatsApp lookup and the training attendance module (sign-in, sessions
+    // Controllers/LicenseController.TrainingAssessmentSessions.cs: the lab report WhatsApp lookup and the training attendance module (sign-in, sessions
     // master, reports, login). Get_Student_Details reads SQL Server, which is not here. Every seeded value starts with T16.
     public class EvvotecLicense12Tests
     {

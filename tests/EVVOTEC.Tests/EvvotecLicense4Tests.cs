@@ -5,7 +5,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // EVVOTEC/Controllers/LicenseController.4.cs: call-centre appointments, the international-registration and transplant SMS worklists,
+    // Controllers/LicenseController.CallCenterPatientLists.cs: call-centre appointments, the international-registration and transplant SMS worklists,
     // interpreter and formulary lookups, the ward info app. Every seeded value starts with T16.
     public class EvvotecLicense4Tests
     {

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // EVVOTEC/Controllers/LicenseController.5.cs: ward reference details, doctor directory, interpreter list maintenance, the WiFi SMS
+    // Controllers/LicenseController.InterpreterListManagement.cs: ward reference details, doctor directory, interpreter list maintenance, the WiFi SMS
     // feed, the incident mail list and the appointment-time copy. Every seeded value starts with T16.
     public class EvvotecLicense5Tests
     {

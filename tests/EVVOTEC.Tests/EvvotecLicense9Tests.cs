@@ -5,7 +5,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // EVVOTEC/Controllers/LicenseController.9.cs: the doctors' leave dashboards (by role, OP/IP cover lists) and the OP acknowledgement.
+    // Controllers/LicenseController.DoctorsLeaveDashboard.cs: the doctors' leave dashboards (by role, OP/IP cover lists) and the OP acknowledgement.
     // Every seeded value starts with T16; the requisitions are registered in 1990, a year no other test uses.
     public class EvvotecLicense9Tests
     {

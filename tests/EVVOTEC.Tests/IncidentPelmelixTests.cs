@@ -5,7 +5,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/IncidentPELMELIX routes of IncidentPELMELIXController.cs (database incident_pelmelix, users in
+    // api/IncidentPELMELIX routes of OnlineModel/Controllers/IncidentPELMELIXController.cs (database incident_pelmelix, users in
     // helpdesk_it.userdetails_complaint_valralin): login and account, lookups, form 1 and its mail, worklists, HOD
     // approval and assignment, form 2 with RCA, form 3 and reopening, mail lists, statistics, user administration and
     // the ward display; every seeded value starts with T11P.

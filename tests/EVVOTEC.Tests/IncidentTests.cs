@@ -5,7 +5,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/Incident routes of IncidentController_incident.cs (database incident): login and masters, form 1 with its
+    // api/Incident routes of OnlineModel/Controllers/IncidentController.cs (database incident): login and masters, form 1 with its
     // attachments and mail, the lists, HOD approval and assignment, department forms 2/4, quality form 3 and reopening,
     // RCA, dashboard counts and the ward display; every seeded value starts with T11I.
     public class IncidentTests

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/License lead and revenue routes of Controllers/LicenseController.4.cs: lead mobile numbers per source, their
+    // api/License lead and revenue routes of Controllers/LicenseController.LeadRevenueByUhid.cs: lead mobile numbers per source, their
     // UHIDs and the revenue of those UHIDs. Seeded UHIDs and bill numbers start with T19L, mobile numbers with 9190000,
     // on days (2031-02-10/11) that no other test uses.
     public class LeadsRevenueTests

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/LessonLearn (EVVOTEC/Controllers/LessonLearnController.cs): mistakes reported, assigned by quality to departments,
+    // api/LessonLearn (Controllers/LessonLearnController.cs): mistakes reported, assigned by quality to departments,
     // analysed by each department and closed, in lession_learnt_from_mistakes. Every seeded value starts with T10.
     public class LessonLearnTests
     {

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/License routes of API/EVVOTEC/Controllers/LicenseController.cs: the services-ordered report's login and
+    // api/License routes of Controllers/LicenseController.ServicesOrdered.cs: the services-ordered report's login and
     // item-wise bill lines, a doctor's patients awaiting OP follow-up, and the PHC follow-up (list, record, report).
     // Every seeded value starts with T14E.
     public class License14ApiEvvotecTests

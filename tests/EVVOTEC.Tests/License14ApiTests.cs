@@ -4,7 +4,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/License routes of API/Controllers/LicenseController.cs: the OP follow-up entries uploaded at VALRALIN Quametro
+    // api/License routes of Controllers/LicenseController.MedicationErrorStageCounts.cs: the OP follow-up entries uploaded at VALRALIN Quametro
     // and PHC, and the medication chart review error counts. Every seeded value starts with T14A (or carries it).
     public class License14ApiTests
     {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/License routes of CybevexWebAPI/.../LicenseController.cs: the QMS visit loader, a doctor's live queue, the TAT
+    // api/License routes of Controllers/LicenseController.QmsVisitTracking.cs: the QMS visit loader, a doctor's live queue, the TAT
     // report, the oncology TV, the phone directory, the Varam SMS reminders and the knowledge portal login.
     // Every seeded value starts with T14C.
     public class License14CybevexTests

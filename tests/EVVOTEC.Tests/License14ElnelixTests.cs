@@ -5,7 +5,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/License routes of EVVOTEC__Elnelix__/Controllers/LicenseController.cs: the OP follow-up departments, doctors and
+    // api/License routes of Controllers/LicenseController.OpFollowupByVisit.cs: the OP follow-up departments, doctors and
     // patient worklists of the three sites, and saving a follow-up entry. Every seeded value starts with T14N.
     public class License14ElnelixTests
     {

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/License routes of mgmremarks_api/Controllers/LicenseController.cs: the OPD follow-up dashboard of VALRALIN,
+    // api/License routes of Controllers/LicenseController.OpdDashboardData.cs: the OPD follow-up dashboard of VALRALIN,
     // of PELMELIX, and the one the procedure qms.Get_Dash_Board_Data_OPD builds. Every seeded value starts with T14M.
     public class License14MgmremarksTests
     {

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/License routes of Multiple_Projects/EVVOTEC_Latest_Version_6.1.3_with_OPD_APP/Controllers/LicenseController.cs:
+    // api/License routes of Controllers/LicenseController.MhcProcessFlowEntry.cs:
     // the MGMAD OPD follow-up dashboard, the PHC document-upload worklist, the OPD tariff login and the MHC process flow.
     // Every seeded value starts with T14O.
     public class License14OpdAppTests

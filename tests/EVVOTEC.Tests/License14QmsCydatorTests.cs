@@ -4,7 +4,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/License routes of QMS_CYDATOR_API/Controllers/LicenseController.cs: the PHC doctors' follow-up dashboard and
+    // api/License routes of Controllers/LicenseController.FollowupUploadedReports.cs: the PHC doctors' follow-up dashboard and
     // the ER / OP MGMHC / OP PELMELIX uploaded follow-up reports. Every seeded value starts with T14Y.
     public class License14QmsCydatorTests
     {

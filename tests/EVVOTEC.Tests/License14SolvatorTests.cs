@@ -6,7 +6,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/License routes of solvator-healthcare-api/Controllers/LicenseController.cs: marking PHC follow-up advice completed
+    // api/License routes of Controllers/LicenseController.DoctorLeaveRequisition.cs: marking PHC follow-up advice completed
     // from pharmacy sales, lab bills and admissions, and the doctors' leave requisition (login, covering doctors, submit,
     // dashboard). Every seeded value starts with T14S.
     public class License14SolvatorTests

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/License routes of EVVOTEC/Controllers/LicenseController.19.cs: revenue for a list of UHIDs, recording a training
+    // api/License routes of Controllers/LicenseController.TrainingReturnsEntry.cs: revenue for a list of UHIDs, recording a training
     // and its attendees, and the training lookup lists; every seeded value starts with T9.
     public class License19Tests
     {

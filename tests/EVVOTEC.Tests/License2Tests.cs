@@ -5,7 +5,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/License routes of LicenseController.2.cs: OP billing and appointment imports with token numbers, token swap,
+    // api/License routes of Controllers/LicenseController.QmsAppointmentTokens.cs: OP billing and appointment imports with token numbers, token swap,
     // the doctors' TAT report, the doctor master sync and doctor password; every seeded value starts with T13.
     public class License2Tests
     {

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/License and api/QMS routes of LicenseController.3.cs: QMS user login, token renumbering, appointment times
+    // api/License and api/QMS routes of Controllers/LicenseController.QmsTokenSequence.cs: QMS user login, token renumbering, appointment times
     // copied into the OP revenue report, department and doctor pick lists, licence types; every seeded value starts with T13.
     public class License3Tests
     {

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/License routes of Controllers/LicenseController.5.cs: the handover draft and ward status, complaint attachments,
+    // api/License routes of Controllers/LicenseController.HandoverDummyData.cs: the handover draft and ward status, complaint attachments,
     // the patient mobile app's lookups and the mobile-number test route. Seeded values start with T19H.
     public class License5Tests
     {

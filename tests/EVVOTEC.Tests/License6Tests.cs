@@ -5,7 +5,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/License routes of LicenseController.6.cs: the doctor's live queue on the OP revenue report (renumbering,
+    // api/License routes of Controllers/LicenseController.QmsCheckinFreeSlots.cs: the doctor's live queue on the OP revenue report (renumbering,
     // check-in, token swap, batch renumbering), the drug formulary and the call centre's free-slot loads; every seeded
     // value starts with T13.
     public class License6Tests

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/License routes of LicenseController.7.cs: the safety culture survey's accounts and counts, the domain register,
+    // api/License routes of Controllers/LicenseController.OpFollowupFileUploads.cs: the safety culture survey's accounts and counts, the domain register,
     // the OP follow-up worklist, its entry, its report files and their review; every seeded value starts with T13.
     public class License7Tests
     {

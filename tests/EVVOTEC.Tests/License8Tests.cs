@@ -4,7 +4,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/License routes of LicenseController.8.cs: survey departments, the OP follow-up dashboard, and the logins and
+    // api/License routes of Controllers/LicenseController.ModuleLoginsDashboard.cs: survey departments, the OP follow-up dashboard, and the logins and
     // user names of the pharmacy item finding, quality handbook, payable report, cross-consultant reference and PELMELIX
     // feedback portals; every seeded value starts with T13.
     public class License8Tests

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/License routes of src/LicenseController.cs: the medication error (MARN) dashboard counts, the IXRAREX corporate
+    // api/License routes of src/Controllers/LicenseController.MedicationErrorOutcomes.cs: the medication error (MARN) dashboard counts, the IXRAREX corporate
     // patient list and the OP follow-up department pick-lists. Seeded values start with T19D.
     public class LicenseDashboardTests
     {

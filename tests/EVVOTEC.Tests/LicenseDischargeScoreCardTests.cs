@@ -3,7 +3,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // EVVOTEC/EVVOTEC/Controllers/LicenseController.4.cs: discharge summary worklists and medications, the current
+    // Controllers/LicenseController.DischargeSummaryPatients.cs: discharge summary worklists and medications, the current
     // in-patient lookup and ward list, the medicine order login and the surgical score cards; every seeded value starts with T18D.
     public class LicenseDischargeScoreCardTests
     {

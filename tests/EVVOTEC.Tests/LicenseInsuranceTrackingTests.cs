@@ -7,7 +7,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // Controllers/LicenseController.3.cs: the CRB name lookup, discharge summary approvals, the insurance tracking login
+    // Controllers/LicenseController.InsuranceTracking.cs: the CRB name lookup, discharge summary approvals, the insurance tracking login
     // and records, and saving discharge medications; every seeded value starts with T18N.
     public class LicenseInsuranceTrackingTests
     {

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // EVVOTEC/EVVOTEC/Controllers/LicenseController.3.cs: master health check patient lists, the IPSG audit worklist and
+    // Controllers/LicenseController.IpsgMedicationSafety.cs: master health check patient lists, the IPSG audit worklist and
     // report, and the IPSG-2 and IPSG-4 checklists; every seeded value starts with T18I.
     public class LicenseMhcIpsgTests
     {

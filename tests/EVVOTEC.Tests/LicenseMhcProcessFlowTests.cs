@@ -3,7 +3,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // Controllers/LicenseController.2.cs: the MHC process flow login, mobile lookup and password change, its service-wise
+    // Controllers/LicenseController.MhcProcessFlowServiceWise.cs: the MHC process flow login, mobile lookup and password change, its service-wise
     // dashboard and PP time, and the IPSG compliance audit entry; every seeded value starts with T18M.
     public class LicenseMhcProcessFlowTests
     {

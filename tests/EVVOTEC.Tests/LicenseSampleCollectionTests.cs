@@ -8,7 +8,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // EVVOTEC/EVVOTEC/Controllers/LicenseController.2.cs: the sample collection, IPSG and training assessment logins,
+    // Controllers/LicenseController.SampleCollection.cs: the sample collection, IPSG and training assessment logins,
     // sample containers and their reports, the bill copy mail and the lab report WhatsApp log; every seeded value starts with T18C.
     public class LicenseSampleCollectionTests
     {

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // EVVOTEC/EVVOTEC/Controllers/LicenseController.cs: the Knowledge app's name lookup, the IT contact directory and the
+    // Controllers/LicenseController.SafetyCultureSurvey.cs: the Knowledge app's name lookup, the IT contact directory and the
     // safety culture survey (login, staff status, answers, reports); every seeded value starts with T18S.
     public class LicenseSurveyTests
     {

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/License routes of LicenseController.cs: the QMS queue loaded from HIS, doctor login and pick lists, the
+    // api/License routes of Controllers/LicenseController.QmsPatientCheckout.cs: the QMS queue loaded from HIS, doctor login and pick lists, the
     // doctor's queue and checkout, and the telephone directory; every seeded value starts with T13.
     public class LicenseTests
     {

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/License master health check lists of API/.../LicenseController.cs and EVVOTEC_NEW_5/Controllers/LicenseController.cs:
+    // api/License master health check lists of Controllers/LicenseController.MhcConsultationLists.cs and Controllers/LicenseController.MhcDiagnosticLists.cs:
     // patients per service, test, consultant and country type from his_db.mhc_process_flow_data. Seeded UHIDs start with T19M.
     public class MhcPatientListTests
     {

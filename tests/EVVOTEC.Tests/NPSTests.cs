@@ -4,7 +4,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/NPS routes of NPSController.cs: the staff grooming audit (his_db.nps_grooming_details) and the module's login
+    // api/NPS routes of Controllers/NPSController.cs: the staff grooming audit (his_db.nps_grooming_details) and the module's login
     // and password change (helpdesk_it.userdetails_complaint); every seeded value starts with T11N.
     public class NPSTests
     {

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/License routes of PHCController.cs: reception's admissions and arrival times, the PHC dashboard, and the PHC
+    // api/License routes of Controllers/LicenseController.PhcArrivalOpdFollowup.cs: reception's admissions and arrival times, the PHC dashboard, and the PHC
     // follow-up of OP visits (pickers, pending patients, entry with its admission mail, saved entries). Values start with T15.
     public class PHCTests
     {

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/License routes of PELMELIXReports_QMS/QMS/Controllers/LicenseController.cs: training returns reports and the tumor
+    // api/License routes of Controllers/LicenseController.TumorBoardRegistration.cs: training returns reports and the tumor
     // board (HIS encounter and doctor lookups, registering a case with its documents, the case dashboard); every seeded value
     // starts with T9.
     public class PelmelixLicenseTests

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/License routes of TourismVisitorStatistics/.../LicenseController.cs: the Quametro phone directory and the
+    // api/License routes of Controllers/LicenseController.PhcFollowupCallBack.cs: the Quametro phone directory and the
     // preventive health check (PHC) follow-up calls and their summary. Seeded values start with T19Q.
     public class QuametroPhcTests
     {

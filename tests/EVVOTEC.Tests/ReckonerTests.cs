@@ -4,7 +4,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/Reckoner routes of ReckonerController.cs: the reckoner, financial counselling and interpreter list logins
+    // api/Reckoner routes of Controllers/ReckonerController.cs: the reckoner, financial counselling and interpreter list logins
     // (helpdesk_it.userdetails_complaint), the IP cost estimate (his_db.doctor_master, reckoner.item_details), the
     // counselling estimates and estimate-versus-billed report (reckoner); every seeded value starts with T11R.
     public class ReckonerTests

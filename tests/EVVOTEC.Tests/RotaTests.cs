@@ -6,7 +6,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/Rota routes (EVVOTEC/Controllers/RotaController.cs): the duty rota app (login, masters, monthly rota, views,
+    // api/Rota routes (Controllers/RotaController.cs): the duty rota app (login, masters, monthly rota, views,
     // approval), its travel request screens and the July 2022 doctor sheet; every seeded value starts with T9.
     // api/Rota/import (Excel through OleDb/ACE) cannot read a workbook here: its test checks only that the site goes on.
     public class RotaTests

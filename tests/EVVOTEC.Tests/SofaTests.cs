@@ -4,7 +4,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/Sofa routes of SofaController.cs: the ICU SOFA score of an inpatient (his.`inpatient expenses`, sofa.sofascore),
+    // api/Sofa routes of Controllers/SofaController.cs: the ICU SOFA score of an inpatient (his.`inpatient expenses`, sofa.sofascore),
     // its review and correction, and the module's login and password; every seeded value starts with T11S.
     public class SofaTests
     {

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/TicketVALRALIN (EVVOTEC/Controllers/TicketVALRALINController.cs): the PELMELIX site's tickets in
+    // api/TicketVALRALIN (Controllers/TicketVALRALINController.cs): the PELMELIX site's tickets in
     // ticket_system_pelmelix, its users in helpdesk_it.userdetails_complaint_valralin. Every seeded value starts with T10.
     public class TicketVALRALINTests
     {

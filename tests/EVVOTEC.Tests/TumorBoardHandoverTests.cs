@@ -3,7 +3,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/License routes of ALLETRO/.../LicenseController.cs: tumor board doctors and signatures, the doctors' handover
+    // api/License routes of Controllers/LicenseController.HandoverDoctorDetails.cs: tumor board doctors and signatures, the doctors' handover
     // (HIS lookup, submit) and its doctor pickers. Seeded values start with T19T.
     public class TumorBoardHandoverTests
     {

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/License routes of VALRALIN_API/Controllers/LicenseController.2.cs: antibiotic tracking audit, on-call rota upload,
+    // api/License routes of Controllers/LicenseController.OpRefundAntibioticTracking.cs: antibiotic tracking audit, on-call rota upload,
     // OP refund acknowledgement, management dashboard login and the VALRALIN visit and cath-lab counts. Seeded values start
     // with T19R; the counts use days (2032-05-01..10) that no other test uses.
     public class ValralinLicenseTests

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/Vehicle routes (EVVOTEC/Controllers/VehicleController.cs): staff vehicle requisitions, the transport desk giving a
+    // api/Vehicle routes (Controllers/VehicleController.cs): staff vehicle requisitions, the transport desk giving a
     // vehicle and driver, closing a trip and the fleet dashboard; every seeded value starts with T9.
     public class VehicleTests
     {

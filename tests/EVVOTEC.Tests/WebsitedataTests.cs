@@ -3,7 +3,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/Websitedata/Insert_records_Website_Data (Controllers/WebsitedataController.cs): website enquiries stored through
+    // api/Websitedata/Insert_records_Website_Data (OnlineModel/Controllers/WebsitedataController.cs): website enquiries stored through
     // his_db.sp_web_site_digispoc_data_insert. Seeded names start with T19S.
     public class WebsitedataTests
     {

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/License routes of Root/EVVOTEC/EVVOTEC/Controllers/LicenseController.cs: MOSC score card login, the WhatsApp
+    // api/License routes of Controllers/LicenseController.WhatsAppSendingModule.cs: MOSC score card login, the WhatsApp
     // sending module (login, templates, send log, recipient employees) and the transport gate pass. Seeded values start with T19W.
     public class WhatsAppModuleTests
     {

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace EVVOTEC.Tests
 {
-    // api/Wifi (EVVOTEC/Controllers/WifiController.cs): the portal of the admission WiFi SMS, over
+    // api/Wifi (Controllers/WifiController.cs): the portal of the admission WiFi SMS, over
     // his_db.`discharged patient list_for_wifi_service`. Every seeded value starts with T10.
     public class WifiTests
     {
