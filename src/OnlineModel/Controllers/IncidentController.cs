@@ -1774,12 +1774,12 @@ namespace OnlineModel
 
 
 
-                String CPTPROCEDURES = lic.Department;
-                string[] CPTPROCEDURESTl = CPTPROCEDURES.Split(',');
-                foreach (string CPTPROCEDURE in CPTPROCEDURESTl)
+                String departmentlist = lic.Department;
+                string[] Departments_List = departmentlist.Split(',');
+                foreach (string Departments in Departments_List)
                 {
                     cmd = new MySqlCommand("Insert into Incident_Assigned_To_Department_Details(Department,Incident_ID,Status) values(@Department,@id,'0')", conn, tran);
-                    cmd.Parameters.AddWithValue("@Department", CPTPROCEDURE);
+                    cmd.Parameters.AddWithValue("@Department", Departments);
                     cmd.Parameters.AddWithValue("@id", lic.id);
                     cmd.CommandType = CommandType.Text;
                     var res2 = cmd.ExecuteNonQuery();
@@ -2354,12 +2354,12 @@ namespace OnlineModel
                 MySqlCommand itemdcd = new MySqlCommand();
 
 
-                String CPTPROCEDURES = q.SubDepartment;
-                string[] CPTPROCEDURESTl = CPTPROCEDURES.Split(',');
-                foreach (string CPTPROCEDURE in CPTPROCEDURESTl)
+                String subdepartmentlist = q.SubDepartment;
+                string[] SubDepartments_List = subdepartmentlist.Split(',');
+                foreach (string SubDepartments in SubDepartments_List)
                 {
                     itemdcd = new MySqlCommand("SELECT * FROM mail_list where SubDepartment=@SubDepartment", conn);
-                    itemdcd.Parameters.AddWithValue("@SubDepartment", CPTPROCEDURE);
+                    itemdcd.Parameters.AddWithValue("@SubDepartment", SubDepartments);
                     MySqlDataAdapter da1 = new MySqlDataAdapter(itemdcd);
                     DataSet ds1 = new DataSet();
                     da1.Fill(ds1, "mail_list");
