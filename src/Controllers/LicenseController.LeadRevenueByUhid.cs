@@ -558,7 +558,7 @@ namespace EVVOTEC.Controllers
         private static string InListNames(string list)
         {
             if (string.IsNullOrWhiteSpace(list)) return "";   // an empty list stays "in ()", which fails as before
-            int count = (list ?? "").Split(',').Length;
+            int count = list.Split(',').Length;
             return string.Join(",", Enumerable.Range(0, count).Select(i => "@inItem" + i));
         }
 
