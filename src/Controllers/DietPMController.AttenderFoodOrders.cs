@@ -19,7 +19,7 @@ namespace EVVOTEC.Controllers
             lock (DietController.BillLock)
             try
             {
-                MySqlConnection con = new MySqlConnection("server=localhost;user id=root;database=diet");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
 
                 MySqlCommand com1 = new MySqlCommand("Select COALESCE(MAX(Bill_No), 0) + 1  from diet.attender_food_order_details", con);
                 com1.CommandType = CommandType.Text;
@@ -155,7 +155,7 @@ namespace EVVOTEC.Controllers
         {
             List<FoodModel> food_menu_list = new List<FoodModel>();
 
-            MySqlConnection con = new MySqlConnection("server=localhost;user id=root;database=diet");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
             try
             {
                 DataTable dt = new DataTable();
@@ -198,7 +198,7 @@ namespace EVVOTEC.Controllers
         {
             List<FoodModel> food_menu_list = new List<FoodModel>();
 
-            MySqlConnection con = new MySqlConnection("server=localhost;user id=root;database=diet");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
             try
             {
                 DataTable dt = new DataTable();
@@ -245,7 +245,7 @@ namespace EVVOTEC.Controllers
         {
             List<FoodModel> food_menu_list = new List<FoodModel>();
 
-            MySqlConnection con = new MySqlConnection("server=localhost;user id=root;database=diet");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
             try
             {
                 DataTable dt = new DataTable();
@@ -287,7 +287,7 @@ namespace EVVOTEC.Controllers
             FoodModel min = new FoodModel();
             try
             {
-                MySqlConnection con = new MySqlConnection("server=localhost;user id=root;database=diet");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
                 MySqlCommand com1 = new MySqlCommand("Insert_Food_Order_Details", con);
                 com1.CommandType = CommandType.StoredProcedure;
                 com1.Parameters.Add(new MySqlParameter("UHID", Food[0].UHID));
@@ -363,7 +363,7 @@ namespace EVVOTEC.Controllers
         {
             List<FoodModel> food_menu_list = new List<FoodModel>();
 
-            MySqlConnection con = new MySqlConnection("server=localhost;user id=root;database=diet");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
             try
             {
                 DataTable dt = new DataTable();
@@ -400,7 +400,7 @@ namespace EVVOTEC.Controllers
         {
             List<FoodModel> food_menu_list = new List<FoodModel>();
 
-            MySqlConnection con = new MySqlConnection("server=localhost;user id=root;database=diet");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
             try
             {
                 DataTable dt = new DataTable();
@@ -483,7 +483,7 @@ namespace EVVOTEC.Controllers
         {
             List<FoodModel> food_menu_list = new List<FoodModel>();
 
-            MySqlConnection con = new MySqlConnection("server=localhost;user id=root;database=diet");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
             try
             {
                 DataTable dt = new DataTable();
@@ -555,7 +555,7 @@ namespace EVVOTEC.Controllers
         {
             List<FoodModel> food_menu_list = new List<FoodModel>();
 
-            MySqlConnection con = new MySqlConnection("server=localhost;user id=root;database=diet");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
             try
             {
                 DataTable dt = new DataTable();

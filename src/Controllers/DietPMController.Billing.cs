@@ -22,7 +22,7 @@ namespace EVVOTEC.Controllers
         {
             List<FoodModel> res = new List<FoodModel>();
 
-            MySqlConnection conn = new MySqlConnection("server=localhost;user id=root;database=diet");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
             try
             {
                 conn.Open();
@@ -74,7 +74,7 @@ namespace EVVOTEC.Controllers
             FoodModel empMdl = new FoodModel();
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=localhost;user id=root;database=diet");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
                 MySqlCommand comm = new MySqlCommand("Insert_Billing_Details", conn);
                 comm.CommandType = CommandType.StoredProcedure;
                 comm.Parameters.Add(new MySqlParameter("Total_Items", Food[0].Total_Items));
@@ -164,7 +164,7 @@ namespace EVVOTEC.Controllers
         {
             List<FoodModel> res = new List<FoodModel>();
 
-            MySqlConnection conn = new MySqlConnection("server=localhost;user id=root;database=diet");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
             try
             {
                 DataTable dt = new DataTable();
@@ -198,7 +198,7 @@ namespace EVVOTEC.Controllers
         {
             List<FoodModel> res = new List<FoodModel>();
 
-            MySqlConnection conn = new MySqlConnection("server=localhost;user id=root;database=diet");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
             try
             {
                 DataTable dt = new DataTable();
@@ -237,7 +237,7 @@ namespace EVVOTEC.Controllers
         {
             List<FoodModel> res = new List<FoodModel>();
 
-            MySqlConnection conn = new MySqlConnection("server=localhost;user id=root;database=diet");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
             try
             {
                 DataTable dt = new DataTable();
@@ -332,7 +332,7 @@ namespace EVVOTEC.Controllers
         {
             List<FoodModel> res = new List<FoodModel>();
 
-            MySqlConnection conn = new MySqlConnection("server=localhost;user id=root;database=diet");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
             try
             {
                 DataTable dt = new DataTable();
@@ -461,7 +461,7 @@ namespace EVVOTEC.Controllers
         {
             List<FoodModel> res = new List<FoodModel>();
 
-            MySqlConnection conn = new MySqlConnection("server=localhost;user id=root;database=diet");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
             try
             {
 
@@ -514,7 +514,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=localhost;user id=root;database=diet");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
                 MySqlCommand comm = new MySqlCommand("Update billing_details set Is_Cancel='1',Canceled_Remarks=@Canceled_Remarks,Canceled_By=@Canceled_By,Canceled_Time=(Select current_timestamp()) where Bill_No=@Bill_No", conn);
                 comm.Parameters.AddWithValue("@Canceled_Remarks", q.Cancelled_Remarks);
                 comm.Parameters.AddWithValue("@Canceled_By", q.Cancelled_By);
@@ -553,7 +553,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection conn = new MySqlConnection("server=localhost;user id=root;database=diet");
+                MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
                 MySqlCommand comm = new MySqlCommand("Update billing_details set Is_Cancel='-1',Approved_By=@Approved_By,Approved_Time=(Select current_timestamp()) where Bill_No=@Bill_No", conn);
                 comm.Parameters.AddWithValue("@Approved_By", q.Approved_By);
                 comm.Parameters.AddWithValue("@Bill_No", q.Bill_No);

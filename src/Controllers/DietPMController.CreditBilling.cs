@@ -20,7 +20,7 @@ namespace EVVOTEC.Controllers
        public List<FoodModel> Get_Credit_Billing_Details(FoodModel q)
         {
             List<FoodModel> FoodList = new List<FoodModel>();
-            string conn = "server=localhost;user id=root;database=diet";
+            string conn = CommonClass.getconnection("server=localhost;user id=root;database=diet");
             MySqlConnection con = new MySqlConnection(conn);
             try
             {
@@ -62,7 +62,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Particular_Credit_Billing_Details(FoodModel q)
         {
             List<FoodModel> FoodList = new List<FoodModel>();
-            string conn = "server=localhost;user id=root;database=diet";
+            string conn = CommonClass.getconnection("server=localhost;user id=root;database=diet");
             MySqlConnection con = new MySqlConnection(conn);
             try
             {
@@ -107,7 +107,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Credit_Billing_Details_for_Payment(FoodModel q)
         {
             List<FoodModel> FoodList = new List<FoodModel>();
-            string conn = "server=localhost;user id=root;database=diet";
+            string conn = CommonClass.getconnection("server=localhost;user id=root;database=diet");
             MySqlConnection con = new MySqlConnection(conn);
             try
             {
@@ -150,7 +150,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                string conn = "server=localhost;user id=root;database=diet";
+                string conn = CommonClass.getconnection("server=localhost;user id=root;database=diet");
                 MySqlConnection con = new MySqlConnection(conn);
                 MySqlCommand cmd = new MySqlCommand("insert into credit_payment_details (Employee_No,Employee_Name,Department,Total_Amount,Paid_Amount,Billing_User,Paid_Time,Payment_Mode,TransactionID) values (@Employee_No,@Employee_Name,@Department,@Total_Amount,@Paid_Amount,@Billing_User,(Select current_timestamp()),@Payment_Mode,@TransactionID) ", con);
                 cmd.Parameters.AddWithValue("@Employee_No", q.Employee_Number);
@@ -192,7 +192,7 @@ namespace EVVOTEC.Controllers
             FoodModel res = new FoodModel();
             try
             {
-                string conn = "server=localhost;user id=root;database=diet";
+                string conn = CommonClass.getconnection("server=localhost;user id=root;database=diet");
                 MySqlConnection con = new MySqlConnection(conn);
                 MySqlCommand cmd;
 
@@ -233,7 +233,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Food_Master_Details_for_Canteen(FoodModel q)
         {
             List<FoodModel> FoodList = new List<FoodModel>();
-            string conn = "server=localhost;user id=root;database=diet";
+            string conn = CommonClass.getconnection("server=localhost;user id=root;database=diet");
             MySqlConnection con = new MySqlConnection(conn);
             try
             {
@@ -275,7 +275,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Price_Details_for_Canteen(FoodModel q)
         {
             List<FoodModel> FoodList = new List<FoodModel>();
-            string conn = "server=localhost;user id=root;database=diet";
+            string conn = CommonClass.getconnection("server=localhost;user id=root;database=diet");
             MySqlConnection con = new MySqlConnection(conn);
             try
             {
@@ -315,7 +315,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Particular_Billing_Details(FoodModel q)
         {
             List<FoodModel> FoodList = new List<FoodModel>();
-            string conn = "server=localhost;user id=root;database=diet";
+            string conn = CommonClass.getconnection("server=localhost;user id=root;database=diet");
             MySqlConnection con = new MySqlConnection(conn);
             try
             {
@@ -370,7 +370,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Attender_Food_Details_for_Barcode_Label(FoodModel q)
         {
             List<FoodModel> FoodList = new List<FoodModel>();
-            string conn = "server=localhost;user id=root;database=diet";
+            string conn = CommonClass.getconnection("server=localhost;user id=root;database=diet");
             MySqlConnection con = new MySqlConnection(conn);
             try
             {
@@ -458,7 +458,7 @@ namespace EVVOTEC.Controllers
             FoodModel res = new FoodModel();
             try
             {
-                string conn = "server=localhost;user id=root;database=diet";
+                string conn = CommonClass.getconnection("server=localhost;user id=root;database=diet");
                 MySqlConnection con = new MySqlConnection(conn);
                
 

@@ -57,7 +57,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection cn2 = new MySqlConnection(@"server=localhost;user id=root;database=diet");
+                MySqlConnection cn2 = new MySqlConnection(CommonClass.getconnection(@"server=localhost;user id=root;database=diet"));
                 MySqlCommand cmd2 = new MySqlCommand(@"Update food_order_details set Status='-1',Cancelled_By=@Cancelled_By,Cancelled_Time=(Select current_timestamp()) where id=@ID", cn2);
                 cmd2.Parameters.AddWithValue("@Cancelled_By", q.Cancelled_By);
                 cmd2.Parameters.AddWithValue("@ID", q.ID);
@@ -92,7 +92,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Food_Order_Details_Session_Based_For_Report(FoodModel q)
         {
             List<FoodModel> result = new List<FoodModel>();
-            MySqlConnection conn = new MySqlConnection(@"server=localhost;user id=root;database=diet");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection(@"server=localhost;user id=root;database=diet"));
             try
             {
                 DataTable dt3 = new DataTable();
@@ -270,7 +270,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Attender_Food_Master_Details(FoodModel q)
         {
             List<FoodModel> result = new List<FoodModel>();
-            MySqlConnection conn = new MySqlConnection(@"server=localhost;user id=root;database=diet");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection(@"server=localhost;user id=root;database=diet"));
             try
             {
                 DataTable dt3 = new DataTable();
@@ -302,7 +302,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Patient_Food_Master_Details(FoodModel q)
         {
             List<FoodModel> result = new List<FoodModel>();
-            MySqlConnection conn = new MySqlConnection(@"server=localhost;user id=root;database=diet");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection(@"server=localhost;user id=root;database=diet"));
             try
             {
                 DataTable dt3 = new DataTable();
@@ -346,7 +346,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Attender_Food_Master_Details_New(FoodModel q)
         {
             List<FoodModel> result = new List<FoodModel>();
-            MySqlConnection conn = new MySqlConnection(@"server=localhost;user id=root;database=diet");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection(@"server=localhost;user id=root;database=diet"));
             try
             {
                 DataTable dt3 = new DataTable();
@@ -376,7 +376,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Attender_Food_Details(FoodModel q)
         {
             List<FoodModel> result = new List<FoodModel>();
-            MySqlConnection conn = new MySqlConnection(@"server=localhost;user id=root;database=diet");
+            MySqlConnection conn = new MySqlConnection(CommonClass.getconnection(@"server=localhost;user id=root;database=diet"));
             try
             {
                 DataTable dt3 = new DataTable();

@@ -21,7 +21,7 @@ namespace EVVOTEC.Controllers
 
             try
             {
-                MySqlConnection con = new MySqlConnection("server=localhost;user id=root;database=diet");             
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));             
                 MySqlCommand command = new MySqlCommand("Insert_Billing_Details_for_KOT", con);
                 command.CommandType = CommandType.StoredProcedure;
                 command.Parameters.Add(new MySqlParameter("_Type", "KOT")); 
@@ -121,7 +121,7 @@ namespace EVVOTEC.Controllers
         {
 
             List<FoodModel> OrderHist = new List<FoodModel>();
-            MySqlConnection con = new MySqlConnection("server=localhost;user id=root;database=diet");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
             try
             {
 
@@ -179,7 +179,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Credit_Billing_Details_for_Report(FoodModel q)
         {
             List<FoodModel> OrderHist = new List<FoodModel>();
-            MySqlConnection con = new MySqlConnection("server=localhost;user id=root;database=diet");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
             try
             {
 
@@ -233,7 +233,7 @@ namespace EVVOTEC.Controllers
         {
 
             List<FoodModel> OrderHist = new List<FoodModel>();
-            MySqlConnection con = new MySqlConnection("server=localhost;user id=root;database=diet");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
             try
             {
 
@@ -290,7 +290,7 @@ namespace EVVOTEC.Controllers
         {
 
             List<FoodModel> OrderHist = new List<FoodModel>();
-            MySqlConnection con = new MySqlConnection("server=localhost;user id=root;database=diet");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
             try
             {
 
@@ -349,7 +349,7 @@ namespace EVVOTEC.Controllers
 
             try
             {
-                MySqlConnection con = new MySqlConnection("server=localhost;user id=root;database=diet");
+                MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
                
                 MySqlCommand command = new MySqlCommand("Update billing_details Set Payment_Mode=@Payment_Mode,Received_Amount=@Received_Amount,Balance_Amount=@Balance_Amount,Bill_Date=(Select current_timestamp()),Billed_By=@Billed_By,Billed_By_EmpNo=@Billed_By_EmpNo where Bill_No=@Bill_No  ", con);
                 command.Parameters.AddWithValue("@Payment_Mode", q.Payment_Mode);
@@ -380,7 +380,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Billing_Details_Particular(FoodModel q)
         {
             List<FoodModel> OrderHist = new List<FoodModel>();
-            MySqlConnection con = new MySqlConnection("server=localhost;user id=root;database=diet");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
             try
             {
 
@@ -431,7 +431,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Billing_Details_Particular_New(FoodModel q)
         {
             List<FoodModel> OrderHist = new List<FoodModel>();
-            MySqlConnection con = new MySqlConnection("server=localhost;user id=root;database=diet");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
             try
             {
 
@@ -478,7 +478,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Cancelled_Report(FoodModel q)
         {
             List<FoodModel> OrderHist = new List<FoodModel>();
-            MySqlConnection con = new MySqlConnection("server=localhost;user id=root;database=diet");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
             try
             {
 
@@ -526,7 +526,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Billing_Cancellation_Pending_Details(FoodModel q)
         {
             List<FoodModel> OrderHist = new List<FoodModel>();
-            MySqlConnection con = new MySqlConnection("server=localhost;user id=root;database=diet");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
             try
             {
 
@@ -581,7 +581,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Night_Audit_Report_Details(FoodModel q)
         {
             List<FoodModel> OrderHist = new List<FoodModel>();
-            MySqlConnection con = new MySqlConnection("server=localhost;user id=root;database=diet");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
             try
             {
                 DataTable dt = new DataTable();

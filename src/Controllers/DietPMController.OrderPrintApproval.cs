@@ -20,7 +20,7 @@ namespace EVVOTEC.Controllers
             List<FoodModel> p = new List<FoodModel>();
 
             MySqlConnection conn;
-            conn = new MySqlConnection("server=localhost;user id=root;database=diet");
+            conn = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
             MySqlCommand cmd;
             try
             {
@@ -59,7 +59,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 MySqlConnection conn;
-                conn = new MySqlConnection("server=localhost;user id=root;database=diet");
+                conn = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
                 MySqlCommand cmd;
                 if (q.Print_Status == "0")
                 {
@@ -110,7 +110,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 MySqlConnection conn;
-                conn = new MySqlConnection("server=localhost;user id=root;database=diet");
+                conn = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
                 MySqlCommand cmd;
                 cmd = new MySqlCommand("Update steward_details set Name =@Name where id=@ID", conn);
                 cmd.Parameters.AddWithValue("@Name", q.Name);
@@ -136,7 +136,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 MySqlConnection conn;
-                conn = new MySqlConnection("server=localhost;user id=root;database=diet");
+                conn = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
                 MySqlCommand cmd;
                 cmd = new MySqlCommand("Insert into steward_details (Name) values (@Name) ", conn);
                 cmd.Parameters.AddWithValue("@Name", q.Name);
@@ -240,7 +240,7 @@ namespace EVVOTEC.Controllers
             List<FoodModel> p = new List<FoodModel>();
 
             MySqlConnection conn;
-            conn = new MySqlConnection("server=localhost;user id=root;database=diet");
+            conn = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
             try
             {
                 DataTable dt = new DataTable();
@@ -288,7 +288,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 MySqlConnection conn;
-                conn = new MySqlConnection("server=localhost;user id=root;database=diet");
+                conn = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
                 MySqlCommand cmd;
                 cmd = new MySqlCommand("Update attender_food_order_details set Delete_Status ='2',Approved_By=@Approved_By,Approval_Time=(Select Current_Timestamp()) where id=@ID", conn);
                 cmd.Parameters.AddWithValue("@Approved_By", q.Approved_By);
@@ -315,7 +315,7 @@ namespace EVVOTEC.Controllers
             try
             {
                 MySqlConnection conn;
-                conn = new MySqlConnection("server=localhost;user id=root;database=diet");
+                conn = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
                 MySqlCommand cmd;
                 cmd = new MySqlCommand("Update attender_food_order_details set Edit_Status ='2',Edit_Approved_By=@Approved_By,Edit_Approved_Time=(Select Current_Timestamp()),Qty=@Modified_Qty where id=@ID", conn);
                 cmd.Parameters.AddWithValue("@Approved_By", q.Approved_By);
@@ -343,7 +343,7 @@ namespace EVVOTEC.Controllers
             List<FoodModel> p = new List<FoodModel>();
 
             MySqlConnection conn;
-            conn = new MySqlConnection("server=localhost;user id=root;database=diet");
+            conn = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
             MySqlCommand cmd;
             try
             {
@@ -538,7 +538,7 @@ namespace EVVOTEC.Controllers
             List<FoodModel> p = new List<FoodModel>();
 
             MySqlConnection conn;
-            conn = new MySqlConnection("server=localhost;user id=root;database=diet");
+            conn = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
             try
             {
                 DataTable dt = new DataTable();

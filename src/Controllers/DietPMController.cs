@@ -18,7 +18,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Food_Master_Details(FoodModel q)
         {
             List<FoodModel> vList = new List<FoodModel>();
-            MySqlConnection Conn = new MySqlConnection("server=localhost;user id=root;database=diet");
+            MySqlConnection Conn = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
             try
             {
                 DataTable dt = new DataTable();
@@ -81,7 +81,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Food_Order_Details(FoodModel q)
         {
             List<FoodModel> vList = new List<FoodModel>();
-            MySqlConnection Conn = new MySqlConnection("server=localhost;user id=root;database=diet");
+            MySqlConnection Conn = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
             try
             {
                 Conn.Open();
@@ -128,7 +128,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Food_Order_Details_by_Individual_Without_Session(FoodModel q)
         {
             List<FoodModel> vList = new List<FoodModel>();
-            MySqlConnection Conn = new MySqlConnection("server=localhost;user id=root;database=diet");
+            MySqlConnection Conn = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
             try
             {
                 Conn.Open();
@@ -179,7 +179,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Food_Order_Details_for_Individual(FoodModel q)
         {
             List<FoodModel> vList = new List<FoodModel>();
-            MySqlConnection Conn = new MySqlConnection("server=localhost;user id=root;database=diet");
+            MySqlConnection Conn = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
             try
             {
                 Conn.Open();
@@ -218,7 +218,7 @@ namespace EVVOTEC.Controllers
 
             try
             {             
-                MySqlConnection Conn = new MySqlConnection("server=localhost;user id=root;database=diet");
+                MySqlConnection Conn = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
                 MySqlCommand comd;
                 MySqlDataReader reader;
                 if (q.Patient_Type == "Attendar Food")
@@ -284,7 +284,7 @@ namespace EVVOTEC.Controllers
 
             try
             {
-                MySqlConnection Conn = new MySqlConnection("server=localhost;user id=root;database=diet");
+                MySqlConnection Conn = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
                 MySqlCommand comd = new MySqlCommand("Update diet.attender_food_order_details Set Status='-1',Canceled_By=@Modified_By,Canceled_Time=(Select current_timestamp()),Cancelled_Remarks=@Modified_Remarks,Delete_Status='1' where id=@ID", Conn);
                 comd.Parameters.AddWithValue("@Modified_By", q.Modified_By ?? "");
                 comd.Parameters.AddWithValue("@Modified_Remarks", q.Modified_Remarks ?? "");
@@ -308,7 +308,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Food_Order_Details_Session_Based(FoodModel q)
         {
             List<FoodModel> vList = new List<FoodModel>();
-            MySqlConnection Conn = new MySqlConnection("server=localhost;user id=root;database=diet");
+            MySqlConnection Conn = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
             try
             {
                 DataTable dt = new DataTable();
@@ -391,7 +391,7 @@ namespace EVVOTEC.Controllers
         public FoodModel LoginCheck_Diet(FoodModel job)
         {
             MySqlDataReader reader;
-            MySqlConnection con = new MySqlConnection("server=localhost;user id=root;database=helpdesk_it");
+            MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=helpdesk_it"));
             MySqlCommand comd = new MySqlCommand();
             comd = new MySqlCommand("Select Count(*) from userdetails_complaint where Username=@UserName and Password=@Password and Blocked='0' and (Diet_Module='1' or Diet_Module='2' or Diet_Module='3')", con);
             comd.Parameters.AddWithValue("@UserName", job.UserName ?? "");
@@ -440,7 +440,7 @@ namespace EVVOTEC.Controllers
         {
             try
             {
-                MySqlConnection Conn = new MySqlConnection("server=localhost;user id=root;database=helpdesk_it");
+                MySqlConnection Conn = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=helpdesk_it"));
 
                 MySqlCommand comd = new MySqlCommand("Update userdetails_complaint set Password=@newpassword where username=@UserName", Conn);
                 comd.Parameters.AddWithValue("@newpassword", lic.newpassword ?? "");
@@ -465,7 +465,7 @@ namespace EVVOTEC.Controllers
         public List<FoodModel> Get_Diet_Changed_Information(FoodModel q)
         {
             List<FoodModel> vList = new List<FoodModel>();
-            MySqlConnection Conn = new MySqlConnection("server=localhost;user id=root;database=diet");
+            MySqlConnection Conn = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
             try
             {
                 Conn.Open();
