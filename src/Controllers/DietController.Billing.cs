@@ -70,6 +70,7 @@ namespace EVVOTEC.Controllers
         public FoodModel Save_Billing_Details(List<FoodModel> Food)
         {
             FoodModel event_item = new FoodModel();
+            MySqlTransaction tran = null;
             try
             {
                 MySqlConnection con = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
@@ -93,16 +94,17 @@ namespace EVVOTEC.Controllers
 
 
                 con.Open();
+                tran = con.BeginTransaction();
+                cmd.Transaction = tran;
                 MySqlDataReader dr;
                 int Inserted = cmd.ExecuteNonQuery();
-                con.Close();
                 if (Inserted == 1)
                 {
                     var Bill_No = cmd.Parameters["Bill_Id"].Value.ToString();
                     event_item.Bill_Id = cmd.Parameters["Bill_Id"].Value.ToString();
                     foreach (var item in Food)
                     {
-                        cmd = new MySqlCommand("insert into billing_entry_details (Item_Name,Quantity,Unit_Price,Net_Price,Total_Amount,Payment_Mode,Transaction_ID,Received_Amount,Balance_Amount,Bill_No,Bill_Date,Billed_By,Billed_By_EmpNo,Pay_Type,Location) values (@Item_Name,@Quantity,@Unit_Price,@Net_Price,@Total_Amount,@Payment_Mode,@Transaction_ID,@Received_Amount,@Balance_Amount,@Bill_No,(Select current_timestamp()),@Billed_By,@Billed_By_EmpNo,@Pay_Type,@Location )", con);
+                        cmd = new MySqlCommand("insert into billing_entry_details (Item_Name,Quantity,Unit_Price,Net_Price,Total_Amount,Payment_Mode,Transaction_ID,Received_Amount,Balance_Amount,Bill_No,Bill_Date,Billed_By,Billed_By_EmpNo,Pay_Type,Location) values (@Item_Name,@Quantity,@Unit_Price,@Net_Price,@Total_Amount,@Payment_Mode,@Transaction_ID,@Received_Amount,@Balance_Amount,@Bill_No,(Select current_timestamp()),@Billed_By,@Billed_By_EmpNo,@Pay_Type,@Location )", con, tran);
                         cmd.Parameters.AddWithValue("@Item_Name", SqlText(item.Item_Name));
                         cmd.Parameters.AddWithValue("@Quantity", SqlText(item.Qty));
                         cmd.Parameters.AddWithValue("@Unit_Price", SqlText(item.UnitPrice));
@@ -118,11 +120,12 @@ namespace EVVOTEC.Controllers
                         cmd.Parameters.AddWithValue("@Pay_Type", SqlText(Food[0].Pay_Type));
                         cmd.Parameters.AddWithValue("@Location", SqlText(Food[0].Location));
                         cmd.CommandType = CommandType.Text;
-                        con.Open();
                         int Inserted1 = cmd.ExecuteNonQuery();
-                        con.Close();
                     }
                 }
+                tran.Commit();
+                tran = null;
+                con.Close();
                 cmd = new MySqlCommand("Select Bill_Date,Payment_Mode from billing_details where Bill_No=@Bill_No", con);
                 cmd.Parameters.AddWithValue("@Bill_No", SqlText(event_item.Bill_Id));
                 con.Open();
@@ -140,6 +143,9 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception e)
             {
+                if (tran != null)
+                    tran.Rollback();
+                event_item.ReturnMessage = e.Message;
             }
 
             return event_item;

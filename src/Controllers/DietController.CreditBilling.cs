@@ -402,6 +402,7 @@ namespace EVVOTEC.Controllers
         public FoodModel Save_Billing_Details_for_NCKOT(List<FoodModel> Food)
         {
             FoodModel mobj = new FoodModel();
+            MySqlTransaction tran = null;
             try
             {
                 var connection = new MySqlConnection(CommonClass.getconnection("server=10.10.1.72;user id=root;database=diet"));
@@ -428,15 +429,16 @@ namespace EVVOTEC.Controllers
                 cmd.Parameters.Add(new MySqlParameter("Bill_Id", MySqlDbType.Int32));
                 cmd.Parameters["Bill_Id"].Direction = ParameterDirection.Output;
                 connection.Open();
+                tran = connection.BeginTransaction();
+                cmd.Transaction = tran;
                 int res = cmd.ExecuteNonQuery();
-                connection.Close();
                 if (res == 1)
                 {
                     string Bill_ID = cmd.Parameters["Bill_Id"].Value.ToString();
                     mobj.Bill_Id = cmd.Parameters["Bill_Id"].Value.ToString();
                     foreach (FoodModel Element in Food)
                     {
-                        cmd = new MySqlCommand("insert into billing_entry_details (Item_Name,Quantity,Unit_Price,Net_Price,Total_Amount,Payment_Mode,Transaction_ID,Received_Amount,Balance_Amount,Bill_No,Bill_Date,Billed_By,Billed_By_EmpNo,Pay_Type,Location) values (@Item_Name,@Quantity,@Unit_Price,@Net_Price,@Total_Amount,@Payment_Mode,@Transaction_ID,@Received_Amount,@Balance_Amount,@Bill_No,(Select current_timestamp()),@Billed_By,@Billed_By_EmpNo,@Pay_Type,@Location )", connection);
+                        cmd = new MySqlCommand("insert into billing_entry_details (Item_Name,Quantity,Unit_Price,Net_Price,Total_Amount,Payment_Mode,Transaction_ID,Received_Amount,Balance_Amount,Bill_No,Bill_Date,Billed_By,Billed_By_EmpNo,Pay_Type,Location) values (@Item_Name,@Quantity,@Unit_Price,@Net_Price,@Total_Amount,@Payment_Mode,@Transaction_ID,@Received_Amount,@Balance_Amount,@Bill_No,(Select current_timestamp()),@Billed_By,@Billed_By_EmpNo,@Pay_Type,@Location )", connection, tran);
                         cmd.Parameters.AddWithValue("@Item_Name", Element.Item_Name ?? "");
                         cmd.Parameters.AddWithValue("@Quantity", Convert.ToString(Element.Qty) ?? "");
                         cmd.Parameters.AddWithValue("@Unit_Price", Convert.ToString(Element.UnitPrice) ?? "");
@@ -452,13 +454,14 @@ namespace EVVOTEC.Controllers
                         cmd.Parameters.AddWithValue("@Pay_Type", Food[0].Pay_Type ?? "");
                         cmd.Parameters.AddWithValue("@Location", Food[0].Location ?? "");
                         cmd.CommandType = CommandType.Text;
-                        connection.Open();
                         int res2 = cmd.ExecuteNonQuery();
-                        connection.Close();
                     }
                 }
 
 
+                tran.Commit();
+                tran = null;
+                connection.Close();
                 cmd = new MySqlCommand("Select Bill_Date,Payment_Mode from billing_details where Bill_No=@Bill_No", connection);
                 cmd.Parameters.AddWithValue("@Bill_No", mobj.Bill_Id ?? "");
                 connection.Open();
@@ -473,9 +476,11 @@ namespace EVVOTEC.Controllers
                 mobj.ReturnStatus = 1;
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                if (tran != null)
+                    tran.Rollback();
+                mobj.ReturnMessage = ex.Message;
             }
             return mobj;
         }

@@ -19,6 +19,7 @@ namespace EVVOTEC.Controllers
         public FoodModel Save_Billing_Details_for_KOT(List<FoodModel> Food)
         {
             FoodModel modal = new FoodModel();
+            MySqlTransaction tran = null;
 
 
             try
@@ -57,8 +58,9 @@ namespace EVVOTEC.Controllers
                 cmd.Parameters["Bill_Id"].Direction = ParameterDirection.Output;
 
                 conn.Open();
+                tran = conn.BeginTransaction();
+                cmd.Transaction = tran;
                 int x = cmd.ExecuteNonQuery();
-                conn.Close();
 
 
                 if (x == 1)
@@ -68,7 +70,7 @@ namespace EVVOTEC.Controllers
                     modal.Bill_Id = cmd.Parameters["Bill_Id"].Value.ToString();
                     foreach (var items in Food)
                     {
-                        cmd = new MySqlCommand("insert into billing_entry_details (Item_Name,Quantity,Unit_Price,Net_Price,Total_Amount,Payment_Mode,Transaction_ID,Received_Amount,Balance_Amount,Bill_No,Bill_Date,Billed_By,Billed_By_EmpNo,Pay_Type,Location) values (@Item_Name,@Quantity,@Unit_Price,@Net_Price,@Total_Amount,@Payment_Mode,@Transaction_ID,@Received_Amount,@Balance_Amount,@Bill_No,(Select current_timestamp()),@Billed_By,@Billed_By_EmpNo,@Pay_Type,@Location )", conn);
+                        cmd = new MySqlCommand("insert into billing_entry_details (Item_Name,Quantity,Unit_Price,Net_Price,Total_Amount,Payment_Mode,Transaction_ID,Received_Amount,Balance_Amount,Bill_No,Bill_Date,Billed_By,Billed_By_EmpNo,Pay_Type,Location) values (@Item_Name,@Quantity,@Unit_Price,@Net_Price,@Total_Amount,@Payment_Mode,@Transaction_ID,@Received_Amount,@Balance_Amount,@Bill_No,(Select current_timestamp()),@Billed_By,@Billed_By_EmpNo,@Pay_Type,@Location )", conn, tran);
                         cmd.Parameters.AddWithValue("@Item_Name", SqlText(items.Item_Name));
                         cmd.Parameters.AddWithValue("@Quantity", SqlText(items.Qty));
                         cmd.Parameters.AddWithValue("@Unit_Price", SqlText(items.UnitPrice));
@@ -84,12 +86,13 @@ namespace EVVOTEC.Controllers
                         cmd.Parameters.AddWithValue("@Pay_Type", SqlText(Food[0].Pay_Type));
                         cmd.Parameters.AddWithValue("@Location", SqlText(Food[0].Location));
                         cmd.CommandType = CommandType.Text;
-                        conn.Open();
                         int x1 = cmd.ExecuteNonQuery();
-                        conn.Close();
                     }
                 }
 
+                tran.Commit();
+                tran = null;
+                conn.Close();
                 cmd = new MySqlCommand("Select Bill_Date,Payment_Mode from billing_details where Bill_No=@Bill_No", conn);
                 cmd.Parameters.AddWithValue("@Bill_No", SqlText(modal.Bill_Id));
 
@@ -109,7 +112,9 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                if (tran != null)
+                    tran.Rollback();
+                modal.ReturnMessage = ex.Message;
             }
             return modal;
         }

@@ -72,6 +72,7 @@ namespace EVVOTEC.Controllers
         public FoodModel Save_Billing_Details(List<FoodModel> Food)
         {
             FoodModel empMdl = new FoodModel();
+            MySqlTransaction tran = null;
             try
             {
                 MySqlConnection conn = new MySqlConnection(CommonClass.getconnection("server=localhost;user id=root;database=diet"));
@@ -97,8 +98,9 @@ namespace EVVOTEC.Controllers
 
 
                 conn.Open();
+                tran = conn.BeginTransaction();
+                comm.Transaction = tran;
                 int rows = comm.ExecuteNonQuery();
-                conn.Close();
 
                 if (rows == 1)
                 {
@@ -106,7 +108,7 @@ namespace EVVOTEC.Controllers
                     empMdl.Bill_Id = comm.Parameters["Bill_Id"].Value.ToString();
                     foreach(FoodModel f in Food)
                     {
-                        comm = new MySqlCommand("insert into billing_entry_details (Item_Name,Quantity,Unit_Price,Net_Price,Total_Amount,Payment_Mode,Transaction_ID,Received_Amount,Balance_Amount,Bill_No,Bill_Date,Billed_By,Billed_By_EmpNo,Pay_Type,Location) values (@Item_Name,@Quantity,@Unit_Price,@Net_Price,@Total_Amount,@Payment_Mode,@Transaction_ID,@Received_Amount,@Balance_Amount,@Bill_No,(Select current_timestamp()),@Billed_By,@Billed_By_EmpNo,@Pay_Type,@Location )", conn);
+                        comm = new MySqlCommand("insert into billing_entry_details (Item_Name,Quantity,Unit_Price,Net_Price,Total_Amount,Payment_Mode,Transaction_ID,Received_Amount,Balance_Amount,Bill_No,Bill_Date,Billed_By,Billed_By_EmpNo,Pay_Type,Location) values (@Item_Name,@Quantity,@Unit_Price,@Net_Price,@Total_Amount,@Payment_Mode,@Transaction_ID,@Received_Amount,@Balance_Amount,@Bill_No,(Select current_timestamp()),@Billed_By,@Billed_By_EmpNo,@Pay_Type,@Location )", conn, tran);
                         comm.Parameters.AddWithValue("@Item_Name", f.Item_Name);
                         comm.Parameters.AddWithValue("@Quantity", f.Qty);
                         comm.Parameters.AddWithValue("@Unit_Price", f.UnitPrice);
@@ -122,9 +124,7 @@ namespace EVVOTEC.Controllers
                         comm.Parameters.AddWithValue("@Pay_Type", Food[0].Pay_Type);
                         comm.Parameters.AddWithValue("@Location", Food[0].Location);
                         comm.CommandType = CommandType.Text;
-                        conn.Open();
                         int rows1 = comm.ExecuteNonQuery();
-                        conn.Close();
                     }
                     
                 }
@@ -132,6 +132,9 @@ namespace EVVOTEC.Controllers
 
 
 
+                tran.Commit();
+                tran = null;
+                conn.Close();
                 comm = new MySqlCommand("Select Bill_Date,Payment_Mode from billing_details where Bill_No=@Bill_No", conn);
                 comm.Parameters.AddWithValue("@Bill_No", empMdl.Bill_Id);
                 conn.Open();
@@ -152,7 +155,9 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
-
+                if (tran != null)
+                    tran.Rollback();
+                empMdl.ReturnMessage = ex.Message;
             }
             return empMdl;
         }

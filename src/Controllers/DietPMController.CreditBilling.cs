@@ -456,6 +456,7 @@ namespace EVVOTEC.Controllers
         public FoodModel Save_Billing_Details_for_NCKOT(List<FoodModel> Food)
         {
             FoodModel res = new FoodModel();
+            MySqlTransaction tran = null;
             try
             {
                 string conn = CommonClass.getconnection("server=localhost;user id=root;database=diet");
@@ -488,9 +489,10 @@ namespace EVVOTEC.Controllers
                 cmd.Parameters["Bill_Id"].Direction = ParameterDirection.Output;
 
                 con.Open();
+                tran = con.BeginTransaction();
+                cmd.Transaction = tran;
                 MySqlDataReader rdr;
                 int i = cmd.ExecuteNonQuery();
-                con.Close();
 
                 if ( i== 1)
                 {
@@ -502,7 +504,7 @@ namespace EVVOTEC.Controllers
 
 
                         cmd = new MySqlCommand("insert into billing_entry_details (Item_Name,Quantity,Unit_Price,Net_Price,Total_Amount,Payment_Mode,Transaction_ID,Received_Amount,Balance_Amount,Bill_No,Bill_Date,Billed_By,Billed_By_EmpNo,Pay_Type,Location) values " +
-                             "(@Item_Name,@Quantity,@Unit_Price,@Net_Price,@Total_Amount,@Payment_Mode,@Transaction_ID,@Received_Amount,@Balance_Amount,@Bill_No,(Select current_timestamp()),@Billed_By,@Billed_By_EmpNo,@Pay_Type,@Location )", con);
+                             "(@Item_Name,@Quantity,@Unit_Price,@Net_Price,@Total_Amount,@Payment_Mode,@Transaction_ID,@Received_Amount,@Balance_Amount,@Bill_No,(Select current_timestamp()),@Billed_By,@Billed_By_EmpNo,@Pay_Type,@Location )", con, tran);
                         cmd.Parameters.AddWithValue("@Item_Name", s.Item_Name);
                         cmd.Parameters.AddWithValue("@Quantity", s.Qty);
                         cmd.Parameters.AddWithValue("@Unit_Price", s.UnitPrice);
@@ -518,15 +520,16 @@ namespace EVVOTEC.Controllers
                         cmd.Parameters.AddWithValue("@Pay_Type", Food[0].Pay_Type);
                         cmd.Parameters.AddWithValue("@Location", Food[0].Location);
                         cmd.CommandType = CommandType.Text;
-                        con.Open();
                         int q = cmd.ExecuteNonQuery();
-                        con.Close();
 
                     }
                 }
 
 
 
+                tran.Commit();
+                tran = null;
+                con.Close();
                 cmd = new MySqlCommand("Select Bill_Date,Payment_Mode from billing_details where Bill_No=@Bill_No", con);
                 cmd.Parameters.AddWithValue("@Bill_No", res.Bill_Id);
                 con.Open();
@@ -541,8 +544,11 @@ namespace EVVOTEC.Controllers
 
                 res.ReturnStatus = 1;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                if (tran != null)
+                    tran.Rollback();
+                res.ReturnMessage = ex.Message;
             }
             return res;
         }

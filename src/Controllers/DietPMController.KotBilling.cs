@@ -18,6 +18,7 @@ namespace EVVOTEC.Controllers
         {
           
             FoodModel k = new FoodModel();
+            MySqlTransaction tran = null;
 
             try
             {
@@ -50,10 +51,11 @@ namespace EVVOTEC.Controllers
                 command.Parameters.Add("Bill_Id", MySqlDbType.Int32).Direction = ParameterDirection.Output;
 
                 con.Open();
+                tran = con.BeginTransaction();
+                command.Transaction = tran;
                 MySqlDataReader l;
 
                 var output = command.ExecuteNonQuery();
-                con.Close();
 
                 if (output == 1)
 
@@ -63,7 +65,7 @@ namespace EVVOTEC.Controllers
                     foreach (FoodModel Data in Food)
                     {
 
-                        command = new MySqlCommand("insert into billing_entry_details (Item_Name,Quantity,Unit_Price,Net_Price,Total_Amount,Payment_Mode,Transaction_ID,Received_Amount,Balance_Amount,Bill_No,Bill_Date,Billed_By,Billed_By_EmpNo,Pay_Type,Location) values (@Item_Name,@Quantity,@Unit_Price,@Net_Price,@Total_Amount,@Payment_Mode,@Transaction_ID,@Received_Amount,@Balance_Amount,@Bill_No,(Select current_timestamp()),@Billed_By,@Billed_By_EmpNo,@Pay_Type,@Location )", con);
+                        command = new MySqlCommand("insert into billing_entry_details (Item_Name,Quantity,Unit_Price,Net_Price,Total_Amount,Payment_Mode,Transaction_ID,Received_Amount,Balance_Amount,Bill_No,Bill_Date,Billed_By,Billed_By_EmpNo,Pay_Type,Location) values (@Item_Name,@Quantity,@Unit_Price,@Net_Price,@Total_Amount,@Payment_Mode,@Transaction_ID,@Received_Amount,@Balance_Amount,@Bill_No,(Select current_timestamp()),@Billed_By,@Billed_By_EmpNo,@Pay_Type,@Location )", con, tran);
                         command.Parameters.AddWithValue("@Item_Name", Data.Item_Name);
                         command.Parameters.AddWithValue("@Quantity", Data.Qty);
                         command.Parameters.AddWithValue("@Unit_Price", Data.UnitPrice);
@@ -80,9 +82,7 @@ namespace EVVOTEC.Controllers
                         command.Parameters.AddWithValue("@Location", Food[0].Location);
 
                         command.CommandType = CommandType.Text;
-                        con.Open();
                         var result = command.ExecuteNonQuery();
-                        con.Close();
                     }
                    
                 }
@@ -90,6 +90,9 @@ namespace EVVOTEC.Controllers
 
 
 
+                tran.Commit();
+                tran = null;
+                con.Close();
                 command = new MySqlCommand("Select Bill_Date,Payment_Mode from billing_details where Bill_No=@Bill_No", con);
                 command.Parameters.AddWithValue("@Bill_No", k.Bill_Id);
                 con.Open();
@@ -109,6 +112,9 @@ namespace EVVOTEC.Controllers
             }
             catch (Exception ex)
             {
+                if (tran != null)
+                    tran.Rollback();
+                k.ReturnMessage = ex.Message;
             }
 
             return k;

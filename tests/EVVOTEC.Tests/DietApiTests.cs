@@ -24,8 +24,8 @@ namespace EVVOTEC.Tests
         public void Save_a_bill_with_its_items()
         {
             CleanBills();
-            var res = Site.Post("api/Diet/Save_Billing_Details", new object[] {
-                new { Total_Items = "2", Total_Amount = "70", Payment_Mode = "UPI", Transaction_ID = "TDA-T1", Received_Amount = "70", Balance_Amount = "0", Ordered_By = "TDA Biller", Billed_By_EmpNo = "TDA-B1", Pay_Type = "Credit", Employee_Number = "TDA-E1", Employee_Name = "TDA Emp", Department = "IT", Location = "TDA-Cafe", Item_Name = "Tea", Qty = "2", UnitPrice = "10", Sale_Price = "20" },
+            var first = new { Total_Items = "2", Total_Amount = "70", Payment_Mode = "UPI", Transaction_ID = "TDA-T1", Received_Amount = "70", Balance_Amount = "0", Ordered_By = "TDA Biller", Billed_By_EmpNo = "TDA-B1", Pay_Type = "Credit", Employee_Number = "TDA-E1", Employee_Name = "TDA Emp", Department = "IT", Location = "TDA-Cafe", Item_Name = "Tea", Qty = "2", UnitPrice = "10", Sale_Price = "20" };
+            var res = Site.Post("api/Diet/Save_Billing_Details", new object[] { first,
                 new { Ordered_By = "TDA Biller", Item_Name = "Dosa", Qty = "1", UnitPrice = "50", Sale_Price = "50" } });
             Assert.Equal(1, (int)res["ReturnStatus"]);
             Assert.Equal("UPI", (string)res["Payment_Mode"]);
@@ -42,6 +42,9 @@ namespace EVVOTEC.Tests
             Assert.Equal("TDA-Cafe", items.Rows[0]["Location"]);
 
             Assert.Equal(0, (int)Site.Post("api/Diet/Save_Billing_Details", new object[0])["ReturnStatus"]);
+            var undone = Site.Post("api/Diet/Save_Billing_Details", new object[] { first, null }); // a line that fails after the bill is stored
+            Assert.Equal((0, false), ((int)undone["ReturnStatus"], string.IsNullOrEmpty((string)undone["ReturnMessage"])));
+            Assert.Equal(0L, Site.Query("select count(*) from diet.billing_details where Bill_No=@p0", (string)undone["Bill_Id"]).Rows[0][0]);
         }
 
         [Fact]

@@ -106,27 +106,28 @@ namespace EVVOTEC.Tests
         public void NCKOT_billing()
         {
             Site.Sql(Clean);
-            var res = Site.Post("api/DietPM/Save_Billing_Details_for_NCKOT", new object[] {
-                new { Charge_To = "TPE-Admin", Session = "Lunch", Covers = "3", Bill_Remarks = "Meeting", Total_Items = "2", Total_Amount = "150", Payment_Mode = "NC", Received_Amount = "0", Balance_Amount = "0",
-                      Ordered_By = "TPE-Cashier", Billed_By_EmpNo = "TPE-1", Pay_Type = "NC", Location = "Cafe", Item_Name = "Tea", Qty = "2", UnitPrice = "25", Sale_Price = "50" },
-                Item("Dosa", "1", "100", "100") });
+            var first = new { Charge_To = "TPE-Admin", Session = "Lunch", Covers = "3", Bill_Remarks = "Meeting", Total_Items = "2", Total_Amount = "150", Payment_Mode = "NC", Received_Amount = "0", Balance_Amount = "0",
+                      Ordered_By = "TPE-Cashier", Billed_By_EmpNo = "TPE-1", Pay_Type = "NC", Location = "Cafe", Item_Name = "Tea", Qty = "2", UnitPrice = "25", Sale_Price = "50" };
+            var res = Site.Post("api/DietPM/Save_Billing_Details_for_NCKOT", new object[] { first, Item("Dosa", "1", "100", "100") });
             Assert.Equal(1, (int)res["ReturnStatus"]);
             Assert.Equal("NC", (string)res["Payment_Mode"]);
             Assert.Matches(@"^\d\d/\d\d/\d{4} \d\d:\d\d (AM|PM) [A-Z][a-z]+day$", (string)res["Bill_Date"]);
             var head = Site.Query("select Type,Charge_To,Covers,Total_Amount from diet.billing_details where Bill_No=@p0", (string)res["Bill_Id"]).Rows[0];
             Assert.Equal(new object[] { "NCKOT", "TPE-Admin", 3, 150m }, head.ItemArray);
             Assert.Equal(2, Site.Query("select * from diet.billing_entry_details where Bill_No=@p0 and Location='Cafe'", (string)res["Bill_Id"]).Rows.Count);
+            var undone = Site.Post("api/DietPM/Save_Billing_Details_for_NCKOT", new object[] { first, null }); // a line that fails after the bill is stored
+            Assert.Equal((0, false), ((int)undone["ReturnStatus"], string.IsNullOrEmpty((string)undone["ReturnMessage"])));
+            Assert.Equal(0L, Site.Query("select count(*) from diet.billing_details where Bill_No=@p0", (string)undone["Bill_Id"]).Rows[0][0]);
         }
 
         [Fact]
         public void Cafe_KOT_billing()
         {
             Site.Sql(Clean);
-            var res = Site.Post("api/DietPM/Save_Billing_Details_for_KOT", new object[] {
-                new { Charge_To = "TPE-Guest", Session = "Lunch", Covers = "2", Food_Order_for = "Patient", Ward = "TPE-W1", Room_No = "TPE-101", Steward_Name = "Steward", Discount = "0",
+            var first = new { Charge_To = "TPE-Guest", Session = "Lunch", Covers = "2", Food_Order_for = "Patient", Ward = "TPE-W1", Room_No = "TPE-101", Steward_Name = "Steward", Discount = "0",
                       Total_Items = "2", Total_Amount = "150", Payment_Mode = "Cash", Received_Amount = "200", Balance_Amount = "50", Ordered_By = "TPE-Cashier", Billed_By_EmpNo = "TPE-1",
-                      Pay_Type = "Self", Location = "Cafe", Item_Name = "Tea", Qty = "2", UnitPrice = "25", Sale_Price = "50" },
-                Item("Dosa", "1", "100", "100") });
+                      Pay_Type = "Self", Location = "Cafe", Item_Name = "Tea", Qty = "2", UnitPrice = "25", Sale_Price = "50" };
+            var res = Site.Post("api/DietPM/Save_Billing_Details_for_KOT", new object[] { first, Item("Dosa", "1", "100", "100") });
             Assert.Equal(1, (int)res["ReturnStatus"]);
             Assert.Equal("Cash", (string)res["Payment_Mode"]);
             Assert.False(string.IsNullOrEmpty((string)res["Bill_Date"]));
@@ -135,6 +136,9 @@ namespace EVVOTEC.Tests
             var items = Site.Query("select Item_Name,Quantity,Net_Price from diet.billing_entry_details where Bill_No=@p0 order by Item_Name", (string)res["Bill_Id"]);
             Assert.Equal(new object[] { "Dosa", 1, 100m }, items.Rows[0].ItemArray);
             Assert.Equal(new object[] { "Tea", 2, 50m }, items.Rows[1].ItemArray);
+            var undone = Site.Post("api/DietPM/Save_Billing_Details_for_KOT", new object[] { first, null }); // a line that fails after the bill is stored
+            Assert.Equal((0, false), ((int)undone["ReturnStatus"], string.IsNullOrEmpty((string)undone["ReturnMessage"])));
+            Assert.Equal(0L, Site.Query("select count(*) from diet.billing_details where Bill_No=@p0", (string)undone["Bill_Id"]).Rows[0][0]);
         }
 
         [Fact]

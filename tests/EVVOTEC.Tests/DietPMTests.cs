@@ -104,8 +104,8 @@ namespace EVVOTEC.Tests
         public void Cafeteria_save_a_bill_with_its_items()
         {
             Site.Sql("delete from diet.billing_entry_details where Location='TPD-LOC'; delete from diet.billing_details where Location='TPD-LOC';");
-            var r = Site.Post("api/DietPM/Save_Billing_Details", new object[] {
-                new { Total_Items = "2", Total_Amount = "150", Payment_Mode = "UPI", Transaction_ID = "TPD-T1", Received_Amount = "150", Balance_Amount = "0", Ordered_By = "TPD Biller", Billed_By_EmpNo = "TPD-E1", Pay_Type = "Self", Location = "TPD-LOC", SGST = "3.75", CGST = "3.75", Item_Name = "Tea", Qty = "2", UnitPrice = "25", Sale_Price = "50" },
+            var first = new { Total_Items = "2", Total_Amount = "150", Payment_Mode = "UPI", Transaction_ID = "TPD-T1", Received_Amount = "150", Balance_Amount = "0", Ordered_By = "TPD Biller", Billed_By_EmpNo = "TPD-E1", Pay_Type = "Self", Location = "TPD-LOC", SGST = "3.75", CGST = "3.75", Item_Name = "Tea", Qty = "2", UnitPrice = "25", Sale_Price = "50" };
+            var r = Site.Post("api/DietPM/Save_Billing_Details", new object[] { first,
                 new { Item_Name = "Dosa", Qty = "1", UnitPrice = "100", Sale_Price = "100", Ordered_By = "TPD Biller" } });
             Assert.Equal(1, (int)r["ReturnStatus"]);
             Assert.Equal("UPI", (string)r["Payment_Mode"]);
@@ -119,6 +119,9 @@ namespace EVVOTEC.Tests
             Assert.Equal(new object[] { "Dosa", 1, 100m, 100m, 150m, "TPD-T1" }, items.Rows[1].ItemArray);
 
             Assert.Equal(0, (int)Site.Post("api/DietPM/Save_Billing_Details", new object[0])["ReturnStatus"]);
+            var undone = Site.Post("api/DietPM/Save_Billing_Details", new object[] { first, null }); // a line that fails after the bill is stored
+            Assert.Equal((0, false), ((int)undone["ReturnStatus"], string.IsNullOrEmpty((string)undone["ReturnMessage"])));
+            Assert.Equal(0L, Site.Query("select count(*) from diet.billing_details where Bill_No=@p0", (string)undone["Bill_Id"]).Rows[0][0]);
         }
 
         [Fact]
