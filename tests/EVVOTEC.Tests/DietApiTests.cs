@@ -42,9 +42,7 @@ namespace EVVOTEC.Tests
             Assert.Equal("TDA-Cafe", items.Rows[0]["Location"]);
 
             Assert.Equal(0, (int)Site.Post("api/Diet/Save_Billing_Details", new object[0])["ReturnStatus"]);
-            var undone = Site.Post("api/Diet/Save_Billing_Details", new object[] { first, null }); // a line that fails after the bill is stored
-            Assert.Equal((0, false), ((int)undone["ReturnStatus"], string.IsNullOrEmpty((string)undone["ReturnMessage"])));
-            Assert.Equal(0L, Site.Query("select count(*) from diet.billing_details where Bill_No=@p0", (string)undone["Bill_Id"]).Rows[0][0]);
+            Site.SaveIsUndone("api/Diet/Save_Billing_Details", first);
         }
 
         [Fact]

@@ -183,9 +183,7 @@ namespace EVVOTEC.Tests
                 items.Select(i => i["Item_Name"] + " " + i["Quantity"] + " " + i["Unit_Price"] + " " + (double)i["Price"] + " " + i["Total_Amount"] + " " + i["Payment_Mode"]));
             Assert.All(items, i => Assert.Equal((billNo, "cash1", "TDC-Cafe"), ((string)i["Bill_No"], (string)i["Billed_By"], (string)i["Location"])));
             Assert.All(items, i => Assert.Matches("^" + when.ToString("dd/MM/yyyy") + @" \d\d:\d\d [AP]M$", (string)i["Bill_Date"])); // formatted, as the bill header
-            var undone = Site.Post("api/Diet/Save_Billing_Details_for_NCKOT", new object[] { BillLines("NCKOT")[0], null }); // a line that fails after the bill is stored
-            Assert.Equal((0, false), ((int)undone["ReturnStatus"], string.IsNullOrEmpty((string)undone["ReturnMessage"])));
-            Assert.Equal(0L, Site.Query("select count(*) from diet.billing_details where Bill_No=@p0", (string)undone["Bill_Id"]).Rows[0][0]);
+            Site.SaveIsUndone("api/Diet/Save_Billing_Details_for_NCKOT", BillLines("NCKOT")[0]);
         }
 
         [Fact]
@@ -215,9 +213,7 @@ namespace EVVOTEC.Tests
                 Site.Query("select Type,Ward,Room_No,Steward_Name,Food_Order_for,Total_Amount,Payment_Mode from diet.billing_details where Bill_No=@p0", billNo).Rows[0].ItemArray);
             Assert.Equal("TDC Meals:2:100.00,TDC Juice:1:30.00", Site.Query("select group_concat(concat(Item_Name,':',Quantity,':',Net_Price) order by id) from diet.billing_entry_details where Bill_No=@p0", billNo).Rows[0][0]);
             Assert.EndsWith(DateTime.Today.ToString("dddd"), (string)saved["Bill_Date"]);
-            var undone = Site.Post("api/Diet/Save_Billing_Details_for_KOT", new object[] { BillLines("KOT")[0], null }); // a line that fails after the bill is stored
-            Assert.Equal((0, false), ((int)undone["ReturnStatus"], string.IsNullOrEmpty((string)undone["ReturnMessage"])));
-            Assert.Equal(0L, Site.Query("select count(*) from diet.billing_details where Bill_No=@p0", (string)undone["Bill_Id"]).Rows[0][0]);
+            Site.SaveIsUndone("api/Diet/Save_Billing_Details_for_KOT", BillLines("KOT")[0]);
 
             var settled = Site.Post("api/Diet/Save_KOT_Billing_Details", new { Bill_No = billNo, Payment_Mode = "Card", Received_Amount = "130", Balance_Amount = "0", Employee_Name = "Tdc Cashier", EmpNo = "TDC-2" });
             Assert.Equal(1, (int)settled["ReturnStatus"]);

@@ -115,9 +115,7 @@ namespace EVVOTEC.Tests
             var head = Site.Query("select Type,Charge_To,Covers,Total_Amount from diet.billing_details where Bill_No=@p0", (string)res["Bill_Id"]).Rows[0];
             Assert.Equal(new object[] { "NCKOT", "TPE-Admin", 3, 150m }, head.ItemArray);
             Assert.Equal(2, Site.Query("select * from diet.billing_entry_details where Bill_No=@p0 and Location='Cafe'", (string)res["Bill_Id"]).Rows.Count);
-            var undone = Site.Post("api/DietPM/Save_Billing_Details_for_NCKOT", new object[] { first, null }); // a line that fails after the bill is stored
-            Assert.Equal((0, false), ((int)undone["ReturnStatus"], string.IsNullOrEmpty((string)undone["ReturnMessage"])));
-            Assert.Equal(0L, Site.Query("select count(*) from diet.billing_details where Bill_No=@p0", (string)undone["Bill_Id"]).Rows[0][0]);
+            Site.SaveIsUndone("api/DietPM/Save_Billing_Details_for_NCKOT", first);
         }
 
         [Fact]
@@ -136,9 +134,7 @@ namespace EVVOTEC.Tests
             var items = Site.Query("select Item_Name,Quantity,Net_Price from diet.billing_entry_details where Bill_No=@p0 order by Item_Name", (string)res["Bill_Id"]);
             Assert.Equal(new object[] { "Dosa", 1, 100m }, items.Rows[0].ItemArray);
             Assert.Equal(new object[] { "Tea", 2, 50m }, items.Rows[1].ItemArray);
-            var undone = Site.Post("api/DietPM/Save_Billing_Details_for_KOT", new object[] { first, null }); // a line that fails after the bill is stored
-            Assert.Equal((0, false), ((int)undone["ReturnStatus"], string.IsNullOrEmpty((string)undone["ReturnMessage"])));
-            Assert.Equal(0L, Site.Query("select count(*) from diet.billing_details where Bill_No=@p0", (string)undone["Bill_Id"]).Rows[0][0]);
+            Site.SaveIsUndone("api/DietPM/Save_Billing_Details_for_KOT", first);
         }
 
         [Fact]

@@ -103,6 +103,15 @@ namespace EVVOTEC.Tests
             return Directory.GetFiles(Path.Combine(run, "mail", "new")).Select(File.ReadAllText).Where(m => m.Contains(text)).ToList();
         }
 
+        // POSTs a bill whose second line is null, so its save fails after the bill is written: the answer must be
+        // ReturnStatus 0 with the cause, and nothing of the bill may stay stored.
+        public static void SaveIsUndone(string route, object firstLine)
+        {
+            var undone = Post(route, new object[] { firstLine, null });
+            Assert.Equal((0, false), ((int)undone["ReturnStatus"], string.IsNullOrEmpty((string)undone["ReturnMessage"])));
+            Assert.Equal(0L, Query("select count(*) from diet.billing_details where Bill_No=@p0", (string)undone["Bill_Id"]).Rows[0][0]);
+        }
+
         public static DataTable Query(string sql, params object[] values)
         {
             using (var conn = new MySqlConnection(Db))
